@@ -1,0 +1,61 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using friendApi;
+
+public class FriendList {
+
+	public int FriendsAtOnce { get; set; }
+	public int CurrentPage {
+		get {
+			return this.friendCursor + 1;
+		}
+	}
+	public int TotalPages {
+		get {
+			// Count / FriendsAtOnce + 1 always adds a page: 10 friends at 5 per page gives 3
+			// pages, the last one empty. FriendsAtOnce must be non-zero.
+			return this.friendList == null ? 0 : this.friendList.Count / this.FriendsAtOnce + 1;
+		}
+	}
+
+	List<friendApi.Friend> friendList;
+	int friendCursor;
+
+	public void InitFriendList (List<friendApi.Friend> friendList) {
+		this.friendCursor = 0;
+
+		this.friendList = friendList;
+	}
+
+	public void GotoPreviousFriends () {
+		if (this.friendCursor == 0) {
+			// Moving back from the first page wraps to index Count / FriendsAtOnce, the same last
+			// page that TotalPages counts; for example, 12 friends at 5 per page gives index 2.
+			this.friendCursor = this.friendList.Count / this.FriendsAtOnce;
+		} else {
+			this.friendCursor--;
+		}
+	}
+	
+	public void GotoNextFriends () {
+		// Moving forward past the last index wraps to page 0, so paging cycles in both directions.
+		if (this.friendCursor >= this.friendList.Count / this.FriendsAtOnce) {
+			this.friendCursor = 0;
+		} else {
+			this.friendCursor++;
+		}
+	}
+
+	/// <summary>
+	/// Skip and Take give an empty result for a page past the data instead of throwing.
+	/// </summary>
+	public IEnumerable<friendApi.Friend> SelectedFriends() {
+		return this.friendList
+						.Select (friend => friend)
+						.Skip (this.friendCursor * this.FriendsAtOnce)
+						.Take (this.FriendsAtOnce);
+	}
+
+}

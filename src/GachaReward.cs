@@ -1,0 +1,22 @@
+using UnityEngine;
+using SGF.Extensions;
+using System.Collections.Generic;
+using game.common;
+
+public class GachaReward : MonoBehaviour
+{
+
+	#region SerializeField
+
+	[SerializeField]
+	private UrlToImage[] itemImages;
+
+	#endregion
+
+	/// <summary>
+	/// Does nothing yet; the passed rewards are not shown.
+	/// </summary>
+	public void Attach (List<gachaApi.GachaReward> gachaRewards)
+	{
+	}
+}
