@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using norvalio.live2dclb;
 
 public class AfterTutorial : MonoBehaviour
 {

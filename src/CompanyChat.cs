@@ -2,16 +2,11 @@ using UnityEngine;
 using System.Collections;
 using game.common.delivery;
 using game.common;
-using game.common.localRepository;
-using game.common.scene;
 using System.Text;
 using UnityEngine.UI;
-using game.common.form;
-using game.common.popup;
-using game.common.popup.style2;
 using game.common.button;
 using game.common.window;
-using companyChatApi;
+using static companyChatApi;
 
 /// <summary>
 /// Polls the company chat every UPDATE_INTERVAL seconds and rebuilds the balloons only when the

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using decoprilib;
 using game.common;
 using game.common.delivery;
 using UnityEngine;
@@ -184,7 +183,7 @@ public class CompositionTop : MonoBehaviour
         //変更対象は一つだけだが API は複数対応なので作成する
         var targetPartsList = new List<PartsDataWrapper> { partsItem }.ToList();
         // Only ids go to the sell API; the list always holds just the one part passed in.
-        var sellParts = targetPartsList.ConvertAll(input => input.partsData.id);
+        var sellParts = targetPartsList.ConvertAll(input => (long)input.partsData.id);
 
         //売却パーツ
         partsListApi.execPartsSell(this, sellParts,

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using game.common;
 using game.common.delivery;
 using game.common.selectItemWindow;
-using LPCFramework;
 using game.common.window;
 
 public class CompositionTopScene : MonoBehaviour

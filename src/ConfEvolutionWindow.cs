@@ -1,15 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using quest = game.common.quest;
 using windows = game.common.window;
-using donlib = decopri.lib;
-using MessagePack;
-using DecoDictionary;
-using Live2DUnity;
-using DarkTonic.MasterAudio;
 using delivery = game.common.delivery;
 using game.common;
-using tutorial = game.common.tutorial;
 
 /// <summary>
 /// Confirmation popup for evolving a part: shows the part, asks the server whether the user can

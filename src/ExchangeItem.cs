@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using decopri.util;
 using game.common.selectItemWindow;
 
 public class ExchangeItem : MonoBehaviour {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using exchangeApi;
+using static exchangeApi;
 using game.common.selectItemWindow;
 using game.common.button;
 using game.common;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using exchangeApi;
+using static exchangeApi;
 using game.common;
 
 /// <summary>

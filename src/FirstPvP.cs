@@ -1,5 +1,4 @@
 using System.Collections;
-using DecoPri.Collection;
 using UnityEngine;
 
 public class FirstPvP : MonoBehaviour

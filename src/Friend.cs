@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using friendApi;
+using static friendApi;
 using game.common.button;
 using game.common;
 using game.common.delivery;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using friendApi;
+using static friendApi;
 
 public class FriendList {
 

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using decopriBaseApi;
-using decopriGetDmApi;
+using static decopriBaseApi;
 using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.Assertions;

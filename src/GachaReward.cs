@@ -1,5 +1,4 @@
 using UnityEngine;
-using SGF.Extensions;
 using System.Collections.Generic;
 using game.common;
 

@@ -8,9 +8,6 @@ using game.common.button;
 using game.common.window;
 using game.common.selectTab;
 using game.common.banner;
-using game.common.shader;
-using game.common.prefabController;
-using game.common.message;
 
 public class GachaTopManager : MonoBehaviour {
 

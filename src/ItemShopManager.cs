@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-using Sheets;
 
 /// <summary>
 /// Drives the item shop scene: fetches the item list, fills one list per category tab, routes

@@ -178,11 +178,11 @@ public class LegendRanking : MonoBehaviour
 		bool apiError = false;
 
 		yield return legendRankingApi.getRankingInfoCoroutine(
-			caller: this,
+			m: this,
 			type: type,
 			top: top,
 			count: count,
-			onComplete: (decopriBaseApi.responseBaseStruct<legendRankingApi._getRankingInfoResponseBody> result) =>
+			callback: (decopriBaseApi.responseBaseStruct<legendRankingApi._getRankingInfoResponseBody> result) =>
 			{
 				if (result.result.error != null)
 				{

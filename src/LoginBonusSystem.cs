@@ -168,9 +168,9 @@ public class LoginBonusSystem : MonoSingleton<LoginBonusSystem> {
                             // データを追加する.
                             items.Add(new LoginBonusItemData(
                                     imageUrl : itemsFromApiDatas.imageUrl,
-                                    itemName : itemsFromApiDatas.name,
-                                    itemCount: itemsFromApiDatas.value,
-                                    day      : countLoginDays, state: result
+                                    name     : itemsFromApiDatas.name,
+                                    value    : itemsFromApiDatas.value,
+                                    date     : countLoginDays, gottenState: result
                                 )
                             );
                             // With countLogin 3, days 1 and 2 become Gotten, day 3 depends on
@@ -194,11 +194,11 @@ public class LoginBonusSystem : MonoSingleton<LoginBonusSystem> {
 
                             naviDatas.Add(new LoginBonusNavigationData(
                                         title     : naviFromApiDatas.title,
-                                        text      : naviFromApiDatas.text,
+                                        message   : naviFromApiDatas.text,
                                         imageUrl  : naviFromApiDatas.imageUrl,
                                         itemName  : naviFromApiDatas.name,
-                                        itemCount : naviFromApiDatas.value,
-                                        isReceived: naviFromApiDatas.recieved
+                                        itemValue : naviFromApiDatas.value,
+                                        isGotton  : naviFromApiDatas.recieved
                                     )
                                 );
 
@@ -207,13 +207,13 @@ public class LoginBonusSystem : MonoSingleton<LoginBonusSystem> {
 
                     // LoginBonusDataに直接使う情報を渡して作ったデータをdatasに入れる.
                     LoginBonusData data = new LoginBonusData(
-                            titleText         : bonusesFromApiDatas.title,
-                            dateText          : bonusesFromApiDatas.dateText,
-                            nokoriDayText     : bonusesFromApiDatas.nokoriDay,
-                            isTodayRecieveFlag: bonusesFromApiDatas.isRecieve,
-                            _itemDatas        : items,
-                            _navigationDatas  : naviDatas,
-                            _imageUrl         : bonusesFromApiDatas.imageUrl
+                            title             : bonusesFromApiDatas.title,
+                            date              : bonusesFromApiDatas.dateText,
+                            nokoriDay         : bonusesFromApiDatas.nokoriDay,
+                            isTodayRecieve    : bonusesFromApiDatas.isRecieve,
+                            itemDatas         : items,
+                            navigationDatas   : naviDatas,
+                            imageUrl          : bonusesFromApiDatas.imageUrl
                         );
 
                     // Campaigns keep server order, and next shows them in that order.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using galapagosSystem;
 using game.common.window;
 using game.common.selectTab;
 

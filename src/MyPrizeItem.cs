@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using game.common;
-using game.common.crn;
 using game.common.delivery;
 
 public class MyPrizeItem : MonoBehaviour {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using galapagosSystem;
 using game.common.banner;
 using game.common;
 using game.common.button;

@@ -3,7 +3,6 @@ using System;
 using UnityEngine.UI;
 using game.common;
 using game.common.delivery;
-using DG.Tweening;
 
 /// <summary>
 ///  ランキングTOP300リストのアイテム

@@ -1,4 +1,4 @@
-using pvpApi;
+using static pvpApi;
 
 /// <summary>
 /// One row in the opponent list, built either from a battle history entry or from a fresh opponent;

@@ -3,17 +3,11 @@ using System.Collections;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
-using SupportDialog;
-using pvpApi;
-using Dialog;
+using static pvpApi;
 using game.common.delivery;
 using game.common;
-using game.common.data;
 using game.common.button;
 using game.common.window;
-using SmartPhoneFrame;
-using Smart_phone_command;
-using status;
 
 /// <summary>
 /// リストノード

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using game.common;
-using pvpApi;
+using static pvpApi;
 
 /// <summary>
 /// リストビュー

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine.Video;
 using UnityEngine.UI;
 using System;
-using Extension;
 using game.scenario.commands;
 
 

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using game.common;
 using game.common.delivery;
-using game.common.scene;
 using live2d;
 using live2d.framework;
-using game.common.localRepository;
-using companyApi;
+using static companyApi;
 using game.common.window;
 
 /// <summary>

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using DG.Tweening;
 
 /// <summary>
 /// Drives the dragon's attack turn: each server-reported attack becomes a drum-can bomb from the

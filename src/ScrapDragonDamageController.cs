@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Hides armour pieces as server durability reaches zero and moves the dragon between idle and

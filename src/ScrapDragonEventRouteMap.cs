@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using decopriBaseApi;
-using areaRouteApi;
+using static decopriBaseApi;
+using static areaRouteApi;
 using game.common;
 using game.common.delivery;
 using UnityEngine.UI;

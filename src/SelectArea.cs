@@ -2,11 +2,10 @@ using UnityEngine;
 using game.common.delivery;
 using UnityEngine.UI;
 using game.common;
-using decopriBaseApi;
-using areaRouteApi;
+using static decopriBaseApi;
+using static areaRouteApi;
 using System;
 using System.Collections.Generic;
-using game.common.Partials;
 
 /// <summary>
 /// Area buttons are indexed by area id minus one, so areaButtons must hold a button for every

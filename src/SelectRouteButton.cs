@@ -1,5 +1,5 @@
 using UnityEngine;
-using areaRouteApi;
+using static areaRouteApi;
 using UnityEngine.UI;
 using System;
 using game.common;

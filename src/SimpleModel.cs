@@ -33,7 +33,7 @@ public class SimpleModel : MonoBehaviour {
 	private AudioSource audio = new AudioSource();
 
 	void Start() {
-		Live2D.init();
+		live2d.Live2D.init();
 
 		load();
 

@@ -1,6 +1,4 @@
-using Abelkhan;
-using battleApi;
-using Constants;
+using static Constants;
 using game.common;
 using System.Collections;
 using UnityEngine;

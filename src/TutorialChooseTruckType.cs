@@ -4,11 +4,9 @@ using System.Collections;
 using System.Collections.Generic;
 using game.common.delivery;
 using game.common;
-using decopriBaseApi;
-using gachapon;
+using static decopriBaseApi;
 using Live2D;
 using game.scenario.commands;
-using game.internalUse;
 
 /// <summary>
 /// Tutorial用トラックタイプ選択クラス

@@ -3,10 +3,8 @@ using UnityEngine.UI;
 using System.Collections;
 using game.common.delivery;
 using game.common;
-using decopriBaseApi;
-using gachapon;
+using static decopriBaseApi;
 using Live2D;
-using game.internalUse;
 using game.scenario.commands;
 
 /// <summary>

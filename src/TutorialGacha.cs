@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using game.common;
-using gachapon;
 
 /// <summary>
 /// Tutorialガチャ画面を定義

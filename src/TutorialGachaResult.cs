@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using game.common;
-using gachapon;
 
 /// <summary>
 /// Tutorialガチャ結果を定義

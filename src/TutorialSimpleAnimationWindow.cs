@@ -1,4 +1,3 @@
-using game.common.scene;
 using game.common.window;
 using System;
 using UnityEngine;

@@ -2385,7 +2385,7 @@ public class Work : MonoBehaviour
 		madonnaStockObject.transform.SetParent(this.workScenePanel.transform, false);
         // The stock counts as a delivery, so the refresh waits for it and its result is applied
         // through the update queue.
-        workItemUpdateQueue.AddWorkExecute (madonna.workItem.workId, isUpdateWorkEmpty: true, doInductRewind: true, isUseItem: false);
+        workItemUpdateQueue.AddWorkExecute (madonna.workItem.workId, checkWorkEmpty: true, rewindEnemyHolder: true, startEnemyHolderAnimation: false);
         executingWorkIdList.Add(madonna.workItem.workId);
         StartCoroutine (workApi.executeWorkItemMadonnaCoroutine(
 			this
@@ -2512,7 +2512,7 @@ public class Work : MonoBehaviour
                 var checkWorkEmpty = workItemInfo.isStockedMadonna == false;
 
                 workItemUpdateQueue.AddWorkExecute (workItemInfo.enemyTruck.workItem.workId,
-                    isUpdateWorkEmpty: checkWorkEmpty, doInductRewind: !workItemInfo.isStockedMadonna, isUseItem: false);
+                    checkWorkEmpty: checkWorkEmpty, rewindEnemyHolder: !workItemInfo.isStockedMadonna, startEnemyHolderAnimation: false);
 				if (isMadonna)
 				{
 					if (workItemInfo.isStockedMadonna)
@@ -3443,7 +3443,7 @@ public class Work : MonoBehaviour
 
         // Item use goes through the update queue under the key "workitem" plus the item id.
         // SetWorkResult in OnExecuteUseWorkItem must use the same key.
-        workItemUpdateQueue.AddWorkExecute("workitem" + itemId, isUpdateWorkEmpty: false, doInductRewind: false, isUseItem: itemId == 12);
+        workItemUpdateQueue.AddWorkExecute("workitem" + itemId, checkWorkEmpty: false, rewindEnemyHolder: false, startEnemyHolderAnimation: itemId == 12);
 
         workApi.useWorkItem(this, itemId, OnExecuteUseWorkItem);
 		if (onComplete != null)

@@ -1,4 +1,4 @@
-using decopriBaseApi;
+using static decopriBaseApi;
 using UnityEngine.UI;
 using UnityEngine;
 using Live2D.Cubism.Framework.Json;

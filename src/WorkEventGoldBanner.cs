@@ -2,11 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using game.common;
 using game.common.window;
-using areaRouteApi;
-using decopriBaseApi;
-using commonApi;
-using networkConnect;
-using workEventGoldApi;
+using static areaRouteApi;
+using static decopriBaseApi;
 using static workEventApi;
 using static workEventScrapDragonApi;
 

@@ -1,8 +1,5 @@
-using accountApi;
-using commonApi;
-using decopriBaseApi;
+using static decopriBaseApi;
 using Live2D.Cubism.Framework.Json;
-using networkConnect;
 using UnityEngine;
 using UnityEngine.UI;
 using static workEventScrapDragonApi;

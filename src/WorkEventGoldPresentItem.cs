@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using decopriBaseApi;
-using commonApi;
+using static decopriBaseApi;
 using static workEventApi;
 using System;
 using static workEventScrapDragonApi;

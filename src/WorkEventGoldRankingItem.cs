@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using game.common;
-using game.common.tutorialHighlighter;
-using game.common.tutorialIndication;
-using game.common.tutorialFocus;
-using game.common.screenEffect;
 
 /// <summary>
 /// One ranking row that can show a personal entry (gold or scrap-dragon event) or a company entry;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using game.common;
 using game.common.button;
 using game.common.window;
-using game.common.tutorialHighlighter;
 using game.common.selectTab;
 
 /// <summary>

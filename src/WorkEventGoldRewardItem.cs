@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using game.common;
-using game.common.tutorialHighlighter;
-using game.common.tutorialIndication;
-using game.common.tutorialFocus;
-using game.common.screenEffect;
 
 /// <summary>
 /// A reward-tier row: the tier title plus the first item of each of up to three reward lists.

@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using game.common;
-using game.common.tutorialHighlighter;
-using game.common.tutorialIndication;
-using game.common.tutorialFocus;
-using game.common.screenEffect;
 
 /// <summary>
 /// A single reward item cell: icon, name, count and an optional achieved marker.

@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using game.common;
-using game.common.tutorialHighlighter;
-using game.common.tutorialIndication;
-using game.common.tutorialFocus;
-using game.common.screenEffect;
 
 /// <summary>
 /// Reward window with team and personal tabs, filled from the route data passed in through Attach.

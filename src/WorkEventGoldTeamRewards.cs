@@ -1,4 +1,3 @@
-using game.container.common;
 using System;
 using System.Linq;
 using UnityEngine;

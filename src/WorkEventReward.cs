@@ -1,5 +1,4 @@
 using game.common;
-using game.container.common;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using garageApi;
+using static garageApi;
 using UnityEngine.UI;
 
 public class allViewSummonGirl : MonoBehaviour

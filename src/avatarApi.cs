@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using MiniJSON;
 
 /// <summary>
 /// アバターAPI用
@@ -51,7 +50,7 @@ public class avatarApi : decopriBaseApi {
         var req = new decopriBaseApi.requestBaseStruct<_getAvatarShopTopInfoRequestBody>();
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopTopInfoRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopTopInfoResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopTopInfoRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopTopInfoResponseBody>>(req, callback);
         // Yielding on a nested coroutine started from m keeps this coroutine alive until the
         // shared request coroutine has finished.
         yield return m.StartCoroutine(coroutine);
@@ -90,7 +89,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.sortOrderSceneName = sortOrder;
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarPartsListRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarPartsListResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarPartsListRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarPartsListResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -188,7 +187,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.sellList = partsIds;
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execAvatarSellRequestBody>, decopriBaseApi.responseBaseStruct<_execAvatarSellResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execAvatarSellRequestBody>, decopriBaseApi.responseBaseStruct<_execAvatarSellResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -232,7 +231,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.sortOrderSceneName = sceneList;
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopPartsListRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopPartsListResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopPartsListRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopPartsListResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -307,7 +306,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.userId = userId;
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopUserDataRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopUserDataResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarShopUserDataRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarShopUserDataResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -371,7 +370,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.isUseGold = isUseGold;
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_buyAvatarPartsRequestBody>, decopriBaseApi.responseBaseStruct<_buyAvatarPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_buyAvatarPartsRequestBody>, decopriBaseApi.responseBaseStruct<_buyAvatarPartsResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -584,7 +583,7 @@ public class avatarApi : decopriBaseApi {
         var req = new decopriBaseApi.requestBaseStruct<_getAvatarReinforcementTopInfoRequestBody>();
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarReinforcementTopInfoRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarReinforcementTopInfoResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getAvatarReinforcementTopInfoRequestBody>, decopriBaseApi.responseBaseStruct<_getAvatarReinforcementTopInfoResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -606,7 +605,7 @@ public class avatarApi : decopriBaseApi {
         var req = new decopriBaseApi.requestBaseStruct<_getReinforcementNeedTimeRequestBody>();
 
         // 外部コール
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getReinforcementNeedTimeRequestBody>, decopriBaseApi.responseBaseStruct<_getReinforcementNeedTimeResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_getReinforcementNeedTimeRequestBody>, decopriBaseApi.responseBaseStruct<_getReinforcementNeedTimeResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -636,7 +635,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.primaryId = primaryId;
         req._params.body.enhancedCount = enhancedCount;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_confReinforcementPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_confReinforcementPartsResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -664,7 +663,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.primaryId = primaryId;
         req._params.body.useTicketKind = useTicketKind;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_execReinforcementPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_execReinforcementPartsResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -689,7 +688,7 @@ public class avatarApi : decopriBaseApi {
 
         req._params.body.primaryId = primaryId;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confReceiveReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_confReceiveReinforcementPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confReceiveReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_confReceiveReinforcementPartsResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -719,7 +718,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.primaryId = primaryId;
         req._params.body.isEquip = isEquip;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execReceiveReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_execReceiveReinforcementPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execReceiveReinforcementPartsRequestBody>, decopriBaseApi.responseBaseStruct<_execReceiveReinforcementPartsResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -744,7 +743,7 @@ public class avatarApi : decopriBaseApi {
 
         req._params.body.primaryId = primaryId;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confShorteningTimeRequestBody>, decopriBaseApi.responseBaseStruct<_confShorteningTimeResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_confShorteningTimeRequestBody>, decopriBaseApi.responseBaseStruct<_confShorteningTimeResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -769,7 +768,7 @@ public class avatarApi : decopriBaseApi {
 
         req._params.body.primaryId = primaryId;
 
-        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execShoreningTimeRequestBody>, decopriBaseApi.responseBaseStruct<_execShorteningTimeResponseBody>>(req, callback, useCallback: false);
+        var coroutine = decopriBaseApi.getCoroutine<decopriBaseApi.requestBaseStruct<_execShoreningTimeRequestBody>, decopriBaseApi.responseBaseStruct<_execShorteningTimeResponseBody>>(req, callback);
         yield return m.StartCoroutine(coroutine);
     }
 
@@ -832,7 +831,7 @@ public class avatarApi : decopriBaseApi {
         req._params.body.equipAvatarData = partsData;
 
         // 外部コール
-        var coroutine = getCoroutine<requestBaseStruct<_equipAvatarPartsRequestBody>, responseBaseStruct<_equipAvatarPartsResponseBody>>(req, callback, useCallback: false);
+        var coroutine = getCoroutine<requestBaseStruct<_equipAvatarPartsRequestBody>, responseBaseStruct<_equipAvatarPartsResponseBody>>(req, callback);
         // A request can cover several parts in one call; the response reports only a single status
         // flag.
         yield return m.StartCoroutine(coroutine);

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using MiniJSON;
 
 /// <summary>
 /// 試合攻撃情報取得用

@@ -24,7 +24,7 @@ public class battleInfoApi : decopriBaseApi
         /// Returns the server method name this request body is sent under. It must match the
         /// server's name exactly, so renaming the class does not change what is called.
         /// </summary>
-        public string getMethodName()
+        public virtual string getMethodName()
         {
             return "getBattleInfo";
         }

@@ -95,6 +95,14 @@ public class battleLogApi : decopriBaseApi
         /// （成功＆403(BattleScheduleNotEntryJob)の場合のみ）
         /// </summary>
         public int maxLines;
+
+        /// <summary>
+        /// The same list as btl_logs, under the name the log window reads.
+        /// </summary>
+        public List<battleLog> battleLogs
+        {
+            get { return btl_logs; }
+        }
     }
     
     

@@ -8,6 +8,14 @@ using UnityEngine;
 /// </summary>
 public class battleScheduleApi : decopriBaseApi
 {
+    /// <summary>
+    /// Values of scheduleInfo.game_status; 3 is a match already played (試合済み).
+    /// </summary>
+    public enum SCHEDULE_STATUS
+    {
+        GAME_END = 3,
+    }
+
     //--------------------------------------------------------------------------------------------
     // リクエストボディパラメータ
     //--------------------------------------------------------------------------------------------

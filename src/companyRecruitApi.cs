@@ -27,7 +27,7 @@ public class companyRecruitApi : decopriBaseApi
         /// The server operation is selected by this returned name, so renaming it changes which
         /// call is made.
         /// </summary>
-        public override string getMethodName() { return "getSearchItem"; }
+        public string getMethodName() { return "getSearchItem"; }
     }
     public class searchKeyItem
     {
@@ -98,7 +98,7 @@ public class companyRecruitApi : decopriBaseApi
         /// </summary>
         public int offset;
 
-        public override string getMethodName() { return "getCompanyList"; }
+        public string getMethodName() { return "getCompanyList"; }
     }
 
     // 各企業データ

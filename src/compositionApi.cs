@@ -69,7 +69,7 @@ public class compositionApi : decopriBaseApi
         /// The simulation sends executeComposition, while the confirmation below sends
         /// confComposition; keep the two names separate.
         /// </summary>
-        public override string getMethodName() { return "executeComposition"; }
+        public string getMethodName() { return "executeComposition"; }
     }
 
     // パーツ合成レスポンス
@@ -136,7 +136,7 @@ public class compositionApi : decopriBaseApi
     {
         public int resetPartsId;
 
-        public override string getMethodName() { return "resetCountComposition"; }
+        public string getMethodName() { return "resetCountComposition"; }
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ public class compositionApi : decopriBaseApi
         /// </summary>
         public List<long> sozaiPartsId;
 
-        public override string getMethodName() { return "confComposition"; }
+        public string getMethodName() { return "confComposition"; }
     }
     public class _confCompositionResponseBody
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using garageApi;
+using static garageApi;
 
 public class equipedSummonGirl : MonoBehaviour
 {

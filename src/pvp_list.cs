@@ -191,7 +191,7 @@ public class pvp_list : MonoBehaviour
         switch(tabName)
         {
             case "Pvp":
-                yield return userPanelView.setup(pvpUserDataList);
+                yield return userPanelView.setup(pvpUserDataList, false);
                 break;
             case "BattleHistory":
                 yield return userPanelView.setup(battleHistoryUserDataList, true);

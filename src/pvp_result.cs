@@ -82,7 +82,7 @@ public class pvp_result : MonoBehaviour
         // Reset on every open so a new window starts again from the first page.
         historyWindowLogCount = kMoreLoadCount;
         
-        GameObject instance = WindowInstantiater.create(historyWindowPrefab);
+        GameObject instance = window.WindowInstantiater.create(historyWindowPrefab);
         PvpHistoryWindow historyWindow = instance.GetComponent<PvpHistoryWindow>();
 
         connectToGetPvpBattleLog(historyWindowLogCount,
@@ -401,7 +401,7 @@ public class pvp_result : MonoBehaviour
                     PvpTitleChangeProductionWindowData windowData = new PvpTitleChangeProductionWindowData(
                         resultData.getIsPromotionTitle(), resultData.getBeforeTitleId(), resultData.getAfterTitleId()
                         );
-                    GameObject instance = WindowInstantiater.create(promotionWindowPrefab);
+                    GameObject instance = window.WindowInstantiater.create(promotionWindowPrefab);
                     PvpTitleChangeProductionWindow windowScript = instance.GetComponent<PvpTitleChangeProductionWindow>();
                     windowScript.setup(windowData);
                 }

@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using norvalio.live2dclb;
-using Constants;
+using static Constants;
 using game.common;
 using game.common.delivery;
 using game.common.window;
@@ -103,7 +102,7 @@ public class pvp_top : MonoBehaviour
         // 最新情報取得
         pvpApi.getPvpTopInfo(
             this, 
-            (norvalioBaseApi.error error, norvalioBaseApi.responseBaseStruct<pvpApi._getPvpTopInfoResponseBody> res) =>
+            (decopriBaseApi.error error, decopriBaseApi.responseBaseStruct<pvpApi._getPvpTopInfoResponseBody> res) =>
             {
                 if (error != null)
                 {
@@ -373,7 +372,7 @@ public class pvp_top : MonoBehaviour
 		pvpApi.confPvpBattle(
             this, 
             appearId,
-            (norvalioBaseApi.error error, norvalioBaseApi.responseBaseStruct<pvpApi._confPvpBattleResponseBody> res) =>
+            (decopriBaseApi.error error, decopriBaseApi.responseBaseStruct<pvpApi._confPvpBattleResponseBody> res) =>
             {
                 if (error != null)
                 {

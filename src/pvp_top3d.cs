@@ -1,5 +1,4 @@
 using UnityEngine;
-using norvalio.live2dclb;
 
 /// <summary>
 /// Sets up the user's truck and avatar in the lobby's 3D view.

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using garageApi;
+using static garageApi;
 using System.Collections.Generic;
 
 public class summonGirl : MonoBehaviour

@@ -31,7 +31,7 @@ public class Depot : ISingleton<Depot> {
 		}
 	}
 	
-	public Parcels get(string name, bool isRemove) {
+	public Parcels get(string name, bool isRemove = true) {
 		Parcels parcels;
 		if(depot_.TryGetValue(name, out parcels)) {
 

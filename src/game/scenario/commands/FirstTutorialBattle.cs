@@ -3,10 +3,8 @@ using UnityEngine;
 using game.common;
 using game.common.delivery;
 using game.scenario.commands;
-using tutorialApi;
-using mypageApi;
-using myCompanyApi;
-using battleApi;
+using static tutorialApi;
+using static mypageApi;
 
 namespace game.scenario.commands
 {

@@ -1,0 +1,36 @@
+// Stand-in for Unity's Rect: an axis-aligned rectangle (x, y, width, height).
+using System;
+
+namespace UnityEngine
+{
+	public struct Rect : IEquatable<Rect>
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+
+		public static Rect zero => new Rect(0f, 0f, 0f, 0f);
+
+		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
+		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
+		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
+		public float xMin => x;
+		public float yMin => y;
+		public float xMax => x + width;
+		public float yMax => y + height;
+
+		public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
+
+		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
+		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
+
+		public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
+		public override bool Equals(object other) => other is Rect r && Equals(r);
+		public override int GetHashCode() => HashCode.Combine(x, y, width, height);
+		public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
+	}
+}

@@ -1,0 +1,17 @@
+// Stand-in for Unity's UnityEngine.EventSystems handler interfaces: the pointer and drag callbacks a component can receive.
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+
+	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+
+	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+
+	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+}

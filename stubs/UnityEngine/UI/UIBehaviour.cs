@@ -1,0 +1,12 @@
+// Stand-in for Unity's UnityEngine.EventSystems.UIBehaviour: base of the UI components, with Unity's protected virtual messages (empty here).
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		protected virtual void Awake() { }
+		protected virtual void OnEnable() { }
+		protected virtual void Start() { }
+		protected virtual void OnDisable() { }
+		protected virtual void OnDestroy() { }
+	}
+}
