@@ -335,7 +335,7 @@ public class GachaResultManager : MonoBehaviour
                 this.controllObject.GetComponent<LoadingPanel>().isFullScreen = true;
 
                 var partsIdList = selectedParts
-                    .ConvertAll(input => input.gachaGift.id);
+                    .ConvertAll(input => (long)input.gachaGift.id);
                 partsListApi.execPartsSell(this, partsIdList, (result) => {
                     if (this.controllObject != null)
                     {
@@ -484,7 +484,7 @@ public class GachaResultManager : MonoBehaviour
         selectedParts.Add(selectData);
 
         var partsIdList = selectedParts
-            .ConvertAll(input => input.gachaGift.id);
+            .ConvertAll(input => (long)input.gachaGift.id);
         partsListApi.execPartsSell(this, partsIdList, (result) => {
             if (this.controllObject != null)
             {

@@ -445,7 +445,7 @@ public class ScenarioModeScene : MonoBehaviour {
             additionalScenarioComponents = new List<MonoBehaviour>();
         }
         var m = component.GetComponent(componentName) as MonoBehaviour;
-        additionalScenarioComponents.Add(m);
+        if (m != null) additionalScenarioComponents.Add(m); else GameObject.Destroy(component);
     }
     public IEnumerator LoadSceneComponent(LoadSceneComponentCommand command) {
         yield return StartCoroutine(LoadSceneComponentByName(command.componentName));

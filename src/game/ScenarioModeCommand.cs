@@ -147,6 +147,7 @@ public class ShowCharactersCommand : ScenarioCommandBase
 
 public class ShowGuidanceCommand : ScenarioCommandBase
 {
+	[System.Xml.Serialization.XmlType("GuidanceSerif")]
 	public class CharacterSerif
 	{
 		public string serif1;
@@ -159,6 +160,7 @@ public class ShowGuidanceCommand : ScenarioCommandBase
 		}
 	}
 
+	[System.Xml.Serialization.XmlType("GuidanceBackgroundType")]
 	public enum BackgroundType
 	{
 		/// <summary>

@@ -5,6 +5,7 @@ namespace UnityEngine.UI
 {
 	public class Dropdown : Selectable
 	{
+		[System.Serializable]
 		public class OptionData
 		{
 			public OptionData(string text) { this.text = text; }

@@ -9,6 +9,7 @@ namespace game.scenario.commands
     /// </summary>
     public class FirstTutorialOpeningCommand : ScenarioCommandBase
     {
+        [System.Xml.Serialization.XmlType("OpeningStoryText")]
         public class StoryText
         {
             public List<string> storyText;

@@ -1,0 +1,141 @@
+// The start's scene table (Unity's scene files are not here): each scene name the game loads, with the controller
+// component(s) the scene carries (shared/jobs.md, shared/flow.md). Each component becomes a root object of the scene.
+// Scenes whose name the code does not give are named after their controller or Depot key.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+	static bool arranging;
+
+	public static void Register()
+	{
+		if (!arranging)
+		{
+			EngineHost.SceneChanged += Arrange;
+			arranging = true;
+		}
+
+		// Boot
+		Add("splashLogo");
+		Add("Splash", typeof(Splash));
+		Add("Debug", typeof(Canvas), typeof(DebugPanel), typeof(DebugDomainSetter), typeof(DebugSceneSelector));
+		Add("Maintenance", typeof(Maintenance));
+		Add("MyPageLoader", typeof(MyPageLoader));
+		Add("WebViewScene", typeof(WebViewScene));
+		Add("ScenarioModeScene", typeof(ScenarioModeScene), typeof(ScenarioMode));
+		Add("ScenarioModeTest", typeof(ScenarioModeTest));
+
+		// Home
+		Add("MyPage", typeof(Mypage), typeof(Mypage3D), typeof(NewArrivedMenu), typeof(LoginBonusSystem));
+		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel));
+		Add("Setting", typeof(Setting));
+		Add("License", T("License"));
+		Add("FriendsTop", typeof(SearchFriends), typeof(WaitingFriends));
+
+		// Garage & parts
+		Add("GarageTop", typeof(GarageTop));
+		Add("Garage", typeof(Garage));
+		Add("GarageParts", typeof(GarageParts));
+		Add("PartsList", typeof(PartsList));
+		Add("EvolutionPartsList", typeof(PartsList));
+		Add("CompositionTopScene", typeof(CompositionTopScene));
+		Add("gousei_animatic_0", T("CompositionProduction"));
+		Add("EvolutionTop", typeof(EvolutionTop));
+		Add("EvolutionProduction", typeof(EvolutionProduction));
+		Add("PartsArchive", typeof(PartsArchive));
+		Add("SoulChange", typeof(SoulChange));
+		Add("SkillSetting", typeof(SkillSetting));
+		Add("EquipmentPointMain", typeof(EquipmentPoints), typeof(ConfirmButtonHandler));
+		Add("SummonGirlMain", typeof(summonGirl));
+		Add("SummonGirlReinforcement", typeof(SummonGirlReinforcement));
+
+		// Avatar
+		Add("AvatarTop");
+		Add("AvatarDressUp", typeof(AvatarDressUp));
+		Add("AvatarPartsList", typeof(AvatarPartsList));
+		Add("AvatarReinforcementPartsList", typeof(AvatarPartsList));
+		Add("AvatarReinforcement", typeof(AvatarReinforcementTop));
+		Add("AvatarShop", typeof(AvatarShopMenu));
+
+		// Gacha & shops
+		Add("GachaTop", typeof(GachaTopManager));
+		Add("GachaAnim", typeof(GachaSceneManager));
+		Add("Gacha", typeof(GachaSceneManager));
+		Add("GachaResult", typeof(GachaResultManager));
+		Add("ItemShop", typeof(ItemShopManager));
+		Add("ExchangeBadge", typeof(ExchangeShop));
+		Add("ExchangeMedal", typeof(ExchangeShop));
+
+		// Work
+		Add("AreaRouteSelect", typeof(SelectRouteController));
+		Add("Work", typeof(Work), typeof(Work3D));
+		Add("GhostWork", typeof(Work), typeof(Work3D), typeof(WorkEventScrapDragon));
+		Add("GhostBattle", T("BattleDragonManager"));
+		Add("ScrapDragonResult", typeof(ScrapDragonResult));
+		Add("AreaClearFlash", typeof(AreaClear));
+		Add("RouteClearFlash", typeof(AreaClear));
+		Add("SideBiz", T("SideBiz"));
+
+		// Company battle, company
+		Add("BattleStatus", typeof(BattleStatusManager), typeof(BattleSettingManager), typeof(BattleLogManager));
+		Add("Battle", typeof(BattlePlayer));
+		Add("KunitoriStatus", typeof(BattleStatusController));
+		Add("LeagueRanking", typeof(LeagueRankingManager));
+		Add("LegendRanking", typeof(LegendRanking));
+		Add("CompanyData", typeof(companyData));
+		Add("CompanyChat", typeof(CompanyChat));
+		Add("CompanyRecruit", typeof(game.pages.companyRecruit.CompanySearchPanel));
+
+		// PvP
+		Add("PvP_top", typeof(pvp_top));
+		Add("PvP_list", typeof(pvp_list));
+		Add("PvP_battle", T("PvpBattle"));
+		Add("PvP_result", typeof(pvp_result));
+		Add("Pvp_event_ranking", T("PvPEventRanking"));
+		Add("PvPEventRanking", T("PvPEventRanking"));
+
+		// Photo and test tools of the Debug scene
+		Add("TruckPhotoStudio", typeof(TruckPhotoStudio));
+		Add("AvatarPhotoStudio", typeof(AvatarPhotoStudio));
+		Add("ScreenshotTest", typeof(ScreenshotTest));
+	}
+
+	// What Unity's scene files held beyond the controllers, where the code relies on it.
+	static void Arrange(string what, string scene)
+	{
+		if (what != "loaded")
+			return;
+		if (scene == "Splash")
+		{
+			// The debug button shows only when the server asks for it; Splash finds "BlackCanvas/BlackPanel" when leaving.
+			Transform splash = UnityEngine.Object.FindObjectOfType<Splash>().transform;
+			splash.Find("debugButton").gameObject.SetActive(false);
+			GameObject black = splash.Find("blackCanvas").gameObject;
+			black.name = "BlackCanvas";
+			black.SetActive(false);
+			var panel = new GameObject("BlackPanel");
+			panel.transform.SetParent(black.transform, false);
+			panel.AddComponent<BlackPanel>();
+		}
+	}
+
+	static void Add(string scene, params Type[] components)
+	{
+		var found = new List<Type>();
+		foreach (Type t in components)
+			if (t != null)
+				found.Add(t);
+		EngineHost.RegisterScene(scene, found.ToArray());
+	}
+
+	// A game class that another part of the work may not have written yet: found by simple name, else null.
+	public static Type T(string name)
+	{
+		foreach (Type t in typeof(Splash).Assembly.GetTypes())
+			if (t.Name == name)
+				return t;
+		return null;
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Which of the three character slots speaks a line.
+/// </summary>
+public enum SerifCharacterPosition
+{
+	Left,
+	Middle,
+	Right,
+}

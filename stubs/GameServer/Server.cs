@@ -1,0 +1,265 @@
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's JSON-RPC
+// calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
+// uploaded images (/img/) and answers any web page (/web/) with a small html page.
+// After a call to <method> that has a data file, data/<method>.then.json (an object of method -> body), if
+// present, replaces the bodies of those methods for later calls (e.g. execTutorial makes userExists true).
+// "{base}" in a data file stands for this server's address (image and page URLs).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+	public sealed class Server : IDisposable
+	{
+		// A blank 1x1 PNG: the images of the game's servers are not here.
+		static readonly byte[] BlankPng = Convert.FromBase64String(
+			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
+
+		readonly string dataDir;
+		readonly int requestedPort;
+		readonly Dictionary<string, string> bodies = new Dictionary<string, string>();
+		readonly Dictionary<string, object> header = new Dictionary<string, object>();
+		HttpListener listener;
+		Thread thread;
+
+		public Server(string dataDir = null, int port = 0)
+		{
+			this.dataDir = Path.GetFullPath(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
+			requestedPort = port;
+		}
+
+		public int Port { get; private set; }
+		public string BaseUrl => "http://127.0.0.1:" + Port + "/";
+		public string ApiUrl => BaseUrl + "api";
+		public string CdnUrl => BaseUrl + "cdn/";
+		public string ImgUrl => BaseUrl + "img/";
+		public string WebUrl => BaseUrl + "web/";
+		public List<(string method, string paramsJson)> Calls { get; } = new List<(string method, string paramsJson)>();
+		public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+
+		public void SetBody(string method, string bodyJson)
+		{
+			JsonNode.Parse(bodyJson);
+			lock (bodies) bodies[method] = bodyJson;
+		}
+
+		public void SetHeader(string field, object value)
+		{
+			lock (header) header[field] = value;
+		}
+
+		public void Start()
+		{
+			Port = requestedPort;
+			if (Port == 0)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+			}
+			listener = new HttpListener();
+			listener.Prefixes.Add(BaseUrl);
+			listener.Start();
+			thread = new Thread(Listen) { IsBackground = true, Name = "GameServer" };
+			thread.Start();
+		}
+
+		public void Stop()
+		{
+			if (listener == null)
+				return;
+			listener.Close();
+			listener = null;
+		}
+
+		public void Dispose()
+		{
+			Stop();
+		}
+
+		void Listen()
+		{
+			HttpListener l = listener;
+			while (l != null && l.IsListening)
+			{
+				HttpListenerContext ctx;
+				try
+				{
+					ctx = l.GetContext();
+				}
+				catch (Exception)
+				{
+					return;
+				}
+				ThreadPool.QueueUserWorkItem(_ => Handle(ctx));
+			}
+		}
+
+		void Handle(HttpListenerContext ctx)
+		{
+			try
+			{
+				string path = ctx.Request.Url.AbsolutePath.TrimStart('/');
+				string verb = ctx.Request.HttpMethod;
+				if (path == "api" || path == "api/")
+				{
+					Reply(ctx, 200, "application/json; charset=UTF-8", Encoding.UTF8.GetBytes(Rpc(ReadBody(ctx))));
+				}
+				else if (path.StartsWith("cdn/"))
+				{
+					string file = DataFile("cdn", path.Substring(4));
+					if (file != null && File.Exists(file))
+						Reply(ctx, 200, "application/octet-stream", File.ReadAllBytes(file));
+					else
+						Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+				}
+				else if (path.StartsWith("img/"))
+				{
+					string key = path.Substring(4).TrimStart('/');
+					if (verb == "POST" || verb == "PUT")
+					{
+						byte[] data = ReadBytes(ctx);
+						lock (Uploads) Uploads[key] = data;
+						Reply(ctx, 200, "application/json", Encoding.UTF8.GetBytes("{\"result\":\"ok\"}"));
+						return;
+					}
+					byte[] image;
+					lock (Uploads) Uploads.TryGetValue(key, out image);
+					string file = DataFile("img", key);
+					if (image == null && file != null && File.Exists(file))
+						image = File.ReadAllBytes(file);
+					Reply(ctx, 200, "image/png", image ?? BlankPng);
+				}
+				else if (path.StartsWith("web/") || path == "web")
+				{
+					string page = "<html><head><meta charset=\"utf-8\"><title>" + WebUtility.HtmlEncode(path) + "</title></head><body><p>"
+						+ WebUtility.HtmlEncode(path) + "</p></body></html>";
+					Reply(ctx, 200, "text/html; charset=UTF-8", Encoding.UTF8.GetBytes(page));
+				}
+				else
+				{
+					Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("not found"));
+				}
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("GameServer: " + e.Message);
+				try { Reply(ctx, 500, "text/plain", Encoding.UTF8.GetBytes(e.Message)); } catch (Exception) { }
+			}
+		}
+
+		string Rpc(string requestJson)
+		{
+			JsonNode request;
+			try
+			{
+				request = JsonNode.Parse(requestJson);
+			}
+			catch (JsonException)
+			{
+				return Error(null, -32700, "Parse error");
+			}
+			JsonNode id = request?["id"]?.DeepClone();
+			string method = (string)request?["method"];
+			JsonNode prms = request?["params"];
+			lock (Calls) Calls.Add((method, prms == null ? "null" : prms.ToJsonString()));
+			if (string.IsNullOrEmpty(method))
+				return Error(id, -32600, "Invalid Request");
+
+			string body;
+			lock (bodies) bodies.TryGetValue(method, out body);
+			string file = DataFile(null, method + ".json");
+			if (body == null && file != null && File.Exists(file))
+				body = File.ReadAllText(file).Replace("{base}", BaseUrl);
+			if (body == null)
+			{
+				Console.Error.WriteLine("GameServer: no data file for method " + method);
+				return Error(id, -32601, "Method not found: " + method);
+			}
+
+			var head = new JsonObject
+			{
+				["userId"] = "100001",
+				["userName"] = "トラッカー",
+				["apiVer"] = "1.0.0",
+				["redirectScene"] = null,
+				["redirectUrl"] = null,
+				["debug"] = false,
+				["uiData"] = new JsonArray(),
+			};
+			lock (header)
+			{
+				foreach (var pair in header)
+					head[pair.Key] = JsonSerializer.SerializeToNode(pair.Value);
+			}
+			var response = new JsonObject
+			{
+				["jsonrpc"] = "2.0",
+				["id"] = id,
+				["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
+			};
+			ApplyThen(method);
+			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+		}
+
+		// data/<method>.then.json: the bodies that later calls of other methods return once <method> was called.
+		void ApplyThen(string method)
+		{
+			string file = DataFile(null, method + ".then.json");
+			if (file == null || !File.Exists(file))
+				return;
+			foreach (var pair in JsonNode.Parse(File.ReadAllText(file).Replace("{base}", BaseUrl)).AsObject())
+				SetBody(pair.Key, pair.Value == null ? "null" : pair.Value.ToJsonString());
+		}
+
+		static string Error(JsonNode id, int code, string message)
+		{
+			var response = new JsonObject
+			{
+				["jsonrpc"] = "2.0",
+				["id"] = id,
+				["error"] = new JsonObject { ["code"] = code, ["message"] = message },
+			};
+			return response.ToJsonString();
+		}
+
+		// A file under dataDir (or dataDir/folder); null when the path would leave that folder.
+		string DataFile(string folder, string relative)
+		{
+			string root = folder == null ? dataDir : Path.Combine(dataDir, folder);
+			string full = Path.GetFullPath(Path.Combine(root, relative.TrimStart('/')));
+			return full.StartsWith(root + Path.DirectorySeparatorChar) ? full : null;
+		}
+
+		static byte[] ReadBytes(HttpListenerContext ctx)
+		{
+			using (var copy = new MemoryStream())
+			{
+				ctx.Request.InputStream.CopyTo(copy);
+				return copy.ToArray();
+			}
+		}
+
+		static string ReadBody(HttpListenerContext ctx)
+		{
+			return Encoding.UTF8.GetString(ReadBytes(ctx));
+		}
+
+		static void Reply(HttpListenerContext ctx, int status, string contentType, byte[] data)
+		{
+			ctx.Response.StatusCode = status;
+			ctx.Response.ContentType = contentType;
+			ctx.Response.ContentLength64 = data.Length;
+			ctx.Response.OutputStream.Write(data, 0, data.Length);
+			ctx.Response.OutputStream.Close();
+		}
+	}
+}

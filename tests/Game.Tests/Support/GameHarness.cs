@@ -1,0 +1,115 @@
+// Test harness (not game code): starts the game as play does (Boot), on a fresh data folder and engine, with its own
+// server stand-in, and gives the tests play's commands plus a few look-ups.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using GameServer;
+using UnityEngine;
+
+public sealed class GameHarness : IDisposable
+{
+	public Server Server { get; }
+	public Runner Runner { get; }
+	// Debug.Log lines, scene changes ("[scene] loaded X") and the runner's lines, in order.
+	public List<string> Logs { get; } = new List<string>();
+
+	readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	public GameHarness(string scene = null)
+	{
+		Server = new Server();
+		Server.Start();
+		EngineHost.Quiet = true;
+		EngineHost.Log += OnLog;
+		EngineHost.SceneChanged += OnSceneChanged;
+		Constants.isDebug = false;
+		Boot.Setup(Server, dataPath);
+		Runner = new Runner(new LineWriter(OnLog));
+		if (scene != null)
+			Boot.LoadFirstScene(scene);
+	}
+
+	public void Do(string commandLine)
+	{
+		Runner.Execute(commandLine);
+	}
+
+	public bool Until(Func<bool> done, double seconds = 20)
+	{
+		return EngineHost.RunUntil(done, 100000, seconds);
+	}
+
+	public void Frames(int n)
+	{
+		EngineHost.Frames(n);
+	}
+
+	// The first live component of type T (on an active object if there is one).
+	public T Find<T>() where T : Component
+	{
+		T inactive = null;
+		foreach (GameObject go in EngineHost.AllObjects())
+		{
+			T c = go.GetComponent<T>();
+			if (c == null)
+				continue;
+			if (go.activeInHierarchy)
+				return c;
+			inactive = inactive ?? c;
+		}
+		return inactive;
+	}
+
+	// An object by name or path, the active one first; null when there is none.
+	public GameObject Obj(string name)
+	{
+		return Runner.Find(name, false);
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Log -= OnLog;
+		EngineHost.SceneChanged -= OnSceneChanged;
+		EngineHost.Reset();
+		Server.Stop();
+		try { Directory.Delete(dataPath, true); } catch (Exception) { }
+	}
+
+	void OnLog(string line)
+	{
+		lock (Logs) Logs.Add(line);
+	}
+
+	void OnSceneChanged(string what, string scene)
+	{
+		OnLog("[scene] " + what + " " + scene);
+	}
+
+	// Hands each written line to a callback.
+	sealed class LineWriter : TextWriter
+	{
+		readonly Action<string> onLine;
+		readonly StringBuilder line = new StringBuilder();
+
+		public LineWriter(Action<string> onLine)
+		{
+			this.onLine = onLine;
+		}
+
+		public override Encoding Encoding => Encoding.UTF8;
+
+		public override void Write(char value)
+		{
+			if (value == '\n')
+			{
+				onLine(line.ToString());
+				line.Clear();
+			}
+			else if (value != '\r')
+			{
+				line.Append(value);
+			}
+		}
+	}
+}

@@ -1,0 +1,185 @@
+// Tests of the work jobs (route select, delivery run, gold event, scrap-dragon raid, side business) and the rules their
+// comments state, each driven through the game's own scenes and handlers against the server stand-in.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorkTests
+{
+	static List<string> Sent(GameHarness h, string method)
+	{
+		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
+	}
+
+	// A part of the side-business screen's own status view (the scene's root SideBiz holds it).
+	static GameObject StatusPart(string name)
+	{
+		Transform t = GameObject.Find("/SideBiz").transform.Find("sideBizStatus/" + name);
+		return t == null ? null : t.gameObject;
+	}
+
+	static bool WaitSent(GameHarness h, string method, int count = 1)
+	{
+		return h.Until(() => Sent(h, method).Count >= count);
+	}
+
+	[Fact]
+	public void RouteSelect_AreaThenRoute_SetsBothAndLoadsWork()
+	{
+		using (var h = new GameHarness("AreaRouteSelect"))
+		{
+			Assert.True(WaitSent(h, "getAreaList"));
+			h.Frames(5);
+			h.Do("call SelectRouteController SelectRouteController onSelectWork normal");
+			h.Do("call SelectRouteController SelectRouteController onSelectArea 1");
+			Assert.True(WaitSent(h, "getRouteList"));
+			Assert.Contains("\"areaId\":1", Sent(h, "getRouteList")[0]);
+
+			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Work")));
+			Assert.Contains("\"areaId\":1", Sent(h, "setArea")[0]);
+			Assert.Contains("\"routeId\":2", Sent(h, "setRoute")[0]);
+		}
+	}
+
+	[Fact]
+	public void RouteSelect_RefusedArea_SendsNoRouteAndStays()
+	{
+		// GotoRoute sets the route only after setArea succeeds, and loads the scene only when both do.
+		using (var h = new GameHarness("AreaRouteSelect"))
+		{
+			h.Server.SetBody("setArea", "{\"status\":false}");
+			Assert.True(WaitSent(h, "getAreaList"));
+			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
+			Assert.True(WaitSent(h, "setArea"));
+			h.Frames(30);
+			Assert.Empty(Sent(h, "setRoute"));
+			Assert.DoesNotContain("[scene] loaded Work", h.Logs);
+		}
+	}
+
+	[Fact]
+	public void WorkRun_SwipedTruckIsDelivered()
+	{
+		using (var h = new GameHarness("Work"))
+		{
+			Assert.True(WaitSent(h, "getWorkItemList"));
+			EnemyTruck truck = null;
+			Assert.True(h.Until(() => (truck = Object.FindObjectsOfType<EnemyTruck>()
+				.FirstOrDefault(t => t.workItem != null && t.workItem.workId == "w-0001")) != null));
+			Assert.True(WaitSent(h, "getWorkContinuous"));
+
+			var work = h.Find<Work>();
+			Assert.True(work.PreTransPort(truck));
+			work.OnBeginTransPort(truck);
+			Assert.True(WaitSent(h, "executeWorkItem"));
+			Assert.Contains("\"workId\":\"w-0001\"", Sent(h, "executeWorkItem")[0]);
+		}
+	}
+
+	[Fact]
+	public void WorkQueue_BatchesThreeAndRefusesDuplicates()
+	{
+		// Up to three deliveries share one send: the third fills the batch and starts it at once, the same
+		// truck cannot be posted twice, and a fourth goes to a new batch.
+		using (var h = new GameHarness())
+		{
+			var trucks = new List<EnemyTruck>();
+			for (int i = 0; i < 4; i++)
+			{
+				var t = new GameObject("t" + i).AddComponent<EnemyTruck>();
+				t.workItem = new WorkItem { workId = "w-" + i };
+				trucks.Add(t);
+			}
+			var manager = new WorkTaskManager();
+			var started = new List<WorkTask>();
+			WorkTask.EcecuteWorkItem onStart = task => { lock (started) started.Add(task); };
+
+			var first = manager.PostWorkItem(trucks[0], false, onStart);
+			Assert.NotNull(first);
+			Assert.Null(manager.PostWorkItem(trucks[0], false, onStart));
+			Assert.Same(first, manager.PostWorkItem(trucks[1], false, onStart));
+			Assert.Same(first, manager.PostWorkItem(trucks[2], false, onStart));
+			lock (started) Assert.Contains(first, started);
+			Assert.Equal(3, first.ItemCount);
+
+			var second = manager.PostWorkItem(trucks[3], false, onStart);
+			Assert.NotNull(second);
+			Assert.NotSame(first, second);
+		}
+	}
+
+	[Fact]
+	public void SideBiz_StartThenCollectResult()
+	{
+		using (var h = new GameHarness("SideBiz"))
+		{
+			Assert.True(WaitSent(h, "getSideBizStatus"));
+			h.Frames(5);
+			h.Do("call SideBiz SideBiz OnStartSideBiz 0");
+			Assert.True(WaitSent(h, "startSideBiz"));
+			Assert.Contains("\"sideBizType\":0", Sent(h, "startSideBiz")[0]);
+			Assert.True(h.Until(() => StatusPart("needTime").activeInHierarchy));
+			Assert.Equal("８時間", StatusPart("needTime").GetComponent<UnityEngine.UI.Text>().text);
+
+			GameObject.Find("/SideBiz").transform.Find("sideBizResultPrefab").gameObject.AddComponent<SideBizResult>();
+			h.Do("call SideBiz SideBiz ViewSideBisResult");
+			Assert.True(WaitSent(h, "resultSideBiz"));
+			Assert.True(h.Until(() => Object.FindObjectsOfType<LevelUp>().Length > 0));
+		}
+	}
+
+	[Fact]
+	public void SideBizStatus_FinishedJobOffersResultOnly()
+	{
+		// A finished job shows the result button and hides the end time, whatever endTime holds; type 2 takes one hour.
+		using (var h = new GameHarness("SideBiz"))
+		{
+			h.Server.SetBody("getSideBizStatus", "{\"sideBizStatus\":{\"sideBizType\":2,\"sideBizDescription\":\"急ぎ\",\"sideBizComplete\":true,\"endTime\":\"2024-04-01 16:00\",\"sideBizTime\":3600},\"sideBizList\":[],\"gold\":0}");
+			Assert.True(h.Until(() => StatusPart("needTime").activeInHierarchy));
+			Assert.Equal("１時間", StatusPart("needTime").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.True(StatusPart("resultButton").activeSelf);
+			Assert.False(StatusPart("endTime").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void GoldEvent_EntryCallsTheNamedStartMethodThenRouteList()
+	{
+		using (var h = new GameHarness("AreaRouteSelect"))
+		{
+			Assert.True(WaitSent(h, "getAreaList"));
+			h.Frames(5);
+			h.Do("call SelectRouteController SelectRouteController onSelectWork eventGold");
+			Assert.True(WaitSent(h, "getGoldRouteList"));
+			lock (h.Server.Calls)
+			{
+				var methods = h.Server.Calls.Select(c => c.method).ToList();
+				Assert.True(methods.IndexOf("setGoldEventInit") >= 0 && methods.IndexOf("setGoldEventInit") < methods.IndexOf("getGoldRouteList"));
+			}
+		}
+	}
+
+	[Fact]
+	public void ScrapDragon_BattleAttackSendsGaugeAndStarAttackNeedsTheFlag()
+	{
+		using (var h = new GameHarness("GhostBattle"))
+		{
+			Assert.True(WaitSent(h, "getDragonInfo"));
+			h.Frames(5);
+			h.Do("call BattleDragonManager BattleDragonManager ExecuteAttack 1");
+			Assert.True(WaitSent(h, "executeDragonAttack"));
+			var sent = Sent(h, "executeDragonAttack")[0];
+			Assert.Contains("\"ex_type\":1", sent);
+			Assert.Contains("\"atk_gauge\":40", sent);
+			Assert.Contains("\"ichiban_atk\":false", sent);
+
+			// Without the star flag from the last status, the gauge button shows the server's message and sends nothing.
+			h.Frames(10);
+			h.Find<StarAttackGauge>().OnClickAttackButton();
+			h.Frames(10);
+			Assert.Single(Sent(h, "executeDragonAttack"));
+		}
+	}
+}
