@@ -24,6 +24,12 @@ public static class Boot
 		if (PlayerPrefs.GetString(Constants.PlayerPrefsKeys.DeviceIDDebugKey, "") == "")
 			PlayerPrefs.SetString(Constants.PlayerPrefsKeys.DeviceIDDebugKey, Guid.NewGuid().ToString("N"));
 		PlayerPrefs.Save();
+		// As at a process start: no addresses typed into the Debug panel yet, debug mode off.
+		Constants.Urls.APIUrl = null;
+		Constants.Urls.CDNUrl = null;
+		Constants.Urls.UsrImgSvr = null;
+		Constants.Urls.WebUrl = null;
+		Constants.isDebug = false;
 
 		CreatePersistentObjects();
 		ScenarioAssets.Wire();

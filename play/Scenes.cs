@@ -91,7 +91,7 @@ public static class Scenes
 		// PvP
 		Add("PvP_top", typeof(pvp_top));
 		Add("PvP_list", typeof(pvp_list));
-		Add("PvP_battle", T("PvpBattle"));
+		Add("PvP_battle", typeof(pvp_battle));
 		Add("PvP_result", typeof(pvp_result));
 		Add("Pvp_event_ranking", T("PvPEventRanking"));
 		Add("PvPEventRanking", T("PvPEventRanking"));
@@ -117,6 +117,7 @@ public static class Scenes
 			black.SetActive(false);
 			var panel = new GameObject("BlackPanel");
 			panel.transform.SetParent(black.transform, false);
+			panel.AddComponent<UnityEngine.UI.Image>();
 			panel.AddComponent<BlackPanel>();
 		}
 	}

@@ -19,6 +19,17 @@ public class WorkTests
 		return t == null ? null : t.gameObject;
 	}
 
+	// The stand-in's prefab fields are blank objects; give the work scene's truck prefabs their truck component,
+	// as the game's prefabs carry it.
+	static Work WorkWithTruckPrefabs(GameHarness h)
+	{
+		var work = h.Find<Work>();
+		foreach (Transform child in work.transform)
+			if (child.name.Contains("TruckPrefab") && child.GetComponent<EnemyTruck>() == null)
+				child.gameObject.AddComponent<EnemyTruck>();
+		return work;
+	}
+
 	static bool WaitSent(GameHarness h, string method, int count = 1)
 	{
 		return h.Until(() => Sent(h, method).Count >= count);
@@ -64,17 +75,45 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("Work"))
 		{
+			// A delivery that levels the player up shows the level-up popup.
+			h.Server.SetBody("executeWorkItem", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "executeWorkItem.json"))
+				.Replace("\"levelUpFlag\": false", "\"levelUpFlag\": true").Replace("\"lvupPresent\": null", "\"lvupPresent\": {\"equipPoint\": 2, \"message\": \"装備ポイント獲得\"}"));
+			var work = WorkWithTruckPrefabs(h);
 			Assert.True(WaitSent(h, "getWorkItemList"));
 			EnemyTruck truck = null;
 			Assert.True(h.Until(() => (truck = Object.FindObjectsOfType<EnemyTruck>()
 				.FirstOrDefault(t => t.workItem != null && t.workItem.workId == "w-0001")) != null));
 			Assert.True(WaitSent(h, "getWorkContinuous"));
 
-			var work = h.Find<Work>();
 			Assert.True(work.PreTransPort(truck));
 			work.OnBeginTransPort(truck);
 			Assert.True(WaitSent(h, "executeWorkItem"));
 			Assert.Contains("\"workId\":\"w-0001\"", Sent(h, "executeWorkItem")[0]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<LevelUp>().Length > 0));
+		}
+	}
+
+	[Fact]
+	public void WorkRun_ThreeSameColoursOfferTheBonusSwipe()
+	{
+		// Three lane trucks of one colour lock the lanes and offer a bonus chance; its swipe sends all three at once.
+		using (var h = new GameHarness())
+		{
+			string truck(string id) => "{\"workId\":\"" + id + "\",\"workType\":1,\"name\":\"\",\"level\":1,\"exp\":1,\"dm\":1,\"color\":2,\"success\":1}";
+			h.Server.SetBody("getWorkItemList", "{\"workItemList\":{\"left\":" + truck("b-1") + ",\"center\":" + truck("b-2") + ",\"right\":" + truck("b-3")
+				+ ",\"other\":[]},\"madonnaList\":[],\"bossStatus\":3,\"workCountMax\":12,\"workWaitMinute\":5,\"routeInfo\":{\"routeName\":\"駅前通り\",\"areaId\":1,\"routeId\":1}}");
+			h.Do("scene Work");
+			WorkWithTruckPrefabs(h).transform.Find("bonusChancePrefab").gameObject.AddComponent<BonusChance>();
+			BonusChance chance = null;
+			Assert.True(h.Until(() => (chance = Object.FindObjectsOfType<BonusChance>().FirstOrDefault(b => b.onSwipeEnd != null)) != null));
+			Assert.All(Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null && t.workItem.workId.StartsWith("b-")), t => Assert.False(t.IsTransportable));
+
+			var lanes = Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null).OrderBy(t => t.workItem.workId).ToArray();
+			chance.onSwipeEnd(lanes[0], lanes[1], lanes[2]);
+			Assert.True(WaitSent(h, "executeBonusItem"));
+			var sent = Sent(h, "executeBonusItem")[0];
+			Assert.Contains("\"workId1\":\"b-1\"", sent);
+			Assert.Contains("\"workId3\":\"b-3\"", sent);
 		}
 	}
 
@@ -162,10 +201,46 @@ public class WorkTests
 	}
 
 	[Fact]
-	public void ScrapDragon_BattleAttackSendsGaugeAndStarAttackNeedsTheFlag()
+	public void GoldEvent_WorkPollsEventInfoAndLocksASentRelief()
 	{
-		using (var h = new GameHarness("GhostBattle"))
+		// Area 1001 is the gold event: the work scene polls its event info, and a relief already sent cannot be sent again.
+		using (var h = new GameHarness())
 		{
+			string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+			h.Server.SetBody("getWorkItemList", list.Replace("\"areaId\": 1,\n\t\t\"routeId\": 1\n\t}", "\"areaId\": 1001,\n\t\t\"routeId\": 1\n\t}"));
+			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getGoldEventWorkInfo.json"));
+			h.Server.SetBody("getGoldEventWorkInfo", info.Replace("\"isAlreadyRelief\": false", "\"isAlreadyRelief\": true"));
+			h.Do("scene Work");
+			WorkWithTruckPrefabs(h);
+			Assert.True(WaitSent(h, "getGoldEventWorkInfo"));
+			var relief = h.Find<WorkEventReriefButton>();
+			var button = relief.transform.Find("reriefButotn").GetComponent<UnityEngine.UI.Button>();
+			Assert.True(h.Until(() => !button.enabled));
+			Assert.True(relief.transform.Find("sentText").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ScrapDragon_JoinFromTheEventMapThenAttack()
+	{
+		using (var h = new GameHarness())
+		{
+			string areas = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getAreaList.json"));
+			h.Server.SetBody("getAreaList", areas.Replace("\"areaId\": 1001", "\"areaId\": 2001").Replace("setGoldEventInit", "setDragonEventInit"));
+			h.Do("scene AreaRouteSelect");
+			Assert.True(WaitSent(h, "getAreaList"));
+			h.Frames(5);
+			h.Do("call SelectRouteController SelectRouteController onSelectWork scrapDragon");
+			Assert.True(WaitSent(h, "getDragonRouteList"));
+			Assert.Contains("setDragonEventInit", h.Server.Calls.Select(c => c.method));
+			h.Frames(5);
+
+			// Not yet joined: the player is registered for the fight first, and the battle loads on the reply.
+			h.Do("call scrapDragonEventRouteMap ScrapDragonEventRouteMap onGotoBossBattle");
+			Assert.True(WaitSent(h, "setUserToDragonBattle"));
+			Assert.Contains("\"appearId\":7", Sent(h, "setUserToDragonBattle")[0]);
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostBattle")));
+
 			Assert.True(WaitSent(h, "getDragonInfo"));
 			h.Frames(5);
 			h.Do("call BattleDragonManager BattleDragonManager ExecuteAttack 1");

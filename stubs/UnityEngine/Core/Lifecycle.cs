@@ -39,6 +39,7 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (rt != null && !rt.IsAbstract && go.GetComponent(rt) == null) AddComponent(go, rt, placeholderDepth, placeholders);
+			if (placeholders && typeof(MonoBehaviour).IsAssignableFrom(type)) Placeholders.AddAnimatorIfUsed(go, type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(go, c);
 			if (placeholders) Placeholders.Fill(c, placeholderDepth);

@@ -84,7 +84,7 @@ namespace UnityEngine
 		}
 
 		// The game's MonoBehaviour of that simple name, from any loaded assembly but the engine's.
-		private static Type ScriptType(string name)
+		internal static Type ScriptType(string name)
 		{
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies();
 			if (s_Scripts == null || s_ScannedAssemblies != assemblies.Length)
@@ -102,7 +102,11 @@ namespace UnityEngine
 							s_Scripts[t.Name] = t;
 				}
 			}
-			return s_Scripts.TryGetValue(name, out var type) ? type : null;
+			if (string.IsNullOrEmpty(name)) return null;
+			if (s_Scripts.TryGetValue(name, out var type)) return type;
+			foreach (var pair in s_Scripts)
+				if (string.Equals(pair.Key, name, StringComparison.OrdinalIgnoreCase)) return pair.Value;
+			return null;
 		}
 	}
 }

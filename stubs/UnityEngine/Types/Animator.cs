@@ -101,7 +101,8 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { bools = new Dictionary<string, bool>(bools) { [name] = value }; }
 		public void SetFloat(string name, float value) { floats = new Dictionary<string, float>(floats) { [name] = value }; }
-		public void SetTrigger(string name) { triggers = new HashSet<string>(triggers) { name }; }
+		// With no controller graph here, a trigger moves straight to the state of the same name.
+		public void SetTrigger(string name) { triggers = new HashSet<string>(triggers) { name }; Play(name); }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
@@ -155,7 +156,7 @@ namespace UnityEngine
 			{
 				Restart();
 			}
-			else if (lastSample >= 0 && !stopped && now > lastSample)
+			else if (lastSample >= 0 && !stopped && now > lastSample && stateName != EntryState)
 			{
 				stateTime += (now - lastSample) * speedValue;
 			}

@@ -23,7 +23,6 @@ public sealed class GameHarness : IDisposable
 		EngineHost.Quiet = true;
 		EngineHost.Log += OnLog;
 		EngineHost.SceneChanged += OnSceneChanged;
-		Constants.isDebug = false;
 		Boot.Setup(Server, dataPath);
 		Runner = new Runner(new LineWriter(OnLog));
 		if (scene != null)

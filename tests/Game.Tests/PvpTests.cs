@@ -1,0 +1,262 @@
+// Tests of the duel jobs (lobby, opponent list, battle, result, event ranking) and the rules their comments state, each
+// driven through the game's own scenes and handlers against the server stand-in.
+using System.Collections.Generic;
+using System.Linq;
+using game.common;
+using game.common.delivery;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class PvpTests
+{
+	static List<string> Sent(GameHarness h, string method)
+	{
+		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
+	}
+
+	static bool WaitSent(GameHarness h, string method, int count = 1)
+	{
+		return h.Until(() => Sent(h, method).Count >= count);
+	}
+
+	static bool Loaded(GameHarness h, string scene)
+	{
+		return h.Until(() => h.Logs.Contains("[scene] loaded " + scene));
+	}
+
+	static string TextOf(GameObject root, string path)
+	{
+		return root.transform.Find(path).GetComponent<Text>().text;
+	}
+
+	// A data file's body with some of its values replaced (pairs of old, new).
+	static string DataWith(GameHarness h, string method, params string[] pairs)
+	{
+		string body = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", method + ".json")).Replace("{base}", h.Server.BaseUrl);
+		for (int i = 0; i < pairs.Length; i += 2)
+			body = body.Replace(pairs[i], pairs[i + 1]);
+		return body;
+	}
+
+	// What the scene's prefab field holds: the window (or row) component on the placeholder.
+	static void Prefab<T>(string path) where T : Component
+	{
+		GameObject.Find(path).AddComponent<T>();
+	}
+
+	[Fact]
+	public void Top_ShowsRecordAndFreeDuels_ThenOpensList()
+	{
+		using (var h = new GameHarness("PvP_top"))
+		{
+			Assert.True(WaitSent(h, "getPvpTopInfo"));
+			GameObject top = GameObject.Find("/pvp_top");
+			Assert.True(h.Until(() => TextOf(top, "winLoseCount") == "7勝3敗"));
+			// Free duels take priority on screen over the ticket count.
+			Assert.Equal("無料タイマン<color=red>あと2回</color>", TextOf(top, "userTicketText"));
+			Assert.True(top.transform.Find("normalPvpFrame").gameObject.activeSelf);
+			Assert.Equal(-1, ISingleton<Depot>.instance().get("PvpResult", false).get("appearID").obtain<int>());
+
+			h.Do("call /pvp_top pvp_top onPvpButton");
+			Assert.True(Loaded(h, "PvP_list"));
+			Assert.Empty(Sent(h, "confPvpBattle"));
+		}
+	}
+
+	[Fact]
+	public void Top_ExistingDuel_ShowsTicketsAndConfirmsBeforeBattle()
+	{
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("getPvpTopInfo", DataWith(h, "getPvpTopInfo", "\"freePvp\": 2", "\"freePvp\": 0", "\"isExistPvp\": false", "\"isExistPvp\": true", "\"vsUserName\": \"\"", "\"vsUserName\": \"峠の龍\"", "\"appearId\": 0", "\"appearId\": 77"));
+			h.Do("scene PvP_top");
+			Assert.True(WaitSent(h, "getPvpTopInfo"));
+			GameObject top = GameObject.Find("/pvp_top");
+			Assert.True(h.Until(() => TextOf(top, "existPvpText") != ""));
+			Assert.Equal("所持タイマンチケット3枚", TextOf(top, "userTicketText"));
+			// Not joined yet: the "challenged" line replaces the "in a duel" line.
+			Assert.Equal("峠の龍にタイマンを挑まれています！", TextOf(top, "existPvpText"));
+
+			h.Do("call /pvp_top pvp_top onPvpButton");
+			Assert.True(WaitSent(h, "confPvpBattle"));
+			Assert.Contains("\"appearId\":77", Sent(h, "confPvpBattle")[0]);
+			Assert.True(Loaded(h, "PvP_battle"));
+		}
+	}
+
+	[Fact]
+	public void List_ChallengeWithFreeDuel_CostsNoTicketAndStartsTheDuel()
+	{
+		using (var h = new GameHarness("PvP_list"))
+		{
+			Prefab<PvpUserPanelNode>("/pvp_list/userPanelView/nodePrefab");
+			Prefab<PvpUserConfirmationWindow>("/pvp_list/pvpConfirmationWindowPrefab");
+			Assert.True(WaitSent(h, "getPvpList"));
+			PvpUserPanelNode node = null;
+			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
+			h.Frames(10);
+			node.onPvpBattleButtonPressed();
+			var window = Object.FindObjectsOfType<PvpUserConfirmationWindow>().Single(w => w.name != "pvpConfirmationWindowPrefab");
+			// Free duels are used before tickets.
+			Assert.Equal("タイマンチケット0枚消費", TextOf(window.gameObject, "costPvpTicketText"));
+
+			window.onPvpBattleButtonPressed();
+			Assert.True(Loaded(h, "PvP_battle"));
+			Assert.True(WaitSent(h, "getPvpBattleInfo"));
+			Assert.Contains("\"userId\":\"200001\"", Sent(h, "preAddPvpBattle")[0]);
+			Assert.Contains("\"userId\":\"200001\"", Sent(h, "addPvpBattle")[0]);
+		}
+	}
+
+	[Fact]
+	public void List_NoTicketLeft_OffersOnlyTheShop()
+	{
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("getPvpList", DataWith(h, "getPvpList", "\"pvpTicket\": 3", "\"pvpTicket\": 0", "\"freePvp\": 2", "\"freePvp\": 0"));
+			h.Do("scene PvP_list");
+			Prefab<PvpUserPanelNode>("/pvp_list/userPanelView/nodePrefab");
+			Prefab<PvpUserConfirmationWindow>("/pvp_list/pvpConfirmationWindowPrefab");
+			PvpUserPanelNode node = null;
+			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
+			h.Frames(10);
+			node.onPvpBattleButtonPressed();
+			var window = Object.FindObjectsOfType<PvpUserConfirmationWindow>().Single(w => w.name != "pvpConfirmationWindowPrefab");
+			Assert.Equal("タイマンチケット不足", TextOf(window.gameObject, "titleText"));
+			Assert.False(window.transform.Find("pvpBattleButton").gameObject.activeSelf);
+			Assert.True(window.transform.Find("shopButton").gameObject.activeSelf);
+
+			window.onShopButtonPressed();
+			Assert.True(Loaded(h, "ItemShop"));
+			Assert.Empty(Sent(h, "addPvpBattle"));
+		}
+	}
+
+	[Fact]
+	public void Battle_AttackToKnockOut_OpensTheNewResult()
+	{
+		using (var h = new GameHarness("PvP_battle"))
+		{
+			Assert.True(WaitSent(h, "getPvpBattleInfo"));
+			// Resuming: no rival was passed, so no challenge is sent.
+			Assert.Empty(Sent(h, "addPvpBattle"));
+			GameObject battle = GameObject.Find("/pvp_battle");
+			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "900/900"));
+
+			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
+			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "600/900"));
+			Assert.Equal("4/5", TextOf(battle, "pvpGutsText"));
+			Assert.True(battle.transform.Find("surrenderButton").gameObject.activeSelf);
+
+			h.Server.SetBody("executePvpAttack", "{\"status\":true,\"pvp_guts\":3,\"damage\":700,\"isEndPvp\":true}");
+			h.Do("call /pvp_battle pvp_battle onAttackButton 1");
+			Assert.True(Loaded(h, "PvP_result"));
+			Assert.Contains("\"exType\":1", Sent(h, "executePvpAttack")[1]);
+			Assert.True(WaitSent(h, "getPvpResult"));
+			Assert.Contains("\"type\":\"new\"", Sent(h, "getPvpResult")[0]);
+		}
+	}
+
+	[Fact]
+	public void Battle_NoGuts_OpensShortageDialogAndRefusedChallengeStartsNothing()
+	{
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("getPvpBattleInfo", DataWith(h, "getPvpBattleInfo", "\"pvp_guts\": 5", "\"pvp_guts\": 0"));
+			h.Do("scene PvP_battle");
+			Prefab<PvpTransitionWindow>("/pvp_battle/transitionWindowPrefab");
+			Assert.True(WaitSent(h, "getPvpBattleInfo"));
+			h.Frames(5);
+			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
+			h.Frames(5);
+			Assert.Empty(Sent(h, "executePvpAttack"));
+			Assert.Contains(Object.FindObjectsOfType<PvpTransitionWindow>(), w => w.name != "transitionWindowPrefab");
+
+			// A challenge the server refuses shows its reason and fetches no battle.
+			h.Server.SetBody("addPvpBattle", "{\"status\":false,\"appearId\":0,\"msg\":\"ガッツが足りません\"}");
+			var parcels = new Parcels();
+			parcels.add(Parcel.create("pvpRivalUserId", "200002"));
+			ISingleton<Depot>.instance().add("PvpBattle", parcels);
+			h.Do("scene PvP_battle");
+			Assert.True(WaitSent(h, "addPvpBattle"));
+			GameObject battle = GameObject.Find("/pvp_battle");
+			Assert.True(h.Until(() => TextOf(battle, "messageText") == "ガッツが足りません"));
+			h.Frames(10);
+			Assert.Single(Sent(h, "getPvpBattleInfo"));
+		}
+	}
+
+	[Fact]
+	public void Result_FromHistory_ShowsStaticResultAndPagesTheLog()
+	{
+		using (var h = new GameHarness())
+		{
+			var parcels = new Parcels();
+			parcels.add(Parcel.create("appearID", 501));
+			parcels.add(Parcel.create("backSceneName", "PvP_list"));
+			ISingleton<Depot>.instance().add("PvpResult", parcels);
+			h.Server.SetBody("getPvpBattleLog", DataWith(h, "getPvpBattleLog", "\"maxLines\": 2", "\"maxLines\": 15"));
+			h.Do("scene PvP_result");
+			Prefab<PvpHistoryWindow>("/pvp_result/historyWindowPrefab");
+			Assert.True(WaitSent(h, "getPvpResult"));
+			Assert.Contains("\"type\":\"history\"", Sent(h, "getPvpResult")[0]);
+			Assert.Contains("\"appearId\":501", Sent(h, "getPvpResult")[0]);
+			GameObject result = GameObject.Find("/pvp_result");
+			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350"));
+			Assert.True(result.transform.Find("winImage").gameObject.activeSelf);
+			Assert.False(result.transform.Find("loseImage").gameObject.activeSelf);
+
+			h.Do("call /pvp_result pvp_result onHistoryButtonPressed");
+			Assert.True(WaitSent(h, "getPvpBattleLog"));
+			Assert.Contains("\"perPage\":10", Sent(h, "getPvpBattleLog")[0]);
+			Assert.Contains("\"appearId\":501", Sent(h, "getPvpBattleLog")[0]);
+			PvpHistoryWindow window = null;
+			Assert.True(h.Until(() => (window = Object.FindObjectsOfType<PvpHistoryWindow>().FirstOrDefault(w => w.name != "historyWindowPrefab")) != null
+				&& window.transform.Find("moreButton").gameObject.activeSelf));
+			// More lines on the server than returned: the "more" button asks for the whole enlarged range.
+			window.onMoreButtonPressed();
+			Assert.True(WaitSent(h, "getPvpBattleLog", 2));
+			Assert.Contains("\"perPage\":20", Sent(h, "getPvpBattleLog")[1]);
+			Assert.Contains("\"offsetId\":0", Sent(h, "getPvpBattleLog")[1]);
+		}
+	}
+
+	[Fact]
+	public void Result_New_CountsUpFromTheTotalBeforeTheDuel()
+	{
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1"));
+			h.Do("scene PvP_result");
+			Assert.True(WaitSent(h, "getPvpResult"));
+			Assert.Contains("\"type\":\"new\"", Sent(h, "getPvpResult")[0]);
+			GameObject result = GameObject.Find("/pvp_result");
+			Assert.True(h.Until(() => TextOf(result, "taimanExpText") == "+50獲得"));
+			// Total 350 with 50 gained starts the count-up at 300; a hidden opponent total shows masked.
+			Assert.Equal("300", TextOf(result, "totalTaimanExpText"));
+			Assert.Equal("????", TextOf(result, "totalPowerOpponentText"));
+		}
+	}
+
+	[Fact]
+	public void EventRanking_ListsTopAndNearby_AndOpensALicense()
+	{
+		using (var h = new GameHarness("Pvp_event_ranking"))
+		{
+			Prefab<PvPEventRankingItem>("/PvPEventRanking/itemPrefab");
+			Assert.True(WaitSent(h, "getPvpEventRankListUserTop"));
+			Assert.Contains("\"pageNo\":1", Sent(h, "getPvpEventRankListUserTop")[0]);
+			Assert.True(h.Until(() => GameObject.Find("/PvPEventRanking").transform.Find("topRankingContainer").childCount == 2));
+
+			h.Do("call /PvPEventRanking PvPEventRanking OnClickUserTab");
+			Assert.True(WaitSent(h, "getPvpEventRankListUser"));
+			Transform nearby = GameObject.Find("/PvPEventRanking").transform.Find("userRankingContainer");
+			Assert.True(h.Until(() => nearby.childCount == 2));
+			Assert.Equal("42位", nearby.GetChild(1).Find("rankingText").GetComponent<Text>().text);
+
+			nearby.GetChild(1).GetComponent<PvPEventRankingItem>().OnClickAvatar();
+			Assert.True(Loaded(h, "License"));
+		}
+	}
+}
