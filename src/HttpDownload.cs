@@ -28,54 +28,28 @@ public static class HttpDownload {
 			onNotModified();
 			yield break;
 		}
-		if (!string.IsNullOrEmpty(www.error) || (status != 0 && status != 200)) {
+		if (status != 200) {
 			Debug.LogWarning("HttpDownload: " + url + " failed: " + www.error);
 			onError();
 			yield break;
 		}
 
-		onSuccess(www.bytes, getLastModified(www));
-	}
-
-	private static string getHeader(WWW www, string name) {
-		Dictionary<string, string> headers = www.responseHeaders;
-		if (headers == null) {
-			return null;
-		}
-		foreach (KeyValuePair<string, string> header in headers) {
-			if (string.Equals(header.Key, name, StringComparison.OrdinalIgnoreCase)) {
-				return header.Value;
-			}
-		}
-		return null;
+		// The file is stamped with the time it was fetched, which the cache ages from.
+		onSuccess(www.bytes, DateTime.Now);
 	}
 
 	/// <summary>
-	/// The status code from the status line ("HTTP/1.1 304 Not Modified"), or 0 when there is none.
+	/// The status code of a failed request ("304 Not Modified" gives 304), 200 for a successful one.
 	/// </summary>
 	private static int getStatusCode(WWW www) {
-		string statusLine = getHeader(www, "STATUS");
-		if (string.IsNullOrEmpty(statusLine)) {
-			// Without a status line the error text still tells a 304 apart.
-			return (www.error != null && www.error.StartsWith("304")) ? 304 : 0;
+		if (string.IsNullOrEmpty(www.error)) {
+			return 200;
 		}
-		string[] parts = statusLine.Split(' ');
+		string[] parts = www.error.Split(' ');
 		int code;
-		if (parts.Length > 1 && int.TryParse(parts[1], out code)) {
+		if (int.TryParse(parts[0], out code)) {
 			return code;
 		}
 		return 0;
-	}
-
-	/// <summary>
-	/// The server's Last-Modified time in local time; now when the server sends none.
-	/// </summary>
-	private static DateTime getLastModified(WWW www) {
-		string value = getHeader(www, "LAST-MODIFIED");
-		DateTime lastModified;
-		if (!string.IsNullOrEmpty(value) && DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal, out lastModified)) {
-			return DateTime.SpecifyKind(lastModified, DateTimeKind.Utc).ToLocalTime();
-		}
-		return DateTime.Now;
 	}
 }

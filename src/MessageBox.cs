@@ -102,7 +102,8 @@ public class MessageBox : MonoBehaviour {
 	}
 
 	void Update() {
-		if (useBackKey && Input.GetKeyDown(KeyCode.Escape)) {
+		// The device's back key comes in as the "Cancel" button.
+		if (useBackKey && Input.GetButtonDown("Cancel")) {
 			// The back key answers like the negative button when there is one.
 			if (enableNegativeButton) {
 				onNegativeButtonPressed();
