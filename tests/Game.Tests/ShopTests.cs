@@ -41,12 +41,13 @@ public class ShopTests
 		return true;
 	}
 
-	// The stand-in's prefab fields are blank objects; give them the component the game's prefab carries.
+	// A prefab field whose name does not name its script is a blank prefab in the stand-in; give it the component the
+	// game's prefab carries.
 	static void Give<T>(Component owner, string field) where T : Component
 	{
-		Transform t = owner.transform.Find(field);
-		if (t.GetComponent<T>() == null)
-			t.gameObject.AddComponent<T>();
+		var prefab = (GameObject)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		if (prefab.GetComponent<T>() == null)
+			prefab.AddComponent<T>();
 	}
 
 	// The first active T made from the prefab field (not the blank prefab object itself).
@@ -78,7 +79,6 @@ public class ShopTests
 		if (listBody != null)
 			h.Server.SetBody("getGachaList", listBody);
 		var top = h.Find<GachaTopManager>();
-		Give<GachaItem>(top, "gachaItemPrefab");
 		Give<GachaAutoSellConfigWindow>(top, "autoSellConfigWindowPrefab");
 		Give<LoadingPanel>(top, "controllObjectPrefab");
 		Transform data = top.transform.Find("gachaDataObject");
@@ -301,9 +301,6 @@ public class ShopTests
 		{
 			h.Frames(1);
 			var shop = h.Find<ExchangeShop>();
-			Give<ExchangeItem>(shop, "exchangeItemPrefab");
-			Give<ExchangeParts>(shop, "exchangePartsPrefab");
-			Give<ExchangeWindow>(shop, "exchangeWindowPrefab");
 			ExchangeItem item = null;
 			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<ExchangeItem>())
 				.FirstOrDefault(c => c != null && c.transform.parent != null && c.transform.parent.name == "exchangeItemParent")) != null));

@@ -1,7 +1,9 @@
 // Tests of the work jobs (route select, delivery run, gold event, scrap-dragon raid, side business) and the rules their
 // comments state, each driven through the game's own scenes and handlers against the server stand-in.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,15 +17,62 @@ public class WorkTests
 	// A part of the side-business screen's own status view (the scene's root SideBiz holds it).
 	static GameObject StatusPart(string name)
 	{
-		Transform t = GameObject.Find("/SideBiz").transform.Find("sideBizStatus/" + name);
+		GameObject root = GameObject.Find("/SideBiz");
+		Transform t = root == null ? null : root.transform.Find("sideBizStatus/" + name);
 		return t == null ? null : t.gameObject;
+	}
+
+	static string StatusText(string name)
+	{
+		GameObject part = StatusPart(name);
+		return part == null ? null : part.GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	// The stand-in leaves serialized arrays empty; a scene's inspector fills them. Give each empty array under the
+	// root `count` blank entries (components on new child objects), a few levels deep.
+	static void FillArrays(GameObject root, int count)
+	{
+		var done = new HashSet<Component>();
+		for (int round = 0; round < 3; round++)
+			foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
+			{
+				if (!done.Add(c))
+					continue;
+				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						Type et = f.FieldType.GetElementType();
+						if (!f.FieldType.IsArray || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || (f.GetValue(c) as Array)?.Length > 0)
+							continue;
+						Array a = Array.CreateInstance(et, count);
+						for (int i = 0; i < count; i++)
+						{
+							if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
+							{
+								var go = new GameObject(f.Name + i);
+								go.transform.SetParent(c.transform, false);
+								a.SetValue(et == typeof(GameObject) ? go : (object)go.AddComponent(et), i);
+							}
+							else if (!et.IsValueType && et.GetConstructor(Type.EmptyTypes) != null)
+								a.SetValue(Activator.CreateInstance(et), i);
+						}
+						f.SetValue(c, a);
+					}
+			}
+	}
+
+	static T Loaded<T>(GameHarness h) where T : Component
+	{
+		T c = null;
+		Assert.True(h.Until(() => (c = h.Find<T>()) != null));
+		return c;
 	}
 
 	// The stand-in's prefab fields are blank objects; give the work scene's truck prefabs their truck component,
 	// as the game's prefabs carry it.
 	static Work WorkWithTruckPrefabs(GameHarness h)
 	{
-		var work = h.Find<Work>();
+		var work = Loaded<Work>(h);
 		foreach (Transform child in work.transform)
 			if (child.name.Contains("TruckPrefab") && child.GetComponent<EnemyTruck>() == null)
 				child.gameObject.AddComponent<EnemyTruck>();
@@ -40,6 +89,7 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
+			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
 			h.Frames(5);
 			h.Do("call SelectRouteController SelectRouteController onSelectWork normal");
@@ -61,6 +111,7 @@ public class WorkTests
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
 			h.Server.SetBody("setArea", "{\"status\":false}");
+			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
 			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
 			Assert.True(WaitSent(h, "setArea"));
@@ -159,10 +210,9 @@ public class WorkTests
 			h.Do("call SideBiz SideBiz OnStartSideBiz 0");
 			Assert.True(WaitSent(h, "startSideBiz"));
 			Assert.Contains("\"sideBizType\":0", Sent(h, "startSideBiz")[0]);
-			Assert.True(h.Until(() => StatusPart("needTime").activeInHierarchy));
-			Assert.Equal("８時間", StatusPart("needTime").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.True(h.Until(() => StatusText("needTime") == "８時間"));
 
-			GameObject.Find("/SideBiz").transform.Find("sideBizResultPrefab").gameObject.AddComponent<SideBizResult>();
+			Loaded<SideBiz>(h).transform.Find("sideBizResultPrefab").gameObject.AddComponent<SideBizResult>();
 			h.Do("call SideBiz SideBiz ViewSideBisResult");
 			Assert.True(WaitSent(h, "resultSideBiz"));
 			Assert.True(h.Until(() => Object.FindObjectsOfType<LevelUp>().Length > 0));
@@ -176,8 +226,7 @@ public class WorkTests
 		using (var h = new GameHarness("SideBiz"))
 		{
 			h.Server.SetBody("getSideBizStatus", "{\"sideBizStatus\":{\"sideBizType\":2,\"sideBizDescription\":\"急ぎ\",\"sideBizComplete\":true,\"endTime\":\"2024-04-01 16:00\",\"sideBizTime\":3600},\"sideBizList\":[],\"gold\":0}");
-			Assert.True(h.Until(() => StatusPart("needTime").activeInHierarchy));
-			Assert.Equal("１時間", StatusPart("needTime").GetComponent<UnityEngine.UI.Text>().text);
+			Assert.True(h.Until(() => StatusText("needTime") == "１時間"));
 			Assert.True(StatusPart("resultButton").activeSelf);
 			Assert.False(StatusPart("endTime").activeSelf);
 		}
@@ -188,6 +237,7 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
+			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
 			h.Frames(5);
 			h.Do("call SelectRouteController SelectRouteController onSelectWork eventGold");
@@ -228,6 +278,7 @@ public class WorkTests
 			string areas = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getAreaList.json"));
 			h.Server.SetBody("getAreaList", areas.Replace("\"areaId\": 1001", "\"areaId\": 2001").Replace("setGoldEventInit", "setDragonEventInit"));
 			h.Do("scene AreaRouteSelect");
+			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
 			h.Frames(5);
 			h.Do("call SelectRouteController SelectRouteController onSelectWork scrapDragon");

@@ -10,6 +10,10 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public int cullingMask { get; set; } = -1;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public RenderTexture targetTexture { get; set; }
+
+		// Draws nothing: the target keeps its blank pixels.
+		public void Render() { }
 
 		public static Camera main
 		{

@@ -20,11 +20,14 @@ namespace UnityEngine
 		{
 			if (source == null) return;
 			name = source.name;
+			shader = source.shader;
 			colors = source.colors;
 			floats = source.floats;
 			textures = source.textures;
 			offsets = source.offsets;
 		}
+
+		public Shader shader { get; set; }
 
 		public Vector2 mainTextureOffset
 		{

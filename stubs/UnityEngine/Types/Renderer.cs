@@ -32,6 +32,14 @@ namespace UnityEngine
 			set { shared = value; materialOwner = this; }
 		}
 
+		public Material[] sharedMaterials
+		{
+			get { return new[] { sharedMaterial }; }
+			set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
+		}
+
+		public Transform probeAnchor { get; set; }
+
 		public string sortingLayerName { get; set; } = "Default";
 		public int sortingOrder { get; set; }
 	}
