@@ -1,7 +1,6 @@
 // The start's set-up, shared by play and the tests: the data folder, a fresh engine, the scene table, the player
 // settings that point Constants.Urls at the server stand-in, and the persistent objects the first scene holds.
 using System;
-using System.Reflection;
 using GameServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -49,19 +48,27 @@ public static class Boot
 		}
 	}
 
-	// PersistentObjects (UICanvas with SharedScene, ...), which Unity's first scene holds: built by the game's
-	// static CreatePersistentObjects() once that exists.
+	// The persistent objects Unity's first scene holds: PersistentObjects (UICamera, UICanvas with SharedScene,
+	// SceneUtils) and the objects the game finds by name: the sound systems, the avatar builder and the scenario
+	// controllers (TruckManager makes itself).
 	public static void CreatePersistentObjects()
 	{
-		foreach (Type t in typeof(Splash).Assembly.GetTypes())
-		{
-			MethodInfo build = t.GetMethod("CreatePersistentObjects", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null);
-			if (build != null)
-			{
-				build.Invoke(null, null);
-				return;
-			}
-		}
-		Debug.LogWarning("Boot: no CreatePersistentObjects() in the game yet; the persistent objects are missing");
+		SharedScene shared = SharedScene.CreatePersistentObjects();
+		Transform root = shared.transform.parent;
+		AddPersistent<BgmSystem>(root, "BgmSystem");
+		AddPersistent<SESystem>(root, "SESystem");
+		AddPersistent<VoiceSystem>(root, "VoiceSystem");
+		AddPersistent<AvatarManager>(root, "AvatarManager");
+		AddPersistent<InterScenarioModeController>(root, "InterScenarioModeController");
+		AddPersistent<ScenarioModeController>(root, "ScenarioModeController");
+	}
+
+	static void AddPersistent<T>(Transform root, string name) where T : Component
+	{
+		if (GameObject.Find(name) != null)
+			return;
+		var go = new GameObject(name);
+		go.transform.SetParent(root, false);
+		go.AddComponent<T>();
 	}
 }

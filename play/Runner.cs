@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public class Runner
@@ -134,27 +133,10 @@ public class Runner
 		output.WriteLine(Find(name, true) != null ? "[until] " + name + " found" : "[until] " + name + " not found after " + seconds + " s");
 	}
 
-	// scene <Name>: as the Debug scene's selector loads a scene (SceneUtils.LoadScene with a fade).
+	// scene <Name>: as the Debug scene's selector loads a scene.
 	void LoadScene(string scene)
 	{
-		System.Type sceneUtils = Scenes.T("SceneUtils");
-		object instance = sceneUtils?.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static)?.GetValue(null);
-		MethodInfo load = sceneUtils?.GetMethods().FirstOrDefault(m => m.Name == "LoadScene" && m.GetParameters().Length >= 2
-			&& m.GetParameters()[0].ParameterType == typeof(string) && m.GetParameters()[1].ParameterType.IsEnum);
-		if (instance != null && load != null)
-		{
-			ParameterInfo[] parameters = load.GetParameters();
-			object[] values = new object[parameters.Length];
-			values[0] = scene;
-			values[1] = Enum.Parse(parameters[1].ParameterType, "fade");
-			for (int i = 2; i < values.Length; i++)
-				values[i] = System.Type.Missing;
-			load.Invoke(instance, values);
-		}
-		else
-		{
-			SceneManager.LoadScene(scene);
-		}
+		SceneUtils.Instance.LoadScene(scene, SceneUtils.SceneEffectType.fade);
 		output.WriteLine("[scene] requested " + scene);
 	}
 

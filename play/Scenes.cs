@@ -17,6 +17,12 @@ public static class Scenes
 			arranging = true;
 		}
 
+		// Scene data beyond the controllers: named roots and the intro Animator state the code compares against.
+		EngineHost.RootNames[typeof(GachaData)] = "GachaDataObject";
+		EngineHost.IntroStates["GachaTop"] = "GachaTopUIAnim";
+		EngineHost.IntroStates["GarageTop"] = "GarageTopUIAnimation";
+		EngineHost.IntroStates["CompositionTopScene"] = "CompositionTopUIAnim";
+
 		// Boot
 		Add("splashLogo");
 		Add("Splash", typeof(Splash));
@@ -60,7 +66,7 @@ public static class Scenes
 		Add("AvatarShop", typeof(AvatarShopMenu));
 
 		// Gacha & shops
-		Add("GachaTop", typeof(GachaTopManager));
+		Add("GachaTop", typeof(GachaData), typeof(GachaTopManager));
 		Add("GachaAnim", typeof(GachaSceneManager));
 		Add("Gacha", typeof(GachaSceneManager));
 		Add("GachaResult", typeof(GachaResultManager));
@@ -109,9 +115,11 @@ public static class Scenes
 			return;
 		if (scene == "Splash")
 		{
-			// The debug button shows only when the server asks for it; Splash finds "BlackCanvas/BlackPanel" when leaving.
+			// The tap button shows after the user check, the debug button only when the server asks for it;
+			// Splash finds "BlackCanvas/BlackPanel" when leaving.
 			Transform splash = UnityEngine.Object.FindObjectOfType<Splash>().transform;
 			splash.Find("debugButton").gameObject.SetActive(false);
+			splash.Find("tapScreenButton").gameObject.SetActive(false);
 			GameObject black = splash.Find("blackCanvas").gameObject;
 			black.name = "BlackCanvas";
 			black.SetActive(false);
@@ -119,6 +127,12 @@ public static class Scenes
 			panel.transform.SetParent(black.transform, false);
 			panel.AddComponent<UnityEngine.UI.Image>();
 			panel.AddComponent<BlackPanel>();
+		}
+		else if (scene == "Debug")
+		{
+			// The domain buttons find the API address field by its name.
+			Transform panel = UnityEngine.Object.FindObjectOfType<DebugPanel>().transform;
+			panel.Find("APIUrl").gameObject.name = "APIURLInputField";
 		}
 	}
 

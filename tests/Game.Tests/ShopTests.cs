@@ -212,7 +212,8 @@ public class ShopTests
 			Assert.True(h.Until(() => Sent(h, "execPartsSell").Count == 1));
 			Assert.Contains("\"sellList\":[1,2]", Sent(h, "execPartsSell")[0]);
 			Assert.True(Press(h, "売却しました"));
-			Assert.True(Press(h, "ガチャを回しますか"));
+			// The sold parts freed their slots: 77 held before, 75 after selling, 76 after the draw.
+			Assert.True(Press(h, "パーツ所持数：75 → 76/100"));
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GachaAnim")));
 			Assert.Single(Sent(h, "executeGacha"));
 		}
@@ -301,6 +302,11 @@ public class ShopTests
 		{
 			h.Frames(1);
 			var shop = h.Find<ExchangeShop>();
+			// The item prefab's quantity selector shows the chosen quantity on its label.
+			var itemPrefab = (GameObject)typeof(ExchangeShop).GetField("exchangeItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
+			var label = new GameObject("Label");
+			label.transform.SetParent(itemPrefab.transform.Find("selectButton"), false);
+			label.AddComponent<Text>();
 			ExchangeItem item = null;
 			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<ExchangeItem>())
 				.FirstOrDefault(c => c != null && c.transform.parent != null && c.transform.parent.name == "exchangeItemParent")) != null));

@@ -29,7 +29,7 @@ public class WorkTests
 	}
 
 	// The stand-in leaves serialized arrays empty; a scene's inspector fills them. Give each empty array under the
-	// root `count` blank entries (components on new child objects), a few levels deep.
+	// root `count` blank entries (components on new child objects), and each null entry one, a few levels deep.
 	static void FillArrays(GameObject root, int count)
 	{
 		var done = new HashSet<Component>();
@@ -42,11 +42,16 @@ public class WorkTests
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						Type et = f.FieldType.GetElementType();
-						if (!f.FieldType.IsArray || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))) || (f.GetValue(c) as Array)?.Length > 0)
+						if (!f.FieldType.IsArray || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))))
 							continue;
-						Array a = Array.CreateInstance(et, count);
-						for (int i = 0; i < count; i++)
+						Array a = f.GetValue(c) as Array;
+						if (a == null || a.Length == 0)
+							a = Array.CreateInstance(et, count);
+						for (int i = 0; i < a.Length; i++)
 						{
+							object v = a.GetValue(i);
+							if (v is UnityEngine.Object o ? o != null : v != null)
+								continue;
 							if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
 							{
 								var go = new GameObject(f.Name + i);
@@ -73,9 +78,10 @@ public class WorkTests
 	static Work WorkWithTruckPrefabs(GameHarness h)
 	{
 		var work = Loaded<Work>(h);
-		foreach (Transform child in work.transform)
+		foreach (Transform child in work.GetComponentsInChildren<Transform>(true))
 			if (child.name.Contains("TruckPrefab") && child.GetComponent<EnemyTruck>() == null)
 				child.gameObject.AddComponent<EnemyTruck>();
+		FillArrays(work.gameObject, 9);
 		return work;
 	}
 
@@ -91,7 +97,7 @@ public class WorkTests
 		{
 			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
-			h.Frames(5);
+			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork normal");
 			h.Do("call SelectRouteController SelectRouteController onSelectArea 1");
 			Assert.True(WaitSent(h, "getRouteList"));
@@ -132,7 +138,7 @@ public class WorkTests
 			var work = WorkWithTruckPrefabs(h);
 			Assert.True(WaitSent(h, "getWorkItemList"));
 			EnemyTruck truck = null;
-			Assert.True(h.Until(() => (truck = Object.FindObjectsOfType<EnemyTruck>()
+			Assert.True(h.Until(() => (truck = UnityEngine.Object.FindObjectsOfType<EnemyTruck>()
 				.FirstOrDefault(t => t.workItem != null && t.workItem.workId == "w-0001")) != null));
 			Assert.True(WaitSent(h, "getWorkContinuous"));
 
@@ -140,7 +146,7 @@ public class WorkTests
 			work.OnBeginTransPort(truck);
 			Assert.True(WaitSent(h, "executeWorkItem"));
 			Assert.Contains("\"workId\":\"w-0001\"", Sent(h, "executeWorkItem")[0]);
-			Assert.True(h.Until(() => Object.FindObjectsOfType<LevelUp>().Length > 0));
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<LevelUp>().Length > 0));
 		}
 	}
 
@@ -154,17 +160,36 @@ public class WorkTests
 			h.Server.SetBody("getWorkItemList", "{\"workItemList\":{\"left\":" + truck("b-1") + ",\"center\":" + truck("b-2") + ",\"right\":" + truck("b-3")
 				+ ",\"other\":[]},\"madonnaList\":[],\"bossStatus\":3,\"workCountMax\":12,\"workWaitMinute\":5,\"routeInfo\":{\"routeName\":\"駅前通り\",\"areaId\":1,\"routeId\":1}}");
 			h.Do("scene Work");
-			WorkWithTruckPrefabs(h).transform.Find("bonusChancePrefab").gameObject.AddComponent<BonusChance>();
+			// The stock button's image is dimmed during the bonus run; the scene's button carries one.
+			WorkWithTruckPrefabs(h).transform.Find("madonnaStockButton").gameObject.AddComponent<UnityEngine.UI.Image>();
 			BonusChance chance = null;
-			Assert.True(h.Until(() => (chance = Object.FindObjectsOfType<BonusChance>().FirstOrDefault(b => b.onSwipeEnd != null)) != null));
-			Assert.All(Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null && t.workItem.workId.StartsWith("b-")), t => Assert.False(t.IsTransportable));
+			Assert.True(h.Until(() => (chance = UnityEngine.Object.FindObjectsOfType<BonusChance>().FirstOrDefault(b => b.onSwipeEnd != null)) != null));
+			Assert.All(UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null && t.workItem.workId.StartsWith("b-")), t => Assert.False(t.IsTransportable));
 
-			var lanes = Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null).OrderBy(t => t.workItem.workId).ToArray();
+			var lanes = UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null).OrderBy(t => t.workItem.workId).ToArray();
 			chance.onSwipeEnd(lanes[0], lanes[1], lanes[2]);
 			Assert.True(WaitSent(h, "executeBonusItem"));
 			var sent = Sent(h, "executeBonusItem")[0];
 			Assert.Contains("\"workId1\":\"b-1\"", sent);
 			Assert.Contains("\"workId3\":\"b-3\"", sent);
+		}
+	}
+
+	[Fact]
+	public void WorkRun_MadonnaStockHoldsNineAndShowsMax()
+	{
+		// At most nine madonnas are placed in the stock; from nine on the count reads "MAX".
+		using (var h = new GameHarness())
+		{
+			string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+			string madonnas = string.Join(",", Enumerable.Range(1, 10).Select(i => "{\"workId\":\"m-" + i + "\",\"workType\":6,\"success\":1,\"name\":\"花子\",\"level\":1,\"exp\":1,\"dm\":1}"));
+			int start = list.IndexOf("\"madonnaList\"");
+			int end = list.IndexOf("]", start) + 1;
+			h.Server.SetBody("getWorkItemList", list.Substring(0, start) + "\"madonnaList\": [" + madonnas + "]" + list.Substring(end));
+			h.Do("scene Work");
+			var work = WorkWithTruckPrefabs(h);
+			Assert.True(h.Until(() => work.NumOfMadonnaText.text == "MAX"));
+			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Count(t => t.IsStockedMadonna));
 		}
 	}
 
@@ -212,10 +237,9 @@ public class WorkTests
 			Assert.Contains("\"sideBizType\":0", Sent(h, "startSideBiz")[0]);
 			Assert.True(h.Until(() => StatusText("needTime") == "８時間"));
 
-			Loaded<SideBiz>(h).transform.Find("sideBizResultPrefab").gameObject.AddComponent<SideBizResult>();
 			h.Do("call SideBiz SideBiz ViewSideBisResult");
 			Assert.True(WaitSent(h, "resultSideBiz"));
-			Assert.True(h.Until(() => Object.FindObjectsOfType<LevelUp>().Length > 0));
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<LevelUp>().Length > 0));
 		}
 	}
 
@@ -239,7 +263,7 @@ public class WorkTests
 		{
 			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
-			h.Frames(5);
+			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork eventGold");
 			Assert.True(WaitSent(h, "getGoldRouteList"));
 			lock (h.Server.Calls)
@@ -280,7 +304,7 @@ public class WorkTests
 			h.Do("scene AreaRouteSelect");
 			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
 			Assert.True(WaitSent(h, "getAreaList"));
-			h.Frames(5);
+			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork scrapDragon");
 			Assert.True(WaitSent(h, "getDragonRouteList"));
 			Assert.Contains("setDragonEventInit", h.Server.Calls.Select(c => c.method));

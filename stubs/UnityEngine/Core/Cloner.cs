@@ -48,6 +48,8 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name, parent, false);
 			go.m_ActiveSelf = src.m_ActiveSelf;
+			go.m_Blank = src.m_Blank;
+			go.m_BlankDepth = src.m_BlankDepth;
 			go.tag = src.tag;
 			go.layer = src.layer;
 			map[src] = go;

@@ -67,6 +67,11 @@ namespace UnityEngine
 
 		public static bool HasScene(string name) { return Scenes.Has(name); }
 
+		// Scene data the table cannot hold otherwise: the default (intro) Animator state of a scene's objects.
+		public static readonly System.Collections.Generic.Dictionary<string, string> IntroStates = new System.Collections.Generic.Dictionary<string, string>();
+		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").
+		public static readonly System.Collections.Generic.Dictionary<Type, string> RootNames = new System.Collections.Generic.Dictionary<Type, string>();
+
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
 		// Runs frames (about 1 ms apart) until done() is true; false when maxFrames or maxSeconds ran out first.

@@ -13,6 +13,10 @@ namespace UnityEngine
 		internal bool m_IsAsset;           // a prefab from Resources.Load: outside every scene, gets no messages
 		internal SceneData m_Scene;        // meaningful on roots
 		internal bool m_PendingDestroy;
+		// A placeholder for an object that a scene or prefab would have held: its components are not known, so asking
+		// it for a component adds that component (the caller's expectation stands in for the missing scene file).
+		internal bool m_Blank;
+		internal int m_BlankDepth;          // placeholder depth of the blank object, so what it adds stays bounded
 		private string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -78,10 +82,23 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			foreach (var c in m_Components) if (c is T t && IsAlive(c)) return t;
-			return default(T);
+			return m_Blank ? (T)(object)AddExpected(typeof(T)) : default(T);
 		}
 
 		public Component GetComponent(Type type)
+		{
+			foreach (var c in m_Components) if (type.IsInstanceOfType(c) && IsAlive(c)) return c;
+			return m_Blank ? AddExpected(type) : null;
+		}
+
+		private Component AddExpected(Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || typeof(Transform).IsAssignableFrom(type) || m_PendingDestroy) return null;
+			return Lifecycle.AddComponent(this, type, m_BlankDepth, true);
+		}
+
+		// The component if present, never added (for the engine's own look-ups).
+		internal Component Existing(Type type)
 		{
 			foreach (var c in m_Components) if (type.IsInstanceOfType(c) && IsAlive(c)) return c;
 			return null;

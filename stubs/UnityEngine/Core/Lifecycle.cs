@@ -38,7 +38,7 @@ namespace UnityEngine
 			if (type.IsAbstract) { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (rt != null && !rt.IsAbstract && go.GetComponent(rt) == null) AddComponent(go, rt, placeholderDepth, placeholders);
+					if (rt != null && !rt.IsAbstract && go.Existing(rt) == null) AddComponent(go, rt, placeholderDepth, placeholders);
 			if (placeholders && typeof(MonoBehaviour).IsAssignableFrom(type)) Placeholders.AddAnimatorIfUsed(go, type);
 			var c = (Component)Activator.CreateInstance(type, true);
 			Attach(go, c);

@@ -52,7 +52,7 @@ namespace UnityEngine
 			{
 				var prefab = Prefab(path, name);
 				if (type == typeof(Object) || type == typeof(GameObject)) return prefab;
-				return prefab.GetComponent(type) ?? (type.IsAbstract ? null : prefab.AddComponent(type));
+				return prefab.Existing(type) ?? (type.IsAbstract ? null : prefab.AddComponent(type));
 			}
 			if (type.IsAbstract && type != typeof(Texture)) return null;
 			Object blank;
@@ -76,7 +76,7 @@ namespace UnityEngine
 		private static GameObject Prefab(string path, string name)
 		{
 			if (s_Cache.TryGetValue((path, typeof(GameObject)), out var cached) && Object.IsAlive(cached)) return (GameObject)cached;
-			var go = new GameObject(name, null, true);
+			var go = new GameObject(name, null, true) { m_Blank = true };
 			var script = ScriptType(name);
 			if (script != null) go.AddComponent(script);
 			s_Cache[(path, typeof(GameObject))] = go;

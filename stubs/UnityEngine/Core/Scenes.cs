@@ -112,7 +112,7 @@ namespace UnityEngine
 			{
 				if (index >= 0)
 					foreach (var type in s_Table[index].components)
-						new GameObject(type.Name, type);
+						new GameObject(EngineHost.RootNames.TryGetValue(type, out var rootName) ? rootName : type.Name, type);
 			}
 			finally
 			{

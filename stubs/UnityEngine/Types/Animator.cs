@@ -2,7 +2,8 @@
 // 1 s of animation time (real time x speed). When it ends the Animator passes through its "Exit" state for
 // one more clip length and then plays the state again, so normalizedTime keeps counting (1.x = in Exit after
 // the first pass, 2.x = second pass...) and code waiting for the state to change or to reach its end goes on.
-// Before any Play the state is "Entry". Switching it on again (enabled, or its object seen inactive then
+// Before any Play the state is the default one: "Entry", or the intro state registered for the scene being built
+// (EngineHost.IntroStates); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
 // active) restarts at "Entry".
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,7 @@ namespace UnityEngine
 		private double lastSample = -1;
 		private bool sawInactive;
 		private bool stopped;
+		private bool holdAtEnd;            // the scene's intro state stays on its last frame instead of passing through Exit
 		private float speedValue = 1f;
 		// Parameters; each change replaces the table, so a cloned Animator never shares changes.
 		private Dictionary<string, bool> bools = new Dictionary<string, bool>();
@@ -33,7 +35,25 @@ namespace UnityEngine
 		public Animator()
 		{
 			SetState(EntryState, 0f);
+			holdAtEnd = true;
+			EnterIntroState();
 		}
+
+		// An Animator made while a scene with a registered intro state is built starts in that state (the scene's
+		// default state, which Unity's controller would name).
+		private void EnterIntroState()
+		{
+			var scene = Scenes.ForNewObject;
+			string intro;
+			if (scene != null && EngineHost.IntroStates.TryGetValue(scene.Name, out intro))
+			{
+				introState = intro;
+				SetState(intro, 0f);
+				holdAtEnd = true;
+			}
+		}
+
+		private string introState;
 
 		public bool isInitialized => true;
 
@@ -108,7 +128,7 @@ namespace UnityEngine
 		{
 			Sample();
 			var t = (float)stateTime;
-			if (t >= 1f && ((long)Math.Floor(t)) % 2 == 1)
+			if (t >= 1f && !holdAtEnd && ((long)Math.Floor(t)) % 2 == 1)
 			{
 				return new AnimatorStateInfo(ExitState, LayerName + "." + ExitState, StringToHash(ExitState), StringToHash(LayerName + "." + ExitState), t);
 			}
@@ -129,13 +149,15 @@ namespace UnityEngine
 		// Back to the default state; also for the engine to call when the Animator's object becomes active.
 		internal void Restart()
 		{
-			SetState(EntryState, 0f);
+			SetState(introState ?? EntryState, 0f);
+			holdAtEnd = true;
 			lastSample = Time.realtimeSinceStartup;
 			sawInactive = false;
 		}
 
 		private void SetState(string shortName, float normalizedTime)
 		{
+			holdAtEnd = false;
 			stateName = shortName;
 			shortHash = StringToHash(shortName);
 			fullHash = StringToHash(LayerName + "." + shortName);
@@ -156,7 +178,7 @@ namespace UnityEngine
 			{
 				Restart();
 			}
-			else if (lastSample >= 0 && !stopped && now > lastSample && stateName != EntryState)
+			else if (lastSample >= 0 && !stopped && now > lastSample)
 			{
 				stateTime += (now - lastSample) * speedValue;
 			}

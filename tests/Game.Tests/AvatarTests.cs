@@ -1,0 +1,311 @@
+// Tests of the avatar jobs (dress-up, parts list, shop, part reinforcement) and the rules their comments state, driven
+// through the game's own scenes and handlers against the server stand-in.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using game.common;
+using game.common.delivery;
+using game.common.selectItemWindow;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AvatarTests
+{
+	static List<string> Sent(GameHarness h, string method)
+	{
+		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
+	}
+
+	static bool WaitSent(GameHarness h, string method, int count = 1)
+	{
+		return h.Until(() => Sent(h, method).Count >= count);
+	}
+
+	// A handler the scene wires to a UI event (private in the game), run as that event would.
+	static void Fire(object target, string method, params object[] args)
+	{
+		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+	}
+
+	static T Field<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+	}
+
+	static string Text(object target, string field)
+	{
+		return Field<Text>(target, field).text;
+	}
+
+	// Unity's scene held the prefab with its script; the stand-in's blank prefab gets it here, before the first frame.
+	static T Give<T>(object owner, string prefabField) where T : Component
+	{
+		return Field<GameObject>(owner, prefabField).AddComponent<T>();
+	}
+
+	static string Texts(GameObject go)
+	{
+		return string.Join("|", go.GetComponentsInChildren<Text>(true).Select(t => t.text));
+	}
+
+	// The open message box whose texts contain part, else null.
+	static MessageBox Box(string part)
+	{
+		foreach (GameObject go in EngineHost.AllObjects())
+		{
+			var box = go.GetComponent<MessageBox>();
+			if (box != null && go.activeInHierarchy && Texts(go).Contains(part))
+				return box;
+		}
+		return null;
+	}
+
+	// The first active T made from a prefab (not the blank prefab itself).
+	static T Made<T>(GameHarness h) where T : Component
+	{
+		T made = null;
+		h.Until(() => (made = EngineHost.AllObjects().Where(go => go.activeInHierarchy)
+			.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 10);
+		return made;
+	}
+
+	// The stand-in fills prefab fields a few levels deep only; a deeper UI part gets its texts, buttons and images here.
+	static void Wire(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+		{
+			if (f.GetValue(c) == null && (typeof(Graphic).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(Button)))
+			{
+				var child = new GameObject(f.Name);
+				child.transform.SetParent(c.transform, false);
+				f.SetValue(c, child.AddComponent(f.FieldType));
+			}
+		}
+	}
+
+	// Runs frames until the scene's controller exists; its Start runs on the next frame.
+	static T Loaded<T>(GameHarness h) where T : Component
+	{
+		T found = null;
+		Assert.True(h.Until(() => (found = h.Find<T>()) != null));
+		return found;
+	}
+
+	// The dress-up scene with what Unity's scene held: the sort button's label and the list/window prefabs' scripts.
+	static AvatarDressUp DressUp(GameHarness h)
+	{
+		h.Do("scene AvatarDressUp");
+		var dress = Loaded<AvatarDressUp>(h);
+		var label = new GameObject("label");
+		label.transform.SetParent(Field<SelectButton>(dress, "sortButton").transform, false);
+		label.AddComponent<Text>();
+		var row = Give<AvatarPartsItemRowNode>(Field<AvatarPartsItemView>(dress, "dressUpItemView"), "partsItemRowNodePrefab");
+		var node = Give<AvatarPartsItemNode>(row, "prefab");
+		Field<UrlToImage>(node, "urlToImage").gameObject.AddComponent<Image>();
+		Give<DressUpConfirmationWindow>(dress, "confirmationWindowPrefab");
+		var save = Field<Button>(dress, "saveButton");
+		save.gameObject.AddComponent<Image>();
+		label = new GameObject("label");
+		label.transform.SetParent(save.transform, false);
+		label.AddComponent<Text>();
+		Assert.True(WaitSent(h, "getAvatarPartsList"));
+		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(dress, "havePartsList") != null));
+		h.Frames(3);
+		return dress;
+	}
+
+	static AvatarPartsItemData Owned(AvatarDressUp dress, int id)
+	{
+		return Field<List<AvatarPartsItemData>>(dress, "havePartsList").Find(d => d.id == id);
+	}
+
+	[Fact]
+	public void DressUp_TryOnAndSave_SendsWholeOutfitAndReloads()
+	{
+		using (var h = new GameHarness())
+		{
+			var dress = DressUp(h);
+			var panel = Field<AvatarShopStatusPanel>(dress, "statusPanel");
+			// Worn: T-shirt 10 + jeans 6 attack.
+			Assert.Equal("16", Text(panel, "atkText"));
+
+			// Trying the jacket on (25 attack) in place of the T-shirt shows the change before saving.
+			Fire(dress, "onNodeButtonPressed", Owned(dress, 102));
+			Assert.Equal("31", Text(panel, "atkText"));
+			Assert.Equal("+15", Text(panel, "atkChangeText"));
+			Assert.Empty(Sent(h, "equipAvatarParts"));
+
+			dress.onSaveButtonPressed();
+			var confirm = Made<DressUpConfirmationWindow>(h);
+			Assert.Contains("1パーツ変更されています", Texts(confirm.gameObject));
+			confirm.onSaveButtonPressed();
+			Assert.True(WaitSent(h, "equipAvatarParts"));
+			Assert.Contains("{\"primaryId\":103,\"category\":\"bottoms\"}", Sent(h, "equipAvatarParts")[0]);
+			Assert.Contains("{\"primaryId\":102,\"category\":\"tops\"}", Sent(h, "equipAvatarParts")[0]);
+			Assert.DoesNotContain("\"primaryId\":101", Sent(h, "equipAvatarParts")[0]);
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded AvatarDressUp") == 2));
+		}
+	}
+
+	[Fact]
+	public void DressUp_SaveDuringPvp_IsRefused()
+	{
+		// The PvP state is checked first; the equip call is sent only when no duel is running.
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
+			var dress = DressUp(h);
+			Fire(dress, "onNodeButtonPressed", Owned(dress, 102));
+			dress.onSaveButtonPressed();
+			Made<DressUpConfirmationWindow>(h).onSaveButtonPressed();
+			Assert.True(WaitSent(h, "confPvpState"));
+			Assert.True(h.Until(() => Box("タイマン中は装備の変更が出来ません") != null));
+			Assert.Empty(Sent(h, "equipAvatarParts"));
+		}
+	}
+
+	// The parts list with what Unity's scene held: the sort button's label and the list node prefab's script.
+	static AvatarPartsList PartsList(GameHarness h)
+	{
+		h.Do("scene AvatarPartsList");
+		var list = Loaded<AvatarPartsList>(h);
+		var label = new GameObject("label");
+		label.transform.SetParent(Field<SelectButton>(list, "sortButton").transform, false);
+		label.AddComponent<Text>();
+		Give<AvatarPartsItemDetailPanel>(Field<AvatarPartsView>(list, "partsView"), "nodeListViewPrefab");
+		Assert.True(WaitSent(h, "getAvatarPartsList"));
+		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(list, "partsData") != null));
+		h.Frames(3);
+		return list;
+	}
+
+	[Fact]
+	public void PartsList_PickAndSell_SkipsEquippedAndAddsMoney()
+	{
+		using (var h = new GameHarness())
+		{
+			var list = PartsList(h);
+			var parts = Field<List<AvatarPartsItemData>>(list, "partsData");
+			// Picking a worn part for sale is ignored; the jacket (1,200 DM) is picked.
+			Fire(list, "onPanelPressed", parts.Find(d => d.id == 101));
+			Assert.Equal("0", Text(list, "totalSellPriceText"));
+			Fire(list, "onPanelPressed", parts.Find(d => d.id == 102));
+			Assert.Equal("1,200", Text(list, "totalSellPriceText"));
+
+			list.onSellButton();
+			MessageBox box = null;
+			Assert.True(h.Until(() => (box = Box("12,000\n↓\n13,200")) != null));
+			box.onPositive1ButtonPressed();
+			Assert.True(WaitSent(h, "execAvatarSell"));
+			Assert.Contains("\"sellList\":[102]}", Sent(h, "execAvatarSell")[0]);
+			Assert.True(h.Until(() => Text(list, "userMoneyText") == "13,200"));
+			Assert.Equal("2", Text(list, "totalNumText"));
+		}
+	}
+
+	[Fact]
+	public void Shop_Top_ShowsBalancesAndRecordsCorner()
+	{
+		using (var h = new GameHarness("AvatarShop"))
+		{
+			var shop = Loaded<AvatarShopMenu>(h);
+			Assert.True(h.Until(() => Text(shop, "userDMText") == "15,000"));
+			Assert.Equal("1,500", Text(shop, "userGoldText"));
+			Assert.Equal("いらっしゃい！新作アパレル入荷中！", Text(shop, "naviMessageText"));
+			h.Do("call AvatarShopMenu AvatarShopMenu onFemaleButtonPressed");
+			Assert.Equal("アパレルコーナー(女)", ISingleton<Depot>.instance().get("AvatarShop", false).get("Name").obtain<string>(""));
+		}
+	}
+
+	[Fact]
+	public void Reinforcement_PickPartAndTicket_StartsEnhancement()
+	{
+		using (var h = new GameHarness())
+		{
+			// The empty panel of the enhancement top sends the player to the parts list in selection mode.
+			new GameObject("EmptyPanel").AddComponent<EmptyReinforcementPanel>().onclick();
+			var list = PartsList(h);
+			Assert.True(Field<GameObject>(list, "reinforcementObject").activeSelf);
+			var panel = EngineHost.AllObjects().Select(go => go.GetComponent<AvatarPartsItemDetailPanel>())
+				.First(p => p != null && p.transform.parent != null && Texts(p.gameObject).Contains("革ジャン"));
+			var ticketView = Field<SelectTicketView>(Field<GameObject>(panel, "selectTicketWindowPrefab").GetComponent<SelectTicketWindow>(), "selectTicketView");
+			Wire(Field<ReinforcementTicketNode>(ticketView, "normalTicket"));
+			Wire(Field<ReinforcementTicketNode>(ticketView, "bronzeTicket"));
+			panel.onButtonPressed();
+
+			var window = Made<SelectTicketWindow>(h);
+			Assert.True(WaitSent(h, "confReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"enhancedCount\":0", Sent(h, "confReinforcementAvatar")[0]);
+			var status = Field<PartsChangeStatusView>(window, "statusView");
+			Assert.True(h.Until(() => Text(status, "afterAtkText") == "28"));
+			Assert.Equal("25", Text(status, "beforeAtkText"));
+			Assert.Equal("3 / 5", Text(status, "afterReinforceText"));
+
+			Field<ReinforcementTicketNode>(Field<SelectTicketView>(window, "selectTicketView"), "bronzeTicket").onClickButton();
+			window.onDecideButton();
+			Assert.True(WaitSent(h, "execReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"useTicketKind\":\"bronzeTicket\"", Sent(h, "execReinforcementAvatar")[0]);
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AvatarReinforcement")));
+		}
+	}
+
+	static AvatarPartsReinforcementPanel ReinforcementTop(GameHarness h)
+	{
+		var top = Loaded<AvatarReinforcementTop>(h);
+		Assert.True(h.Until(() => Text(top, "userGoldText") == "12,000"));
+		return Field<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
+	}
+
+	[Fact]
+	public void Reinforcement_ShortenWithGoldThenReceive_EquipsFinishedPart()
+	{
+		using (var h = new GameHarness("AvatarReinforcement"))
+		{
+			var panel = ReinforcementTop(h);
+			var top = h.Find<AvatarReinforcementTop>();
+			Assert.Equal("ｘ3", Text(top, "normalTicketCount"));
+			Assert.Equal("01:02:05", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
+
+			panel.onClickShorteningTimeButton();
+			MessageBox box = null;
+			// 12,000 owned and 3,000 needed shows 9,000 left.
+			Assert.True(h.Until(() => (box = Box("3,000ゴールド使用して")) != null));
+			Assert.Contains("<color=red>9,000</color>", Texts(box.gameObject));
+			box.onPositive1ButtonPressed();
+			Assert.True(WaitSent(h, "execShorteningTime"));
+			Assert.Contains("\"primaryId\":102", Sent(h, "execShorteningTime")[0]);
+			Assert.True(h.Until(() => Text(top, "userGoldText") == "9,000"));
+			Assert.True(Field<GameObject>(panel, "finishedReinforcementText").activeSelf);
+			Assert.Equal("00:00:00", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
+
+			panel.onReceiveButton();
+			var receive = Made<ReceiveReinforcementPartsWindow>(h);
+			Assert.True(WaitSent(h, "confReceiveReinforcementAvatar"));
+			Assert.True(h.Until(() => Text(receive, "partsName") == "革ジャン"));
+			receive.onClickReceiveButton();
+			Assert.True(WaitSent(h, "execReceiveReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"isEquip\":true", Sent(h, "execReceiveReinforcementAvatar")[0]);
+			Assert.True(h.Until(() => Box("受け取りました") != null));
+			Assert.True(Field<GameObject>(top, "reinforcementEmptyField").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Reinforcement_ShortenWithoutEnoughGold_OffersGoldShopInstead()
+	{
+		using (var h = new GameHarness("AvatarReinforcement"))
+		{
+			h.Server.SetBody("confShorteningTime", "{\"needGold\":12001,\"userGold\":12000}");
+			var panel = ReinforcementTop(h);
+			panel.onClickShorteningTimeButton();
+			MessageBox box = null;
+			Assert.True(h.Until(() => (box = Box("ゴールドが不足しています")) != null));
+			box.onPositive1ButtonPressed();
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ItemShop")));
+			Assert.Equal("GoldTab", ISingleton<Depot>.instance().get("ItemShop", false).get("TabName").obtain<string>(""));
+			Assert.Empty(Sent(h, "getReinforcementNeedTime"));
+			Assert.Empty(Sent(h, "execShorteningTime"));
+		}
+	}
+}

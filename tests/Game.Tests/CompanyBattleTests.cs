@@ -1,0 +1,335 @@
+// Tests of the company battle, ranking and company jobs (battle status, sit-out settings, battle log, legend ranking,
+// company profile, company search) and the rules their comments state, driven through the game's own scenes and
+// handlers against the server stand-in. The scene parts Unity's scene files held (the components on the panels and
+// prefabs) are put on the placeholders first, as PvpTests does.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using game.common;
+using game.common.delivery;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CompanyBattleTests
+{
+	static List<string> Sent(GameHarness h, string method)
+	{
+		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
+	}
+
+	static bool WaitSent(GameHarness h, string method, int count = 1)
+	{
+		return h.Until(() => Sent(h, method).Count >= count);
+	}
+
+	static T Put<T>(GameObject owner, string path) where T : Component
+	{
+		Transform t = owner.transform.Find(path);
+		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
+	}
+
+	// What a prefab field of the scene holds: the window (or row) component on the prefab placeholder.
+	static T Prefab<T>(Component owner, string field) where T : Component
+	{
+		object v = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+		GameObject go = v as GameObject ?? ((Component)v).gameObject;
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static GameObject Root(GameHarness h, string name)
+	{
+		GameObject root = null;
+		Assert.True(h.Until(() => (root = GameObject.Find("/" + name)) != null));
+		return root;
+	}
+
+	static void SetField(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	static string TextOf(GameObject root, string path)
+	{
+		return root.transform.Find(path).GetComponent<Text>().text;
+	}
+
+	static string Data(string method)
+	{
+		return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", method + ".json"));
+	}
+
+	// The BattleStatus scene's panels and the schedule row prefab (five match labels), as the scene file held them.
+	static GameObject ArrangeBattleStatus(GameHarness h)
+	{
+		GameObject root = Root(h, "BattleStatusManager");
+		Put<OwnCompany>(root, "ownCompanyNormal");
+		Put<OwnCompany>(root, "ownCompanyLeague");
+		Put<LeagueInfo>(root, "leagueInfoObj");
+		Put<Button>(root, "battleButton");
+		foreach (string list in new[] { "scheduleListNormal", "scheduleListLeague", "scheduleListVendetta" })
+		{
+			Schedule row = Prefab<Schedule>(Put<ScheduleList>(root, list), "schedulePrefab");
+			var labels = new GameObject[5];
+			for (int i = 0; i < labels.Length; i++)
+			{
+				labels[i] = new GameObject("match" + (i + 1));
+				labels[i].transform.SetParent(row.transform, false);
+			}
+			SetField(row, "battleTextMatch", labels);
+		}
+		return root;
+	}
+
+	[Fact]
+	public void BattleStatus_ShowsLeagueScheduleAndQueuesFinishedGames()
+	{
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			GameObject root = ArrangeBattleStatus(h);
+			Assert.True(WaitSent(h, "getBattleSchedule"));
+			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+			// A league is running (currentLeagueId != -1): the league panels show, the normal ones stay hidden.
+			Assert.True(root.transform.Find("scheduleListLeague").gameObject.activeSelf);
+			Assert.False(root.transform.Find("scheduleListNormal").gameObject.activeSelf);
+			Assert.True(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
+			Assert.Equal("根性P:45/100", TextOf(root, "gutsPoint"));
+			Assert.Equal("2位", TextOf(root, "ownCompanyLeague/rank"));
+			// Only the finished game (status 3) is queued for the battle scene.
+			Assert.Equal(9001, ISingleton<Depot>.instance().get("BattleSchedule", false).get("scheduleID").obtain<int>());
+
+			h.Do("call /BattleStatusManager BattleStatusManager OnClickBattleSceneButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Battle")));
+		}
+	}
+
+	[Fact]
+	public void Schedule_StatusesPickWhatTheRowShows()
+	{
+		using (var h = new GameHarness())
+		{
+			string body = Data("getBattleSchedule");
+			// Row 1 finished and won, row 2 counted (6), plus a day without a battle (4) and no league at all.
+			body = body.Replace("\"game_status\": 1,", "\"game_status\": 6,").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
+				.Replace("\"schedule_info\": [", "\"schedule_info\": [{\"game_status\": 4, \"message\": \"本日はバトルがありません\", \"schedule_id\": 9000, "
+					+ "\"game_count_display\": 3, \"game_info\": {\"start_disp\": \"09:00\", \"end_disp\": \"09:30\", \"note_disp\": \"\"}},");
+			h.Server.SetBody("getBattleSchedule", body);
+			h.Do("scene BattleStatus");
+			GameObject root = ArrangeBattleStatus(h);
+			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+			Transform rows = root.transform.Find("scheduleListNormal/battleSchedule");
+			Assert.True(root.transform.Find("scheduleListNormal").gameObject.activeSelf);
+			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
+			Assert.True(h.Until(() => rows.childCount == 3));
+
+			Transform none = rows.GetChild(0), won = rows.GetChild(1), counting = rows.GetChild(2);
+			Assert.Equal("本日はバトルがありません", none.Find("messageText").GetComponent<Text>().text);
+			Assert.True(none.Find("noMatchingHelpButton").gameObject.activeSelf);
+			Assert.Equal("", none.Find("vsCompanyName").GetComponent<Text>().text);
+			Assert.True(won.Find("WinBg").gameObject.activeSelf);
+			Assert.True(won.Find("historyButton").gameObject.activeSelf);
+			Assert.Equal("1200", won.Find("MyDecoPoint").GetComponent<Text>().text);
+			Assert.Equal("バトル結果　集計中", counting.Find("messageText").GetComponent<Text>().text);
+			Assert.False(counting.Find("historyButton").gameObject.activeSelf);
+			Assert.Equal("する", counting.Find("ketsujoSetting").GetComponent<Text>().text);
+		}
+	}
+
+	[Fact]
+	public void SitOut_ChangeIsSentThenEverySlotReloads()
+	{
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			GameObject root = ArrangeBattleStatus(h);
+			BattleSettingManager window = Prefab<BattleSettingManager>(root.GetComponent<BattleStatusManager>(), "missConfBoxPrefab");
+			var slots = new GameObject[2];
+			for (int i = 0; i < slots.Length; i++)
+			{
+				slots[i] = new GameObject("slot" + i);
+				slots[i].transform.SetParent(window.transform, false);
+				slots[i].AddComponent<BattleSetting>();
+			}
+			SetField(window, "ketsujo", slots);
+			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+
+			h.Do("call /BattleStatusManager/ownCompanyLeague OwnCompany OnClickKetsujoButton");
+			Assert.True(WaitSent(h, "getBattleSetting"));
+			BattleSetting second = null;
+			Assert.True(h.Until(() => (second = Object.FindObjectsOfType<BattleSetting>().Where(s => s.settingInfo != null && s.settingInfo.game_count == 2).FirstOrDefault()) != null));
+			// Match 2 is set to sit out: its "do" button is the lit one.
+			Assert.True(second.transform.Find("doButtonOn").gameObject.activeSelf);
+			Assert.False(second.transform.Find("dontButtonOn").gameObject.activeSelf);
+
+			second.OnClickKetsujoButton(false);
+			Assert.True(WaitSent(h, "setKetujo"));
+			Assert.Contains("\"flgNumber\":2", Sent(h, "setKetujo")[0]);
+			Assert.Contains("\"isKetujo\":false", Sent(h, "setKetujo")[0]);
+			// The slots are refreshed from the server, not locally.
+			Assert.True(WaitSent(h, "getBattleSetting", 2));
+
+			// Closing the window fetches the schedule again.
+			int schedules = Sent(h, "getBattleSchedule").Count;
+			second.transform.parent.GetComponent<BattleSettingManager>().OnClickCloseButton();
+			Assert.True(WaitSent(h, "getBattleSchedule", schedules + 1));
+		}
+	}
+
+	[Fact]
+	public void BattleLog_FirstPageThenPageThreeAsksForThirty()
+	{
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			GameObject root = ArrangeBattleStatus(h);
+			BattleLogManager window = Prefab<BattleLogManager>(root.GetComponent<BattleStatusManager>(), "battleLogWindowPrefab");
+			Prefab<BattleLogData>(window, "itemPrefab");
+			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+
+			var info = new battleScheduleApi.scheduleInfo { schedule_id = 9001 };
+			root.GetComponent<BattleStatusManager>().OnClickLogButton(info);
+			Assert.True(WaitSent(h, "getBattleLog"));
+			Assert.Contains("\"schedule_id\":9001", Sent(h, "getBattleLog")[0]);
+			Assert.Contains("\"perPage\":10", Sent(h, "getBattleLog")[0]);
+			Assert.Contains("\"NewOrOld\":\"old\"", Sent(h, "getBattleLog")[0]);
+			BattleLogData row = null;
+			// Rows are built hidden here (see the report on BattleLogManager.UpdateList); their content is checked.
+			Assert.True(h.Until(() => (row = EngineHost.AllObjects().Select(o => o.GetComponent<BattleLogData>())
+				.FirstOrDefault(d => d != null && d.transform.parent != null && d.transform.parent.name == "node 31")) != null));
+			Assert.Equal("ドライバー太郎", row.transform.Find("titleText").GetComponent<Text>().text);
+			Assert.Equal("湾岸急便に1200デコP与えた", row.transform.Find("logText").GetComponent<Text>().text);
+			Assert.True(row.transform.Find("ownLogMark").gameObject.activeSelf);
+
+			// Paging: every entry from page 1 through the chosen page is asked for.
+			BattleLogManager shown = Object.FindObjectsOfType<BattleLogManager>().First(w => w.name.EndsWith("(Clone)"));
+			var paging = shown.transform.Find("paging").GetComponent<game.common.Paging.Paging>();
+			var onPage = (System.Action<int>)paging.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+				.First(f => f.FieldType == typeof(System.Action<int>)).GetValue(paging);
+			onPage(3);
+			Assert.True(WaitSent(h, "getBattleLog", 2));
+			Assert.Contains("\"perPage\":30", Sent(h, "getBattleLog")[1]);
+		}
+	}
+
+	[Fact]
+	public void LegendRanking_ListsRowsAndReloadAppendsPagesUntilTheLast()
+	{
+		var items = string.Join(",", Enumerable.Range(1, 12).Select(i =>
+			"{\"ranking\": " + i + ", \"userId\": \"1000" + i + "\", \"userName\": \"社長" + i + "\", \"truckImgUrl\": \"\", \"avatarImgUrl\": \"\", \"level\": 10, \"legend\": " + (2000 - i) + ", \"totalTrans\": 5}"));
+		using (var h = new GameHarness())
+		{
+			h.Server.SetBody("getRankingInfo", "{\"rankingList\": [" + items + "]}");
+			// The tab group and its tabs, as the scene file held them.
+			var tabs = new GameObject("TabGrp");
+			foreach (string tab in new[] { "tab_total", "tab_yesterday" })
+			{
+				var button = new GameObject(tab);
+				button.transform.SetParent(tabs.transform, false);
+				button.AddComponent<Image>();
+				SetField(tabs.GetComponent<game.common.selectTab.SelectTabController>() ?? tabs.AddComponent<game.common.selectTab.SelectTabController>(), "selectedButton", button);
+			}
+			Object.DontDestroyOnLoad(tabs);
+			h.Do("scene LegendRanking");
+			GameObject root = Root(h, "LegendRanking");
+			Prefab<LegendRankingItem>(root.GetComponent<LegendRanking>(), "rankingItemPrefab");
+
+			Assert.True(WaitSent(h, "getRankingInfo"));
+			Assert.Contains("\"type\":\"yesterday\"", Sent(h, "getRankingInfo")[0]);
+			Assert.Contains("\"count\":100", Sent(h, "getRankingInfo")[0]);
+			Transform list = root.transform.Find("yesterdayRankingContents");
+			Assert.True(h.Until(() => list.childCount == 10));
+			Assert.Equal("社長4", list.Find("LegendRankingItem_4/userNameText").GetComponent<Text>().text);
+			Assert.Equal("4位", list.Find("LegendRankingItem_4/rankingText").GetComponent<Text>().text);
+
+			// Page 2 is appended under page 1; it is the last page, so the button hides.
+			h.Do("call /LegendRanking LegendRanking OnClickYesterdayRankingReloadButton");
+			Assert.True(h.Until(() => list.childCount == 12));
+			Assert.False(root.transform.Find("yesterdayRankingReloadButton").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void CompanyData_OwnCompanyOpensStaffAndRankingWithTheRealId()
+	{
+		using (var h = new GameHarness())
+		{
+			var parcels = new Parcels();
+			parcels.add(Parcel.create<int>("companyID", -1));
+			ISingleton<Depot>.instance().add("Company", parcels);
+			h.Do("scene CompanyData");
+			GameObject root = Root(h, "companyData");
+			companyData data = root.GetComponent<companyData>();
+			Prefab<CompanyStaffListItem>(Prefab<CompanyStaffList>(data, "companyStaffListWindowPrefab"), "staffItemPrefab");
+			Prefab<CompanyUserRankingItem>(Prefab<CompanyUserRankingWindow>(data, "companyRankingWindowPrefab"), "rankingItemPrefab");
+
+			Assert.True(WaitSent(h, "getCompanyData"));
+			Assert.Contains("\"companyId\":-1", Sent(h, "getCompanyData")[0]);
+			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
+			Assert.Equal("3勝 1敗", TextOf(root, "performanceCountText"));
+			Assert.Equal("社員募集状況を見る", TextOf(root, "recruitText"));
+
+			// -1 was the own company: the windows get its real id.
+			h.Do("call /companyData companyData OnStaffListButtonPressed");
+			Assert.True(WaitSent(h, "getCompanyStaffList"));
+			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyStaffList")[0]);
+			CompanyStaffListItem hanako = null;
+			Assert.True(h.Until(() => (hanako = Object.FindObjectsOfType<CompanyStaffListItem>().FirstOrDefault(i => i.transform.Find("userNameText").GetComponent<Text>().text == "荷台の花子")) != null));
+			// Only a member the server lets go has the expel button.
+			Assert.True(hanako.transform.Find("expelButton").gameObject.activeSelf);
+			hanako.onExpelButtonPressed();
+			Assert.True(WaitSent(h, "expelCompanyStaff"));
+			Assert.Contains("\"userId\":\"100002\"", Sent(h, "expelCompanyStaff")[0]);
+
+			h.Do("call /companyData companyData onCompanyRankingButtonPressed");
+			Assert.True(WaitSent(h, "getCompanyRankingData"));
+			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyRankingData")[0]);
+			CompanyUserRankingWindow ranking = null;
+			Assert.True(h.Until(() => (ranking = Object.FindObjectsOfType<CompanyUserRankingWindow>().FirstOrDefault(w => w.name.EndsWith("(Clone)"))) != null
+				&& ranking.GetComponentsInChildren<CompanyUserRankingItem>().Length == 2));
+			// The defense tab rebuilds from the list already held, without another request.
+			ranking.OnClickTab((int)CompanyUserRankingWindow.Tab.Defense);
+			h.Frames(2);
+			Assert.Single(ranking.GetComponentsInChildren<CompanyUserRankingItem>());
+			Assert.Single(Sent(h, "getCompanyRankingData"));
+		}
+	}
+
+	[Fact]
+	public void CompanySearch_FiltersAreSentAsIds_NoneIsZero_AndTheButtonRestartsAtPageOne()
+	{
+		using (var h = new GameHarness("CompanyRecruit"))
+		{
+			GameObject root = Root(h, "CompanySearchPanel");
+			var panel = root.GetComponent<game.pages.companyRecruit.CompanySearchPanel>();
+			var pages = new List<int>();
+			panel.onSearchEvent += (infos, offset, limit, maxLines) => pages.Add(offset);
+			Assert.True(WaitSent(h, "getSearchItem"));
+			// The first search runs at once from the labels (all blank here: no filter, 0).
+			Assert.True(WaitSent(h, "getCompanyList"));
+			Assert.Contains("\"recruitCorporateCulture\":0", Sent(h, "getCompanyList")[0]);
+			Assert.Contains("\"perPage\":5", Sent(h, "getCompanyList")[0]);
+			Assert.Contains("\"offset\":0", Sent(h, "getCompanyList")[0]);
+			Assert.True(h.Until(() => pages.Count == 1));
+
+			// The next page continues from offset 5.
+			panel.excuteSearch();
+			Assert.True(WaitSent(h, "getCompanyList", 2));
+			Assert.Contains("\"offset\":5", Sent(h, "getCompanyList")[1]);
+			Assert.True(h.Until(() => pages.Count == 2));
+
+			// The player's choices: a culture by name, and "なし" (none) for the chat, which is sent as 0.
+			root.transform.Find("cultureText").GetComponent<Text>().text = "ガチ勢";
+			root.transform.Find("chatText").GetComponent<Text>().text = "なし";
+			root.transform.Find("carrierText").GetComponent<Text>().text = "経験者";
+			h.Do("call /CompanySearchPanel CompanySearchPanel OnClickSearchButton");
+			Assert.True(WaitSent(h, "getCompanyList", 3));
+			string sent = Sent(h, "getCompanyList")[2];
+			Assert.Contains("\"recruitCorporateCulture\":2", sent);
+			Assert.Contains("\"recruitCareer\":2", sent);
+			Assert.Contains("\"recruitChat\":0", sent);
+			Assert.Contains("\"offset\":0", sent);
+			Assert.True(h.Until(() => pages.Count == 3));
+			// The successful search is remembered for the next visit.
+			var last = ISingleton<Depot>.instance().get("LastSearchParameter", false).get("searchParameter").obtain<game.pages.companyRecruit.SearchParameter>();
+			Assert.Equal(2, last.recruitCorporateCulture);
+		}
+	}
+}
