@@ -50,7 +50,7 @@ public static class Boot
 
 	// The persistent objects Unity's first scene holds: PersistentObjects (UICamera, UICanvas with SharedScene,
 	// SceneUtils) and the objects the game finds by name: the sound systems, the avatar builder and the scenario
-	// controllers (TruckManager makes itself).
+	// controllers, and the store purchase manager the item shop finds by type (TruckManager makes itself).
 	public static void CreatePersistentObjects()
 	{
 		SharedScene shared = SharedScene.CreatePersistentObjects();
@@ -61,6 +61,7 @@ public static class Boot
 		AddPersistent<AvatarManager>(root, "AvatarManager");
 		AddPersistent<InterScenarioModeController>(root, "InterScenarioModeController");
 		AddPersistent<ScenarioModeController>(root, "ScenarioModeController");
+		AddPersistent<PurchaseManager>(root, "PurchaseManager");
 	}
 
 	static void AddPersistent<T>(Transform root, string name) where T : Component

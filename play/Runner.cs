@@ -37,6 +37,9 @@ public class Runner
 			case "call": Call(words); break;
 			case "tap": Tap(Need(words, 1)); break;
 			case "type": Type(Need(words, 1), RestAfter(line, 2)); break;
+			case "press": Input.Press(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "move": Input.Move(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "release": Input.Release(); break;
 			case "wait": RunFrames(words.Count > 1 ? int.Parse(words[1]) : 1); break;
 			case "until": Until(Need(words, 1), words.Count > 2 ? double.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture) : 20); break;
 			case "scene": LoadScene(Need(words, 1)); break;
@@ -90,8 +93,8 @@ public class Runner
 		GameObject go = Object(name);
 		if (!go.activeInHierarchy)
 			throw new InvalidOperationException(go.name + " is not active");
-		Button button = go.GetComponent<Button>();
-		Toggle toggle = go.GetComponent<Toggle>();
+		Button button = Has<Button>(go);
+		Toggle toggle = Has<Toggle>(go);
 		Selectable selectable = (Selectable)button ?? toggle;
 		if (selectable == null)
 			throw new ArgumentException(go.name + " has no Button or Toggle");
@@ -107,7 +110,7 @@ public class Runner
 	// type <object> <text>: the text an input field ends up with after an edit.
 	void Type(string name, string text)
 	{
-		InputField field = Object(name).GetComponent<InputField>();
+		InputField field = Has<InputField>(Object(name));
 		if (field == null)
 			throw new ArgumentException(name + " has no InputField");
 		field.text = text;
@@ -193,6 +196,12 @@ public class Runner
 			inactive = inactive ?? go;
 		}
 		return activeOnly ? null : inactive;
+	}
+
+	// The component the object holds, without the engine stand-in adding one to a blank object (GetComponent does).
+	public static T Has<T>(GameObject go) where T : Component
+	{
+		return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
 	}
 
 	static GameObject Object(string name)

@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	static bool arranging;
 
@@ -34,7 +34,7 @@ public static class Scenes
 		Add("ScenarioModeTest", typeof(ScenarioModeTest));
 
 		// Home
-		Add("MyPage", typeof(Mypage), typeof(Mypage3D), typeof(NewArrivedMenu), typeof(LoginBonusSystem));
+		Add("MyPage", typeof(Mypage), typeof(LoginBonusSystem));
 		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel));
 		Add("Setting", typeof(Setting));
 		Add("License", T("License"));
@@ -70,7 +70,7 @@ public static class Scenes
 		Add("GachaAnim", typeof(GachaSceneManager));
 		Add("Gacha", typeof(GachaSceneManager));
 		Add("GachaResult", typeof(GachaResultManager));
-		Add("ItemShop", typeof(ItemShopManager));
+		Add("ItemShop", typeof(ItemShopLists), typeof(ItemShopManager));
 		Add("ExchangeBadge", typeof(ExchangeShop));
 		Add("ExchangeMedal", typeof(ExchangeShop));
 
@@ -85,7 +85,7 @@ public static class Scenes
 		Add("SideBiz", T("SideBiz"));
 
 		// Company battle, company
-		Add("BattleStatus", typeof(BattleStatusManager), typeof(BattleSettingManager), typeof(BattleLogManager));
+		Add("BattleStatus", typeof(BattleStatusManager));
 		Add("Battle", typeof(BattlePlayer));
 		Add("KunitoriStatus", typeof(BattleStatusController));
 		Add("LeagueRanking", typeof(LeagueRankingManager));
@@ -134,6 +134,12 @@ public static class Scenes
 			Transform panel = UnityEngine.Object.FindObjectOfType<DebugPanel>().transform;
 			panel.Find("APIUrl").gameObject.name = "APIURLInputField";
 		}
+		ArrangeCompany(scene);
+		ArrangeHome(scene);
+		ArrangeShop(scene);
+		ArrangeScenario(scene);
+		ArrangeGarage(scene);
+		ArrangeWork(scene);
 	}
 
 	static void Add(string scene, params Type[] components)

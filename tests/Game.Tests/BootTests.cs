@@ -159,7 +159,7 @@ public class BootTests
 		text.transform.SetParent(h.Obj("DebugDomainSetter").transform, false);
 		text.text = label;
 		h.Do("call DebugDomainSetter DebugDomainSetter onSetDomain");
-		Assert.Equal(url, h.Obj("APIURLInputField").GetComponent<InputField>().text);
+		Assert.Equal(url, Runner.Has<InputField>(h.Obj("APIURLInputField")).text);
 	}
 
 	[Fact]

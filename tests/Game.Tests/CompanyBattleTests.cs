@@ -1,7 +1,7 @@
 // Tests of the company battle, ranking and company jobs (battle status, sit-out settings, battle log, legend ranking,
-// company profile, company search) and the rules their comments state, driven through the game's own scenes and
-// handlers against the server stand-in. The scene parts Unity's scene files held (the components on the panels and
-// prefabs) are put on the placeholders first, as PvpTests does.
+// company profile and its windows, company chat, company search, territory, league ranking) and the rules their
+// comments state, driven through the game's own scenes and handlers against the server stand-in. What the scene files
+// held beyond the engine's wiring rules is arranged by play/ScenesCompany.cs.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -23,30 +23,11 @@ public class CompanyBattleTests
 		return h.Until(() => Sent(h, method).Count >= count);
 	}
 
-	static T Put<T>(GameObject owner, string path) where T : Component
-	{
-		Transform t = owner.transform.Find(path);
-		return t.GetComponent<T>() ?? t.gameObject.AddComponent<T>();
-	}
-
-	// What a prefab field of the scene holds: the window (or row) component on the prefab placeholder.
-	static T Prefab<T>(Component owner, string field) where T : Component
-	{
-		object v = owner.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
-		GameObject go = v as GameObject ?? ((Component)v).gameObject;
-		return go.GetComponent<T>() ?? go.AddComponent<T>();
-	}
-
 	static GameObject Root(GameHarness h, string name)
 	{
 		GameObject root = null;
 		Assert.True(h.Until(() => (root = GameObject.Find("/" + name)) != null));
 		return root;
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	static string TextOf(GameObject root, string path)
@@ -59,25 +40,10 @@ public class CompanyBattleTests
 		return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", method + ".json"));
 	}
 
-	// The BattleStatus scene's panels and the schedule row prefab (five match labels), as the scene file held them.
-	static GameObject ArrangeBattleStatus(GameHarness h)
+	static GameObject BattleStatus(GameHarness h)
 	{
 		GameObject root = Root(h, "BattleStatusManager");
-		Put<OwnCompany>(root, "ownCompanyNormal");
-		Put<OwnCompany>(root, "ownCompanyLeague");
-		Put<LeagueInfo>(root, "leagueInfoObj");
-		Put<Button>(root, "battleButton");
-		foreach (string list in new[] { "scheduleListNormal", "scheduleListLeague", "scheduleListVendetta" })
-		{
-			Schedule row = Prefab<Schedule>(Put<ScheduleList>(root, list), "schedulePrefab");
-			var labels = new GameObject[5];
-			for (int i = 0; i < labels.Length; i++)
-			{
-				labels[i] = new GameObject("match" + (i + 1));
-				labels[i].transform.SetParent(row.transform, false);
-			}
-			SetField(row, "battleTextMatch", labels);
-		}
+		Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
 		return root;
 	}
 
@@ -86,9 +52,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			GameObject root = ArrangeBattleStatus(h);
-			Assert.True(WaitSent(h, "getBattleSchedule"));
-			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+			GameObject root = BattleStatus(h);
 			// A league is running (currentLeagueId != -1): the league panels show, the normal ones stay hidden.
 			Assert.True(root.transform.Find("scheduleListLeague").gameObject.activeSelf);
 			Assert.False(root.transform.Find("scheduleListNormal").gameObject.activeSelf);
@@ -115,8 +79,7 @@ public class CompanyBattleTests
 					+ "\"game_count_display\": 3, \"game_info\": {\"start_disp\": \"09:00\", \"end_disp\": \"09:30\", \"note_disp\": \"\"}},");
 			h.Server.SetBody("getBattleSchedule", body);
 			h.Do("scene BattleStatus");
-			GameObject root = ArrangeBattleStatus(h);
-			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
+			GameObject root = BattleStatus(h);
 			Transform rows = root.transform.Find("scheduleListNormal/battleSchedule");
 			Assert.True(root.transform.Find("scheduleListNormal").gameObject.activeSelf);
 			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
@@ -140,18 +103,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			GameObject root = ArrangeBattleStatus(h);
-			BattleSettingManager window = Prefab<BattleSettingManager>(root.GetComponent<BattleStatusManager>(), "missConfBoxPrefab");
-			var slots = new GameObject[2];
-			for (int i = 0; i < slots.Length; i++)
-			{
-				slots[i] = new GameObject("slot" + i);
-				slots[i].transform.SetParent(window.transform, false);
-				slots[i].AddComponent<BattleSetting>();
-			}
-			SetField(window, "ketsujo", slots);
-			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
-
+			GameObject root = BattleStatus(h);
 			h.Do("call /BattleStatusManager/ownCompanyLeague OwnCompany OnClickKetsujoButton");
 			Assert.True(WaitSent(h, "getBattleSetting"));
 			BattleSetting second = null;
@@ -179,11 +131,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			GameObject root = ArrangeBattleStatus(h);
-			BattleLogManager window = Prefab<BattleLogManager>(root.GetComponent<BattleStatusManager>(), "battleLogWindowPrefab");
-			Prefab<BattleLogData>(window, "itemPrefab");
-			Assert.True(h.Until(() => root.transform.Find("battleButton").gameObject.activeSelf));
-
+			GameObject root = BattleStatus(h);
 			var info = new battleScheduleApi.scheduleInfo { schedule_id = 9001 };
 			root.GetComponent<BattleStatusManager>().OnClickLogButton(info);
 			Assert.True(WaitSent(h, "getBattleLog"));
@@ -217,27 +165,16 @@ public class CompanyBattleTests
 		using (var h = new GameHarness())
 		{
 			h.Server.SetBody("getRankingInfo", "{\"rankingList\": [" + items + "]}");
-			// The tab group and its tabs, as the scene file held them.
-			var tabs = new GameObject("TabGrp");
-			foreach (string tab in new[] { "tab_total", "tab_yesterday" })
-			{
-				var button = new GameObject(tab);
-				button.transform.SetParent(tabs.transform, false);
-				button.AddComponent<Image>();
-				SetField(tabs.GetComponent<game.common.selectTab.SelectTabController>() ?? tabs.AddComponent<game.common.selectTab.SelectTabController>(), "selectedButton", button);
-			}
-			Object.DontDestroyOnLoad(tabs);
 			h.Do("scene LegendRanking");
 			GameObject root = Root(h, "LegendRanking");
-			Prefab<LegendRankingItem>(root.GetComponent<LegendRanking>(), "rankingItemPrefab");
 
 			Assert.True(WaitSent(h, "getRankingInfo"));
 			Assert.Contains("\"type\":\"yesterday\"", Sent(h, "getRankingInfo")[0]);
 			Assert.Contains("\"count\":100", Sent(h, "getRankingInfo")[0]);
 			Transform list = root.transform.Find("yesterdayRankingContents");
 			Assert.True(h.Until(() => list.childCount == 10));
-			Assert.Equal("社長4", list.Find("LegendRankingItem_4/userNameText").GetComponent<Text>().text);
-			Assert.Equal("4位", list.Find("LegendRankingItem_4/rankingText").GetComponent<Text>().text);
+			Assert.Equal("社長10", list.Find("LegendRankingItem_10/userNameText").GetComponent<Text>().text);
+			Assert.Equal("10位", list.Find("LegendRankingItem_10/rankingText").GetComponent<Text>().text);
 
 			// Page 2 is appended under page 1; it is the last page, so the button hides.
 			h.Do("call /LegendRanking LegendRanking OnClickYesterdayRankingReloadButton");
@@ -256,9 +193,6 @@ public class CompanyBattleTests
 			ISingleton<Depot>.instance().add("Company", parcels);
 			h.Do("scene CompanyData");
 			GameObject root = Root(h, "companyData");
-			companyData data = root.GetComponent<companyData>();
-			Prefab<CompanyStaffListItem>(Prefab<CompanyStaffList>(data, "companyStaffListWindowPrefab"), "staffItemPrefab");
-			Prefab<CompanyUserRankingItem>(Prefab<CompanyUserRankingWindow>(data, "companyRankingWindowPrefab"), "rankingItemPrefab");
 
 			Assert.True(WaitSent(h, "getCompanyData"));
 			Assert.Contains("\"companyId\":-1", Sent(h, "getCompanyData")[0]);
@@ -330,6 +264,164 @@ public class CompanyBattleTests
 			// The successful search is remembered for the next visit.
 			var last = ISingleton<Depot>.instance().get("LastSearchParameter", false).get("searchParameter").obtain<game.pages.companyRecruit.SearchParameter>();
 			Assert.Equal(2, last.recruitCorporateCulture);
+		}
+	}
+
+	[Fact]
+	public void BattleNote_OwnRowAsksByScheduleId_EnemyByVsScheduleId()
+	{
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			GameObject root = BattleStatus(h);
+			Transform rows = root.transform.Find("scheduleListLeague/battleSchedule");
+			rows.GetChild(0).GetComponent<Schedule>().OnClickNoteButton();
+			Assert.True(WaitSent(h, "getBattleNote"));
+			Assert.Contains("\"scheduleId\":9001", Sent(h, "getBattleNote")[0]);
+			// The own team's layout shows guts out of 100.
+			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("guts").GetComponent<Text>().text == "45/100")));
+
+			// The opponent of a row with notes: its note, by the opponent's schedule id.
+			rows.GetChild(0).GetComponent<Schedule>().OnclickEnemyCompanyButton();
+			Assert.True(WaitSent(h, "getBattleNote", 2));
+			Assert.Contains("\"scheduleId\":9101", Sent(h, "getBattleNote")[1]);
+		}
+	}
+
+	[Fact]
+	public void LeaguePrizes_ListEveryRank_ReceivingOwnPrizeRefetchesTheScheduleAfterTheMessage()
+	{
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			GameObject root = BattleStatus(h);
+			h.Do("call leagueInfoObj LeagueInfo OnClickRankingPrizeButton");
+			Assert.True(WaitSent(h, "getLeaguePrizeList"));
+			// Fixed request values, sent unchanged.
+			Assert.Contains("\"leagueId\":-1", Sent(h, "getLeaguePrizeList")[0]);
+			Assert.Contains("\"classId\":\"default\"", Sent(h, "getLeaguePrizeList")[0]);
+			PrizeItem first = null;
+			Assert.True(h.Until(() => (first = Object.FindObjectsOfType<PrizeItem>().FirstOrDefault(p => p.transform.Find("rank").GetComponent<Text>().text == "1位")) != null));
+			// Names and counts on matching lines, no newline after the last.
+			Assert.Equal("ゴールド\nガチャチケット", first.transform.Find("prize").GetComponent<Text>().text);
+			Assert.Equal("×500\n×1", first.transform.Find("count").GetComponent<Text>().text);
+
+			h.Do("call leagueInfoObj LeagueInfo OnClickMyPrizeReceiveButton");
+			Assert.True(WaitSent(h, "getLeagueMyPrizeList"));
+			RankingMyPrizeWindow window = null;
+			Assert.True(h.Until(() => (window = Object.FindObjectOfType<RankingMyPrizeWindow>()) != null && window.GetComponentInChildren<MyPrizeItem>() != null));
+			int schedules = Sent(h, "getBattleSchedule").Count;
+			window.OnClickReceiveButton();
+			Assert.True(WaitSent(h, "receiveLeaguePrize"));
+			Assert.True(h.Until(() => h.Obj("messageBoxPrefab(Clone)") != null));
+			Assert.Equal(schedules, Sent(h, "getBattleSchedule").Count);
+			h.Do("tap positive1Button");
+			Assert.True(WaitSent(h, "getBattleSchedule", schedules + 1));
+			Assert.True(h.Until(() => Object.FindObjectOfType<RankingMyPrizeWindow>() == null));
+		}
+	}
+
+	[Fact]
+	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaLoadsTheClearScene()
+	{
+		using (var h = new GameHarness("KunitoriStatus"))
+		{
+			GameObject root = Root(h, "BattleStatusController");
+			Assert.True(WaitSent(h, "getKunitoriStatus"));
+			Assert.True(h.Until(() => TextOf(root, "progress") == "40 / 100"));
+			Assert.Equal("【関東】現在の侵攻国道：国道3号", TextOf(root, "currentRoute"));
+			Assert.Equal("国道2号 : 走破！", TextOf(root, "routeStatus1"));
+			Assert.Equal("国道3号 : 走行中♪", TextOf(root, "routeStatus2"));
+			Assert.Equal("明日は昇格戦", TextOf(root, "rankUpInfo"));
+			// Ids are lowered to 0-based and stored; the first visit has nothing to compare with.
+			Assert.Equal(0, PlayerPrefs.GetInt(Constants.PlayerPrefsKeys.CurrentAreaIdKey));
+			Assert.Equal(2, PlayerPrefs.GetInt(Constants.PlayerPrefsKeys.CurrentRouteIdKey));
+			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
+
+			// Choosing an area: its answer is used as-is (area 1), a change from the last visit, so the clear scene follows.
+			h.Do("call BattleStatusController BattleStatusController onSelectArea 1");
+			Assert.True(WaitSent(h, "setStartArea"));
+			Assert.Contains("\"areaId\":1", Sent(h, "setStartArea")[0]);
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaClearFlash")));
+		}
+	}
+
+	[Fact]
+	public void LeagueRanking_FillsListsAfterTheWindowOpens_AndRestoresTheSavedNearbyTab()
+	{
+		using (var h = new GameHarness())
+		{
+			PlayerPrefs.SetString(Constants.PlayerPrefsKeys.TabLeagueRankingCategory, "NearlyList");
+			h.Do("scene LeagueRanking");
+			GameObject root = Root(h, "LeagueRankingManager");
+			Assert.True(WaitSent(h, "getLeagueRankingTop"));
+			Assert.True(h.Until(() => root.transform.Find("scrollRectNearly").gameObject.activeSelf
+				&& !root.transform.Find("toptenRankingView").gameObject.activeSelf));
+			Assert.Equal("勝点　9\n3勝　1敗　勝率75%", TextOf(root, "vod"));
+			Transform nearly = root.transform.Find("scrollRectNearly/nearlyRankingList");
+			Assert.Equal(3, nearly.childCount);
+			// The own company (second of three) is scrolled to: 1 - 1/3.
+			Assert.Equal(1f - 1f / 3f, root.transform.Find("scrollRectNearly").GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
+
+			// A row opens that company's profile.
+			nearly.GetChild(0).GetComponent<RankingListItem>().OnClickCompanyButton();
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded CompanyData")));
+		}
+	}
+
+	[Fact]
+	public void CompanyChat_PostsTypedText_ThenFetchesAtOnce_EmptyTextIsNotSent()
+	{
+		using (var h = new GameHarness("CompanyChat"))
+		{
+			Assert.True(WaitSent(h, "getCompanyChatList"));
+			CompanyChat chat = h.Find<CompanyChat>();
+			Assert.True(h.Until(() => chat.GetComponentInChildren<ChatBalloonItemPanel>() != null));
+			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
+			h.Frames(3);
+			Assert.Empty(Sent(h, "postCompanyChatMessage"));
+
+			h.Do("type inputFiled こんにちは");
+			Assert.True(h.Obj("sendMessageButton").GetComponent<Button>().interactable);
+			int fetches = Sent(h, "getCompanyChatList").Count;
+			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
+			Assert.True(WaitSent(h, "postCompanyChatMessage"));
+			Assert.Contains("\"message\":\"こんにちは\"", Sent(h, "postCompanyChatMessage")[0]);
+			Assert.Equal("", h.Obj("inputFiled").GetComponent<InputField>().text);
+			Assert.True(WaitSent(h, "getCompanyChatList", fetches + 1));
+		}
+	}
+
+	[Fact]
+	public void CompanyWindows_HistoryMarksTodayAndBattles_RecruitStateFlipsWhenAccepted()
+	{
+		using (var h = new GameHarness())
+		{
+			var parcels = new Parcels();
+			parcels.add(Parcel.create<int>("companyID", -1));
+			ISingleton<Depot>.instance().add("Company", parcels);
+			h.Do("scene CompanyData");
+			GameObject root = Root(h, "companyData");
+			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
+
+			h.Do("call /companyData companyData onCompanyTrendButtonPressed");
+			Assert.True(WaitSent(h, "getCompanyHistory"));
+			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyHistory")[0]);
+			companyHistoryViewPanel history = null;
+			Assert.True(h.Until(() => (history = Object.FindObjectOfType<companyHistoryViewPanel>()) != null
+				&& history.transform.Find("historyText").GetComponent<Text>().text != ""));
+			// Today's entries bold, battle entries red; all entries shown, so no "more" button.
+			Assert.Equal("<b>12:30</b> <color=red>湾岸急便に勝利しました</color>\n昨日 20:10 荷台の花子さんが入社しました",
+				history.transform.Find("historyText").GetComponent<Text>().text);
+			Assert.False(history.transform.Find("moreButton").gameObject.activeSelf);
+
+			h.Do("call /companyData companyData onRecruiteInfoButtonPressed");
+			Assert.True(WaitSent(h, "getCompanyRecruitInfo"));
+			recruiteInfoPanel recruit = null;
+			Assert.True(h.Until(() => (recruit = Object.FindObjectOfType<recruiteInfoPanel>()) != null
+				&& recruit.transform.Find("recruitStateText").GetComponent<Text>().text != ""));
+			string before = recruit.transform.Find("recruitStateText").GetComponent<Text>().text;
+			recruit.onRecruitStateButtonPressed();
+			Assert.True(WaitSent(h, "setRecruitState"));
+			Assert.True(h.Until(() => recruit.transform.Find("recruitStateText").GetComponent<Text>().text != before));
 		}
 	}
 }

@@ -1,10 +1,9 @@
 // Tests of the home jobs (MyPage, home menu, login bonus, missions, salary) and the rules their comments state, each
-// started on the MyPage scene as the program opens it, against the server stand-in. Prefab fields that Unity's scene
-// would fill are set to the game's own prefab (Resources.Load of the window's name) before the first frame.
+// started on the MyPage scene as the Debug scene's selector opens it, against the server stand-in; the player's taps are
+// the handlers the scene's buttons call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -21,29 +20,25 @@ public class HomeTests
 		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
 	}
 
-	// What the scene would hold in a serialized field: here the window's own prefab.
-	static void Wire(Component c, string field, object value)
+	static string Text(GameHarness h, string path)
 	{
-		c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
-	}
-
-	static GameObject Prefab<T>() where T : Component
-	{
-		return Resources.Load<GameObject>(typeof(T).Name);
+		return h.Obj(path).GetComponent<Text>().text;
 	}
 
 	[Fact]
-	public void MyPage_LoadsStatus_ThenLoginBonus_ThenRefreshesBadges()
+	public void MyPage_LoadsStatus_ShowsRanking_ThenLoginBonus_ThenRefreshesBadges()
 	{
 		// The popup chain: getMypage, then the login bonus (nothing received today: no window), then newArrivedMenu.connect.
 		using (var h = new GameHarness("MyPage"))
 		{
-			Assert.True(h.Until(() => Sent(h, "getNewArrived").Count >= 2));
-			var m = Methods(h);
-			int mypage = m.IndexOf("getMypage"), bonus = m.IndexOf("getLoginBonus");
-			Assert.True(mypage >= 0 && bonus > mypage);
-			Assert.True(m.LastIndexOf("getNewArrived") > bonus);
+			Assert.True(h.Until(() => Methods(h).Contains("getLoginBonus") && Methods(h).LastIndexOf("getNewArrived") > Methods(h).IndexOf("getLoginBonus")));
+			Assert.True(Methods(h).IndexOf("getMypage") < Methods(h).IndexOf("getLoginBonus"));
 			Assert.Null(h.Find<LoginBonusWindow>());
+			Assert.Equal("12", Text(h, "/Mypage/rankingView/rankPanelMyself/rankText"));
+			Assert.Equal("夜霧", Text(h, "/Mypage/rankingView/rankPanelOther2/nameText"));
+			Assert.Equal("2", Text(h, "/Mypage/newArrivedMenu/countBadgePresent/countText"));
+			Assert.Equal("1", Text(h, "/Mypage/newArrivedMenu/countBadgeMission/countText"));   // 1 achieved, 0 received
+			Assert.DoesNotContain(h.Logs, l => l.Contains("NullReferenceException"));
 		}
 	}
 
@@ -69,14 +64,10 @@ public class HomeTests
 			h.Server.SetBody("getMypage", "{\"ranking\":[{\"userName\":\"私\",\"rank\":1,\"transportPoint\":900,\"isMine\":true},"
 				+ "{\"userName\":\"二位\",\"rank\":2,\"transportPoint\":800,\"isMine\":false},{\"userName\":\"三位\",\"rank\":3,\"transportPoint\":700,\"isMine\":false}],"
 				+ "\"summonGirlPrimaryId\":-1,\"sidebizRemainingTime\":-1,\"flickIncentives\":[],\"subTutorialFlags\":[]}");
-			var view = h.Find<RankingView>();
-			var panels = new[] { "rankPanelMyself", "rankPanelOther1", "rankPanelOther2" }
-				.Select(f => (GameObject)typeof(RankingView).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view)).ToArray();
-			foreach (var p in panels) p.AddComponent<RankingPanel>();   // the panels the scene holds
-			Text Rank(GameObject p) => (Text)typeof(RankingPanel).GetField("rankText", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p.GetComponent<RankingPanel>());
-			Assert.True(h.Until(() => Rank(panels[0]).text == "1"));
-			Assert.Equal(new[] { "1", "3", "2" }, panels.Select(p => Rank(p).text).ToArray());
-			Assert.True(panels[0].transform.GetSiblingIndex() < panels[1].transform.GetSiblingIndex());
+			Assert.True(h.Until(() => Sent(h, "getLoginBonus").Count == 1));
+			string[] panels = { "rankPanelMyself", "rankPanelOther1", "rankPanelOther2" };
+			Assert.Equal(new[] { "1", "3", "2" }, panels.Select(p => Text(h, "/Mypage/rankingView/" + p + "/rankText")).ToArray());
+			Assert.True(h.Obj("rankPanelMyself").transform.GetSiblingIndex() < h.Obj("rankPanelOther1").transform.GetSiblingIndex());
 		}
 	}
 
@@ -88,11 +79,12 @@ public class HomeTests
 			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
 				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
 				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}]}");
-			Wire(h.Find<LoginBonusSystem>(), "LoginBonusWindowPrefab", Prefab<LoginBonusWindow>());
-			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null));
-			int before = Sent(h, "getNewArrived").Count;
+			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
+			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && Sent(h, "getNewArrived").Count == 2));
+			h.Frames(30);
+			Assert.Equal(2, Sent(h, "getNewArrived").Count);
 			h.Find<LoginBonusWindow>().OnCloseButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "getNewArrived").Count > before));
+			Assert.True(h.Until(() => Sent(h, "getNewArrived").Count == 3));
 		}
 	}
 
@@ -101,11 +93,9 @@ public class HomeTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			var menu = h.Find<NewArrivedMenu>();
-			Wire(menu, "presentWindowPrefab", Prefab<PresentWindow>());
 			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count >= 1));
-			menu.OnPresentButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "getPresentList").Count == 1));
+			h.Find<NewArrivedMenu>().OnPresentButtonPressed();
+			Assert.True(h.Until(() => Sent(h, "getPresentList").Count == 1 && h.Find<PresentWindow>() != null));
 			h.Frames(5);
 			var window = h.Find<PresentWindow>();
 			window.onReceiveAllButtonPressed();
@@ -118,25 +108,23 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void Missions_ClaimAchieved_SendsMissionId_NotAchieved_JumpsToScene()
+	public void Missions_FromHomeMenu_ClaimAchieved_ThenListReloads()
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			var info = new missionApi.MissionInfo { missionId = 101, missionTitle = "出稼ぎ", progressMax = 3, progressCurrent = 3,
-				isAchieved = true, isRewardRecieved = false, sceneName = "AreaRouteSelect", expiredDate = "2030-01-01" };
-			var detail = MissionDetailWindow.Spawn(Prefab<MissionDetailWindow>(), c => c.Init(info));
-			h.Frames(3);
-			var claim = (UnityEngine.UI.Button)typeof(MissionDetailWindow).GetField("recieveRewardButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(detail);
-			Assert.True(claim.gameObject.activeSelf);
-			claim.onClick.Invoke();
+			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count >= 1));
+			h.Find<NewArrivedMenu>().onMissonButtonClicked();
+			Assert.True(h.Until(() => h.Find<MissionItem>() != null && h.Find<MissionItem>().gameObject.activeInHierarchy));
+			Assert.Equal("出稼ぎを3回する", Text(h, "missionTitle"));
+			h.Do("tap missionCompletedButton");
+			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
+			h.Do("tap recieveRewardButton");
 			Assert.True(h.Until(() => Sent(h, "recieveMissionReward").Count == 1));
 			Assert.Contains("\"missionId\":101", Sent(h, "recieveMissionReward")[0]);
-
-			info.isAchieved = false;
-			info.sceneName = "GachaTop";
-			var other = MissionDetailWindow.Spawn(Prefab<MissionDetailWindow>(), c => c.Init(info));
-			var link = (LinkButton)typeof(MissionDetailWindow).GetField("charengeMissionLinkButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(other);
-			Assert.Equal("GachaTop", link.SceneName);
+			int before = Sent(h, "getMissionInfo").Count;
+			Assert.True(h.Until(() => h.Obj("positive1Button") != null && h.Obj("positive1Button").activeInHierarchy));
+			h.Do("tap positive1Button");
+			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count > before));
 		}
 	}
 
@@ -145,14 +133,11 @@ public class HomeTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			var menu = h.Find<NewArrivedMenu>();
-			Wire(menu, "salaryWindowPrefab", Prefab<SalaryWindow>());
 			h.Frames(2);
-			menu.OnSalaryButtonPressed();
-			var box = h.Find<MessageBox>();
-			Assert.NotNull(box);
+			h.Find<NewArrivedMenu>().OnSalaryButtonPressed();
+			Assert.NotNull(h.Find<MessageBox>());
 			Assert.Empty(Sent(h, "getSalary"));
-			box.onNegativeButtonPressed();   // the 閉じる button carries the close handler that opens the salary window
+			h.Find<MessageBox>().onNegativeButtonPressed();   // the 閉じる button carries the close handler that opens the salary window
 			Assert.True(h.Until(() => PlayerPrefs.HasKey(Constants.PlayerPrefsKeys.SalaryDateKey)));
 			Assert.Single(Sent(h, "getSalary"));
 			var at = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(Constants.PlayerPrefsKeys.SalaryDateKey)));

@@ -39,11 +39,6 @@ public class PvpTests
 		return body;
 	}
 
-	// What the scene's prefab field holds: the window (or row) component on the placeholder.
-	static void Prefab<T>(string path) where T : Component
-	{
-		GameObject.Find(path).AddComponent<T>();
-	}
 
 	[Fact]
 	public void Top_ShowsRecordAndFreeDuels_ThenOpensList()
@@ -90,8 +85,6 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_list"))
 		{
-			Prefab<PvpUserPanelNode>("/pvp_list/userPanelView/nodePrefab");
-			Prefab<PvpUserConfirmationWindow>("/pvp_list/pvpConfirmationWindowPrefab");
 			Assert.True(WaitSent(h, "getPvpList"));
 			PvpUserPanelNode node = null;
 			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
@@ -116,8 +109,6 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpList", DataWith(h, "getPvpList", "\"pvpTicket\": 3", "\"pvpTicket\": 0", "\"freePvp\": 2", "\"freePvp\": 0"));
 			h.Do("scene PvP_list");
-			Prefab<PvpUserPanelNode>("/pvp_list/userPanelView/nodePrefab");
-			Prefab<PvpUserConfirmationWindow>("/pvp_list/pvpConfirmationWindowPrefab");
 			PvpUserPanelNode node = null;
 			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
 			h.Frames(10);
@@ -165,7 +156,6 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpBattleInfo", DataWith(h, "getPvpBattleInfo", "\"pvp_guts\": 5", "\"pvp_guts\": 0"));
 			h.Do("scene PvP_battle");
-			Prefab<PvpTransitionWindow>("/pvp_battle/transitionWindowPrefab");
 			Assert.True(WaitSent(h, "getPvpBattleInfo"));
 			h.Frames(5);
 			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
@@ -198,7 +188,6 @@ public class PvpTests
 			ISingleton<Depot>.instance().add("PvpResult", parcels);
 			h.Server.SetBody("getPvpBattleLog", DataWith(h, "getPvpBattleLog", "\"maxLines\": 2", "\"maxLines\": 15"));
 			h.Do("scene PvP_result");
-			Prefab<PvpHistoryWindow>("/pvp_result/historyWindowPrefab");
 			Assert.True(WaitSent(h, "getPvpResult"));
 			Assert.Contains("\"type\":\"history\"", Sent(h, "getPvpResult")[0]);
 			Assert.Contains("\"appearId\":501", Sent(h, "getPvpResult")[0]);
@@ -213,7 +202,8 @@ public class PvpTests
 			Assert.Contains("\"appearId\":501", Sent(h, "getPvpBattleLog")[0]);
 			PvpHistoryWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectsOfType<PvpHistoryWindow>().FirstOrDefault(w => w.name != "historyWindowPrefab")) != null
-				&& window.transform.Find("moreButton").gameObject.activeSelf));
+				&& window.transform.Find("logList").childCount == 2));
+			Assert.True(window.transform.Find("moreButton").gameObject.activeSelf);
 			// More lines on the server than returned: the "more" button asks for the whole enlarged range.
 			window.onMoreButtonPressed();
 			Assert.True(WaitSent(h, "getPvpBattleLog", 2));
@@ -244,7 +234,6 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("Pvp_event_ranking"))
 		{
-			Prefab<PvPEventRankingItem>("/PvPEventRanking/itemPrefab");
 			Assert.True(WaitSent(h, "getPvpEventRankListUserTop"));
 			Assert.Contains("\"pageNo\":1", Sent(h, "getPvpEventRankListUserTop")[0]);
 			Assert.True(h.Until(() => GameObject.Find("/PvPEventRanking").transform.Find("topRankingContainer").childCount == 2));

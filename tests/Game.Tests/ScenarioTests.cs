@@ -47,9 +47,8 @@ public class ScenarioTests
 		{
 			h.Do("scene GachaTop");
 			Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene")));
-			var guidance = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA");
-			Assert.True(h.Until(() => guidance.activeInHierarchy));
-			Assert.Contains("ガチャでパーツを", guidance.GetComponentsInChildren<UnityEngine.UI.Text>(true).Select(t => t.text).FirstOrDefault(t => t != null && t.Contains("ガチャ")) ?? "");
+			var serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<UnityEngine.UI.Text>();
+			Assert.True(h.Until(() => serif.text.Contains("ガチャでパーツを")));
 
 			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
 			Assert.True(WaitSent(h, "setSubTutorialState"));
@@ -83,27 +82,77 @@ public class ScenarioTests
 		}
 	}
 
-	[Fact]
-	public void FirstTutorial_NewUserAgreesAndTheOpeningBegins()
+	// A new user's Splash: the tap opens MyPage and the first tutorial plays over it, holding on the agreement.
+	static GameHarness NewUser()
 	{
-		using (var h = new GameHarness())
-		{
-			h.Server.SetBody("userExists", "{\"result\":false}");
-			Boot.LoadFirstScene("Splash");
-			Assert.True(WaitSent(h, "userExists"));
-			Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-			h.Do("call Splash Splash onTapScreen");
-			Assert.True(h.Until(() => Loaded(h, "MyPage"), 60));
-			Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene")));
-			Assert.True(WaitSent(h, "getTutorialProgress"));
+		var h = new GameHarness();
+		h.Server.SetBody("userExists", "{\"result\":false}");
+		Boot.LoadFirstScene("Splash");
+		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+		h.Do("call Splash Splash onTapScreen");
+		Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene"), 60));
+		Assert.True(h.Until(() => h.Obj("tutorialAgreement") != null && h.Obj("tutorialAgreement").activeInHierarchy));
+		return h;
+	}
 
+	// A part of the tutorial's component prefab (its screens stay inactive until their command).
+	static GameObject Tutorial(GameHarness h, string path)
+	{
+		return h.Find<FirstTutorial>().transform.Find(path).gameObject;
+	}
+
+	[Fact]
+	public void FirstTutorial_NewUserAgreesWatchesTheOpeningAndChoosesSex()
+	{
+		using (var h = NewUser())
+		{
+			Assert.True(Loaded(h, "MyPage"));
+			Assert.True(WaitSent(h, "getTutorialProgress"));
 			// The agreement holds the scenario until the start button.
-			var agreement = h.Find<TutorialAgreement>();
-			Assert.NotNull(agreement);
 			h.Frames(30);
 			Assert.Empty(Sent(h, "sendTutorialProgress"));
 			h.Do("call tutorialAgreement TutorialAgreement OnStart");
-			Assert.True(h.Until(() => h.Find<TutorialOpening>() != null && h.Find<TutorialOpening>().gameObject.activeInHierarchy));
+
+			// The opening story plays while the tutorial files download, then waits for a tap on the screen.
+			var story = Tutorial(h, "tutorialOpening/textArea");
+			Assert.True(h.Until(() => story.transform.childCount == 2, 30));
+			Assert.Contains("一人の新人", story.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+			Assert.True(h.Until(() => h.Obj("tapScreen").activeInHierarchy, 30));
+			h.Do("press 10 10");
+			h.Do("release");
+
+			// Step 1 is recorded, the navigator speaks, then the sex choice shows.
+			Assert.True(WaitSent(h, "sendTutorialProgress"));
+			Assert.Contains("\"step\":1", Sent(h, "sendTutorialProgress")[0]);
+			var serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<UnityEngine.UI.Text>();
+			Assert.True(h.Until(() => serif.text.Contains("ようこそ")));
+			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
+			Assert.True(h.Until(() => Tutorial(h, "tutorialChooseSex").activeInHierarchy));
+		}
+	}
+
+	[Fact]
+	public void FirstTutorial_ProfileRefusesAnEmptyOrTooLongName()
+	{
+		using (var h = NewUser())
+		{
+			// Straight to the name entry, by the scenario's own jump (as TutorialFinish jumps back to it).
+			h.Do("call ScenarioModeScene ScenarioModeScene SetNextCommand UserNameInput");
+			h.Do("call tutorialAgreement TutorialAgreement OnStart");
+			var profile = Tutorial(h, "tutorialInputUserProfile");
+			Assert.True(h.Until(() => profile.activeInHierarchy));
+			h.Frames(2);
+			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
+
+			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人トラック野郎です");
+			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			var boxes = profile.GetComponentsInChildren<MessageBox>(true).Select(b => b.transform.Find("messageText").GetComponent<UnityEngine.UI.Text>().text).ToList();
+			Assert.Equal(2, boxes.Count);
+			Assert.Equal("名前を入力してください。", boxes[0]);
+			Assert.Contains("8文字以内", boxes[1]);
+			h.Frames(30);
+			Assert.Empty(Sent(h, "execTutorial"));
 		}
 	}
 }

@@ -2,7 +2,6 @@
 // own scenes and handlers against the server stand-in.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -41,22 +40,26 @@ public class ShopTests
 		return true;
 	}
 
-	// A prefab field whose name does not name its script is a blank prefab in the stand-in; give it the component the
-	// game's prefab carries.
-	static void Give<T>(Component owner, string field) where T : Component
+	// The first active T instantiated into the scene (not a blank prefab, which has no parent and is inactive).
+	static T Made<T>(GameHarness h) where T : Component
 	{
-		var prefab = (GameObject)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		if (prefab.GetComponent<T>() == null)
-			prefab.AddComponent<T>();
+		T made = null;
+		h.Until(() => (made = EngineHost.AllObjects().Where(go => go.activeInHierarchy)
+			.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 10);
+		return made;
 	}
 
-	// The first active T made from the prefab field (not the blank prefab object itself).
-	static T Made<T>(string prefabField) where T : Component
+	static T Child<T>(Component c, string name) where T : Component
 	{
-		return EngineHost.AllObjects().Where(go => go.activeInHierarchy && go.name != prefabField)
-			.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+		return c.transform.Find(name).GetComponent<T>();
 	}
 
+	static bool Loaded(GameHarness h, string scene)
+	{
+		return h.Until(() => h.Logs.Contains("[scene] loaded " + scene));
+	}
+
+	// The GachaTop card titled title, once the list, banners and cards are built.
 	static GachaItem Card(GameHarness h, string title)
 	{
 		GachaItem card = null;
@@ -65,29 +68,11 @@ public class ShopTests
 		return card;
 	}
 
-	static void Set(object o, string field, object value)
-	{
-		o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	// GachaTop as its scene holds it: card and window prefabs with their components, and the root GachaDataObject
-	// that the manager holds and a draw finds by name.
 	static GameHarness GachaTop(string listBody = null)
 	{
 		var h = new GameHarness("GachaTop");
-		h.Frames(1);
 		if (listBody != null)
 			h.Server.SetBody("getGachaList", listBody);
-		var top = h.Find<GachaTopManager>();
-		Give<GachaAutoSellConfigWindow>(top, "autoSellConfigWindowPrefab");
-		Give<LoadingPanel>(top, "controllObjectPrefab");
-		Transform data = top.transform.Find("gachaDataObject");
-		data.gameObject.AddComponent<GachaData>();
-		data.SetParent(null);
-		data.name = "GachaDataObject";
-		// The stand-in plays no clips: the intro clip and the cards' clips are reported ended, as their Animator would.
-		Set(top, "isEndSceneAnimation", true);
-		Set(top, "isEndNodeAnimation", true);
 		return h;
 	}
 
@@ -101,8 +86,27 @@ public class ShopTests
 			+ "\"gachaBanner\":[],\"news\":[]}";
 	}
 
+	// From the top: one copper draw confirmed, the draw scene played by pushing the slider, then the result screen.
+	static GachaResultManager DrawToResult(GameHarness h)
+	{
+		Card(h, "銅ガチャ").onSingleGachaClicked();
+		Assert.True(Press(h, "ガチャを回しますか"));
+		Assert.True(Loaded(h, "GachaAnim"));
+		GachaSceneManager anim = null;
+		Assert.True(h.Until(() => (anim = h.Find<GachaSceneManager>()) != null));
+		h.Frames(1);
+		anim.slider.value = 1;
+		anim.TapGachaSlider();
+		Assert.True(h.Until(() => anim.resultButton.activeSelf, 10));
+		anim.GachaResultButton();
+		Assert.True(Loaded(h, "GachaResult"));
+		GachaResultManager result = null;
+		Assert.True(h.Until(() => (result = h.Find<GachaResultManager>()) != null));
+		return result;
+	}
+
 	[Fact]
-	public void Gacha_SingleDrawFromTop_ConfirmsDrawsAndOpensAnimation()
+	public void Gacha_SingleDrawFromTop_ConfirmsDrawsAndShowsResult()
 	{
 		using (var h = GachaTop())
 		{
@@ -112,15 +116,13 @@ public class ShopTests
 			// One copper coin per draw: 950 held, 949 after; one more part.
 			Assert.NotNull(Box("950枚 → 949枚"));
 			Assert.NotNull(Box("75 → 76/100"));
-			Assert.True(Press(h, "ガチャを回しますか"));
+			GachaResultManager result = DrawToResult(h);
 
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GachaAnim")));
 			string sent = Sent(h, "executeGacha").Single();
 			Assert.Contains("\"type\":1", sent);
 			Assert.Contains("\"count\":1", sent);
-			GachaData data = GameObject.Find("GachaDataObject").GetComponent<GachaData>();
-			Assert.Equal(90001, data.gachaResult.gachaGift[0].id);
-			Assert.Equal(949, data.copperCoinNum);
+			Assert.Equal(949, GameObject.Find("GachaDataObject").GetComponent<GachaData>().copperCoinNum);
+			Assert.True(h.Until(() => Texts(result.gameObject).Split('|').Contains("ノーマルバンパー")));
 		}
 	}
 
@@ -160,50 +162,30 @@ public class ShopTests
 		{
 			Card(h, "銅ガチャ");
 			h.Find<GachaTopManager>().OnAutoSellConfig();
-			var window = Made<GachaAutoSellConfigWindow>("autoSellConfigWindowPrefab");
-			window.transform.Find("rareToggle").GetComponent<Toggle>().isOn = true;
+			var window = Made<GachaAutoSellConfigWindow>(h);
+			Child<Toggle>(window, "rareToggle").isOn = true;
 			window.OnDecideButtonPressed();
 			Assert.True(h.Until(() => Sent(h, "setAutoSellSetting").Count == 1));
 			Assert.Contains("\"rare\":true", Sent(h, "setAutoSellSetting")[0]);
-			h.Frames(5);
-			Assert.True(GameObject.Find("GachaDataObject").GetComponent<GachaData>().autoSellSetting.rare);
+			Assert.True(h.Until(() => GameObject.Find("GachaDataObject").GetComponent<GachaData>().autoSellSetting.rare));
 		}
-	}
-
-	// The result screen as a draw leaves it: GachaDataObject carries the draw's answer across the scene change.
-	static GameHarness GachaResult(string gifts)
-	{
-		var h = new GameHarness("GachaResult");
-		var dataObject = new GameObject("GachaDataObject");
-		GachaData data = dataObject.AddComponent<GachaData>();
-		data.type = 1;
-		data.count = 1;
-		data.copperCoinNum = 949;
-		data.autoSellSetting = new gachaApi.AutoSellSetting();
-		data.gachaResult = LitJson.JsonMapper.ToObject<gachaApi._executeGachaResponseBody>(
-			"{\"type\":1,\"roomForParts\":23,\"myInfo\":{\"gold\":0,\"dmAfter\":5000,\"dmSell\":0,\"holdsParts\":77,\"maxHoldsParts\":100},"
-			+ "\"gachaRewards\":[],\"gachaGift\":" + gifts + ",\"nextGachaInfo\":{\"type\":1,\"coinNum\":949,\"coinId\":1,\"maxNum\":10,"
-			+ "\"money\":0,\"error\":\"\",\"stepNren\":0}}");
-		Object.DontDestroyOnLoad(dataObject);
-		h.Frames(1);
-		Give<GachaGetParts>(h.Find<GachaResultManager>(), "getPartsPrefab");
-		Give<LoadingPanel>(h.Find<GachaResultManager>(), "controllObjectPrefab");
-		h.Frames(3);
-		return h;
 	}
 
 	[Fact]
 	public void GachaResult_SellAndDraw_SumsCheckedPartsAsksTwiceAboveRarity4ThenSellsAndDraws()
 	{
-		using (var h = GachaResult("[{\"id\":1,\"name\":\"A\",\"rarity\":3,\"price\":300},{\"id\":2,\"name\":\"B\",\"rarity\":5,\"price\":1000}]"))
+		using (var h = GachaTop())
 		{
-			var manager = h.Find<GachaResultManager>();
-			var parts = EngineHost.AllObjects().Select(go => go.GetComponent<GachaGetParts>())
-				.Where(p => p != null && p.gachaGift != null).ToList();
-			Assert.Equal(2, parts.Count);
+			h.Server.SetBody("executeGacha", "{\"type\":1,\"roomForParts\":23,\"myInfo\":{\"gold\":0,\"dmAfter\":5000,\"dmSell\":0,"
+				+ "\"holdsParts\":77,\"maxHoldsParts\":100},\"gachaRewards\":[],\"gachaGift\":["
+				+ "{\"id\":1,\"name\":\"A\",\"rarity\":3,\"price\":300},{\"id\":2,\"name\":\"B\",\"rarity\":5,\"price\":1000}],"
+				+ "\"nextGachaInfo\":{\"type\":1,\"coinNum\":949,\"coinId\":1,\"maxNum\":10,\"money\":0,\"error\":\"\",\"stepNren\":0}}");
+			GachaResultManager manager = DrawToResult(h);
+			List<GachaGetParts> parts = null;
+			Assert.True(h.Until(() => (parts = manager.GetComponentsInChildren<GachaGetParts>().ToList()).Count == 2));
 			foreach (var p in parts)
 				p.sellCheck.isOn = true;
-			Assert.Equal("1300", manager.transform.Find("sellDm").GetComponent<Text>().text);
+			Assert.Equal("1300", Child<Text>(manager, "sellDm").text);
 			Assert.True(manager.transform.Find("sellAndGachaButton").gameObject.activeSelf);
 
 			manager.AllSellAndGacha();
@@ -214,8 +196,8 @@ public class ShopTests
 			Assert.True(Press(h, "売却しました"));
 			// The sold parts freed their slots: 77 held before, 75 after selling, 76 after the draw.
 			Assert.True(Press(h, "パーツ所持数：75 → 76/100"));
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GachaAnim")));
-			Assert.Single(Sent(h, "executeGacha"));
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded GachaAnim") == 2));
+			Assert.Equal(2, Sent(h, "executeGacha").Count);
 		}
 	}
 
@@ -223,47 +205,19 @@ public class ShopTests
 	{
 		shopItem item = null;
 		h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<shopItem>())
-			.FirstOrDefault(c => c != null && c.transform.parent != null && Texts(c.gameObject).Split('|').Contains(name))) != null, 30);
+			.FirstOrDefault(c => c != null && c.transform.parent != null && Texts(c.gameObject).Split('|').Contains(name))) != null);
 		return item;
-	}
-
-	// ItemShop as its scene holds it: the item and detail-window prefabs, the five item lists (a ScrollRect over its
-	// content each) and their five tabs; the stand-in plays no clips, so the intro clip is reported ended.
-	static GameHarness ItemShop()
-	{
-		var h = new GameHarness("ItemShop");
-		h.Frames(1);
-		var shop = h.Find<ItemShopManager>();
-		Give<shopItem>(shop, "itemPrefab");
-		Give<ExchangeShopItem>(shop, "itemDetailWindowPrefab");
-		var lists = new GameObject[5];
-		var tabs = new GameObject[5];
-		for (int i = 0; i < 5; i++)
-		{
-			lists[i] = new GameObject("List" + i);
-			lists[i].transform.SetParent(shop.transform, false);
-			lists[i].AddComponent<ScrollRect>();
-			new GameObject("Content").transform.SetParent(lists[i].transform, false);
-			tabs[i] = new GameObject("Tab" + i);
-			tabs[i].transform.SetParent(shop.transform, false);
-		}
-		Set(shop, "listGrp", lists);
-		Set(shop, "tabs", tabs);
-		Assert.True(h.Until(() => Sent(h, "getItemShop").Count == 1));
-		Set(shop, "uiAnimationEnd", true);
-		return h;
 	}
 
 	[Fact]
 	public void ItemShop_BuyWithGold_ExchangesChosenAmountAndReloads()
 	{
-		using (var h = ItemShop())
+		using (var h = new GameHarness("ItemShop"))
 		{
 			shopItem neko = ShopItem(h, "ネコ缶");
 			Assert.NotNull(neko);
 			neko.OnShopItemClicked();
-			ExchangeShopItem window = null;
-			Assert.True(h.Until(() => (window = Made<ExchangeShopItem>("itemDetailWindowPrefab")) != null));
+			ExchangeShopItem window = Made<ExchangeShopItem>(h);
 			window.GetComponentsInChildren<Button>().First(b => b.name == "2個").onClick.Invoke();
 
 			Assert.True(h.Until(() => Sent(h, "execItemExchange").Count == 1));
@@ -277,13 +231,12 @@ public class ShopTests
 	[Fact]
 	public void ItemShop_RealMoney_UnpaidGivesNothing_PaidGoesToServer()
 	{
-		using (var h = ItemShop())
+		using (var h = new GameHarness("ItemShop"))
 		{
-			h.Find<ItemShopManager>().gameObject.AddComponent<PurchaseManager>();
 			shopItem gold = ShopItem(h, "ゴールド100");
 			gold.OnShopItemClicked();
-			Assert.True(h.Until(() => Sent(h, "generatePurchaseUniqueId").Count == 1));
-			h.Frames(10);
+			Assert.True(h.Until(() => h.Logs.Any(l => l.Contains("Purchase not completed: gold_100"))));
+			Assert.Single(Sent(h, "generatePurchaseUniqueId"));
 			Assert.Empty(Sent(h, "execPurchase"));
 			Assert.Single(Sent(h, "getItemShop"));
 
@@ -300,26 +253,19 @@ public class ShopTests
 	{
 		using (var h = new GameHarness("ExchangeMedal"))
 		{
-			h.Frames(1);
-			var shop = h.Find<ExchangeShop>();
-			// The item prefab's quantity selector shows the chosen quantity on its label.
-			var itemPrefab = (GameObject)typeof(ExchangeShop).GetField("exchangeItemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shop);
-			var label = new GameObject("Label");
-			label.transform.SetParent(itemPrefab.transform.Find("selectButton"), false);
-			label.AddComponent<Text>();
 			ExchangeItem item = null;
 			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<ExchangeItem>())
 				.FirstOrDefault(c => c != null && c.transform.parent != null && c.transform.parent.name == "exchangeItemParent")) != null));
+			var shop = h.Find<ExchangeShop>();
 			Assert.Single(Sent(h, "getMedalExchangeList"));
 
 			item.onClickExchangeButton();
-			ExchangeWindow window = null;
-			Assert.True(h.Until(() => (window = Made<ExchangeWindow>("exchangeWindowPrefab")) != null));
+			ExchangeWindow window = Made<ExchangeWindow>(h);
 			Assert.Contains("\"needMedal\":50", Sent(h, "confMedalExchangeParts")[0]);
 			window.onClickDecideButton();
 			Assert.True(h.Until(() => Sent(h, "execMedalExchange").Count == 1));
-			Assert.True(Press(h, "120→70"));
-			Assert.Equal("×70", shop.transform.Find("possessionCountText").GetComponent<Text>().text);
+			Assert.True(h.Until(() => Box("120→70") != null));
+			Assert.Equal("×70", Child<Text>(shop, "possessionCountText").text);
 		}
 	}
 }

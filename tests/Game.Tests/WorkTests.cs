@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -28,61 +27,11 @@ public class WorkTests
 		return part == null ? null : part.GetComponent<UnityEngine.UI.Text>().text;
 	}
 
-	// The stand-in leaves serialized arrays empty; a scene's inspector fills them. Give each empty array under the
-	// root `count` blank entries (components on new child objects), and each null entry one, a few levels deep.
-	static void FillArrays(GameObject root, int count)
-	{
-		var done = new HashSet<Component>();
-		for (int round = 0; round < 3; round++)
-			foreach (MonoBehaviour c in root.GetComponentsInChildren<MonoBehaviour>(true))
-			{
-				if (!done.Add(c))
-					continue;
-				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						Type et = f.FieldType.GetElementType();
-						if (!f.FieldType.IsArray || (!f.IsPublic && !f.IsDefined(typeof(SerializeField))))
-							continue;
-						Array a = f.GetValue(c) as Array;
-						if (a == null || a.Length == 0)
-							a = Array.CreateInstance(et, count);
-						for (int i = 0; i < a.Length; i++)
-						{
-							object v = a.GetValue(i);
-							if (v is UnityEngine.Object o ? o != null : v != null)
-								continue;
-							if (et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et))
-							{
-								var go = new GameObject(f.Name + i);
-								go.transform.SetParent(c.transform, false);
-								a.SetValue(et == typeof(GameObject) ? go : (object)go.AddComponent(et), i);
-							}
-							else if (!et.IsValueType && et.GetConstructor(Type.EmptyTypes) != null)
-								a.SetValue(Activator.CreateInstance(et), i);
-						}
-						f.SetValue(c, a);
-					}
-			}
-	}
-
 	static T Loaded<T>(GameHarness h) where T : Component
 	{
 		T c = null;
 		Assert.True(h.Until(() => (c = h.Find<T>()) != null));
 		return c;
-	}
-
-	// The stand-in's prefab fields are blank objects; give the work scene's truck prefabs their truck component,
-	// as the game's prefabs carry it.
-	static Work WorkWithTruckPrefabs(GameHarness h)
-	{
-		var work = Loaded<Work>(h);
-		foreach (Transform child in work.GetComponentsInChildren<Transform>(true))
-			if (child.name.Contains("TruckPrefab") && child.GetComponent<EnemyTruck>() == null)
-				child.gameObject.AddComponent<EnemyTruck>();
-		FillArrays(work.gameObject, 9);
-		return work;
 	}
 
 	static bool WaitSent(GameHarness h, string method, int count = 1)
@@ -95,7 +44,7 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
-			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
+			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork normal");
@@ -117,7 +66,7 @@ public class WorkTests
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
 			h.Server.SetBody("setArea", "{\"status\":false}");
-			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
+			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
 			Assert.True(WaitSent(h, "setArea"));
@@ -135,7 +84,7 @@ public class WorkTests
 			// A delivery that levels the player up shows the level-up popup.
 			h.Server.SetBody("executeWorkItem", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "executeWorkItem.json"))
 				.Replace("\"levelUpFlag\": false", "\"levelUpFlag\": true").Replace("\"lvupPresent\": null", "\"lvupPresent\": {\"equipPoint\": 2, \"message\": \"装備ポイント獲得\"}"));
-			var work = WorkWithTruckPrefabs(h);
+			var work = Loaded<Work>(h);
 			Assert.True(WaitSent(h, "getWorkItemList"));
 			EnemyTruck truck = null;
 			Assert.True(h.Until(() => (truck = UnityEngine.Object.FindObjectsOfType<EnemyTruck>()
@@ -160,8 +109,7 @@ public class WorkTests
 			h.Server.SetBody("getWorkItemList", "{\"workItemList\":{\"left\":" + truck("b-1") + ",\"center\":" + truck("b-2") + ",\"right\":" + truck("b-3")
 				+ ",\"other\":[]},\"madonnaList\":[],\"bossStatus\":3,\"workCountMax\":12,\"workWaitMinute\":5,\"routeInfo\":{\"routeName\":\"駅前通り\",\"areaId\":1,\"routeId\":1}}");
 			h.Do("scene Work");
-			// The stock button's image is dimmed during the bonus run; the scene's button carries one.
-			WorkWithTruckPrefabs(h).transform.Find("madonnaStockButton").gameObject.AddComponent<UnityEngine.UI.Image>();
+			Loaded<Work>(h);
 			BonusChance chance = null;
 			Assert.True(h.Until(() => (chance = UnityEngine.Object.FindObjectsOfType<BonusChance>().FirstOrDefault(b => b.onSwipeEnd != null)) != null));
 			Assert.All(UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null && t.workItem.workId.StartsWith("b-")), t => Assert.False(t.IsTransportable));
@@ -187,7 +135,7 @@ public class WorkTests
 			int end = list.IndexOf("]", start) + 1;
 			h.Server.SetBody("getWorkItemList", list.Substring(0, start) + "\"madonnaList\": [" + madonnas + "]" + list.Substring(end));
 			h.Do("scene Work");
-			var work = WorkWithTruckPrefabs(h);
+			var work = Loaded<Work>(h);
 			Assert.True(h.Until(() => work.NumOfMadonnaText.text == "MAX"));
 			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Count(t => t.IsStockedMadonna));
 		}
@@ -261,7 +209,7 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
-			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
+			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork eventGold");
@@ -285,7 +233,7 @@ public class WorkTests
 			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getGoldEventWorkInfo.json"));
 			h.Server.SetBody("getGoldEventWorkInfo", info.Replace("\"isAlreadyRelief\": false", "\"isAlreadyRelief\": true"));
 			h.Do("scene Work");
-			WorkWithTruckPrefabs(h);
+			Loaded<Work>(h);
 			Assert.True(WaitSent(h, "getGoldEventWorkInfo"));
 			var relief = h.Find<WorkEventReriefButton>();
 			var button = relief.transform.Find("reriefButotn").GetComponent<UnityEngine.UI.Button>();
@@ -302,7 +250,7 @@ public class WorkTests
 			string areas = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getAreaList.json"));
 			h.Server.SetBody("getAreaList", areas.Replace("\"areaId\": 1001", "\"areaId\": 2001").Replace("setGoldEventInit", "setDragonEventInit"));
 			h.Do("scene AreaRouteSelect");
-			FillArrays(Loaded<SelectRouteController>(h).gameObject, 3);
+			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("call SelectRouteController SelectRouteController onSelectWork scrapDragon");

@@ -1,16 +1,41 @@
-// Stand-in for Unity's Input: there is no keyboard, mouse or touch screen; nothing is ever pressed and the
-// pointer rests at the screen's lower-left corner. Taps reach the game through its UI events instead.
+// Stand-in for Unity's Input: there is no keyboard or touch screen; the host drives one pointer (the mouse, which Unity
+// also reports as button "Fire1") with Press/Move/Release (host-side, not Unity members). A press or release made
+// between frames is seen by the next frame's GetMouseButtonDown/Up, as a real press is seen by the frame after it.
+// Taps on buttons reach the game through its UI events instead.
 namespace UnityEngine
 {
 	public static class Input
 	{
-		public static Vector3 mousePosition => Vector3.zero;
+		private static Vector3 s_Position;
+		private static bool s_Held;
+		private static int s_DownFrame = -1, s_UpFrame = -1;
 
-		public static bool GetButton(string buttonName) { return false; }
-		public static bool GetButtonDown(string buttonName) { return false; }
+		public static Vector3 mousePosition => s_Position;
+
+		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && GetMouseButton(0); }
+		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && GetMouseButtonDown(0); }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_Held; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_DownFrame == EngineHost.FrameCount; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_UpFrame == EngineHost.FrameCount; }
+
+		// Host side: the pointer goes down at (x, y) in screen pixels and stays down.
+		public static void Press(float x, float y)
+		{
+			s_Position = new Vector3(x, y, 0f);
+			s_Held = true;
+			s_DownFrame = EngineHost.FrameCount + 1;
+		}
+
+		// Host side: the pointer moves (pressed or not).
+		public static void Move(float x, float y) { s_Position = new Vector3(x, y, 0f); }
+
+		// Host side: the pointer is lifted where it is.
+		public static void Release()
+		{
+			if (!s_Held) return;
+			s_Held = false;
+			s_UpFrame = EngineHost.FrameCount + 1;
+		}
 	}
 }

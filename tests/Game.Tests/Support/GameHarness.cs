@@ -50,7 +50,7 @@ public sealed class GameHarness : IDisposable
 		T inactive = null;
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			T c = go.GetComponent<T>();
+			T c = Runner.Has<T>(go);
 			if (c == null)
 				continue;
 			if (go.activeInHierarchy)
@@ -72,7 +72,7 @@ public sealed class GameHarness : IDisposable
 		EngineHost.SceneChanged -= OnSceneChanged;
 		EngineHost.Reset();
 		Server.Stop();
-		try { Directory.Delete(dataPath, true); } catch (Exception) { }
+		// The data folder stays: the game's own worker threads (image cache) may still be writing into it.
 	}
 
 	void OnLog(string line)

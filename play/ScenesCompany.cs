@@ -1,0 +1,127 @@
+// Scene arrangements of the company battle, territory, ranking and company scenes: what Unity's scene files held there
+// beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void ArrangeCompany(string scene)
+	{
+		if (scene == "CompanyChat")
+		{
+			// CompanyChat sits on the list of balloons, which it clears before each rebuild; the balloon templates, the
+			// input field and the buttons are beside it on the chat panel.
+			CompanyChat chat = Object.FindObjectOfType<CompanyChat>();
+			var panel = new GameObject("CompanyChatPanel").transform;
+			var parts = new System.Collections.Generic.List<Transform>();
+			foreach (Transform part in chat.transform)
+				parts.Add(part);
+			foreach (Transform part in parts)
+				part.SetParent(panel, false);
+			chat.transform.SetParent(panel, false);
+		}
+		// The screens are drawn on a canvas at the controller's root; windows open under it.
+		foreach (System.Type type in new[] { typeof(BattleStatusManager), typeof(LeagueRankingManager), typeof(companyData), typeof(CompanyChat) })
+		{
+			var screen = (Component)Object.FindObjectOfType(type);
+			if (screen != null && screen.transform.root.GetComponent<Canvas>() == null)
+				screen.transform.root.gameObject.AddComponent<Canvas>();
+		}
+		if (scene == "BattleStatus")
+		{
+			BattleStatusManager manager = Object.FindObjectOfType<BattleStatusManager>();
+			// Each schedule row holds one label per match of the day, "match 1" to "match 5" (game_count_display 1..5).
+			foreach (string field in new[] { "scheduleListNormal", "scheduleListLeague", "scheduleListVendetta" })
+			{
+				var list = ((GameObject)CompanyField(manager, field)).GetComponent<ScheduleList>();
+				var row = ((GameObject)CompanyField(list, "schedulePrefab")).GetComponent<Schedule>();
+				var labels = new GameObject[5];
+				for (int i = 0; i < labels.Length; i++)
+				{
+					labels[i] = new GameObject("match" + (i + 1));
+					labels[i].transform.SetParent(row.transform, false);
+				}
+				CompanySetField(row, "battleTextMatch", labels);
+			}
+			// The absentee window holds one slot per battle of the day (two, at 12:00 and 21:00).
+			var window = ((GameObject)CompanyField(manager, "missConfBoxPrefab")).GetComponent<BattleSettingManager>();
+			var slots = (GameObject[])CompanyField(window, "ketsujo");
+			for (int i = 2; i < slots.Length; i++)
+				Object.DestroyImmediate(slots[i]);
+			CompanySetField(window, "ketsujo", new[] { slots[0], slots[1] });
+		}
+		else if (scene == "KunitoriStatus")
+		{
+			// Each route of the map is a model whose first child holds the "Grid" mesh that takes the route's material;
+			// the three gauge materials are assets of the scene.
+			// The map has five routes for each of its areas (mapTargets).
+			BattleStatusController controller = Object.FindObjectOfType<BattleStatusController>();
+			foreach (GameObject blank in controller.routes)
+				Object.Destroy(blank);
+			controller.routes = new GameObject[controller.mapTargets.Length * 5];
+			for (int i = 0; i < controller.routes.Length; i++)
+			{
+				GameObject route = controller.routes[i] = new GameObject("route" + i);
+				route.transform.SetParent(controller.map.transform, false);
+				var model = new GameObject("model");
+				model.transform.SetParent(route.transform, false);
+				var grid = new GameObject("Grid");
+				grid.transform.SetParent(model.transform, false);
+				grid.AddComponent<MeshRenderer>();
+			}
+			controller.bendedProgressBar_animation = new Material();
+			controller.bendedProgressBar_red = new Material();
+			controller.bendedProgressBar_black = new Material();
+		}
+		else if (scene == "LeagueRanking")
+		{
+			// Each list sits in its own scroll view (the nearby one in scrollRectNearly), which its tab shows; the tab
+			// group "tabGrp" holds the three tabs, found by name.
+			LeagueRankingManager manager = Object.FindObjectOfType<LeagueRankingManager>();
+			string[] lists = { "toptenRankingList", "nearlyRankingList", "beforeTopTenRankingList" };
+			foreach (string field in lists)
+			{
+				Transform list = (Transform)CompanyField(manager, field);
+				Transform view = field == "nearlyRankingList" ? ((ScrollRect)CompanyField(manager, "scrollRectNearly")).transform
+					: new GameObject(field.Replace("List", "View")).transform;
+				view.SetParent(manager.transform, false);
+				list.SetParent(view, false);
+			}
+			var tabs = new GameObject("tabGrp");
+			tabs.transform.SetParent(manager.transform, false);
+			foreach (string name in new[] { "common_btn_tab_topTen", "common_btn_tab_nearly", "common_btn_tab_beforeTopten" })
+			{
+				var tab = new GameObject(name);
+				tab.transform.SetParent(tabs.transform, false);
+				tab.AddComponent<Image>();
+				tab.AddComponent<Button>();
+			}
+			tabs.AddComponent<game.common.selectTab.SelectTabController>();
+		}
+		else if (scene == "LegendRanking")
+		{
+			// The tab group with its two tabs, found by name.
+			var tabs = new GameObject("TabGrp");
+			tabs.transform.SetParent(Object.FindObjectOfType<LegendRanking>().transform, false);
+			foreach (string name in new[] { "tab_yesterday", "tab_total" })
+			{
+				var tab = new GameObject(name);
+				tab.transform.SetParent(tabs.transform, false);
+				tab.AddComponent<Image>();
+				tab.AddComponent<Button>();
+			}
+			tabs.AddComponent<game.common.selectTab.SelectTabController>();
+		}
+	}
+
+	static object CompanyField(object target, string name)
+	{
+		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+	}
+
+	static void CompanySetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+}

@@ -1,0 +1,71 @@
+// Scene arrangements of the work area (Work, GhostWork): what the scene files held beyond the engine's placeholders.
+using System.Reflection;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void ArrangeWork(string scene)
+	{
+		if (scene != "Work" && scene != "GhostWork")
+			return;
+		Work work = Object.FindObjectOfType<Work>();
+		Work3D work3d = null;
+		foreach (Work3D w in Object.FindObjectsOfType<Work3D>())
+			if (w.transform.parent == null)
+				work3d = w;
+		if (work == null || work3d == null)
+			return;
+
+		// The UI refers to the scene's one 3D stage and its scenery, not to copies of its own.
+		Object.DestroyImmediate(WorkField<Work3D>(work, "work3d").gameObject);
+		SetWorkField(work, "work3d", work3d);
+		EnvController env = WorkField<EnvController>(work3d, "userEnvController");
+		Object.DestroyImmediate(WorkField<EnvController>(work, "envController").gameObject);
+		SetWorkField(work, "envController", env);
+
+		// Twelve enemy holders and their escape stages, one per queue slot.
+		foreach (string name in new[] { "enemyHolder", "enemyHolderEscape" })
+		{
+			GameObject[] holders = WorkField<GameObject[]>(work, name);
+			for (int i = 0; i < holders.Length; i++)
+				if (holders[i] == null)
+				{
+					holders[i] = new GameObject(name + i);
+					holders[i].transform.SetParent(work.transform, false);
+				}
+		}
+
+		// The holder Animator's default state is its intro, which then moves on.
+		WorkField<Animator>(work, "enemyHolderAnimator").Play("EnemyHolderAnim_Start");
+
+		// The scenery EnvController finds by name under itself.
+		GameObject root = env.gameObject;
+		WorkPart(root, "DP_dirLight").AddComponent<Light>();
+		WorkPart(root, "envSky").AddComponent<MeshRenderer>();
+		foreach (string name in new[] { "RefProbes", "RefProbe_sutadon", "RefProbe_battleTunnel", "buildings_right", "trees_right", "mountains_right", "road_lights" })
+			WorkPart(root, name);
+		foreach (string name in new[] { "mountains_left", "trees_left", "buildings_left" })
+			WorkPart(WorkPart(root, name), name + "_mesh").AddComponent<MeshRenderer>();
+		WorkPart(root, "sutadon_tunnel").AddComponent<SkinnedMeshRenderer>();
+
+		// The user's truck is the object named "TruckController" whose engine sound starts once every truck is built.
+		WorkField<TruckController>(work3d, "userTruckController").gameObject.name = "TruckController";
+	}
+
+	static GameObject WorkPart(GameObject parent, string name)
+	{
+		var part = new GameObject(name);
+		part.transform.SetParent(parent.transform, false);
+		return part;
+	}
+
+	static T WorkField<T>(object owner, string name)
+	{
+		return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
+	}
+
+	static void SetWorkField(object owner, string name, object value)
+	{
+		owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(owner, value);
+	}
+}
