@@ -96,6 +96,7 @@ public static partial class Scenes
 
 		// PvP
 		Add("PvP_top", typeof(pvp_top));
+		Add("FirstPvP", typeof(FirstPvP));
 		Add("PvP_list", typeof(pvp_list));
 		Add("PvP_battle", typeof(pvp_battle));
 		Add("PvP_result", typeof(pvp_result));
@@ -140,6 +141,7 @@ public static partial class Scenes
 		ArrangeScenario(scene);
 		ArrangeGarage(scene);
 		ArrangeWork(scene);
+		ArrangePvp(scene);
 	}
 
 	static void Add(string scene, params Type[] components)

@@ -56,6 +56,26 @@ public static partial class Scenes
 			GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes",
 				GarageCells<PartsItemNode>(row, "partsItemNode", 4));
 		}
+		else if (scene == "CompositionTopScene")
+		{
+			// The two views sit in "CompositionTop/CompositionBaseSelect" and ".../CompositionMaterialSelect", where the
+			// code finds their main tabs by path; each view is shown and hidden with its holder object.
+			CompositionTopScene top = Object.FindObjectOfType<CompositionTopScene>();
+			var holder = new GameObject("CompositionTop");
+			holder.transform.SetParent(top.transform, false);
+			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionBaseSelectViewObject"), "CompositionBaseSelect",
+				GarageField<CompositionBaseSelectView>(top, "baseSelect"), "all", "core", "top", "under", "box", "girl");
+			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionMaterialSelectViewObject"), "CompositionMaterialSelect",
+				GarageField<CompositionMaterialSelectView>(top, "materialSelect"), "all", "core", "top", "under", "box", "girl", "material");
+		}
+		else if (scene == "EquipmentPointMain")
+		{
+			// The confirm button reads the screen's controller and gathers the point cells from their parent.
+			EquipmentPoints points = Object.FindObjectOfType<EquipmentPoints>();
+			ConfirmButtonHandler confirm = Object.FindObjectOfType<ConfirmButtonHandler>();
+			confirm.scriptRootObj = points.gameObject;
+			GarageSetField(confirm, "PointsCellParentObject", points.pointsCellParent.gameObject);
+		}
 		else if (scene == "SoulChange")
 		{
 			// Each soul tree shows its lineage icon, one sprite per lineage type (1 to 3).
@@ -93,6 +113,29 @@ public static partial class Scenes
 			buttons.Add(go);
 		}
 		return buttons;
+	}
+
+	// One composition view under its holder: main tabs in the holder's "MainCategory", sub tabs "all" and two shared buttons
+	// labelled by their Text children, rows of four part cells.
+	static void GarageCompositionView(GameObject top, GameObject holder, string name, Component view, params string[] tabs)
+	{
+		holder.name = name;
+		holder.transform.SetParent(top.transform, false);
+		view.transform.SetParent(holder.transform, false);
+		var main = GarageField<SelectTabController>(view, "mainCategoryTab");
+		main.name = "MainCategory";
+		main.transform.SetParent(holder.transform, false);
+		GarageTabs(main, tabs);
+		var sub = GarageField<SelectTabController>(view, "subCategoryTab");
+		GameObject all = GarageField<GameObject>(view, "subCategoryAll");
+		all.name = "all";
+		all.transform.SetParent(sub.transform, false);
+		all.AddComponent<Button>().onClick.AddListener(() => sub.OnClick(all));
+		List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
+		GarageField<Text>(view, "subCategoryTabText1").transform.SetParent(shared[0].transform, false);
+		GarageField<Text>(view, "subCategoryTabText2").transform.SetParent(shared[1].transform, false);
+		GameObject row = GarageField<GameObject>(GarageField<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab");
+		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", GarageCells<PartsItemNode>(row, "partsItemNode", 4));
 	}
 
 	// The cells of a list row (a prefab): count children carrying the cell script (a clone's button listeners are

@@ -12,10 +12,37 @@ public static partial class Scenes
 			// The road scenery under the 3D view's environment controller, found by name at its Start.
 			foreach (EnvController env in Object.FindObjectsOfType<EnvController>())
 				Scenery(env);
-			// The mission lists hold the MissionItem row prefab (an asset of its own, wired in full).
 			var missionWindow = ((GameObject)HomeField(Object.FindObjectOfType<NewArrivedMenu>(), "missionWindowPrefab")).GetComponent<MissionWindow>();
+			// The mission lists hold the MissionItem row prefab (an asset of its own, wired in full); its progress gauge
+			// sits in a frame that the row hides once the mission is achieved.
+			var row = Resources.Load<GameObject>("MissionItem");
+			var gauge = ((Component)HomeField(row.GetComponent<MissionItem>(), "progressGauge")).transform;
+			if (gauge.parent == row.transform)
+				gauge.SetParent(Part(row, "progressGaugeFrame").transform, false);
 			foreach (string list in new[] { "dailyMission", "normalMission" })
-				HomeSetField(HomeField(missionWindow, list), "missionItemPrefab", Resources.Load<GameObject>("MissionItem"));
+				HomeSetField(HomeField(missionWindow, list), "missionItemPrefab", row);
+		}
+		if (scene == "MyPage" || scene == "FriendsTop")
+		{
+			// The friends window and its lists hold the Friend row prefab.
+			var lists = new System.Collections.Generic.List<Component>(Resources.Load<GameObject>("Friends").GetComponentsInChildren<Component>(true));
+			lists.AddRange(Object.FindObjectsOfType<SearchFriends>());
+			lists.AddRange(Object.FindObjectsOfType<WaitingFriends>());
+			foreach (Component c in lists)
+				if (c is Friends || c is SearchFriends || c is WaitingFriends)
+					HomeSetField(c, "friendsPrefab", Resources.Load<GameObject>("Friend"));
+		}
+		if (scene == "Menu")
+		{
+			// The transfer panels beside the menu's migration button: hidden until it is tapped, each with its script and
+			// a link to the other.
+			var menuPanel = Object.FindObjectOfType<MigrationMenuPanel>();
+			var setPanel = (GameObject)HomeField(menuPanel, "setMigrationPanel");
+			var getPanel = (GameObject)HomeField(menuPanel, "getMigrationPanel");
+			setPanel.SetActive(false);
+			getPanel.SetActive(false);
+			HomeSetField(setPanel.AddComponent<SetMigrationCode>(), "getMigrationPanel", getPanel);
+			HomeSetField(getPanel.AddComponent<GetMigrationCode>(), "setMigrationPanel", setPanel);
 		}
 	}
 

@@ -48,6 +48,23 @@ public static partial class Scenes
 			WorkPart(WorkPart(root, name), name + "_mesh").AddComponent<MeshRenderer>();
 		WorkPart(root, "sutadon_tunnel").AddComponent<SkinnedMeshRenderer>();
 
+		// The workers' and bosses' trucks are built from prefab parts the scene names: one boss per area.
+		foreach (string name in new[] { "enemyTruck1TruckParts", "enemyTruck2TruckParts", "enemyTruck3TruckParts", "enemyTruck4TruckParts", "bossTruckGoldenParts" })
+			WorkField<TruckManager.TruckParts>(work3d, name).chassis = Resources.Load<GameObject>("chassis");
+		var bosses = new TruckManager.TruckParts[9];
+		for (int i = 0; i < bosses.Length; i++)
+			bosses[i] = new TruckManager.TruckParts { chassis = Resources.Load<GameObject>("chassis") };
+		SetWorkField(work3d, "bossTruckPartsLists", bosses);
+		TruckManager.TruckType[] types = { TruckManager.TruckType.EnemyTruck, TruckManager.TruckType.WorkEnemyTruckBlue,
+			TruckManager.TruckType.WorkEnemyTruckYellow, TruckManager.TruckType.WorkEnemyTruckRed, TruckManager.TruckType.WorkEnemyTruckRainbow };
+		for (int i = 0; i < types.Length; i++)
+			WorkField<TruckController>(work3d, "enemyTruckController_" + i).truckType = types[i];
+
+		// The workers' drivers: the avatar's skeleton comes from its right-hand prop's skinned mesh.
+		GameObject weapon = Resources.Load<GameObject>("rightWeapon");
+		WorkPart(weapon, "prop").AddComponent<SkinnedMeshRenderer>();
+		WorkField<AvatarManager.AvatarParts>(work3d, "enemyAvatarParts").rightWeapon = weapon;
+
 		// The user's truck is the object named "TruckController" whose engine sound starts once every truck is built.
 		WorkField<TruckController>(work3d, "userTruckController").gameObject.name = "TruckController";
 	}

@@ -38,12 +38,6 @@ public class AvatarTests
 		return Field<Text>(target, field).text;
 	}
 
-	// Unity's scene held the prefab with its script; the stand-in's blank prefab gets it here, before the first frame.
-	static T Give<T>(object owner, string prefabField) where T : Component
-	{
-		return Field<GameObject>(owner, prefabField).AddComponent<T>();
-	}
-
 	static string Texts(GameObject go)
 	{
 		return string.Join("|", go.GetComponentsInChildren<Text>(true).Select(t => t.text));
@@ -70,20 +64,6 @@ public class AvatarTests
 		return made;
 	}
 
-	// The stand-in fills prefab fields a few levels deep only; a deeper UI part gets its texts, buttons and images here.
-	static void Wire(Component c)
-	{
-		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-		{
-			if (f.GetValue(c) == null && (typeof(Graphic).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(Button)))
-			{
-				var child = new GameObject(f.Name);
-				child.transform.SetParent(c.transform, false);
-				f.SetValue(c, child.AddComponent(f.FieldType));
-			}
-		}
-	}
-
 	// Runs frames until the scene's controller exists; its Start runs on the next frame.
 	static T Loaded<T>(GameHarness h) where T : Component
 	{
@@ -92,32 +72,22 @@ public class AvatarTests
 		return found;
 	}
 
-	// The dress-up scene with what Unity's scene held: the sort button's label and the list/window prefabs' scripts.
+	// The dress-up scene once its parts list is loaded.
 	static AvatarDressUp DressUp(GameHarness h)
 	{
 		h.Do("scene AvatarDressUp");
 		var dress = Loaded<AvatarDressUp>(h);
-		var label = new GameObject("label");
-		label.transform.SetParent(Field<SelectButton>(dress, "sortButton").transform, false);
-		label.AddComponent<Text>();
-		var row = Give<AvatarPartsItemRowNode>(Field<AvatarPartsItemView>(dress, "dressUpItemView"), "partsItemRowNodePrefab");
-		var node = Give<AvatarPartsItemNode>(row, "prefab");
-		Field<UrlToImage>(node, "urlToImage").gameObject.AddComponent<Image>();
-		Give<DressUpConfirmationWindow>(dress, "confirmationWindowPrefab");
-		var save = Field<Button>(dress, "saveButton");
-		save.gameObject.AddComponent<Image>();
-		label = new GameObject("label");
-		label.transform.SetParent(save.transform, false);
-		label.AddComponent<Text>();
 		Assert.True(WaitSent(h, "getAvatarPartsList"));
 		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(dress, "havePartsList") != null));
 		h.Frames(3);
 		return dress;
 	}
 
-	static AvatarPartsItemData Owned(AvatarDressUp dress, int id)
+	// The shown tile of owned part id, as the player taps it.
+	static AvatarPartsItemNode Tile(int id)
 	{
-		return Field<List<AvatarPartsItemData>>(dress, "havePartsList").Find(d => d.id == id);
+		return EngineHost.AllObjects().Select(go => go.GetComponent<AvatarPartsItemNode>())
+			.First(n => n != null && n.gameObject.activeInHierarchy && n.partsData != null && n.partsData.id == id);
 	}
 
 	[Fact]
@@ -131,7 +101,7 @@ public class AvatarTests
 			Assert.Equal("16", Text(panel, "atkText"));
 
 			// Trying the jacket on (25 attack) in place of the T-shirt shows the change before saving.
-			Fire(dress, "onNodeButtonPressed", Owned(dress, 102));
+			Tile(102).onPressed();
 			Assert.Equal("31", Text(panel, "atkText"));
 			Assert.Equal("+15", Text(panel, "atkChangeText"));
 			Assert.Empty(Sent(h, "equipAvatarParts"));
@@ -156,7 +126,7 @@ public class AvatarTests
 		{
 			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
 			var dress = DressUp(h);
-			Fire(dress, "onNodeButtonPressed", Owned(dress, 102));
+			Tile(102).onPressed();
 			dress.onSaveButtonPressed();
 			Made<DressUpConfirmationWindow>(h).onSaveButtonPressed();
 			Assert.True(WaitSent(h, "confPvpState"));
@@ -165,15 +135,11 @@ public class AvatarTests
 		}
 	}
 
-	// The parts list with what Unity's scene held: the sort button's label and the list node prefab's script.
+	// The parts list once its parts are loaded.
 	static AvatarPartsList PartsList(GameHarness h)
 	{
 		h.Do("scene AvatarPartsList");
 		var list = Loaded<AvatarPartsList>(h);
-		var label = new GameObject("label");
-		label.transform.SetParent(Field<SelectButton>(list, "sortButton").transform, false);
-		label.AddComponent<Text>();
-		Give<AvatarPartsItemDetailPanel>(Field<AvatarPartsView>(list, "partsView"), "nodeListViewPrefab");
 		Assert.True(WaitSent(h, "getAvatarPartsList"));
 		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(list, "partsData") != null));
 		h.Frames(3);
@@ -229,9 +195,6 @@ public class AvatarTests
 			Assert.True(Field<GameObject>(list, "reinforcementObject").activeSelf);
 			var panel = EngineHost.AllObjects().Select(go => go.GetComponent<AvatarPartsItemDetailPanel>())
 				.First(p => p != null && p.transform.parent != null && Texts(p.gameObject).Contains("革ジャン"));
-			var ticketView = Field<SelectTicketView>(Field<GameObject>(panel, "selectTicketWindowPrefab").GetComponent<SelectTicketWindow>(), "selectTicketView");
-			Wire(Field<ReinforcementTicketNode>(ticketView, "normalTicket"));
-			Wire(Field<ReinforcementTicketNode>(ticketView, "bronzeTicket"));
 			panel.onButtonPressed();
 
 			var window = Made<SelectTicketWindow>(h);

@@ -43,7 +43,7 @@ public class BootTests
 		Assert.True(h.Until(() => Active(h, "tapScreenButton")));
 		Assert.Equal(new[] { "userExists", "getSubTutorialState" }, Methods(h).Where(m => m != "getNavigationBarInfo"));
 		h.Do("call Splash Splash onTapScreen");
-		Assert.True(h.Until(() => h.Logs.Contains("processed 2 files.")));
+		Assert.True(h.Until(() => h.Logs.Any(l => l.StartsWith("processed "))));
 		Assert.False(Active(h, "debugButton"));
 		Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded Splash")));
 

@@ -384,7 +384,7 @@ public class CompanyBattleTests
 			int fetches = Sent(h, "getCompanyChatList").Count;
 			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
 			Assert.True(WaitSent(h, "postCompanyChatMessage"));
-			Assert.Contains("\"message\":\"こんにちは\"", Sent(h, "postCompanyChatMessage")[0]);
+			Assert.Contains("\"message\":\"こんにちは\"", System.Text.RegularExpressions.Regex.Unescape(Sent(h, "postCompanyChatMessage")[0]));
 			Assert.Equal("", h.Obj("inputFiled").GetComponent<InputField>().text);
 			Assert.True(WaitSent(h, "getCompanyChatList", fetches + 1));
 		}
@@ -422,6 +422,34 @@ public class CompanyBattleTests
 			recruit.onRecruitStateButtonPressed();
 			Assert.True(WaitSent(h, "setRecruitState"));
 			Assert.True(h.Until(() => recruit.transform.Find("recruitStateText").GetComponent<Text>().text != before));
+		}
+	}
+
+	[Fact]
+	public void BattleTruck_QueuedEffectsPlayOnce_BreakdownThenRepairReplacesTheMalfunction()
+	{
+		using (var h = new GameHarness("Battle"))
+		{
+			BattlePlayer truck = Root(h, "BattlePlayer").GetComponent<BattlePlayer>();
+			truck.InitPlayerInfo(new battleInfoApi.regularInfo { nickname = "ドライバー太郎", taikyu = 100, taikyu_max = 100 });
+			Assert.True(truck.isActiveTruck);
+			System.Func<string, int> count = name => truck.GetComponentsInChildren<Transform>(true).Count(t => t.name == name + "(Clone)");
+
+			// Durability falls to zero: a hit and the (single) malfunction effect, queued until playEffect.
+			truck.UpdatePlayerInfo(new battleInfoApi.regularInfo { taikyu = 0, taikyu_max = 100 });
+			Assert.Equal(0, count("HitEffect"));
+			truck.playEffect();
+			truck.playEffect();
+			Assert.Equal(1, count("HitEffect"));
+			Assert.Equal(1, count("MalfunctionEffect"));
+
+			// Repaired from zero: the repair effect (not the plain recovery one), and the malfunction goes.
+			truck.UpdatePlayerInfo(new battleInfoApi.regularInfo { taikyu = 50, taikyu_max = 100 });
+			truck.playEffect();
+			h.Frames(1);
+			Assert.Equal(1, count("RepairEffect"));
+			Assert.Equal(0, count("RecoveryEffect"));
+			Assert.Equal(0, count("MalfunctionEffect"));
 		}
 	}
 }

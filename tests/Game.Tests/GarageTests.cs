@@ -157,7 +157,7 @@ public class GarageTests
 	{
 		using (var h = new GameHarness())
 		{
-			ISingleton<Depot>.instance().add("Composition", Parcel.create<long>("base_parts_id", 5001));
+			ISingleton<Depot>.instance().add("Composition", Parcel.create<int>("base_parts_id", 5001));
 			h.Do("scene CompositionTopScene");
 			Assert.True(WaitSent(h, "getUserParts"));
 			var view = h.Find<CompositionMaterialSelectView>();
@@ -239,10 +239,10 @@ public class GarageTests
 		using (var h = new GameHarness())
 		{
 			h.Do("scene EquipmentPointMain");
-			Prefab<PointsCell>("EquipmentPoints", "pointsCellPrefab");
 			Assert.True(WaitSent(h, "getEquipPoint"));
+			var points = h.Find<EquipmentPoints>();
 			PointsCell cell = null;
-			Assert.True(h.Until(() => (cell = h.Find<PointsCell>()) != null && EquipmentPoints.availablePoints == 5));
+			Assert.True(h.Until(() => (cell = points.pointsCellParent.GetComponentInChildren<PointsCell>()) != null && EquipmentPoints.availablePoints == 5));
 
 			cell.ReducePoint();   // nothing spent yet: nothing to give back
 			Assert.Equal(5, EquipmentPoints.availablePoints);
@@ -253,11 +253,8 @@ public class GarageTests
 			cell.ReducePoint();
 			Assert.Equal(1, EquipmentPoints.availablePoints);
 
-			// One scene object in Unity: the cells' parent is what the confirm handler gathers from.
-			var handler = h.Find<ConfirmButtonHandler>();
-			SetField(handler, "PointsCellParentObject", h.Find<EquipmentPoints>().pointsCellParent.gameObject);
-			handler.scriptRootObj = h.Find<EquipmentPoints>().gameObject;
-			Fire(handler, "AcceptConfirmPanel");
+			h.Do("call ConfirmButtonHandler ConfirmButtonHandler ActivateConfirmPanel");
+			h.Do("call messageBoxPrefab(Clone) MessageBox onPositive1ButtonPressed");
 			Assert.True(WaitSent(h, "setEquipPoint"));
 			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":104}", Sent(h, "setEquipPoint")[0]);
 		}

@@ -12,12 +12,7 @@ public class MenuTests
 {
 	static List<string> Sent(GameHarness h, string method)
 	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
-	static void Wire(Component c, string field, object value)
-	{
-		c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
+		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => System.Text.RegularExpressions.Regex.Unescape(c.paramsJson)).ToList();
 	}
 
 	static T Field<T>(Component c, string field)
@@ -58,7 +53,7 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("Setting"))
 		{
-			Assert.True(h.Until(() => Sent(h, "getSettings").Count == 1));
+			Assert.True(h.Until(() => h.Find<Setting>().noticeBattleBeforeCell.enabled));   // the server's values are shown
 			h.Frames(5);
 			Assert.Empty(Sent(h, "setSettings"));   // showing the server's values uploads nothing
 			NativeUtils.Instance.SetLocalPushSchedule(NativeUtils.PushType.SalaryPush, 3600, "給与");
@@ -80,9 +75,10 @@ public class MenuTests
 			h.Frames(5);
 			Assert.Equal("ID/パスワード登録", Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text);
 
-			// The registration panel with the display panel beside it, as the Menu scene holds them.
-			var set = new GameObject("SetMigrationPanel").AddComponent<SetMigrationCode>();
-			var get = Field<GameObject>(set, "getMigrationPanel").AddComponent<GetMigrationCode>();
+			h.Find<MigrationMenuPanel>().OnTapButton();
+			var set = h.Find<SetMigrationCode>();
+			var get = h.Find<GetMigrationCode>();
+			Assert.True(set.gameObject.activeSelf && !get.gameObject.activeSelf);
 			h.Frames(3);
 			set.migrationCode.text = "TRK100001";
 			set.migrationPass.text = "road2024";
@@ -104,19 +100,12 @@ public class MenuTests
 		}
 	}
 
-	// Opens the friends window from the home menu as the player does; the window's lists get the game's Friend prefab
-	// and their back-reference to the window, as the prefab holds them.
+	// Opens the friends window from the home menu as the player does.
 	static Friends OpenFriends(GameHarness h)
 	{
 		h.Frames(2);
 		h.Find<NewArrivedMenu>().OnDecofriendButtonPressed();
-		var friends = Object.FindObjectsOfType<Friends>().First(f => f.name != "friends");
-		foreach (Component list in new Component[] { Field<WaitingFriends>(friends, "waitingFriends"), Field<SearchFriends>(friends, "searchFriends") })
-		{
-			Wire(list, "friendsPrefab", Prefab<Friend>());
-			Wire(list, "friends", friends);
-		}
-		return friends;
+		return Object.FindObjectsOfType<Friends>().First(f => f.gameObject.activeInHierarchy);
 	}
 
 	static Friend FirstRow(Component list)

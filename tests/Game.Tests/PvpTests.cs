@@ -41,10 +41,15 @@ public class PvpTests
 
 
 	[Fact]
-	public void Top_ShowsRecordAndFreeDuels_ThenOpensList()
+	public void Top_FirstVisitPlaysTheGuideOnce_ShowsRecordAndFreeDuels_ThenOpensList()
 	{
-		using (var h = new GameHarness("PvP_top"))
+		using (var h = new GameHarness())
 		{
+			// As the program starts: Splash fetches the sub-tutorial states (the duel guide is not read yet).
+			Boot.LoadFirstScene("Splash");
+			Assert.True(WaitSent(h, "getSubTutorialState"));
+			h.Frames(5);
+			h.Do("scene PvP_top");
 			Assert.True(WaitSent(h, "getPvpTopInfo"));
 			GameObject top = GameObject.Find("/pvp_top");
 			Assert.True(h.Until(() => TextOf(top, "winLoseCount") == "7勝3敗"));
@@ -52,6 +57,16 @@ public class PvpTests
 			Assert.Equal("無料タイマン<color=red>あと2回</color>", TextOf(top, "userTicketText"));
 			Assert.True(top.transform.Find("normalPvpFrame").gameObject.activeSelf);
 			Assert.Equal(-1, ISingleton<Depot>.instance().get("PvpResult", false).get("appearID").obtain<int>());
+
+			// The guide plays over the lobby with its attack hint; once read it is recorded and leaves the lobby usable.
+			Assert.True(h.Until(() => h.Obj("/FirstPvP/guidance") != null && h.Obj("/FirstPvP/guidance").activeSelf));
+			Text serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<Text>();
+			Assert.True(h.Until(() => serif.text.Contains("一対一")));
+			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
+			Assert.True(WaitSent(h, "setSubTutorialState"));
+			Assert.Contains("\"sub_tutorial_id\":40", Sent(h, "setSubTutorialState")[0]);
+			Assert.True(Loaded(h, "FirstPvP") && h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));
+			Assert.False(InterScenarioModeController.StartScenarioIfNotCompleted("FirstPvP"));
 
 			h.Do("call /pvp_top pvp_top onPvpButton");
 			Assert.True(Loaded(h, "PvP_list"));
@@ -226,6 +241,8 @@ public class PvpTests
 			// Total 350 with 50 gained starts the count-up at 300; a hidden opponent total shows masked.
 			Assert.Equal("300", TextOf(result, "totalTaimanExpText"));
 			Assert.Equal("????", TextOf(result, "totalPowerOpponentText"));
+			// After the win/loss animation the total counts up to the new value.
+			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350", 5));
 		}
 	}
 

@@ -141,8 +141,7 @@ public class ScenarioTests
 			h.Do("call tutorialAgreement TutorialAgreement OnStart");
 			var profile = Tutorial(h, "tutorialInputUserProfile");
 			Assert.True(h.Until(() => profile.activeInHierarchy));
-			h.Frames(2);
-			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
+			h.Frames(5);
 
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
 			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人トラック野郎です");
@@ -153,6 +152,8 @@ public class ScenarioTests
 			Assert.Contains("8文字以内", boxes[1]);
 			h.Frames(30);
 			Assert.Empty(Sent(h, "execTutorial"));
+			// No prefecture chosen yet: the commit button stays disabled.
+			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
 		}
 	}
 }

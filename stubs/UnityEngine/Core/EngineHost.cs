@@ -21,6 +21,17 @@ namespace UnityEngine
 		internal static int FrameCount;
 		internal static bool InEndOfFrame;
 
+		// Raised when a scene's roots are built, before their Awake/OnEnable: what the scene file held beyond the
+		// table can be arranged here (the host's part).
+		public static event Action<string> SceneBuilt;
+
+		internal static void RaiseSceneBuilt(string name)
+		{
+			var handler = SceneBuilt;
+			if (handler == null) return;
+			try { handler(name); } catch (Exception e) { Debug.LogException(e); }
+		}
+
 		public static event Action<string, string> SceneChanged;
 		public static event Action<string> Log;
 		public static bool Quiet { get; set; }

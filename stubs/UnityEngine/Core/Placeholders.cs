@@ -17,6 +17,8 @@ namespace UnityEngine
 	internal static class Placeholders
 	{
 		private const int MaxDepth = 4;
+		private const int MaxPrefabNesting = 3;
+		[ThreadStatic] private static int s_PrefabNesting;
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static void Fill(Component c, int depth)
@@ -62,7 +64,8 @@ namespace UnityEngine
 				if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
 				var ft = f.FieldType;
 				if (f.GetValue(target) != null) continue;
-				if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+				if (ft == typeof(string)) f.SetValue(target, "");
+				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
 				else if (ft != target.GetType() && PlainSerializable(ft))
 				{
@@ -77,6 +80,11 @@ namespace UnityEngine
 		{
 			var ft = f.FieldType;
 			var value = f.GetValue(owner);
+			if (ft == typeof(string))
+			{
+				if (value == null) f.SetValue(owner, "");   // Unity serializes a string as "" at least
+				return;
+			}
 			if (ft.IsArray)
 			{
 				if ((value == null || ((Array)value).Length == 0) && ft.GetArrayRank() == 1)
@@ -100,12 +108,22 @@ namespace UnityEngine
 			if (IsPrefabName(f.Name))
 			{
 				// A prefab reference: an asset outside the scenes, carrying the game's script it is named after.
-				var script = Resources.ScriptType(PrefabScriptName(f.Name, ft));
-				var prefab = new GameObject(f.Name, null, true) { m_Blank = true, m_BlankDepth = depth + 1 };
-				if (script != null) Lifecycle.AddComponent(prefab, script, depth + 1, true);
-				if (ft == typeof(GameObject)) { f.SetValue(owner, prefab); return; }
-				if (typeof(Transform).IsAssignableFrom(ft)) { f.SetValue(owner, prefab.transform); return; }
-				f.SetValue(owner, prefab.Existing(ft) ?? Lifecycle.AddComponent(prefab, ft, depth + 1, true));
+				// A prefab is an asset of its own, wired in full: its depth starts again (prefabs within prefabs, a few deep).
+				int prefabDepth = s_PrefabNesting < MaxPrefabNesting ? 0 : depth + 1;
+				s_PrefabNesting++;
+				try
+				{
+					var script = Resources.ScriptType(PrefabScriptName(f.Name, ft));
+					var prefab = new GameObject(f.Name, null, true) { m_Blank = true, m_BlankDepth = prefabDepth };
+					if (script != null) Lifecycle.AddComponent(prefab, script, prefabDepth, true);
+					if (ft == typeof(GameObject)) { f.SetValue(owner, prefab); return; }
+					if (typeof(Transform).IsAssignableFrom(ft)) { f.SetValue(owner, prefab.transform); return; }
+					f.SetValue(owner, prefab.Existing(ft) ?? Lifecycle.AddComponent(prefab, ft, prefabDepth, true));
+				}
+				finally
+				{
+					s_PrefabNesting--;
+				}
 				return;
 			}
 			if (ft == typeof(GameObject))

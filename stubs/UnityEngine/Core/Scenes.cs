@@ -113,6 +113,7 @@ namespace UnityEngine
 				if (index >= 0)
 					foreach (var type in s_Table[index].components)
 						new GameObject(EngineHost.RootNames.TryGetValue(type, out var rootName) ? rootName : type.Name, type);
+				EngineHost.RaiseSceneBuilt(name);
 			}
 			finally
 			{

@@ -1,0 +1,24 @@
+// The duel scenes' arrangement: what Unity's scene files held beyond the controllers and the engine's wiring rules,
+// where the code relies on it.
+using System.Reflection;
+using game.common;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void ArrangePvp(string scene)
+	{
+		if (scene == "PvP_result")
+		{
+			// The total's count-up counts on the total's own text and, when it ends, tells the result screen
+			// (which then shows a title change).
+			pvp_result result = Object.FindObjectOfType<pvp_result>();
+			var count = result.transform.Find("totalTaimanExpTextCountAnimation").GetComponent<NumericTextCountAnimation>();
+			const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+			typeof(NumericTextCountAnimation).GetField("target_", field).SetValue(count, result.transform.Find("totalTaimanExpText").GetComponent<Text>());
+			((UnityEvent)typeof(NumericTextCountAnimation).GetField("onEndCount_", field).GetValue(count)).AddListener(result.OnEndTotalTaimanPointCountAnimation);
+		}
+	}
+}
