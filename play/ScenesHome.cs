@@ -34,13 +34,16 @@ public static partial class Scenes
 		}
 		if (scene == "Menu")
 		{
-			// The transfer panels beside the menu's migration button: hidden until it is tapped, each with its script and
-			// a link to the other.
+			// The transfer panels: hidden until the migration button is tapped, each with its script and a link to the other.
 			var menuPanel = Object.FindObjectOfType<MigrationMenuPanel>();
 			var setPanel = (GameObject)HomeField(menuPanel, "setMigrationPanel");
 			var getPanel = (GameObject)HomeField(menuPanel, "getMigrationPanel");
-			setPanel.SetActive(false);
-			getPanel.SetActive(false);
+			foreach (GameObject panel in new[] { setPanel, getPanel })
+			{
+				// Beside the menu panel, which hides itself when tapped.
+				panel.transform.SetParent(menuPanel.transform.parent, false);
+				panel.SetActive(false);
+			}
 			HomeSetField(setPanel.AddComponent<SetMigrationCode>(), "getMigrationPanel", getPanel);
 			HomeSetField(getPanel.AddComponent<GetMigrationCode>(), "setMigrationPanel", setPanel);
 		}

@@ -2,6 +2,7 @@
 // where the code relies on it.
 using System.Reflection;
 using game.common;
+using game.common.selectTab;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -10,7 +11,19 @@ public static partial class Scenes
 {
 	static void ArrangePvp(string scene)
 	{
-		if (scene == "PvP_result")
+		if (scene == "PvP_list")
+		{
+			// The two tab buttons, found by name when a saved tab is restored; a press selects its tab.
+			SelectTabController tabs = Object.FindObjectOfType<pvp_list>().transform.Find("tabController").GetComponent<SelectTabController>();
+			foreach (string name in new[] { "Pvp", "BattleHistory" })
+			{
+				var tab = new GameObject(name);
+				tab.transform.SetParent(tabs.transform, false);
+				tab.AddComponent<Image>();
+				tab.AddComponent<Button>().onClick.AddListener(() => tabs.OnClick(tab));
+			}
+		}
+		else if (scene == "PvP_result")
 		{
 			// The total's count-up counts on the total's own text and, when it ends, tells the result screen
 			// (which then shows a title change).

@@ -78,7 +78,6 @@ public class BattleLogManager : game.common.window.WindowBase
 				// server reports more lines than before; other polls are dropped.
 				if (this.isPageNumberChanged || battleLog == null || (res.result.body.maxLines > battleLog.maxLines))
 				{
-					this.isPageNumberChanged = false;
 					battleLog = res.result.body;
 					paging.setup(
 						pageNo: this.pageNumber,
@@ -87,6 +86,7 @@ public class BattleLogManager : game.common.window.WindowBase
 						groupPageItemCount: 1
 					);
 					StartCoroutine(UpdateList());
+					this.isPageNumberChanged = false;
 				}
 			}
 		});

@@ -18,6 +18,11 @@ public class BootTests
 		lock (h.Logs) return h.Logs.Count(l => l == "[scene] loaded " + scene);
 	}
 
+	static bool Logged(GameHarness h, string start)
+	{
+		lock (h.Logs) return h.Logs.Any(l => l.StartsWith(start));
+	}
+
 	static bool Active(GameHarness h, string name)
 	{
 		return Runner.Find(name, true) != null;
@@ -43,9 +48,9 @@ public class BootTests
 		Assert.True(h.Until(() => Active(h, "tapScreenButton")));
 		Assert.Equal(new[] { "userExists", "getSubTutorialState" }, Methods(h).Where(m => m != "getNavigationBarInfo"));
 		h.Do("call Splash Splash onTapScreen");
-		Assert.True(h.Until(() => h.Logs.Any(l => l.StartsWith("processed "))));
+		Assert.True(h.Until(() => Logged(h, "processed ")));
 		Assert.False(Active(h, "debugButton"));
-		Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded Splash")));
+		Assert.True(h.Until(() => Logged(h, "[scene] unloaded Splash")));
 
 		Assert.Equal(1, Loads(h, "MyPage"));
 		Assert.Equal("kept", File.ReadAllText(Cached("cabin_0001.unity3d")));

@@ -139,7 +139,7 @@ public class CompanyBattleTests
 			Assert.Contains("\"perPage\":10", Sent(h, "getBattleLog")[0]);
 			Assert.Contains("\"NewOrOld\":\"old\"", Sent(h, "getBattleLog")[0]);
 			BattleLogData row = null;
-			// Rows are built hidden here (see the report on BattleLogManager.UpdateList); their content is checked.
+			// Rows of the first answer are built hidden (only a page change shows new ones); their content is checked.
 			Assert.True(h.Until(() => (row = EngineHost.AllObjects().Select(o => o.GetComponent<BattleLogData>())
 				.FirstOrDefault(d => d != null && d.transform.parent != null && d.transform.parent.name == "node 31")) != null));
 			Assert.Equal("ドライバー太郎", row.transform.Find("titleText").GetComponent<Text>().text);

@@ -11,7 +11,7 @@ public class GarageDbgTmp
 			var v = h.Find<CompositionBaseSelectView>();
 			System.Console.WriteLine("DBG find=" + (GameObject.Find("CompositionTop/CompositionBaseSelect/MainCategory/all") != null));
 			try { v.initSelectedTab(); } catch (System.Exception e) { System.Console.WriteLine("DBG " + e); }
-			foreach (var l in h.Logs) if (l.Contains("xception") || l.Contains("rror")) System.Console.WriteLine("DBG log " + l);
+			foreach (var l in h.Logs) System.Console.WriteLine("DBG log " + l.Replace("\n"," | "));
 		}
 	}
 }
