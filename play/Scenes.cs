@@ -142,6 +142,7 @@ public static partial class Scenes
 		ArrangeGarage(scene);
 		ArrangeWork(scene);
 		ArrangePvp(scene);
+		ArrangePhoto(scene);
 	}
 
 	static void Add(string scene, params Type[] components)

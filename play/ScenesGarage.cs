@@ -67,6 +67,8 @@ public static partial class Scenes
 				GarageField<CompositionBaseSelectView>(top, "baseSelect"), "all", "core", "top", "under", "box", "girl");
 			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionMaterialSelectViewObject"), "CompositionMaterialSelect",
 				GarageField<CompositionMaterialSelectView>(top, "materialSelect"), "all", "core", "top", "under", "box", "girl", "material");
+			// The material view starts hidden; it is shown (and started) once a base part is chosen.
+			GarageField<GameObject>(top, "compositionMaterialSelectViewObject").SetActive(false);
 		}
 		else if (scene == "EquipmentPointMain")
 		{

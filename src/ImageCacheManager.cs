@@ -162,7 +162,8 @@ public class ImageCacheManager
 				// keeps file I/O and eviction off the caller.
 				new System.Threading.Thread ((unused) =>
 				                             {
-					fileCache.CacheFile (fileName, lastModified, result);
+					// Two downloads of one file name write the same path: one at a time.
+					lock (fileCache) fileCache.CacheFile (fileName, lastModified, result);
 				}
 				).Start ();
 			},

@@ -48,7 +48,7 @@ public class AvatarTests
 	{
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			var box = go.GetComponent<MessageBox>();
+			var box = Runner.Has<MessageBox>(go);
 			if (box != null && go.activeInHierarchy && Texts(go).Contains(part))
 				return box;
 		}
@@ -60,7 +60,7 @@ public class AvatarTests
 	{
 		T made = null;
 		h.Until(() => (made = EngineHost.AllObjects().Where(go => go.activeInHierarchy)
-			.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 10);
+			.Select(go => Runner.Has<T>(go)).FirstOrDefault(c => c != null)) != null, 10);
 		return made;
 	}
 
@@ -86,7 +86,7 @@ public class AvatarTests
 	// The shown tile of owned part id, as the player taps it.
 	static AvatarPartsItemNode Tile(int id)
 	{
-		return EngineHost.AllObjects().Select(go => go.GetComponent<AvatarPartsItemNode>())
+		return EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemNode>(go))
 			.First(n => n != null && n.gameObject.activeInHierarchy && n.partsData != null && n.partsData.id == id);
 	}
 
@@ -193,7 +193,7 @@ public class AvatarTests
 			new GameObject("EmptyPanel").AddComponent<EmptyReinforcementPanel>().onclick();
 			var list = PartsList(h);
 			Assert.True(Field<GameObject>(list, "reinforcementObject").activeSelf);
-			var panel = EngineHost.AllObjects().Select(go => go.GetComponent<AvatarPartsItemDetailPanel>())
+			var panel = EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemDetailPanel>(go))
 				.First(p => p != null && p.transform.parent != null && Texts(p.gameObject).Contains("革ジャン"));
 			panel.onButtonPressed();
 
@@ -228,7 +228,8 @@ public class AvatarTests
 			var panel = ReinforcementTop(h);
 			var top = h.Find<AvatarReinforcementTop>();
 			Assert.Equal("ｘ3", Text(top, "normalTicketCount"));
-			Assert.Equal("01:02:05", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
+			// 3,725 seconds left shows as 01:02:05, then counts down each second.
+			Assert.Matches("^01:02:0[0-5]$", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
 
 			panel.onClickShorteningTimeButton();
 			MessageBox box = null;

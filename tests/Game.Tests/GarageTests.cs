@@ -34,17 +34,6 @@ public class GarageTests
 		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 	}
 
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
-	// Unity's scene held the prefab with its script; the stand-in's blank prefab gets it here, before the first frame.
-	static void Prefab<T>(string root, string field) where T : Component
-	{
-		GameObject.Find("/" + root).transform.Find(field).gameObject.AddComponent<T>();
-	}
-
 	static string Text(object target, string field)
 	{
 		return Field<Text>(target, field).text;
@@ -242,7 +231,7 @@ public class GarageTests
 			Assert.True(WaitSent(h, "getEquipPoint"));
 			var points = h.Find<EquipmentPoints>();
 			PointsCell cell = null;
-			Assert.True(h.Until(() => (cell = points.pointsCellParent.GetComponentInChildren<PointsCell>()) != null && EquipmentPoints.availablePoints == 5));
+			Assert.True(h.Until(() => (cell = points.pointsCellParent.GetComponentsInChildren<PointsCell>().FirstOrDefault()) != null && EquipmentPoints.availablePoints == 5));
 
 			cell.ReducePoint();   // nothing spent yet: nothing to give back
 			Assert.Equal(5, EquipmentPoints.availablePoints);

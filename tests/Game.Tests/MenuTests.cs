@@ -53,7 +53,7 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("Setting"))
 		{
-			Assert.True(h.Until(() => h.Find<Setting>().noticeBattleBeforeCell != null && h.Find<Setting>().noticeBattleBeforeCell.enabled));   // the server's values are shown
+			Assert.True(h.Until(() => h.Find<Setting>()?.noticeBattleBeforeCell?.enabled == true));   // the server's values are shown
 			h.Frames(5);
 			Assert.Empty(Sent(h, "setSettings"));   // showing the server's values uploads nothing
 			NativeUtils.Instance.SetLocalPushSchedule(NativeUtils.PushType.SalaryPush, 3600, "給与");

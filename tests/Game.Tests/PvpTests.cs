@@ -195,13 +195,16 @@ public class PvpTests
 	[Fact]
 	public void Result_FromHistory_ShowsStaticResultAndPagesTheLog()
 	{
-		using (var h = new GameHarness())
+		using (var h = new GameHarness("PvP_list"))
 		{
-			var parcels = new Parcels();
-			parcels.add(Parcel.create("appearID", 501));
-			parcels.add(Parcel.create("backSceneName", "PvP_list"));
-			ISingleton<Depot>.instance().add("PvpResult", parcels);
 			h.Server.SetBody("getPvpBattleLog", DataWith(h, "getPvpBattleLog", "\"maxLines\": 2", "\"maxLines\": 15"));
+			Assert.True(h.Until(() => h.Find<PvpUserPanelNode>() != null && TextOf(h.Find<PvpUserPanelNode>().gameObject, "userNameText") == "峠の龍"));
+			// A past duel on the history tab: its result button hands the duel to the result screen it opens.
+			h.Do("tap BattleHistory");
+			PvpUserPanelNode row = h.Find<PvpUserPanelNode>();
+			Assert.Equal("流星", TextOf(row.gameObject, "userNameText"));
+			Assert.True(row.transform.Find("resultViewButton").gameObject.activeSelf);
+			row.onResultViewButton();
 			h.Do("scene PvP_result");
 			Assert.True(WaitSent(h, "getPvpResult"));
 			Assert.Contains("\"type\":\"history\"", Sent(h, "getPvpResult")[0]);

@@ -23,7 +23,7 @@ public class ShopTests
 	{
 		foreach (GameObject go in EngineHost.AllObjects())
 		{
-			var box = go.GetComponent<MessageBox>();
+			var box = Runner.Has<MessageBox>(go);
 			if (box != null && go.activeInHierarchy && Texts(go).Contains(part))
 				return box;
 		}
@@ -45,7 +45,7 @@ public class ShopTests
 	{
 		T made = null;
 		h.Until(() => (made = EngineHost.AllObjects().Where(go => go.activeInHierarchy)
-			.Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null)) != null, 10);
+			.Select(go => Runner.Has<T>(go)).FirstOrDefault(c => c != null)) != null, 10);
 		return made;
 	}
 
@@ -63,7 +63,7 @@ public class ShopTests
 	static GachaItem Card(GameHarness h, string title)
 	{
 		GachaItem card = null;
-		h.Until(() => (card = EngineHost.AllObjects().Select(go => go.GetComponent<GachaItem>())
+		h.Until(() => (card = EngineHost.AllObjects().Select(go => Runner.Has<GachaItem>(go))
 			.FirstOrDefault(c => c != null && c.transform.parent != null && Texts(c.gameObject).Split('|').Contains(title))) != null);
 		return card;
 	}
@@ -204,7 +204,7 @@ public class ShopTests
 	static shopItem ShopItem(GameHarness h, string name)
 	{
 		shopItem item = null;
-		h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<shopItem>())
+		h.Until(() => (item = EngineHost.AllObjects().Select(go => Runner.Has<shopItem>(go))
 			.FirstOrDefault(c => c != null && c.transform.parent != null && Texts(c.gameObject).Split('|').Contains(name))) != null);
 		return item;
 	}
@@ -254,13 +254,14 @@ public class ShopTests
 		using (var h = new GameHarness("ExchangeMedal"))
 		{
 			ExchangeItem item = null;
-			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => go.GetComponent<ExchangeItem>())
+			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => Runner.Has<ExchangeItem>(go))
 				.FirstOrDefault(c => c != null && c.transform.parent != null && c.transform.parent.name == "exchangeItemParent")) != null));
 			var shop = h.Find<ExchangeShop>();
 			Assert.Single(Sent(h, "getMedalExchangeList"));
 
 			item.onClickExchangeButton();
 			ExchangeWindow window = Made<ExchangeWindow>(h);
+			Assert.True(h.Until(() => Sent(h, "confMedalExchangeParts").Count == 1));
 			Assert.Contains("\"needMedal\":50", Sent(h, "confMedalExchangeParts")[0]);
 			window.onClickDecideButton();
 			Assert.True(h.Until(() => Sent(h, "execMedalExchange").Count == 1));

@@ -1,7 +1,8 @@
 // Stand-in for Unity's AssetBundle: a bundle holds one asset named after the bundle file's stem. Its kind comes
 // from the bundle's bytes: a PNG/JPEG image is a Texture2D of that size, a WAV/Ogg/MP3 file an AudioClip
-// (WAV: with its length), anything else a blank prefab GameObject. Typed loads make a blank asset of the
-// asked type with that name. Loads finish at once; Unload(true) destroys what was loaded.
+// (WAV: with its length), anything else a blank model prefab GameObject (carrying what an imported rigged model
+// always has: an Animator on its root and a SkinnedMeshRenderer, here with no bones, mesh or controller). Typed loads make a blank asset of the asked type
+// with that name. Loads finish at once; Unload(true) destroys what was loaded.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -99,7 +100,12 @@ namespace UnityEngine
 			if (type == null) type = SniffType();
 			Object asset;
 			if (type == typeof(GameObject) || type == typeof(Object))
-				asset = new GameObject(AssetName, null, true);
+			{
+				var model = new GameObject(AssetName, null, true);
+				model.AddComponent<Animator>();
+				model.AddComponent<SkinnedMeshRenderer>();
+				asset = model;
+			}
 			else if (type == typeof(Texture2D) || type == typeof(Texture))
 			{
 				var tex = new Texture2D(2, 2);

@@ -1,0 +1,29 @@
+// Scene arrangements of the truck, avatar and photo parts: what Unity's scene files held there beyond the engine
+// stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void ArrangePhoto(string scene)
+	{
+		if (scene == "Splash")
+		{
+			// Splash's skeleton avatar is built from part prefabs the scene held; the skeleton comes from the right
+			// weapon part, a model (see AvatarManager.setAvatar).
+			Splash splash = Object.FindObjectOfType<Splash>();
+			FieldInfo field = typeof(Splash).GetField("avatarParts", BindingFlags.Instance | BindingFlags.NonPublic);
+			var parts = (AvatarManager.AvatarParts)field.GetValue(splash);
+			parts.rightWeapon = PhotoModel("splash_skeleton_weapon");
+		}
+	}
+
+	// A blank model prefab, as an imported model asset is: loaded from a (stand-in) asset bundle.
+	static GameObject PhotoModel(string name)
+	{
+		AssetBundle bundle = AssetBundle.LoadFromMemory(Encoding.ASCII.GetBytes("stand-in model " + name));
+		bundle.name = name;
+		return bundle.LoadAllAssets<GameObject>()[0];
+	}
+}
