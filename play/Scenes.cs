@@ -119,8 +119,12 @@ public static partial class Scenes
 			// The tap button shows after the user check, the debug button only when the server asks for it;
 			// Splash finds "BlackCanvas/BlackPanel" when leaving.
 			Transform splash = UnityEngine.Object.FindObjectOfType<Splash>().transform;
+			Splash controller = splash.GetComponent<Splash>();
 			splash.Find("debugButton").gameObject.SetActive(false);
 			splash.Find("tapScreenButton").gameObject.SetActive(false);
+			// The buttons' On Click entries of the scene.
+			splash.Find("tapScreenButton").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.onTapScreen);
+			splash.Find("debugButton").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.onDebugButtonDown);
 			GameObject black = splash.Find("blackCanvas").gameObject;
 			black.name = "BlackCanvas";
 			black.SetActive(false);

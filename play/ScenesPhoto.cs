@@ -13,10 +13,22 @@ public static partial class Scenes
 			// Splash's skeleton avatar is built from part prefabs the scene held; the skeleton comes from the right
 			// weapon part, a model (see AvatarManager.setAvatar).
 			Splash splash = Object.FindObjectOfType<Splash>();
-			FieldInfo field = typeof(Splash).GetField("avatarParts", BindingFlags.Instance | BindingFlags.NonPublic);
-			var parts = (AvatarManager.AvatarParts)field.GetValue(splash);
-			parts.rightWeapon = PhotoModel("splash_skeleton_weapon");
+			PhotoField<AvatarManager.AvatarParts>(splash, "avatarParts").rightWeapon = PhotoModel("splash_skeleton_weapon");
+			// Splash's truck is the splash-only red truck.
+			PhotoField<TruckController>(splash, "truckController").truckType = TruckManager.TruckType.SplashTruck;
 		}
+		else if (scene == "MyPage")
+		{
+			// MyPage's rival truck runs as the enemy truck; only the user truck is built from the player's parts.
+			PhotoField<TruckController>(Object.FindObjectOfType<Mypage3D>(), "enemyTruckController").truckType =
+				TruckManager.TruckType.EnemyTruck;
+		}
+	}
+
+	static T PhotoField<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+			.GetValue(target);
 	}
 
 	// A blank model prefab, as an imported model asset is: loaded from a (stand-in) asset bundle.

@@ -63,6 +63,9 @@ public class GarageTests
 			Assert.True(h.Until(() => Text(panel, "atkText") == "270"));
 			Assert.Equal("77/320", Text(panel, "equipPointText"));
 			Assert.Equal("3", Text(panel, "availablePointText"));
+			// The saved (default) core tab lists the two main slots with their equipped parts.
+			var nodes = h.Find<GaragePartsView>().GetComponentsInChildren<GaragePartsNode>();
+			Assert.Equal(new[] { "Standard Cabin", "Standard Chassis" }, nodes.Select(n => Text(n, "partsName")));
 		}
 	}
 
