@@ -99,6 +99,16 @@ public static partial class Scenes
 			GameObject pvp = GarageField<GameObject>(setting, "tabPvpButton");
 			pvp.name = "Pvp";
 			pvp.GetComponent<Button>().onClick.AddListener(() => tabs.OnClick(pvp));
+			// Each equipped-skill view holds two skill panels, of the slot type its name gives.
+			foreach (string slot in new[] { "Front", "Back", "Support", "PvpFront", "PvpSupport", "RaidFront", "RaidBack", "RaidSupport" })
+			{
+				var view = GarageField<EquipedSkillView>(setting, "equiped" + slot + "SkillView");
+				GarageSetField(view, "skillPanels", GarageCells<EquipedSkillPanel>(view.gameObject, "skillPanel", 2)
+					.ConvertAll(go => go.GetComponent<EquipedSkillPanel>()));
+				FieldInfo type = view.GetType().GetField("skillType", BindingFlags.Instance | BindingFlags.NonPublic);
+				string kind = slot.Replace("Pvp", "").Replace("Raid", "").ToLowerInvariant();
+				type.SetValue(view, System.Enum.Parse(type.FieldType, kind));
+			}
 		}
 	}
 

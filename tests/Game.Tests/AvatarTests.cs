@@ -72,10 +72,21 @@ public class AvatarTests
 		return found;
 	}
 
+	// The game from its start as play runs it (Splash stores the asset bundle list; tap -> MyPage), then scene loaded
+	// as the Debug scene's selector does.
+	static GameHarness FromStart(string scene)
+	{
+		var h = new GameHarness("Splash");
+		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+		h.Do("call Splash Splash onTapScreen");
+		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		h.Do("scene " + scene);
+		return h;
+	}
+
 	// The dress-up scene once its parts list is loaded.
 	static AvatarDressUp DressUp(GameHarness h)
 	{
-		h.Do("scene AvatarDressUp");
 		var dress = Loaded<AvatarDressUp>(h);
 		Assert.True(WaitSent(h, "getAvatarPartsList"));
 		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(dress, "havePartsList") != null));
@@ -93,7 +104,7 @@ public class AvatarTests
 	[Fact]
 	public void DressUp_TryOnAndSave_SendsWholeOutfitAndReloads()
 	{
-		using (var h = new GameHarness())
+		using (var h = FromStart("AvatarDressUp"))
 		{
 			var dress = DressUp(h);
 			var panel = Field<AvatarShopStatusPanel>(dress, "statusPanel");
@@ -122,7 +133,7 @@ public class AvatarTests
 	public void DressUp_SaveDuringPvp_IsRefused()
 	{
 		// The PvP state is checked first; the equip call is sent only when no duel is running.
-		using (var h = new GameHarness())
+		using (var h = FromStart("AvatarDressUp"))
 		{
 			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
 			var dress = DressUp(h);

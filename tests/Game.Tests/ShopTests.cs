@@ -54,6 +54,18 @@ public class ShopTests
 		return c.transform.Find(name).GetComponent<T>();
 	}
 
+	// The game from its start as play runs it (Splash stores the asset bundle list; tap -> MyPage), then scene loaded
+	// as the Debug scene's selector does.
+	static GameHarness FromStart(string scene)
+	{
+		var h = new GameHarness("Splash");
+		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+		h.Do("call Splash Splash onTapScreen");
+		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		h.Do("scene " + scene);
+		return h;
+	}
+
 	static bool Loaded(GameHarness h, string scene)
 	{
 		return h.Until(() => h.Logs.Contains("[scene] loaded " + scene));
@@ -212,7 +224,7 @@ public class ShopTests
 	[Fact]
 	public void ItemShop_BuyWithGold_ExchangesChosenAmountAndReloads()
 	{
-		using (var h = new GameHarness("ItemShop"))
+		using (var h = FromStart("ItemShop"))
 		{
 			shopItem neko = ShopItem(h, "ネコ缶");
 			Assert.NotNull(neko);
@@ -231,7 +243,7 @@ public class ShopTests
 	[Fact]
 	public void ItemShop_RealMoney_UnpaidGivesNothing_PaidGoesToServer()
 	{
-		using (var h = new GameHarness("ItemShop"))
+		using (var h = FromStart("ItemShop"))
 		{
 			shopItem gold = ShopItem(h, "ゴールド100");
 			gold.OnShopItemClicked();

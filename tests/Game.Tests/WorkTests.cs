@@ -142,6 +142,24 @@ public class WorkTests
 	}
 
 	[Fact]
+	public void WorkRun_StadonButtonOpensTheItemWindowAndUsesIt()
+	{
+		// The item button asks for the item's info, the window built from it sends the use with the item's id.
+		using (var h = new GameHarness("Work"))
+		{
+			Loaded<Work>(h);
+			Assert.True(WaitSent(h, "getWorkItemList"));
+			h.Do("call Work Work OnStadonClicked");
+			WorkItemUseWindow window = null;
+			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null));
+			Assert.Contains("\"itemId\":6", Sent(h, "getWorkItemInfo").Last());
+			window.onUseItem();
+			Assert.True(WaitSent(h, "useWorkItem"));
+			Assert.Contains("\"itemId\":6", Sent(h, "useWorkItem")[0]);
+		}
+	}
+
+	[Fact]
 	public void WorkQueue_BatchesThreeAndRefusesDuplicates()
 	{
 		// Up to three deliveries share one send: the third fills the batch and starts it at once, the same
@@ -264,8 +282,8 @@ public class WorkTests
 			Assert.Contains("\"appearId\":7", Sent(h, "setUserToDragonBattle")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostBattle")));
 
-			Assert.True(WaitSent(h, "getDragonInfo"));
-			h.Frames(5);
+			// The attack is sent with the gauge of the last battle status, once that has arrived.
+			Assert.True(h.Until(() => h.Obj("gaugeText")?.GetComponent<UnityEngine.UI.Text>().text == "40"));
 			h.Do("call BattleDragonManager BattleDragonManager ExecuteAttack 1");
 			Assert.True(WaitSent(h, "executeDragonAttack"));
 			var sent = Sent(h, "executeDragonAttack")[0];

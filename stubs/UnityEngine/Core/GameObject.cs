@@ -123,10 +123,11 @@ namespace UnityEngine
 		{
 			foreach (var go in Tree(includeInactive))
 			{
-				var c = go.GetComponent<T>();
-				if (c != null) return c;
+				var c = go.Existing(typeof(T));
+				if (c is T found) return found;
 			}
-			return default(T);
+			// Nothing in the tree: a blank object takes the component itself.
+			return m_Blank ? (T)(object)AddExpected(typeof(T)) : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
@@ -143,8 +144,8 @@ namespace UnityEngine
 			for (var t = m_Transform; t != null; t = t.m_Parent)
 			{
 				if (!t.m_GameObject.activeInHierarchy) continue;
-				var c = t.m_GameObject.GetComponent<T>();
-				if (c != null) return c;
+				var c = t.m_GameObject.Existing(typeof(T));
+				if (c is T found) return found;
 			}
 			return default(T);
 		}
