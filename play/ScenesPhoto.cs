@@ -19,10 +19,42 @@ public static partial class Scenes
 		}
 		else if (scene == "MyPage")
 		{
-			// MyPage's rival truck runs as the enemy truck; only the user truck is built from the player's parts.
-			PhotoField<TruckController>(Object.FindObjectOfType<Mypage3D>(), "enemyTruckController").truckType =
-				TruckManager.TruckType.EnemyTruck;
+			// MyPage's rival truck runs as the enemy truck, copied from the truck model the scene held (its pivot chain
+			// and wheels, which TruckController moves); only the user truck is built from the player's parts.
+			var enemy = PhotoField<TruckController>(Object.FindObjectOfType<Mypage3D>(), "enemyTruckController");
+			enemy.truckType = TruckManager.TruckType.EnemyTruck;
+			GameObject truck = PhotoField<GameObject>(enemy, "enemyTruckSrc");
+			Transform parent = truck.transform;
+			foreach (string pivot in new[] { "accel_pivot", "steer_pivot", "drift_pivot", "roll_pivot", "avatar_pivot" })
+			{
+				var go = pivot == "accel_pivot" ? new GameObject(pivot, typeof(Animator)) : new GameObject(pivot);
+				go.transform.SetParent(parent, false);
+				parent = go.transform;
+			}
+			foreach (string wheel in new[] { "Wheel_FL", "Wheel_FR", "Wheel_RL", "Wheel_RR" })
+				new GameObject(wheel).transform.SetParent(truck.transform.Find("accel_pivot"), false);
+			PhotoAngles(PhotoField<GameObject>(Object.FindObjectOfType<Mypage>(), "truckPhotographerPrefab"));
 		}
+		else if (scene == "Garage")
+		{
+			PhotoAngles(PhotoField<TruckPhotographer>(Object.FindObjectOfType<Garage>(), "truckPhotographer").gameObject);
+			// The shown truck is put under the scene's "3D" object (hidden with the 3D view).
+			new GameObject("3D");
+		}
+		else if (scene == "ScreenshotTest")
+			new GameObject("unity_base_truck_4_baked");   // the studio's stage the truck is put on
+		if (scene == "AvatarPhotoStudio" || scene == "AvatarDressUp")
+		{
+			// The avatar photographer's stage: the avatar is put under its "avatarRoot" child.
+			foreach (AvatarPhotographer photographer in Object.FindObjectsOfType<AvatarPhotographer>())
+				new GameObject("avatarRoot").transform.SetParent(photographer.transform, false);
+		}
+	}
+
+	// A truck photographer's second assistant takes the second angle.
+	static void PhotoAngles(GameObject photographer)
+	{
+		PhotoField<TruckPhotographerAssistant>(photographer.GetComponent<TruckPhotographer>(), "assistantTruckAngle2").angle = "angle2";
 	}
 
 	static T PhotoField<T>(object target, string name)

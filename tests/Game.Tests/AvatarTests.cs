@@ -79,7 +79,8 @@ public class AvatarTests
 		var h = new GameHarness("Splash");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
 		h.Do("call Splash Splash onTapScreen");
-		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
+		h.Frames(30);
 		h.Do("scene " + scene);
 		return h;
 	}

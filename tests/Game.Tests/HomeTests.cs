@@ -36,8 +36,9 @@ public class HomeTests
 			Assert.Null(h.Find<LoginBonusWindow>());
 			Assert.Equal("12", Text(h, "/Mypage/rankingView/rankPanelMyself/rankText"));
 			Assert.Equal("夜霧", Text(h, "/Mypage/rankingView/rankPanelOther2/nameText"));
+			// The badges follow the answer to the last getNewArrived.
+			Assert.True(h.Until(() => Text(h, "/Mypage/newArrivedMenu/countBadgeMission/countText") == "1"));   // 1 achieved, 0 received
 			Assert.Equal("2", Text(h, "/Mypage/newArrivedMenu/countBadgePresent/countText"));
-			Assert.Equal("1", Text(h, "/Mypage/newArrivedMenu/countBadgeMission/countText"));   // 1 achieved, 0 received
 			Assert.DoesNotContain(h.Logs, l => l.Contains("NullReferenceException"));
 		}
 	}

@@ -37,4 +37,68 @@ public class PhotoTests
 		Assert.Equal("avatar_pivot", root3d.transform.parent.name);
 		Assert.True(root3d.transform.IsChildOf(user.transform));
 	}
+
+	static byte[] Upload(GameHarness h, string file)
+	{
+		lock (h.Server.Uploads) return h.Server.Uploads.TryGetValue(file, out byte[] b) ? b : null;
+	}
+
+	// A truck photo still to be sent is taken on MyPage from both angles and uploaded; each send state is recorded.
+	[Fact]
+	public void MyPage_TakesAndSendsTheTruckPhotoWhenOneMustBeSent()
+	{
+		using var h = new GameHarness();
+		TruckPhotographer.setTruckPhotoMustBeSend(true);
+		Boot.LoadFirstScene("Splash");
+		Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
+		h.Do("call Splash Splash onTapScreen");
+		Assert.True(h.Until(() => ScreenshotManager.GetTruckrScreenshotSendState("angle1") && ScreenshotManager.GetTruckrScreenshotSendState("angle2")));
+		Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, Upload(h, "100001_truck_angle1.png").Take(4));
+		Assert.NotNull(Upload(h, "100001_truck_angle2.png"));
+		Assert.True(h.Until(() => !TruckPhotographer.getTruckPhotoMustBeSend()));
+		Assert.False(ScreenshotManager.HasUnsentScreenshots());
+	}
+
+	// The Garage shows the player's truck; a photo left unsent from an earlier visit is retaken and sent, even with
+	// unchanged parts, and the must-send flag is cleared once the shutter has run.
+	[Fact]
+	public void Garage_ShowsThePlayersTruckAndRetakesAnUnsentPhoto()
+	{
+		using var h = StartToMyPage();
+		Assert.True(h.Until(() => Under(h.Find<Mypage3D>().gameObject, "UserAvatar") != null));
+		lock (h.Server.Uploads) h.Server.Uploads.Clear();
+		TruckPhotographer.setTruckPhotoMustBeSend(true);
+		h.Do("scene Garage");
+		Assert.True(h.Until(() => !TruckPhotographer.getTruckPhotoMustBeSend()));
+		Assert.True(h.Until(() => Upload(h, "100001_truck_angle1.png") != null && Upload(h, "100001_truck_angle2.png") != null));
+		Assert.Equal("3D", h.Obj("UserTruck").transform.parent.name);
+	}
+
+	// A photo whose upload fails is kept unsent with its send state false; MyPage sends the kept files on the next visit.
+	[Fact]
+	public void Screenshot_FailedUploadIsKeptAndSentLaterFromMyPage()
+	{
+		using var h = new GameHarness("Splash");
+		Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
+		byte[] photo = new Texture2D(4, 4).EncodeToPNG();
+		bool done = false;
+		Constants.Urls.UsrImgSvr = "http://127.0.0.1:1/img/";   // no image server answers there
+		try
+		{
+			ScreenshotManager.SendTruckScreenshot("angle1", photo, () => done = true);
+			Assert.True(h.Until(() => done));
+		}
+		finally
+		{
+			Constants.Urls.UsrImgSvr = null;
+		}
+		Assert.True(ScreenshotManager.HasUnsentScreenshots());
+		Assert.False(ScreenshotManager.GetTruckrScreenshotSendState("angle1"));
+
+		h.Do("call Splash Splash onTapScreen");
+		Assert.True(h.Until(() => Upload(h, "100001_truck_angle1.png") != null));
+		Assert.Equal(photo, Upload(h, "100001_truck_angle1.png"));
+		Assert.True(h.Until(() => !ScreenshotManager.HasUnsentScreenshots()));
+		Assert.True(ScreenshotManager.GetTruckrScreenshotSendState("angle1"));
+	}
 }

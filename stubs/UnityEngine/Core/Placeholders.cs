@@ -1,7 +1,7 @@
 // Stand-in engine part (not a Unity type): what a scene would have wired up. A game script made by a scene, Resources.Load or
 // AddComponent gets, for each null serialized field (public or [SerializeField]) of GameObject or component type, a blank child
-// object named after the field (carrying that component, itself filled up to a few levels); arrays of them: a few blank ones
-// (ArrayLength), other arrays and lists: empty; fields of
+// object named after the field (carrying that component, itself filled up to a few levels); arrays of them or of [Serializable]
+// plain classes: a few blank ones (ArrayLength), other arrays and lists: empty; fields of
 // [Serializable] plain classes (and UnityEvents) get a new instance with its own fields filled the same way, as Unity's loader does.
 // Scene wiring guessed from names: a field named "...Prefab" gets a prefab (outside the scenes) carrying the game's script of that
 // name; a component field whose type sits on an ancestor links to it, a GameObject field to a root of the scene of its name; a script
@@ -174,8 +174,18 @@ namespace UnityEngine
 
 		private static Array BlankArray(Component owner, string name, Type et, int depth)
 		{
-			if (!Placeable(et) || depth >= 2) return Array.CreateInstance(et, 0);
+			if (depth >= 2 || !(Placeable(et) || PlainSerializable(et))) return Array.CreateInstance(et, 0);
 			var array = Array.CreateInstance(et, ArrayLength);
+			if (PlainSerializable(et))
+			{
+				for (int i = 0; i < ArrayLength; i++)
+				{
+					var entry = Activator.CreateInstance(et, true);
+					FillPlain(entry, depth + 1);
+					array.SetValue(entry, i);
+				}
+				return array;
+			}
 			for (int i = 0; i < ArrayLength; i++)
 			{
 				var child = new GameObject(name + i, owner.transform, false) { m_Blank = true, m_BlankDepth = depth + 1 };
