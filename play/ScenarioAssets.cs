@@ -1,7 +1,7 @@
 // Stand-in for the Inspector wiring of the scenarios (Unity keeps a ScenarioConfig asset referenced by the persistent
 // objects): one ScenarioConfig with an entry for each scenario XML shipped under Resources/Scenario/, set on the
 // InterScenarioModeController object (made here when the persistent objects do not hold one) and on the
-// ScenarioModeController.
+// ScenarioModeController; the area boss scenarios (AreaBossAttack_NN) fill the controller's per-area list.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,6 +45,11 @@ public static class ScenarioAssets
 			inter = go.AddComponent<InterScenarioModeController>();
 		}
 		typeof(InterScenarioModeController).GetField("scenarioConfig", Field).SetValue(inter, config);
+		// The area boss scenarios, one per area in area order (area 1 = AreaBossAttack_01).
+		var bossScenarios = new List<ScenarioConfigEntry>();
+		for (int area = 1; config.FindEntry(string.Format("AreaBossAttack_{0:d2}", area)) != null; area++)
+			bossScenarios.Add(config.FindEntry(string.Format("AreaBossAttack_{0:d2}", area)));
+		typeof(InterScenarioModeController).GetField("areaBossAttackScenario", Field).SetValue(inter, bossScenarios.ToArray());
 		var controller = ScenarioModeController.GetScenarioModeController();
 		typeof(ScenarioModeController).GetField("scenarioConfig", Field).SetValue(controller, config);
 	}

@@ -14,9 +14,47 @@ public static partial class Scenes
 		FirstTutorial tutorial = prefab.GetComponent<FirstTutorial>();
 		foreach (Transform screen in tutorial.transform)
 			screen.gameObject.SetActive(false);
+		// The scripted battles' log steps, each a log the player taps once (Step1..StepN use steps[0..N-1]).
+		TutorialBattle1 battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
+		var steps1 = new TutorialBattle1.TutorialBattle1Step[3];
+		for (int i = 0; i < steps1.Length; i++)
+			steps1[i] = new TutorialBattle1.TutorialBattle1Step { step = TutorialStep(battle1.transform, i), subSteps = new[] { new TutorialBattle1.TutorialBattle1Step.SubStep { step = TutorialStep(battle1.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
+		SetTutorialField(battle1, "steps", steps1);
+		TutorialBattle2 battle2 = tutorial.GetComponentInChildren<TutorialBattle2>(true);
+		var steps2 = new TutorialBattle2.TutorialBattle2Step[10];
+		for (int i = 0; i < steps2.Length; i++)
+			steps2[i] = new TutorialBattle2.TutorialBattle2Step { step = TutorialStep(battle2.transform, i), subSteps = new[] { new TutorialBattle2.TutorialBattle2Step.SubStep { step = TutorialStep(battle2.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
+		SetTutorialField(battle2, "steps", steps2);
+		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
+		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
+		if (canvas.Find("GameUI") == null)
+		{
+			GameObject gameUI = new GameObject("GameUI");
+			gameUI.transform.SetParent(canvas, false);
+			canvas.Find("navigationBar").SetParent(gameUI.transform, false);
+		}
 		Transform shutter = tutorial.transform.Find("tutorialGachaScene/mShutter2");
 		for (int i = 0; i < 4; i++)
 			if (shutter.Find("Shutter0" + i) == null)
 				new GameObject("Shutter0" + i).transform.SetParent(shutter, false);
+	}
+
+	// A battle's log step i (hidden until shown) with its one tap sub-step.
+	static GameObject TutorialStep(Transform battle, int i)
+	{
+		Transform step = battle.Find("step" + i);
+		if (step == null)
+		{
+			step = new GameObject("step" + i).transform;
+			step.SetParent(battle, false);
+			new GameObject("tap").transform.SetParent(step, false);
+			step.gameObject.SetActive(false);
+		}
+		return step.gameObject;
+	}
+
+	static void SetTutorialField(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

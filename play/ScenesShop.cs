@@ -7,6 +7,12 @@ public static partial class Scenes
 {
 	static void ArrangeShop(string scene)
 	{
+		if (scene == "AvatarReinforcement")
+		{
+			// The enhancement top's empty field is the panel the player taps to pick a part for enhancement.
+			Object.FindObjectOfType<AvatarReinforcementTop>().transform.Find("reinforcementEmptyField").gameObject
+				.AddComponent<EmptyReinforcementPanel>();
+		}
 		if (scene == "GachaAnim" || scene == "Gacha")
 		{
 			// The draw scene plays its "shutter" and "card" clips on its own legacy Animation, and shows the rarity

@@ -199,10 +199,13 @@ public class AvatarTests
 	[Fact]
 	public void Reinforcement_PickPartAndTicket_StartsEnhancement()
 	{
-		using (var h = new GameHarness())
+		using (var h = new GameHarness("AvatarReinforcement"))
 		{
 			// The empty panel of the enhancement top sends the player to the parts list in selection mode.
-			new GameObject("EmptyPanel").AddComponent<EmptyReinforcementPanel>().onclick();
+			h.Server.SetBody("getAvatarReinforcementTopInfo", "{\"isReinforce\":false,\"needTime\":0,\"userGold\":12000,"
+				+ "\"normalTicketCount\":3,\"bronzeTicketCount\":1}");
+			Assert.True(h.Until(() => h.Obj("reinforcementEmptyField") != null && h.Obj("reinforcementEmptyField").activeInHierarchy));
+			h.Do("call reinforcementEmptyField EmptyReinforcementPanel onclick");
 			var list = PartsList(h);
 			Assert.True(Field<GameObject>(list, "reinforcementObject").activeSelf);
 			var panel = EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemDetailPanel>(go))

@@ -159,6 +159,36 @@ public class WorkTests
 		}
 	}
 
+	// The work queue answer naming area 1's boss (met for the first time) and the fight's answer.
+	static GameHarness BossRun(string fightAnswer)
+	{
+		var h = new GameHarness();
+		string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+		h.Server.SetBody("getWorkItemList", list.Replace("\"bossInfo\": null", "\"bossInfo\": {\"bossId\": 7, \"bossLevel\": 10, \"bossName\": \"番長\", \"bossSerif\": \"来い\", "
+			+ "\"bossImageUrl\": \"boss/boss_1.png\", \"areaId\": 1, \"routeId\": 1, \"success\": 1, \"firstMeeting\": true}"));
+		h.Server.SetBody("executeWorkBoss", fightAnswer);
+		h.Do("scene Work");
+		// The attack button comes once the boss's entrance ends; it opens the area's boss scenario, whose fight button sends the fight.
+		Assert.True(h.Until(() => h.Obj("bossAttackPrefab") != null));
+		h.Do("call bossAttackPrefab WorkBossAttackButton onAttack");
+		Assert.True(h.Until(() => h.Obj("fightButton") != null));
+		h.Do("tap fightButton");
+		Assert.True(WaitSent(h, "executeWorkBoss"));
+		Assert.Contains("\"bossId\":7", Sent(h, "executeWorkBoss")[0]);
+		return h;
+	}
+
+	[Fact]
+	public void WorkRun_AreaBossWonWithAreaClear_SetsNextRouteAndOpensRouteSelect()
+	{
+		using (var h = BossRun("{\"bossStatus\":true,\"areaClearFlag\":true,\"routeClearFlag\":true,\"nextAreaId\":2,\"nextRouteId\":1}"))
+		{
+			Assert.True(WaitSent(h, "setRoute"));
+			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaRouteSelect")));
+		}
+	}
+
 	[Fact]
 	public void WorkQueue_BatchesThreeAndRefusesDuplicates()
 	{
