@@ -25,6 +25,10 @@ public static partial class Scenes
 		for (int i = 0; i < steps2.Length; i++)
 			steps2[i] = new TutorialBattle2.TutorialBattle2Step { step = TutorialStep(battle2.transform, i), subSteps = new[] { new TutorialBattle2.TutorialBattle2Step.SubStep { step = TutorialStep(battle2.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
 		SetTutorialField(battle2, "steps", steps2);
+		// The tutorial garage's 3D view, which the truck is shown under (hidden with the garage).
+		Transform garage = tutorial.transform.Find("tutorialGarage/garageScene");
+		if (garage.Find("3D") == null)
+			new GameObject("3D").transform.SetParent(garage, false);
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)

@@ -38,11 +38,6 @@ public class MessageBox : MonoBehaviour {
 	private Text positive2ButtonText;
 	[SerializeField]
 	private Text negativeButtonText;
-	/// <summary>
-	/// The dark area around the box; a tap on it closes the box when closeOnTouchOutside is set.
-	/// </summary>
-	[SerializeField]
-	private Button overlayButton;
 	[SerializeField]
 	private Sprite redButtonSprite;
 	[SerializeField]
@@ -75,7 +70,6 @@ public class MessageBox : MonoBehaviour {
 	private bool isInitEventDoForClose;
 
 	private bool destroyOnHide = true;
-	private bool closeOnTouchOutside;
 	private bool useBackKey;
 	private bool isClosed;
 	private bool isClosingByButton;
@@ -91,9 +85,6 @@ public class MessageBox : MonoBehaviour {
 		}
 		if (negativeButton != null) {
 			negativeButton.onClick.AddListener(onNegativeButtonPressed);
-		}
-		if (overlayButton != null) {
-			overlayButton.onClick.AddListener(onOverlayPressed);
 		}
 	}
 
@@ -330,12 +321,6 @@ public class MessageBox : MonoBehaviour {
 			Destroy(gameObject);
 		} else {
 			gameObject.SetActive(false);
-		}
-	}
-
-	private void onOverlayPressed() {
-		if (closeOnTouchOutside) {
-			OnClose();
 		}
 	}
 

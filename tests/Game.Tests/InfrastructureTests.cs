@@ -19,7 +19,9 @@ public class InfrastructureTests
 			loader.setUrl(h.Server.ImgUrl + "ui/icon_7.png");
 			loader.excute();
 			Assert.True(h.Until(() => image.sprite != null));
-			Assert.True(h.Until(() => Directory.GetFiles(Application.temporaryCachePath, "icon_7.png", SearchOption.AllDirectories).Any()));
+			// The image caches are static, as in the game: they keep the cache folder of the first data folder of the run.
+			Assert.True(h.Until(() => Directory.GetDirectories(Path.GetTempPath(), "game-tests-*")
+				.Any(d => Directory.GetFiles(d, "icon_7.png", SearchOption.AllDirectories).Any())));
 		}
 	}
 

@@ -159,10 +159,15 @@ public class WorkTests
 		}
 	}
 
-	// The work queue answer naming area 1's boss (met for the first time) and the fight's answer.
+	// From the start as play runs it (Splash stores the asset bundle list the trucks are built from; tap -> MyPage), the
+	// work queue answer naming area 1's boss (met for the first time) and the fight's answer, then scene Work.
 	static GameHarness BossRun(string fightAnswer)
 	{
-		var h = new GameHarness();
+		var h = new GameHarness("Splash");
+		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+		h.Do("tap tapScreenButton");
+		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
+		h.Frames(30);
 		string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
 		h.Server.SetBody("getWorkItemList", list.Replace("\"bossInfo\": null", "\"bossInfo\": {\"bossId\": 7, \"bossLevel\": 10, \"bossName\": \"番長\", \"bossSerif\": \"来い\", "
 			+ "\"bossImageUrl\": \"boss/boss_1.png\", \"areaId\": 1, \"routeId\": 1, \"success\": 1, \"firstMeeting\": true}"));
@@ -186,6 +191,33 @@ public class WorkTests
 			Assert.True(WaitSent(h, "setRoute"));
 			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaRouteSelect")));
+		}
+	}
+
+	[Fact]
+	public void WorkRun_AreaBossLost_ReloadsTheRunAndPlaysTheDefeatScenario()
+	{
+		// A loss reloads the work screen and plays the defeat scenario; the route is not changed.
+		using (var h = BossRun("{\"bossStatus\":false,\"areaClearFlag\":false,\"routeClearFlag\":false,\"nextAreaId\":1,\"nextRouteId\":1}"))
+		{
+			Assert.True(WaitSent(h, "getWorkItemList", 2));
+			Assert.True(h.Until(() => h.Logs.Contains("starting scenario AreaBossLosed...")));
+			Assert.Empty(Sent(h, "setRoute"));
+			Assert.DoesNotContain("[scene] loaded AreaRouteSelect", h.Logs);
+		}
+	}
+
+	[Fact]
+	public void AreaClearFlash_PressGoesBackToWork()
+	{
+		// Each press is taken on its press frame only, so holding it loads the work scene once.
+		using (var h = new GameHarness("AreaClearFlash"))
+		{
+			Loaded<AreaClear>(h);
+			h.Do("press 10 10");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Work")));
+			h.Frames(30);
+			Assert.Single(h.Logs.Where(l => l == "[scene] requested Work" || l.StartsWith("Warning: SceneUtils.LoadScene: Work")));
 		}
 	}
 
