@@ -13,6 +13,8 @@ public class InfrastructureTests
 	{
 		using (var h = new GameHarness())
 		{
+			foreach (string old in CachedIcons())
+				File.Delete(old);
 			var go = new GameObject("icon");
 			Image image = go.AddComponent<Image>();
 			var loader = go.AddComponent<game.common.UrlToImage>();
@@ -20,9 +22,14 @@ public class InfrastructureTests
 			loader.excute();
 			Assert.True(h.Until(() => image.sprite != null));
 			// The image caches are static, as in the game: they keep the cache folder of the first data folder of the run.
-			Assert.True(h.Until(() => Directory.GetDirectories(Path.GetTempPath(), "game-tests-*")
-				.Any(d => Directory.GetFiles(d, "icon_7.png", SearchOption.AllDirectories).Any())));
+			Assert.True(h.Until(() => CachedIcons().Any()));
 		}
+	}
+
+	static string[] CachedIcons()
+	{
+		return Directory.GetDirectories(Path.GetTempPath(), "game-tests-*")
+			.SelectMany(d => Directory.GetFiles(d, "icon_7.png", SearchOption.AllDirectories)).ToArray();
 	}
 
 	[Fact]
