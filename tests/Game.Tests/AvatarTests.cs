@@ -12,16 +12,6 @@ using Xunit;
 
 public class AvatarTests
 {
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
-	static bool WaitSent(GameHarness h, string method, int count = 1)
-	{
-		return h.Until(() => Sent(h, method).Count >= count);
-	}
-
 	// A handler the scene wires to a UI event (private in the game), run as that event would.
 	static void Fire(object target, string method, params object[] args)
 	{
@@ -89,7 +79,7 @@ public class AvatarTests
 	static AvatarDressUp DressUp(GameHarness h)
 	{
 		var dress = Loaded<AvatarDressUp>(h);
-		Assert.True(WaitSent(h, "getAvatarPartsList"));
+		Assert.True(h.WaitSent("getAvatarPartsList"));
 		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(dress, "havePartsList") != null));
 		h.Frames(3);
 		return dress;
@@ -116,16 +106,16 @@ public class AvatarTests
 			Tile(102).onPressed();
 			Assert.Equal("31", Text(panel, "atkText"));
 			Assert.Equal("+15", Text(panel, "atkChangeText"));
-			Assert.Empty(Sent(h, "equipAvatarParts"));
+			Assert.Empty(h.Sent("equipAvatarParts"));
 
 			dress.onSaveButtonPressed();
 			var confirm = Made<DressUpConfirmationWindow>(h);
 			Assert.Contains("1パーツ変更されています", Texts(confirm.gameObject));
 			confirm.onSaveButtonPressed();
-			Assert.True(WaitSent(h, "equipAvatarParts"));
-			Assert.Contains("{\"primaryId\":103,\"category\":\"bottoms\"}", Sent(h, "equipAvatarParts")[0]);
-			Assert.Contains("{\"primaryId\":102,\"category\":\"tops\"}", Sent(h, "equipAvatarParts")[0]);
-			Assert.DoesNotContain("\"primaryId\":101", Sent(h, "equipAvatarParts")[0]);
+			Assert.True(h.WaitSent("equipAvatarParts"));
+			Assert.Contains("{\"primaryId\":103,\"category\":\"bottoms\"}", h.Sent("equipAvatarParts")[0]);
+			Assert.Contains("{\"primaryId\":102,\"category\":\"tops\"}", h.Sent("equipAvatarParts")[0]);
+			Assert.DoesNotContain("\"primaryId\":101", h.Sent("equipAvatarParts")[0]);
 			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded AvatarDressUp") == 2));
 		}
 	}
@@ -141,9 +131,9 @@ public class AvatarTests
 			Tile(102).onPressed();
 			dress.onSaveButtonPressed();
 			Made<DressUpConfirmationWindow>(h).onSaveButtonPressed();
-			Assert.True(WaitSent(h, "confPvpState"));
+			Assert.True(h.WaitSent("confPvpState"));
 			Assert.True(h.Until(() => Box("タイマン中は装備の変更が出来ません") != null));
-			Assert.Empty(Sent(h, "equipAvatarParts"));
+			Assert.Empty(h.Sent("equipAvatarParts"));
 		}
 	}
 
@@ -152,7 +142,7 @@ public class AvatarTests
 	{
 		h.Do("scene AvatarPartsList");
 		var list = Loaded<AvatarPartsList>(h);
-		Assert.True(WaitSent(h, "getAvatarPartsList"));
+		Assert.True(h.WaitSent("getAvatarPartsList"));
 		Assert.True(h.Until(() => Field<List<AvatarPartsItemData>>(list, "partsData") != null));
 		h.Frames(3);
 		return list;
@@ -175,8 +165,8 @@ public class AvatarTests
 			MessageBox box = null;
 			Assert.True(h.Until(() => (box = Box("12,000\n↓\n13,200")) != null));
 			box.onPositive1ButtonPressed();
-			Assert.True(WaitSent(h, "execAvatarSell"));
-			Assert.Contains("\"sellList\":[102]}", Sent(h, "execAvatarSell")[0]);
+			Assert.True(h.WaitSent("execAvatarSell"));
+			Assert.Contains("\"sellList\":[102]}", h.Sent("execAvatarSell")[0]);
 			Assert.True(h.Until(() => Text(list, "userMoneyText") == "13,200"));
 			Assert.Equal("2", Text(list, "totalNumText"));
 		}
@@ -213,8 +203,8 @@ public class AvatarTests
 			panel.onButtonPressed();
 
 			var window = Made<SelectTicketWindow>(h);
-			Assert.True(WaitSent(h, "confReinforcementAvatar"));
-			Assert.Contains("\"primaryId\":102,\"enhancedCount\":0", Sent(h, "confReinforcementAvatar")[0]);
+			Assert.True(h.WaitSent("confReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"enhancedCount\":0", h.Sent("confReinforcementAvatar")[0]);
 			var status = Field<PartsChangeStatusView>(window, "statusView");
 			Assert.True(h.Until(() => Text(status, "afterAtkText") == "28"));
 			Assert.Equal("25", Text(status, "beforeAtkText"));
@@ -222,8 +212,8 @@ public class AvatarTests
 
 			Field<ReinforcementTicketNode>(Field<SelectTicketView>(window, "selectTicketView"), "bronzeTicket").onClickButton();
 			window.onDecideButton();
-			Assert.True(WaitSent(h, "execReinforcementAvatar"));
-			Assert.Contains("\"primaryId\":102,\"useTicketKind\":\"bronzeTicket\"", Sent(h, "execReinforcementAvatar")[0]);
+			Assert.True(h.WaitSent("execReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"useTicketKind\":\"bronzeTicket\"", h.Sent("execReinforcementAvatar")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AvatarReinforcement")));
 		}
 	}
@@ -252,19 +242,19 @@ public class AvatarTests
 			Assert.True(h.Until(() => (box = Box("3,000ゴールド使用して")) != null));
 			Assert.Contains("<color=red>9,000</color>", Texts(box.gameObject));
 			box.onPositive1ButtonPressed();
-			Assert.True(WaitSent(h, "execShorteningTime"));
-			Assert.Contains("\"primaryId\":102", Sent(h, "execShorteningTime")[0]);
+			Assert.True(h.WaitSent("execShorteningTime"));
+			Assert.Contains("\"primaryId\":102", h.Sent("execShorteningTime")[0]);
 			Assert.True(h.Until(() => Text(top, "userGoldText") == "9,000"));
 			Assert.True(Field<GameObject>(panel, "finishedReinforcementText").activeSelf);
 			Assert.Equal("00:00:00", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
 
 			panel.onReceiveButton();
 			var receive = Made<ReceiveReinforcementPartsWindow>(h);
-			Assert.True(WaitSent(h, "confReceiveReinforcementAvatar"));
+			Assert.True(h.WaitSent("confReceiveReinforcementAvatar"));
 			Assert.True(h.Until(() => Text(receive, "partsName") == "革ジャン"));
 			receive.onClickReceiveButton();
-			Assert.True(WaitSent(h, "execReceiveReinforcementAvatar"));
-			Assert.Contains("\"primaryId\":102,\"isEquip\":true", Sent(h, "execReceiveReinforcementAvatar")[0]);
+			Assert.True(h.WaitSent("execReceiveReinforcementAvatar"));
+			Assert.Contains("\"primaryId\":102,\"isEquip\":true", h.Sent("execReceiveReinforcementAvatar")[0]);
 			Assert.True(h.Until(() => Box("受け取りました") != null));
 			Assert.True(Field<GameObject>(top, "reinforcementEmptyField").activeSelf);
 		}
@@ -283,8 +273,8 @@ public class AvatarTests
 			box.onPositive1ButtonPressed();
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ItemShop")));
 			Assert.Equal("GoldTab", ISingleton<Depot>.instance().get("ItemShop", false).get("TabName").obtain<string>(""));
-			Assert.Empty(Sent(h, "getReinforcementNeedTime"));
-			Assert.Empty(Sent(h, "execShorteningTime"));
+			Assert.Empty(h.Sent("getReinforcementNeedTime"));
+			Assert.Empty(h.Sent("execShorteningTime"));
 		}
 	}
 }

@@ -13,16 +13,6 @@ using Xunit;
 
 public class CompanyBattleTests
 {
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
-	static bool WaitSent(GameHarness h, string method, int count = 1)
-	{
-		return h.Until(() => Sent(h, method).Count >= count);
-	}
-
 	static GameObject Root(GameHarness h, string name)
 	{
 		GameObject root = null;
@@ -105,7 +95,7 @@ public class CompanyBattleTests
 		{
 			GameObject root = BattleStatus(h);
 			h.Do("call /BattleStatusManager/ownCompanyLeague OwnCompany OnClickKetsujoButton");
-			Assert.True(WaitSent(h, "getBattleSetting"));
+			Assert.True(h.WaitSent("getBattleSetting"));
 			BattleSetting second = null;
 			Assert.True(h.Until(() => (second = Object.FindObjectsOfType<BattleSetting>().Where(s => s.settingInfo != null && s.settingInfo.game_count == 2).FirstOrDefault()) != null));
 			// Match 2 is set to sit out: its "do" button is the lit one.
@@ -113,16 +103,16 @@ public class CompanyBattleTests
 			Assert.False(second.transform.Find("dontButtonOn").gameObject.activeSelf);
 
 			second.OnClickKetsujoButton(false);
-			Assert.True(WaitSent(h, "setKetujo"));
-			Assert.Contains("\"flgNumber\":2", Sent(h, "setKetujo")[0]);
-			Assert.Contains("\"isKetujo\":false", Sent(h, "setKetujo")[0]);
+			Assert.True(h.WaitSent("setKetujo"));
+			Assert.Contains("\"flgNumber\":2", h.Sent("setKetujo")[0]);
+			Assert.Contains("\"isKetujo\":false", h.Sent("setKetujo")[0]);
 			// The slots are refreshed from the server, not locally.
-			Assert.True(WaitSent(h, "getBattleSetting", 2));
+			Assert.True(h.WaitSent("getBattleSetting", 2));
 
 			// Closing the window fetches the schedule again.
-			int schedules = Sent(h, "getBattleSchedule").Count;
+			int schedules = h.Sent("getBattleSchedule").Count;
 			second.transform.parent.GetComponent<BattleSettingManager>().OnClickCloseButton();
-			Assert.True(WaitSent(h, "getBattleSchedule", schedules + 1));
+			Assert.True(h.WaitSent("getBattleSchedule", schedules + 1));
 		}
 	}
 
@@ -134,10 +124,10 @@ public class CompanyBattleTests
 			GameObject root = BattleStatus(h);
 			var info = new battleScheduleApi.scheduleInfo { schedule_id = 9001 };
 			root.GetComponent<BattleStatusManager>().OnClickLogButton(info);
-			Assert.True(WaitSent(h, "getBattleLog"));
-			Assert.Contains("\"schedule_id\":9001", Sent(h, "getBattleLog")[0]);
-			Assert.Contains("\"perPage\":10", Sent(h, "getBattleLog")[0]);
-			Assert.Contains("\"NewOrOld\":\"old\"", Sent(h, "getBattleLog")[0]);
+			Assert.True(h.WaitSent("getBattleLog"));
+			Assert.Contains("\"schedule_id\":9001", h.Sent("getBattleLog")[0]);
+			Assert.Contains("\"perPage\":10", h.Sent("getBattleLog")[0]);
+			Assert.Contains("\"NewOrOld\":\"old\"", h.Sent("getBattleLog")[0]);
 			BattleLogData row = null;
 			// Rows of the first answer are built hidden (only a page change shows new ones); their content is checked.
 			Assert.True(h.Until(() => (row = EngineHost.AllObjects().Select(o => o.GetComponent<BattleLogData>())
@@ -152,8 +142,8 @@ public class CompanyBattleTests
 			var onPage = (System.Action<int>)paging.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
 				.First(f => f.FieldType == typeof(System.Action<int>)).GetValue(paging);
 			onPage(3);
-			Assert.True(WaitSent(h, "getBattleLog", 2));
-			Assert.Contains("\"perPage\":30", Sent(h, "getBattleLog")[1]);
+			Assert.True(h.WaitSent("getBattleLog", 2));
+			Assert.Contains("\"perPage\":30", h.Sent("getBattleLog")[1]);
 		}
 	}
 
@@ -168,9 +158,9 @@ public class CompanyBattleTests
 			h.Do("scene LegendRanking");
 			GameObject root = Root(h, "LegendRanking");
 
-			Assert.True(WaitSent(h, "getRankingInfo"));
-			Assert.Contains("\"type\":\"yesterday\"", Sent(h, "getRankingInfo")[0]);
-			Assert.Contains("\"count\":100", Sent(h, "getRankingInfo")[0]);
+			Assert.True(h.WaitSent("getRankingInfo"));
+			Assert.Contains("\"type\":\"yesterday\"", h.Sent("getRankingInfo")[0]);
+			Assert.Contains("\"count\":100", h.Sent("getRankingInfo")[0]);
 			Transform list = root.transform.Find("yesterdayRankingContents");
 			Assert.True(h.Until(() => list.childCount == 10));
 			Assert.Equal("社長10", list.Find("LegendRankingItem_10/userNameText").GetComponent<Text>().text);
@@ -194,27 +184,27 @@ public class CompanyBattleTests
 			h.Do("scene CompanyData");
 			GameObject root = Root(h, "companyData");
 
-			Assert.True(WaitSent(h, "getCompanyData"));
-			Assert.Contains("\"companyId\":-1", Sent(h, "getCompanyData")[0]);
+			Assert.True(h.WaitSent("getCompanyData"));
+			Assert.Contains("\"companyId\":-1", h.Sent("getCompanyData")[0]);
 			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
 			Assert.Equal("3勝 1敗", TextOf(root, "performanceCountText"));
 			Assert.Equal("社員募集状況を見る", TextOf(root, "recruitText"));
 
 			// -1 was the own company: the windows get its real id.
 			h.Do("call /companyData companyData OnStaffListButtonPressed");
-			Assert.True(WaitSent(h, "getCompanyStaffList"));
-			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyStaffList")[0]);
+			Assert.True(h.WaitSent("getCompanyStaffList"));
+			Assert.Contains("\"companyId\":501", h.Sent("getCompanyStaffList")[0]);
 			CompanyStaffListItem hanako = null;
 			Assert.True(h.Until(() => (hanako = Object.FindObjectsOfType<CompanyStaffListItem>().FirstOrDefault(i => i.transform.Find("userNameText").GetComponent<Text>().text == "荷台の花子")) != null));
 			// Only a member the server lets go has the expel button.
 			Assert.True(hanako.transform.Find("expelButton").gameObject.activeSelf);
 			hanako.onExpelButtonPressed();
-			Assert.True(WaitSent(h, "expelCompanyStaff"));
-			Assert.Contains("\"userId\":\"100002\"", Sent(h, "expelCompanyStaff")[0]);
+			Assert.True(h.WaitSent("expelCompanyStaff"));
+			Assert.Contains("\"userId\":\"100002\"", h.Sent("expelCompanyStaff")[0]);
 
 			h.Do("call /companyData companyData onCompanyRankingButtonPressed");
-			Assert.True(WaitSent(h, "getCompanyRankingData"));
-			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyRankingData")[0]);
+			Assert.True(h.WaitSent("getCompanyRankingData"));
+			Assert.Contains("\"companyId\":501", h.Sent("getCompanyRankingData")[0]);
 			CompanyUserRankingWindow ranking = null;
 			Assert.True(h.Until(() => (ranking = Object.FindObjectsOfType<CompanyUserRankingWindow>().FirstOrDefault(w => w.name.EndsWith("(Clone)"))) != null
 				&& ranking.GetComponentsInChildren<CompanyUserRankingItem>().Length == 2));
@@ -222,7 +212,7 @@ public class CompanyBattleTests
 			ranking.OnClickTab((int)CompanyUserRankingWindow.Tab.Defense);
 			h.Frames(2);
 			Assert.Single(ranking.GetComponentsInChildren<CompanyUserRankingItem>());
-			Assert.Single(Sent(h, "getCompanyRankingData"));
+			Assert.Single(h.Sent("getCompanyRankingData"));
 		}
 	}
 
@@ -235,18 +225,18 @@ public class CompanyBattleTests
 			var panel = root.GetComponent<game.pages.companyRecruit.CompanySearchPanel>();
 			var pages = new List<int>();
 			panel.onSearchEvent += (infos, offset, limit, maxLines) => pages.Add(offset);
-			Assert.True(WaitSent(h, "getSearchItem"));
+			Assert.True(h.WaitSent("getSearchItem"));
 			// The first search runs at once from the labels (all blank here: no filter, 0).
-			Assert.True(WaitSent(h, "getCompanyList"));
-			Assert.Contains("\"recruitCorporateCulture\":0", Sent(h, "getCompanyList")[0]);
-			Assert.Contains("\"perPage\":5", Sent(h, "getCompanyList")[0]);
-			Assert.Contains("\"offset\":0", Sent(h, "getCompanyList")[0]);
+			Assert.True(h.WaitSent("getCompanyList"));
+			Assert.Contains("\"recruitCorporateCulture\":0", h.Sent("getCompanyList")[0]);
+			Assert.Contains("\"perPage\":5", h.Sent("getCompanyList")[0]);
+			Assert.Contains("\"offset\":0", h.Sent("getCompanyList")[0]);
 			Assert.True(h.Until(() => pages.Count == 1));
 
 			// The next page continues from offset 5.
 			panel.excuteSearch();
-			Assert.True(WaitSent(h, "getCompanyList", 2));
-			Assert.Contains("\"offset\":5", Sent(h, "getCompanyList")[1]);
+			Assert.True(h.WaitSent("getCompanyList", 2));
+			Assert.Contains("\"offset\":5", h.Sent("getCompanyList")[1]);
 			Assert.True(h.Until(() => pages.Count == 2));
 
 			// The player's choices: a culture by name, and "なし" (none) for the chat, which is sent as 0.
@@ -254,8 +244,8 @@ public class CompanyBattleTests
 			root.transform.Find("chatText").GetComponent<Text>().text = "なし";
 			root.transform.Find("carrierText").GetComponent<Text>().text = "経験者";
 			h.Do("call /CompanySearchPanel CompanySearchPanel OnClickSearchButton");
-			Assert.True(WaitSent(h, "getCompanyList", 3));
-			string sent = Sent(h, "getCompanyList")[2];
+			Assert.True(h.WaitSent("getCompanyList", 3));
+			string sent = h.Sent("getCompanyList")[2];
 			Assert.Contains("\"recruitCorporateCulture\":2", sent);
 			Assert.Contains("\"recruitCareer\":2", sent);
 			Assert.Contains("\"recruitChat\":0", sent);
@@ -275,15 +265,15 @@ public class CompanyBattleTests
 			GameObject root = BattleStatus(h);
 			Transform rows = root.transform.Find("scheduleListLeague/battleSchedule");
 			rows.GetChild(0).GetComponent<Schedule>().OnClickNoteButton();
-			Assert.True(WaitSent(h, "getBattleNote"));
-			Assert.Contains("\"scheduleId\":9001", Sent(h, "getBattleNote")[0]);
+			Assert.True(h.WaitSent("getBattleNote"));
+			Assert.Contains("\"scheduleId\":9001", h.Sent("getBattleNote")[0]);
 			// The own team's layout shows guts out of 100.
 			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("guts").GetComponent<Text>().text == "45/100")));
 
 			// The opponent of a row with notes: its note, by the opponent's schedule id.
 			rows.GetChild(0).GetComponent<Schedule>().OnclickEnemyCompanyButton();
-			Assert.True(WaitSent(h, "getBattleNote", 2));
-			Assert.Contains("\"scheduleId\":9101", Sent(h, "getBattleNote")[1]);
+			Assert.True(h.WaitSent("getBattleNote", 2));
+			Assert.Contains("\"scheduleId\":9101", h.Sent("getBattleNote")[1]);
 		}
 	}
 
@@ -294,10 +284,10 @@ public class CompanyBattleTests
 		{
 			GameObject root = BattleStatus(h);
 			h.Do("call leagueInfoObj LeagueInfo OnClickRankingPrizeButton");
-			Assert.True(WaitSent(h, "getLeaguePrizeList"));
+			Assert.True(h.WaitSent("getLeaguePrizeList"));
 			// Fixed request values, sent unchanged.
-			Assert.Contains("\"leagueId\":-1", Sent(h, "getLeaguePrizeList")[0]);
-			Assert.Contains("\"classId\":\"default\"", Sent(h, "getLeaguePrizeList")[0]);
+			Assert.Contains("\"leagueId\":-1", h.Sent("getLeaguePrizeList")[0]);
+			Assert.Contains("\"classId\":\"default\"", h.Sent("getLeaguePrizeList")[0]);
 			PrizeItem first = null;
 			Assert.True(h.Until(() => (first = Object.FindObjectsOfType<PrizeItem>().FirstOrDefault(p => p.transform.Find("rank").GetComponent<Text>().text == "1位")) != null));
 			// Names and counts on matching lines, no newline after the last.
@@ -305,16 +295,16 @@ public class CompanyBattleTests
 			Assert.Equal("×500\n×1", first.transform.Find("count").GetComponent<Text>().text);
 
 			h.Do("call leagueInfoObj LeagueInfo OnClickMyPrizeReceiveButton");
-			Assert.True(WaitSent(h, "getLeagueMyPrizeList"));
+			Assert.True(h.WaitSent("getLeagueMyPrizeList"));
 			RankingMyPrizeWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectOfType<RankingMyPrizeWindow>()) != null && window.GetComponentInChildren<MyPrizeItem>() != null));
-			int schedules = Sent(h, "getBattleSchedule").Count;
+			int schedules = h.Sent("getBattleSchedule").Count;
 			window.OnClickReceiveButton();
-			Assert.True(WaitSent(h, "receiveLeaguePrize"));
+			Assert.True(h.WaitSent("receiveLeaguePrize"));
 			Assert.True(h.Until(() => h.Obj("messageBoxPrefab(Clone)") != null));
-			Assert.Equal(schedules, Sent(h, "getBattleSchedule").Count);
+			Assert.Equal(schedules, h.Sent("getBattleSchedule").Count);
 			h.Do("tap positive1Button");
-			Assert.True(WaitSent(h, "getBattleSchedule", schedules + 1));
+			Assert.True(h.WaitSent("getBattleSchedule", schedules + 1));
 			Assert.True(h.Until(() => Object.FindObjectOfType<RankingMyPrizeWindow>() == null));
 		}
 	}
@@ -325,7 +315,7 @@ public class CompanyBattleTests
 		using (var h = new GameHarness("KunitoriStatus"))
 		{
 			GameObject root = Root(h, "BattleStatusController");
-			Assert.True(WaitSent(h, "getKunitoriStatus"));
+			Assert.True(h.WaitSent("getKunitoriStatus"));
 			Assert.True(h.Until(() => TextOf(root, "progress") == "40 / 100"));
 			Assert.Equal("【関東】現在の侵攻国道：国道3号", TextOf(root, "currentRoute"));
 			Assert.Equal("国道2号 : 走破！", TextOf(root, "routeStatus1"));
@@ -338,8 +328,8 @@ public class CompanyBattleTests
 
 			// Choosing an area: its answer is used as-is (area 1), a change from the last visit, so the clear scene follows.
 			h.Do("call BattleStatusController BattleStatusController onSelectArea 1");
-			Assert.True(WaitSent(h, "setStartArea"));
-			Assert.Contains("\"areaId\":1", Sent(h, "setStartArea")[0]);
+			Assert.True(h.WaitSent("setStartArea"));
+			Assert.Contains("\"areaId\":1", h.Sent("setStartArea")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaClearFlash")));
 		}
 	}
@@ -352,7 +342,7 @@ public class CompanyBattleTests
 			PlayerPrefs.SetString(Constants.PlayerPrefsKeys.TabLeagueRankingCategory, "NearlyList");
 			h.Do("scene LeagueRanking");
 			GameObject root = Root(h, "LeagueRankingManager");
-			Assert.True(WaitSent(h, "getLeagueRankingTop"));
+			Assert.True(h.WaitSent("getLeagueRankingTop"));
 			Assert.True(h.Until(() => root.transform.Find("scrollRectNearly").gameObject.activeSelf
 				&& !root.transform.Find("toptenRankingView").gameObject.activeSelf));
 			Assert.Equal("勝点　9\n3勝　1敗　勝率75%", TextOf(root, "vod"));
@@ -372,21 +362,21 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("CompanyChat"))
 		{
-			Assert.True(WaitSent(h, "getCompanyChatList"));
+			Assert.True(h.WaitSent("getCompanyChatList"));
 			CompanyChat chat = h.Find<CompanyChat>();
 			Assert.True(h.Until(() => chat.GetComponentInChildren<ChatBalloonItemPanel>() != null));
 			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
 			h.Frames(3);
-			Assert.Empty(Sent(h, "postCompanyChatMessage"));
+			Assert.Empty(h.Sent("postCompanyChatMessage"));
 
 			h.Do("type inputFiled こんにちは");
 			Assert.True(h.Obj("sendMessageButton").GetComponent<Button>().interactable);
-			int fetches = Sent(h, "getCompanyChatList").Count;
+			int fetches = h.Sent("getCompanyChatList").Count;
 			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
-			Assert.True(WaitSent(h, "postCompanyChatMessage"));
-			Assert.Contains("\"message\":\"こんにちは\"", System.Text.RegularExpressions.Regex.Unescape(Sent(h, "postCompanyChatMessage")[0]));
+			Assert.True(h.WaitSent("postCompanyChatMessage"));
+			Assert.Contains("\"message\":\"こんにちは\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("postCompanyChatMessage")[0]));
 			Assert.Equal("", h.Obj("inputFiled").GetComponent<InputField>().text);
-			Assert.True(WaitSent(h, "getCompanyChatList", fetches + 1));
+			Assert.True(h.WaitSent("getCompanyChatList", fetches + 1));
 		}
 	}
 
@@ -403,8 +393,8 @@ public class CompanyBattleTests
 			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
 
 			h.Do("call /companyData companyData onCompanyTrendButtonPressed");
-			Assert.True(WaitSent(h, "getCompanyHistory"));
-			Assert.Contains("\"companyId\":501", Sent(h, "getCompanyHistory")[0]);
+			Assert.True(h.WaitSent("getCompanyHistory"));
+			Assert.Contains("\"companyId\":501", h.Sent("getCompanyHistory")[0]);
 			companyHistoryViewPanel history = null;
 			Assert.True(h.Until(() => (history = Object.FindObjectOfType<companyHistoryViewPanel>()) != null
 				&& history.transform.Find("historyText").GetComponent<Text>().text != ""));
@@ -414,13 +404,13 @@ public class CompanyBattleTests
 			Assert.False(history.transform.Find("moreButton").gameObject.activeSelf);
 
 			h.Do("call /companyData companyData onRecruiteInfoButtonPressed");
-			Assert.True(WaitSent(h, "getCompanyRecruitInfo"));
+			Assert.True(h.WaitSent("getCompanyRecruitInfo"));
 			recruiteInfoPanel recruit = null;
 			Assert.True(h.Until(() => (recruit = Object.FindObjectOfType<recruiteInfoPanel>()) != null
 				&& recruit.transform.Find("recruitStateText").GetComponent<Text>().text != ""));
 			string before = recruit.transform.Find("recruitStateText").GetComponent<Text>().text;
 			recruit.onRecruitStateButtonPressed();
-			Assert.True(WaitSent(h, "setRecruitState"));
+			Assert.True(h.WaitSent("setRecruitState"));
 			Assert.True(h.Until(() => recruit.transform.Find("recruitStateText").GetComponent<Text>().text != before));
 		}
 	}

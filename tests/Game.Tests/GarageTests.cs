@@ -12,16 +12,6 @@ using Xunit;
 
 public class GarageTests
 {
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
-	static bool WaitSent(GameHarness h, string method, int count = 1)
-	{
-		return h.Until(() => Sent(h, method).Count >= count);
-	}
-
 	// A handler the scene wires to a UI event (private in the game), run as that event would.
 	static object Fire(object target, string method, params object[] args)
 	{
@@ -57,7 +47,7 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("Garage"))
 		{
-			Assert.True(WaitSent(h, "getGaragePartsList"));
+			Assert.True(h.WaitSent("getGaragePartsList"));
 			var panel = h.Find<EquipStatusPanel>();
 			// Equipped parts only (equipNumber above 0): 120 + 80 + 40 + 30 attack; points come from the categories.
 			Assert.True(h.Until(() => Text(panel, "atkText") == "270"));
@@ -83,15 +73,15 @@ public class GarageTests
 			parcels.add(Parcel.create("selectEquipType", "sub"));
 			ISingleton<Depot>.instance().add("GarageParts", parcels);
 			h.Do("scene GarageParts");
-			Assert.True(WaitSent(h, "getGaragePartsList"));
+			Assert.True(h.WaitSent("getGaragePartsList"));
 			h.Frames(3);
 
 			var picker = h.Find<GarageParts>();
 			var chosen = new GaragePartsItemData(new garageApi.garagePartsData { id = 5004, category = "chassis", equipPoint = 15 });
 			Fire(picker, "onNodePressed", chosen);
 			h.Do("call GarageParts GarageParts onDeterminationButton");
-			Assert.True(WaitSent(h, "setGarageEquip"));
-			string sent = Sent(h, "setGarageEquip")[0];
+			Assert.True(h.WaitSent("setGarageEquip"));
+			string sent = h.Sent("setGarageEquip")[0];
 			Assert.Contains("{\"id\":5003,\"mainCategory\":\"coreParts\",\"subCategory\":\"cabin\",\"equipNumber\":0}", sent);
 			Assert.Contains("{\"id\":5004,\"mainCategory\":\"coreParts\",\"subCategory\":\"chassis\",\"equipNumber\":2}", sent);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Garage")));
@@ -105,14 +95,14 @@ public class GarageTests
 		using (var h = new GameHarness("GarageParts"))
 		{
 			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
-			Assert.True(WaitSent(h, "getGaragePartsList"));
+			Assert.True(h.WaitSent("getGaragePartsList"));
 			h.Frames(3);
 			var picker = h.Find<GarageParts>();
 			Fire(picker, "onNodePressed", new GaragePartsItemData(new garageApi.garagePartsData { id = 5004, category = "chassis", equipPoint = 15 }));
 			h.Do("call GarageParts GarageParts equipParts");
-			Assert.True(WaitSent(h, "confPvpState"));
+			Assert.True(h.WaitSent("confPvpState"));
 			h.Frames(20);
-			Assert.Empty(Sent(h, "setGarageEquip"));
+			Assert.Empty(h.Sent("setGarageEquip"));
 		}
 	}
 
@@ -123,7 +113,7 @@ public class GarageTests
 		{
 			ISingleton<Depot>.instance().add("PartsList", Parcel.create("isEvolution", false));
 			h.Do("scene PartsList");
-			Assert.True(WaitSent(h, "getUserParts"));
+			Assert.True(h.WaitSent("getUserParts"));
 			var list = h.Find<PartsList>();
 			List<PartsItemData> datas = null;
 			Assert.True(h.Until(() => (datas = Field<List<PartsItemData>>(list, "partsItemDatas")) != null));
@@ -151,7 +141,7 @@ public class GarageTests
 		{
 			ISingleton<Depot>.instance().add("Composition", Parcel.create<int>("base_parts_id", 5001));
 			h.Do("scene CompositionTopScene");
-			Assert.True(WaitSent(h, "getUserParts"));
+			Assert.True(h.WaitSent("getUserParts"));
 			var view = h.Find<CompositionMaterialSelectView>();
 			Assert.True(h.Until(() => view != null && view.isActiveAndEnabled && Field<List<PartsItemData>>(view, "partsDatas").Count > 0));
 			var datas = Field<List<PartsItemData>>(view, "partsDatas");
@@ -167,15 +157,15 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("EvolutionTop"))
 		{
-			Assert.True(WaitSent(h, "getEvolutionItemList"));
+			Assert.True(h.WaitSent("getEvolutionItemList"));
 			var top = h.Find<EvolutionTop>();
 			Assert.True(h.Until(() => Field<object>(top, "debriExchangeDatas") != null));
 			var fragment = Field<List<LimitOverItemData>>(top, "debriExchangeDatas")[0];
 			Fire(top, "onNodeExchangeButtonPressed", fragment);
 			Fire(top, "onConfirmationWindowExchangeButtonPressed");
-			Assert.True(WaitSent(h, "exchangeEvolutionItem"));
-			Assert.Contains("3", Sent(h, "exchangeEvolutionItem")[0]);
-			Assert.True(WaitSent(h, "getEvolutionItemList", 2));
+			Assert.True(h.WaitSent("exchangeEvolutionItem"));
+			Assert.Contains("3", h.Sent("exchangeEvolutionItem")[0]);
+			Assert.True(h.WaitSent("getEvolutionItemList", 2));
 		}
 	}
 
@@ -184,11 +174,11 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("PartsArchive"))
 		{
-			Assert.True(WaitSent(h, "getArchiveList"));
-			Assert.True(WaitSent(h, "hideNewMarkOfArchive"));
-			Assert.Contains("cabin_001", Sent(h, "hideNewMarkOfArchive")[0]);
+			Assert.True(h.WaitSent("getArchiveList"));
+			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			Assert.Contains("cabin_001", h.Sent("hideNewMarkOfArchive")[0]);
 			h.Frames(20);
-			Assert.Single(Sent(h, "hideNewMarkOfArchive"));
+			Assert.Single(h.Sent("hideNewMarkOfArchive"));
 		}
 	}
 
@@ -198,13 +188,13 @@ public class GarageTests
 		using (var h = new GameHarness("SoulChange"))
 		{
 			h.Server.SetBody("confBattleState", "{\"isBattleOrPvp\":true,\"isRaidBattle\":false}");
-			Assert.True(WaitSent(h, "getSoulList"));
+			Assert.True(h.WaitSent("getSoulList"));
 			var soul = h.Find<SoulChange>();
 			Assert.True(h.Until(() => Field<object>(soul, "settingSoul") != null));
 			Fire(soul, "changeSoul");
-			Assert.True(WaitSent(h, "confBattleState"));
+			Assert.True(h.WaitSent("confBattleState"));
 			h.Frames(20);
-			Assert.Empty(Sent(h, "changeSoul"));
+			Assert.Empty(h.Sent("changeSoul"));
 		}
 	}
 
@@ -213,15 +203,15 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("SkillSetting"))
 		{
-			Assert.True(WaitSent(h, "getSkillSettingInfo"));
+			Assert.True(h.WaitSent("getSkillSettingInfo"));
 			h.Frames(5);
 			var setting = h.Find<SkillSetting>();
 			var front = new SkillData(new soulApi.SkillDetail { id = 11, name = "Ram" }, true, 1);
 			var none = new SkillData(new soulApi.SkillDetail { id = 0, name = "" }, true, 1);
 			Fire(setting, "setSkill", front, none);
-			Assert.True(WaitSent(h, "setSkill"));
-			Assert.Single(Sent(h, "confBattleState"));
-			Assert.Contains("11", Sent(h, "setSkill")[0]);
+			Assert.True(h.WaitSent("setSkill"));
+			Assert.Single(h.Sent("confBattleState"));
+			Assert.Contains("11", h.Sent("setSkill")[0]);
 		}
 	}
 
@@ -231,7 +221,7 @@ public class GarageTests
 		using (var h = new GameHarness())
 		{
 			h.Do("scene EquipmentPointMain");
-			Assert.True(WaitSent(h, "getEquipPoint"));
+			Assert.True(h.WaitSent("getEquipPoint"));
 			var points = h.Find<EquipmentPoints>();
 			PointsCell cell = null;
 			Assert.True(h.Until(() => (cell = points.pointsCellParent.GetComponentsInChildren<PointsCell>().FirstOrDefault()) != null && EquipmentPoints.availablePoints == 5));
@@ -247,8 +237,8 @@ public class GarageTests
 
 			h.Do("call ConfirmButtonHandler ConfirmButtonHandler ActivateConfirmPanel");
 			h.Do("call messageBoxPrefab(Clone) MessageBox onPositive1ButtonPressed");
-			Assert.True(WaitSent(h, "setEquipPoint"));
-			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":104}", Sent(h, "setEquipPoint")[0]);
+			Assert.True(h.WaitSent("setEquipPoint"));
+			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":104}", h.Sent("setEquipPoint")[0]);
 		}
 	}
 
@@ -257,7 +247,7 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("SummonGirlMain"))
 		{
-			Assert.True(WaitSent(h, "getSummonGirlList"));
+			Assert.True(h.WaitSent("getSummonGirlList"));
 			var girls = h.Find<summonGirl>();
 			Assert.True(h.Until(() => Field<List<summonGirlApi.summonGirlInfo>>(girls, "summonGirlList")?.Count == 1));
 		}
@@ -268,13 +258,13 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("SummonGirlReinforcement"))
 		{
-			Assert.True(WaitSent(h, "getSummonGirlReinforcementInfo"));
+			Assert.True(h.WaitSent("getSummonGirlReinforcementInfo"));
 			var screen = h.Find<SummonGirlReinforcement>();
 			Assert.True(h.Until(() => Field<int>(screen, "userItem") == 3, 10));
 			h.Do("call SummonGirlReinforcement SummonGirlReinforcement OnBiginTap");
 			h.Do("call SummonGirlReinforcement SummonGirlReinforcement OnEndTap");
-			Assert.True(WaitSent(h, "getSummonGirlReinforcementResult"));
-			Assert.Contains("\"usedCount\":1", Sent(h, "getSummonGirlReinforcementResult")[0]);
+			Assert.True(h.WaitSent("getSummonGirlReinforcementResult"));
+			Assert.Contains("\"usedCount\":1", h.Sent("getSummonGirlReinforcementResult")[0]);
 		}
 	}
 }

@@ -15,11 +15,6 @@ public class HomeTests
 		lock (h.Server.Calls) return h.Server.Calls.Select(c => c.method).ToList();
 	}
 
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
 	static string Text(GameHarness h, string path)
 	{
 		return h.Obj(path).GetComponent<Text>().text;
@@ -50,9 +45,9 @@ public class HomeTests
 		using (var h = new GameHarness("MyPage"))
 		{
 			h.Server.SetBody("getMypage", "\"not a status\"");
-			Assert.True(h.Until(() => Sent(h, "getMypage").Count >= 1));
+			Assert.True(h.Until(() => h.Sent("getMypage").Count >= 1));
 			h.Frames(60);
-			Assert.Empty(Sent(h, "getLoginBonus"));
+			Assert.Empty(h.Sent("getLoginBonus"));
 		}
 	}
 
@@ -65,7 +60,7 @@ public class HomeTests
 			h.Server.SetBody("getMypage", "{\"ranking\":[{\"userName\":\"私\",\"rank\":1,\"transportPoint\":900,\"isMine\":true},"
 				+ "{\"userName\":\"二位\",\"rank\":2,\"transportPoint\":800,\"isMine\":false},{\"userName\":\"三位\",\"rank\":3,\"transportPoint\":700,\"isMine\":false}],"
 				+ "\"summonGirlPrimaryId\":-1,\"sidebizRemainingTime\":-1,\"flickIncentives\":[],\"subTutorialFlags\":[]}");
-			Assert.True(h.Until(() => Sent(h, "getLoginBonus").Count == 1));
+			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 1));
 			string[] panels = { "rankPanelMyself", "rankPanelOther1", "rankPanelOther2" };
 			Assert.Equal(new[] { "1", "3", "2" }, panels.Select(p => Text(h, "/Mypage/rankingView/" + p + "/rankText")).ToArray());
 			Assert.True(h.Obj("rankPanelMyself").transform.GetSiblingIndex() < h.Obj("rankPanelOther1").transform.GetSiblingIndex());
@@ -81,11 +76,11 @@ public class HomeTests
 				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
 				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}]}");
 			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
-			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && Sent(h, "getNewArrived").Count == 2));
+			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && h.Sent("getNewArrived").Count == 2));
 			h.Frames(30);
-			Assert.Equal(2, Sent(h, "getNewArrived").Count);
+			Assert.Equal(2, h.Sent("getNewArrived").Count);
 			h.Find<LoginBonusWindow>().OnCloseButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "getNewArrived").Count == 3));
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count == 3));
 		}
 	}
 
@@ -94,17 +89,17 @@ public class HomeTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count >= 1));
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
 			h.Find<NewArrivedMenu>().OnPresentButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "getPresentList").Count == 1 && h.Find<PresentWindow>() != null));
+			Assert.True(h.Until(() => h.Sent("getPresentList").Count == 1 && h.Find<PresentWindow>() != null));
 			h.Frames(5);
 			var window = h.Find<PresentWindow>();
 			window.onReceiveAllButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "execReceivePresent").Count == 1));
-			Assert.Contains("\"receiveIdList\":[11,12]", Sent(h, "execReceivePresent")[0]);
-			int before = Sent(h, "getNewArrived").Count;
+			Assert.True(h.Until(() => h.Sent("execReceivePresent").Count == 1));
+			Assert.Contains("\"receiveIdList\":[11,12]", h.Sent("execReceivePresent")[0]);
+			int before = h.Sent("getNewArrived").Count;
 			window.onCloseButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "getNewArrived").Count > before));
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count > before));
 		}
 	}
 
@@ -113,19 +108,19 @@ public class HomeTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count >= 1));
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
 			h.Find<NewArrivedMenu>().onMissonButtonClicked();
 			Assert.True(h.Until(() => h.Find<MissionItem>() != null && h.Find<MissionItem>().gameObject.activeInHierarchy));
 			Assert.Equal("出稼ぎを3回する", Text(h, "missionTitle"));
 			h.Do("tap missionCompletedButton");
 			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
 			h.Do("tap recieveRewardButton");
-			Assert.True(h.Until(() => Sent(h, "recieveMissionReward").Count == 1));
-			Assert.Contains("\"missionId\":101", Sent(h, "recieveMissionReward")[0]);
-			int before = Sent(h, "getMissionInfo").Count;
+			Assert.True(h.Until(() => h.Sent("recieveMissionReward").Count == 1));
+			Assert.Contains("\"missionId\":101", h.Sent("recieveMissionReward")[0]);
+			int before = h.Sent("getMissionInfo").Count;
 			Assert.True(h.Until(() => h.Obj("positive1Button") != null && h.Obj("positive1Button").activeInHierarchy));
 			h.Do("tap positive1Button");
-			Assert.True(h.Until(() => Sent(h, "getMissionInfo").Count > before));
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count > before));
 		}
 	}
 
@@ -137,10 +132,10 @@ public class HomeTests
 			h.Frames(2);
 			h.Find<NewArrivedMenu>().OnSalaryButtonPressed();
 			Assert.NotNull(h.Find<MessageBox>());
-			Assert.Empty(Sent(h, "getSalary"));
+			Assert.Empty(h.Sent("getSalary"));
 			h.Find<MessageBox>().onNegativeButtonPressed();   // the 閉じる button carries the close handler that opens the salary window
 			Assert.True(h.Until(() => PlayerPrefs.HasKey(Constants.PlayerPrefsKeys.SalaryDateKey)));
-			Assert.Single(Sent(h, "getSalary"));
+			Assert.Single(h.Sent("getSalary"));
 			var at = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(Constants.PlayerPrefsKeys.SalaryDateKey)));
 			Assert.True(Math.Abs((DateTime.Now - at).TotalMinutes) < 1);
 		}

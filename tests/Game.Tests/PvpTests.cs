@@ -10,16 +10,6 @@ using Xunit;
 
 public class PvpTests
 {
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
-	static bool WaitSent(GameHarness h, string method, int count = 1)
-	{
-		return h.Until(() => Sent(h, method).Count >= count);
-	}
-
 	static bool Loaded(GameHarness h, string scene)
 	{
 		return h.Until(() => h.Logs.Contains("[scene] loaded " + scene));
@@ -47,10 +37,10 @@ public class PvpTests
 		{
 			// As the program starts: Splash fetches the sub-tutorial states (the duel guide is not read yet).
 			Boot.LoadFirstScene("Splash");
-			Assert.True(WaitSent(h, "getSubTutorialState"));
+			Assert.True(h.WaitSent("getSubTutorialState"));
 			h.Frames(5);
 			h.Do("scene PvP_top");
-			Assert.True(WaitSent(h, "getPvpTopInfo"));
+			Assert.True(h.WaitSent("getPvpTopInfo"));
 			GameObject top = GameObject.Find("/pvp_top");
 			Assert.True(h.Until(() => TextOf(top, "winLoseCount") == "7勝3敗"));
 			// Free duels take priority on screen over the ticket count.
@@ -63,14 +53,14 @@ public class PvpTests
 			Text serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<Text>();
 			Assert.True(h.Until(() => serif.text.Contains("一対一")));
 			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
-			Assert.True(WaitSent(h, "setSubTutorialState"));
-			Assert.Contains("\"sub_tutorial_id\":40", Sent(h, "setSubTutorialState")[0]);
+			Assert.True(h.WaitSent("setSubTutorialState"));
+			Assert.Contains("\"sub_tutorial_id\":40", h.Sent("setSubTutorialState")[0]);
 			Assert.True(Loaded(h, "FirstPvP") && h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));
 			Assert.False(InterScenarioModeController.StartScenarioIfNotCompleted("FirstPvP"));
 
 			h.Do("call /pvp_top pvp_top onPvpButton");
 			Assert.True(Loaded(h, "PvP_list"));
-			Assert.Empty(Sent(h, "confPvpBattle"));
+			Assert.Empty(h.Sent("confPvpBattle"));
 		}
 	}
 
@@ -81,7 +71,7 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpTopInfo", DataWith(h, "getPvpTopInfo", "\"freePvp\": 2", "\"freePvp\": 0", "\"isExistPvp\": false", "\"isExistPvp\": true", "\"vsUserName\": \"\"", "\"vsUserName\": \"峠の龍\"", "\"appearId\": 0", "\"appearId\": 77"));
 			h.Do("scene PvP_top");
-			Assert.True(WaitSent(h, "getPvpTopInfo"));
+			Assert.True(h.WaitSent("getPvpTopInfo"));
 			GameObject top = GameObject.Find("/pvp_top");
 			Assert.True(h.Until(() => TextOf(top, "existPvpText") != ""));
 			Assert.Equal("所持タイマンチケット3枚", TextOf(top, "userTicketText"));
@@ -89,8 +79,8 @@ public class PvpTests
 			Assert.Equal("峠の龍にタイマンを挑まれています！", TextOf(top, "existPvpText"));
 
 			h.Do("call /pvp_top pvp_top onPvpButton");
-			Assert.True(WaitSent(h, "confPvpBattle"));
-			Assert.Contains("\"appearId\":77", Sent(h, "confPvpBattle")[0]);
+			Assert.True(h.WaitSent("confPvpBattle"));
+			Assert.Contains("\"appearId\":77", h.Sent("confPvpBattle")[0]);
 			Assert.True(Loaded(h, "PvP_battle"));
 		}
 	}
@@ -100,7 +90,7 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_list"))
 		{
-			Assert.True(WaitSent(h, "getPvpList"));
+			Assert.True(h.WaitSent("getPvpList"));
 			PvpUserPanelNode node = null;
 			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
 			h.Frames(10);
@@ -111,9 +101,9 @@ public class PvpTests
 
 			window.onPvpBattleButtonPressed();
 			Assert.True(Loaded(h, "PvP_battle"));
-			Assert.True(WaitSent(h, "getPvpBattleInfo"));
-			Assert.Contains("\"userId\":\"200001\"", Sent(h, "preAddPvpBattle")[0]);
-			Assert.Contains("\"userId\":\"200001\"", Sent(h, "addPvpBattle")[0]);
+			Assert.True(h.WaitSent("getPvpBattleInfo"));
+			Assert.Contains("\"userId\":\"200001\"", h.Sent("preAddPvpBattle")[0]);
+			Assert.Contains("\"userId\":\"200001\"", h.Sent("addPvpBattle")[0]);
 		}
 	}
 
@@ -135,7 +125,7 @@ public class PvpTests
 
 			window.onShopButtonPressed();
 			Assert.True(Loaded(h, "ItemShop"));
-			Assert.Empty(Sent(h, "addPvpBattle"));
+			Assert.Empty(h.Sent("addPvpBattle"));
 		}
 	}
 
@@ -144,9 +134,9 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_battle"))
 		{
-			Assert.True(WaitSent(h, "getPvpBattleInfo"));
+			Assert.True(h.WaitSent("getPvpBattleInfo"));
 			// Resuming: no rival was passed, so no challenge is sent.
-			Assert.Empty(Sent(h, "addPvpBattle"));
+			Assert.Empty(h.Sent("addPvpBattle"));
 			GameObject battle = GameObject.Find("/pvp_battle");
 			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "900/900"));
 
@@ -158,9 +148,9 @@ public class PvpTests
 			h.Server.SetBody("executePvpAttack", "{\"status\":true,\"pvp_guts\":3,\"damage\":700,\"isEndPvp\":true}");
 			h.Do("call /pvp_battle pvp_battle onAttackButton 1");
 			Assert.True(Loaded(h, "PvP_result"));
-			Assert.Contains("\"exType\":1", Sent(h, "executePvpAttack")[1]);
-			Assert.True(WaitSent(h, "getPvpResult"));
-			Assert.Contains("\"type\":\"new\"", Sent(h, "getPvpResult")[0]);
+			Assert.Contains("\"exType\":1", h.Sent("executePvpAttack")[1]);
+			Assert.True(h.WaitSent("getPvpResult"));
+			Assert.Contains("\"type\":\"new\"", h.Sent("getPvpResult")[0]);
 		}
 	}
 
@@ -171,11 +161,11 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpBattleInfo", DataWith(h, "getPvpBattleInfo", "\"pvp_guts\": 5", "\"pvp_guts\": 0"));
 			h.Do("scene PvP_battle");
-			Assert.True(WaitSent(h, "getPvpBattleInfo"));
+			Assert.True(h.WaitSent("getPvpBattleInfo"));
 			h.Frames(5);
 			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
 			h.Frames(5);
-			Assert.Empty(Sent(h, "executePvpAttack"));
+			Assert.Empty(h.Sent("executePvpAttack"));
 			Assert.Contains(Object.FindObjectsOfType<PvpTransitionWindow>(), w => w.name != "transitionWindowPrefab");
 
 			// A challenge the server refuses shows its reason and fetches no battle.
@@ -184,11 +174,11 @@ public class PvpTests
 			parcels.add(Parcel.create("pvpRivalUserId", "200002"));
 			ISingleton<Depot>.instance().add("PvpBattle", parcels);
 			h.Do("scene PvP_battle");
-			Assert.True(WaitSent(h, "addPvpBattle"));
+			Assert.True(h.WaitSent("addPvpBattle"));
 			GameObject battle = GameObject.Find("/pvp_battle");
 			Assert.True(h.Until(() => TextOf(battle, "messageText") == "ガッツが足りません"));
 			h.Frames(10);
-			Assert.Single(Sent(h, "getPvpBattleInfo"));
+			Assert.Single(h.Sent("getPvpBattleInfo"));
 		}
 	}
 
@@ -206,27 +196,27 @@ public class PvpTests
 			Assert.True(row.transform.Find("resultViewButton").gameObject.activeSelf);
 			row.onResultViewButton();
 			h.Do("scene PvP_result");
-			Assert.True(WaitSent(h, "getPvpResult"));
-			Assert.Contains("\"type\":\"history\"", Sent(h, "getPvpResult")[0]);
-			Assert.Contains("\"appearId\":501", Sent(h, "getPvpResult")[0]);
+			Assert.True(h.WaitSent("getPvpResult"));
+			Assert.Contains("\"type\":\"history\"", h.Sent("getPvpResult")[0]);
+			Assert.Contains("\"appearId\":501", h.Sent("getPvpResult")[0]);
 			GameObject result = GameObject.Find("/pvp_result");
 			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350"));
 			Assert.True(result.transform.Find("winImage").gameObject.activeSelf);
 			Assert.False(result.transform.Find("loseImage").gameObject.activeSelf);
 
 			h.Do("call /pvp_result pvp_result onHistoryButtonPressed");
-			Assert.True(WaitSent(h, "getPvpBattleLog"));
-			Assert.Contains("\"perPage\":10", Sent(h, "getPvpBattleLog")[0]);
-			Assert.Contains("\"appearId\":501", Sent(h, "getPvpBattleLog")[0]);
+			Assert.True(h.WaitSent("getPvpBattleLog"));
+			Assert.Contains("\"perPage\":10", h.Sent("getPvpBattleLog")[0]);
+			Assert.Contains("\"appearId\":501", h.Sent("getPvpBattleLog")[0]);
 			PvpHistoryWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectsOfType<PvpHistoryWindow>().FirstOrDefault(w => w.name != "historyWindowPrefab")) != null
 				&& window.transform.Find("logList").childCount == 2));
 			Assert.True(window.transform.Find("moreButton").gameObject.activeSelf);
 			// More lines on the server than returned: the "more" button asks for the whole enlarged range.
 			window.onMoreButtonPressed();
-			Assert.True(WaitSent(h, "getPvpBattleLog", 2));
-			Assert.Contains("\"perPage\":20", Sent(h, "getPvpBattleLog")[1]);
-			Assert.Contains("\"offsetId\":0", Sent(h, "getPvpBattleLog")[1]);
+			Assert.True(h.WaitSent("getPvpBattleLog", 2));
+			Assert.Contains("\"perPage\":20", h.Sent("getPvpBattleLog")[1]);
+			Assert.Contains("\"offsetId\":0", h.Sent("getPvpBattleLog")[1]);
 		}
 	}
 
@@ -237,8 +227,8 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1"));
 			h.Do("scene PvP_result");
-			Assert.True(WaitSent(h, "getPvpResult"));
-			Assert.Contains("\"type\":\"new\"", Sent(h, "getPvpResult")[0]);
+			Assert.True(h.WaitSent("getPvpResult"));
+			Assert.Contains("\"type\":\"new\"", h.Sent("getPvpResult")[0]);
 			GameObject result = GameObject.Find("/pvp_result");
 			Assert.True(h.Until(() => TextOf(result, "taimanExpText") == "+50獲得"));
 			// Total 350 with 50 gained starts the count-up at 300; a hidden opponent total shows masked.
@@ -254,12 +244,12 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("Pvp_event_ranking"))
 		{
-			Assert.True(WaitSent(h, "getPvpEventRankListUserTop"));
-			Assert.Contains("\"pageNo\":1", Sent(h, "getPvpEventRankListUserTop")[0]);
+			Assert.True(h.WaitSent("getPvpEventRankListUserTop"));
+			Assert.Contains("\"pageNo\":1", h.Sent("getPvpEventRankListUserTop")[0]);
 			Assert.True(h.Until(() => GameObject.Find("/PvPEventRanking").transform.Find("topRankingContainer").childCount == 2));
 
 			h.Do("call /PvPEventRanking PvPEventRanking OnClickUserTab");
-			Assert.True(WaitSent(h, "getPvpEventRankListUser"));
+			Assert.True(h.WaitSent("getPvpEventRankListUser"));
 			Transform nearby = GameObject.Find("/PvPEventRanking").transform.Find("userRankingContainer");
 			Assert.True(h.Until(() => nearby.childCount == 2));
 			Assert.Equal("42位", nearby.GetChild(1).Find("rankingText").GetComponent<Text>().text);

@@ -8,11 +8,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static List<string> Sent(GameHarness h, string method)
-	{
-		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
-	}
-
 	static string Texts(GameObject go)
 	{
 		return string.Join("|", go.GetComponentsInChildren<Text>(true).Select(t => t.text));
@@ -131,7 +126,7 @@ public class ShopTests
 			Assert.NotNull(Box("75 → 76/100"));
 			GachaResultManager result = DrawToResult(h);
 
-			string sent = Sent(h, "executeGacha").Single();
+			string sent = h.Sent("executeGacha").Single();
 			Assert.Contains("\"type\":1", sent);
 			Assert.Contains("\"count\":1", sent);
 			Assert.Equal(949, GameObject.Find("GachaDataObject").GetComponent<GachaData>().copperCoinNum);
@@ -164,7 +159,7 @@ public class ShopTests
 			Card(h, "銅ガチャ").onSingleGachaClicked();
 			Assert.NotNull(Box("銅ガチャコインが不足"));
 			h.Frames(5);
-			Assert.Empty(Sent(h, "executeGacha"));
+			Assert.Empty(h.Sent("executeGacha"));
 		}
 	}
 
@@ -178,8 +173,8 @@ public class ShopTests
 			var window = Made<GachaAutoSellConfigWindow>(h);
 			Child<Toggle>(window, "rareToggle").isOn = true;
 			window.OnDecideButtonPressed();
-			Assert.True(h.Until(() => Sent(h, "setAutoSellSetting").Count == 1));
-			Assert.Contains("\"rare\":true", Sent(h, "setAutoSellSetting")[0]);
+			Assert.True(h.Until(() => h.Sent("setAutoSellSetting").Count == 1));
+			Assert.Contains("\"rare\":true", h.Sent("setAutoSellSetting")[0]);
 			Assert.True(h.Until(() => GameObject.Find("GachaDataObject").GetComponent<GachaData>().autoSellSetting.rare));
 		}
 	}
@@ -204,13 +199,13 @@ public class ShopTests
 			manager.AllSellAndGacha();
 			Assert.True(Press(h, "SR以上"));
 			Assert.True(Press(h, "1,300DMで売却"));
-			Assert.True(h.Until(() => Sent(h, "execPartsSell").Count == 1));
-			Assert.Contains("\"sellList\":[1,2]", Sent(h, "execPartsSell")[0]);
+			Assert.True(h.Until(() => h.Sent("execPartsSell").Count == 1));
+			Assert.Contains("\"sellList\":[1,2]", h.Sent("execPartsSell")[0]);
 			Assert.True(Press(h, "売却しました"));
 			// The sold parts freed their slots: 77 held before, 75 after selling, 76 after the draw.
 			Assert.True(Press(h, "パーツ所持数：75 → 76/100"));
 			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded GachaAnim") == 2));
-			Assert.Equal(2, Sent(h, "executeGacha").Count);
+			Assert.Equal(2, h.Sent("executeGacha").Count);
 		}
 	}
 
@@ -233,11 +228,11 @@ public class ShopTests
 			ExchangeShopItem window = Made<ExchangeShopItem>(h);
 			window.GetComponentsInChildren<Button>().First(b => b.name == "2個").onClick.Invoke();
 
-			Assert.True(h.Until(() => Sent(h, "execItemExchange").Count == 1));
-			Assert.Contains("\"itemId\":101", Sent(h, "execItemExchange")[0]);
-			Assert.Contains("\"amount\":2", Sent(h, "execItemExchange")[0]);
+			Assert.True(h.Until(() => h.Sent("execItemExchange").Count == 1));
+			Assert.Contains("\"itemId\":101", h.Sent("execItemExchange")[0]);
+			Assert.Contains("\"amount\":2", h.Sent("execItemExchange")[0]);
 			Assert.True(Press(h, "ネコ缶×2個を\n240ゴールドで購入しました"));
-			Assert.True(h.Until(() => Sent(h, "getItemShop").Count == 2));
+			Assert.True(h.Until(() => h.Sent("getItemShop").Count == 2));
 		}
 	}
 
@@ -249,15 +244,15 @@ public class ShopTests
 			shopItem gold = ShopItem(h, "ゴールド100");
 			gold.OnShopItemClicked();
 			Assert.True(h.Until(() => h.Logs.Any(l => l.Contains("Purchase not completed: gold_100"))));
-			Assert.Single(Sent(h, "generatePurchaseUniqueId"));
-			Assert.Empty(Sent(h, "execPurchase"));
-			Assert.Single(Sent(h, "getItemShop"));
+			Assert.Single(h.Sent("generatePurchaseUniqueId"));
+			Assert.Empty(h.Sent("execPurchase"));
+			Assert.Single(h.Sent("getItemShop"));
 
 			StoreBilling.PayNextPurchaseForTest();
 			gold.OnShopItemClicked();
-			Assert.True(h.Until(() => Sent(h, "execPurchase").Count == 1));
-			Assert.Contains("gold_100", Sent(h, "execPurchase")[0]);
-			Assert.True(h.Until(() => Sent(h, "getItemShop").Count == 2));
+			Assert.True(h.Until(() => h.Sent("execPurchase").Count == 1));
+			Assert.Contains("gold_100", h.Sent("execPurchase")[0]);
+			Assert.True(h.Until(() => h.Sent("getItemShop").Count == 2));
 		}
 	}
 
@@ -270,14 +265,14 @@ public class ShopTests
 			Assert.True(h.Until(() => (item = EngineHost.AllObjects().Select(go => Runner.Has<ExchangeItem>(go))
 				.FirstOrDefault(c => c != null && c.transform.parent != null && c.transform.parent.name == "exchangeItemParent")) != null));
 			var shop = h.Find<ExchangeShop>();
-			Assert.Single(Sent(h, "getMedalExchangeList"));
+			Assert.Single(h.Sent("getMedalExchangeList"));
 
 			item.onClickExchangeButton();
 			ExchangeWindow window = Made<ExchangeWindow>(h);
-			Assert.True(h.Until(() => Sent(h, "confMedalExchangeParts").Count == 1));
-			Assert.Contains("\"needMedal\":50", Sent(h, "confMedalExchangeParts")[0]);
+			Assert.True(h.Until(() => h.Sent("confMedalExchangeParts").Count == 1));
+			Assert.Contains("\"needMedal\":50", h.Sent("confMedalExchangeParts")[0]);
 			window.onClickDecideButton();
-			Assert.True(h.Until(() => Sent(h, "execMedalExchange").Count == 1));
+			Assert.True(h.Until(() => h.Sent("execMedalExchange").Count == 1));
 			Assert.True(h.Until(() => Box("120→70") != null));
 			Assert.Equal("×70", Child<Text>(shop, "possessionCountText").text);
 		}

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using GameServer;
 using UnityEngine;
@@ -61,6 +62,17 @@ public sealed class GameHarness : IDisposable
 	}
 
 	// An object by name or path, the active one first; null when there is none.
+	// The params JSON of each call of that method the server received, in order.
+	public List<string> Sent(string method)
+	{
+		lock (Server.Calls) return Server.Calls.Where(c => c.method == method).Select(c => c.paramsJson).ToList();
+	}
+
+	public bool WaitSent(string method, int count = 1)
+	{
+		return Until(() => Sent(method).Count >= count);
+	}
+
 	public GameObject Obj(string name)
 	{
 		return Runner.Find(name, false);
