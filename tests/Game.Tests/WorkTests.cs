@@ -153,6 +153,7 @@ public class WorkTests
 			WorkItemUseWindow window = null;
 			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null));
 			Assert.Contains("\"itemId\":6", Sent(h, "getWorkItemInfo").Last());
+			Assert.True(UseButton(window).interactable);
 			window.onUseItem();
 			Assert.True(WaitSent(h, "useWorkItem"));
 			Assert.Contains("\"itemId\":6", Sent(h, "useWorkItem")[0]);
@@ -190,7 +191,8 @@ public class WorkTests
 		{
 			Assert.True(WaitSent(h, "setRoute"));
 			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaRouteSelect")));
+			// The route selection opens straight on the next area's routes (and so takes the stored jump once).
+			Assert.True(h.Until(() => Sent(h, "getRouteList").Any(p => p.Contains("\"areaId\":2"))));
 		}
 	}
 
@@ -217,7 +219,32 @@ public class WorkTests
 			h.Do("press 10 10");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Work")));
 			h.Frames(30);
-			Assert.Single(h.Logs.Where(l => l == "[scene] requested Work" || l.StartsWith("Warning: SceneUtils.LoadScene: Work")));
+			Assert.Single(h.Logs.Where(l => l == "[scene] loaded Work"));
+			Assert.DoesNotContain(h.Logs, l => l.StartsWith("Warning: SceneUtils.LoadScene: Work"));
+		}
+	}
+
+	static UnityEngine.UI.Button UseButton(WorkItemUseWindow window)
+	{
+		return window.transform.Find("useItemButton/button_").GetComponent<UnityEngine.UI.Button>();
+	}
+
+	[Fact]
+	public void WorkRun_NekoNoneOwned_WindowRefusesUse()
+	{
+		// The neko button asks for item 12; use is allowed only when the player owns at least one.
+		using (var h = new GameHarness())
+		{
+			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemInfo.json"));
+			h.Server.SetBody("getWorkItemInfo", info.Replace("\"count\": 2", "\"count\": 0"));
+			h.Do("scene Work");
+			Loaded<Work>(h);
+			Assert.True(WaitSent(h, "getWorkItemList"));
+			h.Do("call Work Work OnNekoClicked");
+			WorkItemUseWindow window = null;
+			Assert.True(h.Until(() => Sent(h, "getWorkItemInfo").Any(p => p.Contains("\"itemId\":12"))));
+			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && window.transform.Find("count").GetComponent<UnityEngine.UI.Text>().text == "所持数：0個"));
+			Assert.False(UseButton(window).interactable);
 		}
 	}
 
