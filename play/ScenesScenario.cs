@@ -8,6 +8,15 @@ public static partial class Scenes
 	{
 		if (scene != "ScenarioModeScene")
 			return;
+		// The serif boxes' lines (name, text, plain text, frames), deeper than the engine's placeholder depth.
+		foreach (ScenarioModeSerifItem item in Object.FindObjectsOfType<ScenarioModeSerifItem>())
+			foreach (string field in new[] { "characterSerif", "characterSerifPlain", "characterName", "serifFrameNormal", "serifFrameEmphasis", "serifFrameThought" })
+				if (GetTutorialField(item, field) == null)
+				{
+					GameObject line = new GameObject(field);
+					line.transform.SetParent(item.transform, false);
+					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<UnityEngine.UI.Text>());
+				}
 		// The tutorial prefab (loaded by the scenario when it starts; the engine keeps one prefab per path): each
 		// screen is hidden until its command shows it, and the gacha shutter is a chain of four panels.
 		GameObject prefab = Resources.Load<GameObject>("ScenarioMode/FirstTutorial");
@@ -29,6 +38,10 @@ public static partial class Scenes
 		Transform garage = tutorial.transform.Find("tutorialGarage/garageScene");
 		if (garage.Find("3D") == null)
 			new GameObject("3D").transform.SetParent(garage, false);
+		// The prefecture picker's list item prefab is a SelectItemNode (its name text, cursor and button inside it).
+		object window = GetTutorialField(tutorial.transform.Find("tutorialInputUserProfile/selectPrefectureButton").GetComponent<game.common.selectItemWindow.SelectButton>(), "selectItemWindowPrefab");
+		object node = GetTutorialField(((GameObject)window).GetComponent<game.common.selectItemWindow.SelectItemWindow>(), "nodePrefab");
+		((GameObject)node).GetComponent<game.common.selectItemWindow.SelectItemNode>();
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)
@@ -55,6 +68,17 @@ public static partial class Scenes
 			step.gameObject.SetActive(false);
 		}
 		return step.gameObject;
+	}
+
+	static object GetTutorialField(object target, string field)
+	{
+		for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			if (f != null)
+				return f.GetValue(target);
+		}
+		return null;
 	}
 
 	static void SetTutorialField(object target, string field, object value)

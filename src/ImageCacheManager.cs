@@ -162,8 +162,13 @@ public class ImageCacheManager
 				// keeps file I/O and eviction off the caller.
 				new System.Threading.Thread ((unused) =>
 				                             {
-					// Two downloads of one file name write the same path: one at a time.
-					lock (fileCache) fileCache.CacheFile (fileName, lastModified, result);
+					// Two downloads of one file name write the same path: one at a time. A failure here is
+					// logged, as the engine logs an error on a worker thread, and the program goes on.
+					try {
+						lock (fileCache) fileCache.CacheFile (fileName, lastModified, result);
+					} catch (Exception e) {
+						Debug.LogException (e);
+					}
 				}
 				).Start ();
 			},

@@ -101,8 +101,45 @@ public class ScenarioTests
 		return h.Find<FirstTutorial>().transform.Find(path).gameObject;
 	}
 
+	static void Tap(GameHarness h)
+	{
+		h.Do("press 10 10");
+		h.Do("release");
+	}
+
+	// The navigator's line (guidanceA or guidanceC) shows the text; the player reads on.
+	static void ReadGuidance(GameHarness h, string guidance, string text)
+	{
+		GameObject serif = null;
+		Assert.True(h.Until(() => (serif = h.Obj("/ScenarioModeScene/scenarioMode/" + guidance + "/characterSerif")) != null
+			&& serif.GetComponent<UnityEngine.UI.Text>().text.Contains(text), 30));
+		h.Do("call /ScenarioModeScene/scenarioMode/" + guidance + " ScenarioModeGuidance OnNextSerif");
+	}
+
+	// A battle's log steps: each waits for a tap on the screen.
+	static void TapSteps(GameHarness h, string battle, params int[] steps)
+	{
+		foreach (int i in steps)
+		{
+			var tap = Tutorial(h, battle + "/step" + i + "/tap");
+			Assert.True(h.Until(() => tap.activeInHierarchy, 30));
+			h.Frames(2);
+			Tap(h);
+		}
+	}
+
+	// Taps a button of the screen once the tutorial enables it; handler: the screen's method the scene wires to it.
+	static void TapWhenEnabled(GameHarness h, string path, string handler = null)
+	{
+		var button = Tutorial(h, path).GetComponent<UnityEngine.UI.Button>();
+		Assert.True(h.Until(() => button.enabled && button.gameObject.activeInHierarchy, 30));
+		h.Do("tap /FirstTutorial/" + path);
+		if (handler != null)
+			h.Do("call /FirstTutorial/" + path.Split('/')[0] + " " + handler);
+	}
+
 	[Fact]
-	public void FirstTutorial_NewUserAgreesWatchesTheOpeningAndChoosesSex()
+	public void FirstTutorial_NewUserPlaysItThroughToMyPage()
 	{
 		using (var h = NewUser())
 		{
@@ -118,16 +155,79 @@ public class ScenarioTests
 			Assert.True(h.Until(() => story.transform.childCount == 2, 30));
 			Assert.Contains("一人の新人", story.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
 			Assert.True(h.Until(() => h.Obj("tapScreen").activeInHierarchy, 30));
-			h.Do("press 10 10");
-			h.Do("release");
+			Tap(h);
 
-			// Step 1 is recorded, the navigator speaks, then the sex choice shows.
+			// Step 1 is recorded, the navigator speaks, then sex (confirmed in a box) and truck type are chosen.
 			Assert.True(WaitSent(h, "sendTutorialProgress"));
 			Assert.Contains("\"step\":1", Sent(h, "sendTutorialProgress")[0]);
-			var serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<UnityEngine.UI.Text>();
-			Assert.True(h.Until(() => serif.text.Contains("ようこそ")));
-			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
-			Assert.True(h.Until(() => Tutorial(h, "tutorialChooseSex").activeInHierarchy));
+			ReadGuidance(h, "guidanceA", "ようこそ");
+			// Both avatars are built, then the loading panel gives way to the choice.
+			Assert.True(h.Until(() => !Tutorial(h, "tutorialChooseSex/loadingPanel").activeSelf, 30));
+			Assert.Equal(1, Tutorial(h, "tutorialChooseSex/femaleAvatarRoot").transform.childCount);
+			h.Do("call tutorialChooseSex TutorialChooseSex OnMaleChoosed");
+			h.Do("tap /FirstTutorial/tutorialChooseSex/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
+			Assert.True(h.Until(() => Tutorial(h, "tutorialChooseTruckType").activeInHierarchy));
+			h.Do("call tutorialChooseTruckType TutorialChooseTruckType OnChooseSpeed");
+
+			// The first scripted battle: three log taps around one attack.
+			ReadGuidance(h, "guidanceC", "チンピラ");
+			TapSteps(h, "tutorialBattle1", 0, 1);
+			TapWhenEnabled(h, "tutorialBattle1/attackButton", "TutorialBattle1 OnClickAttackButton");
+			TapSteps(h, "tutorialBattle1", 2);
+
+			// The first gacha: the banner's button, the shutter swiped up, the cards, a tap.
+			ReadGuidance(h, "guidanceA", "パーツを手に入れて");
+			TapWhenEnabled(h, "tutorialGacha/executeGachaButton", "TutorialGacha OnExecuteGacha");
+			var gachaScene = Tutorial(h, "tutorialGachaScene");
+			Assert.True(h.Until(() => gachaScene.activeInHierarchy, 30));
+			h.Do("press 10 10");
+			h.Frames(2);
+			h.Do("move 10 2000");
+			h.Frames(2);
+			h.Do("release");
+			Assert.True(h.Until(() => { Tap(h); return !gachaScene.activeInHierarchy; }, 30));
+
+			// The drawn part is equipped in the garage, then the company room shows its leader.
+			ReadGuidance(h, "guidanceC", "ガレージで装備");
+			TapWhenEnabled(h, "tutorialMyPage/garageButton", "TutorialMyPage OnClickGarageButton");
+			TapWhenEnabled(h, "tutorialGarage/equipButton", "TutorialGarage OnClickEquipButton");
+			ReadGuidance(h, "guidanceA", "ここが会社だ");
+
+			// The second battle: log taps, the rampage, the golden rampage, the summoned girl, a last rampage.
+			TapSteps(h, "tutorialBattle2", 0, 1, 2, 3, 4);
+			TapWhenEnabled(h, "tutorialBattle2/bakusouButton");
+			TapWhenEnabled(h, "tutorialBattle2/bakusouActionButton");
+			TapSteps(h, "tutorialBattle2", 5, 6);
+			TapWhenEnabled(h, "tutorialBattle2/ougonBakusouButton");
+			TapWhenEnabled(h, "tutorialBattle2/ougonBakusouActionButton");
+			TapSteps(h, "tutorialBattle2", 7);
+			TapWhenEnabled(h, "tutorialBattle2/summinGirlButton");
+			TapWhenEnabled(h, "tutorialBattle2/summinGirlActionButton");
+			TapSteps(h, "tutorialBattle2", 8, 9);
+			TapWhenEnabled(h, "tutorialBattle2/bakusouButton");
+			TapWhenEnabled(h, "tutorialBattle2/bakusouActionButton2");
+
+			// The profile: a name and a prefecture from the picker, confirmed, registers the user.
+			var profile = Tutorial(h, "tutorialInputUserProfile");
+			Assert.True(h.Until(() => profile.activeInHierarchy, 60));
+			h.Frames(5);
+			h.Do("call selectPrefectureButton SelectButton OpenWindow");
+			h.Do("tap /FirstTutorial/tutorialInputUserProfile/selectPrefectureButton/parentTransform/selectItemWindowPrefab(Clone)/content/東京都/buttonComponent");
+			h.Do("call selectItemWindowPrefab(Clone) SelectItemWindow OnOkButton");
+			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人野郎");
+			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			h.Do("tap /FirstTutorial/tutorialInputUserProfile/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
+			Assert.True(WaitSent(h, "execTutorial"));
+			string registered = Sent(h, "execTutorial")[0];
+			Assert.Contains("\"name\":\"新人野郎\"", registered);
+			Assert.Contains("\"prefecture\":13", registered);
+			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, Sent(h, "sendTutorialProgress").Select(p => int.Parse(System.Text.RegularExpressions.Regex.Match(p, "\"step\":(\\d+)").Groups[1].Value)));
+
+			// The boss greets the player by the new name; then the game returns to MyPage.
+			var ending = h.Obj("/ScenarioModeScene/scenarioMode/characters/serifBottom/currentSerif/characterSerif").GetComponent<UnityEngine.UI.Text>();
+			Assert.True(h.Until(() => ending.text.Contains("新人野郎、よく走った")));
+			h.Do("call serifBottom ScenarioModeSerif OnNextSerif");
+			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
 		}
 	}
 
