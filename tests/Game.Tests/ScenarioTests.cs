@@ -138,6 +138,22 @@ public class ScenarioTests
 			h.Do("call /FirstTutorial/" + path.Split('/')[0] + " " + handler);
 	}
 
+	static UnityEngine.UI.Button Button(GameHarness h, string name)
+	{
+		return Tutorial(h, "tutorialBattle2/" + name).GetComponent<UnityEngine.UI.Button>();
+	}
+
+	// A battle button the screen listens to only while it waits: tapped until the screen has taken the tap.
+	static void TapUntilDone(GameHarness h, string name, System.Func<bool> done)
+	{
+		Assert.True(h.Until(() =>
+		{
+			if (Button(h, name).enabled && Button(h, name).gameObject.activeInHierarchy)
+				h.Do("tap /FirstTutorial/tutorialBattle2/" + name);
+			return done();
+		}, 30));
+	}
+
 	[Fact]
 	public void FirstTutorial_NewUserPlaysItThroughToMyPage()
 	{
@@ -190,22 +206,25 @@ public class ScenarioTests
 			// The drawn part is equipped in the garage, then the company room shows its leader.
 			ReadGuidance(h, "guidanceC", "ガレージで装備");
 			TapWhenEnabled(h, "tutorialMyPage/garageButton", "TutorialMyPage OnClickGarageButton");
+			var garage3D = Tutorial(h, "tutorialGarage/garageScene/3D");
+			Assert.True(h.Until(() => garage3D.activeInHierarchy && garage3D.transform.childCount == 1, 30));
 			TapWhenEnabled(h, "tutorialGarage/equipButton", "TutorialGarage OnClickEquipButton");
 			ReadGuidance(h, "guidanceA", "ここが会社だ");
 
 			// The second battle: log taps, the rampage, the golden rampage, the summoned girl, a last rampage.
 			TapSteps(h, "tutorialBattle2", 0, 1, 2, 3, 4);
-			TapWhenEnabled(h, "tutorialBattle2/bakusouButton");
-			TapWhenEnabled(h, "tutorialBattle2/bakusouActionButton");
+			TapUntilDone(h, "bakusouButton", () => !Button(h, "bakusouButton").enabled);
+			TapUntilDone(h, "bakusouActionButton", () => !Tutorial(h, "tutorialBattle2/bakusouActionWindow").activeSelf);
 			TapSteps(h, "tutorialBattle2", 5, 6);
-			TapWhenEnabled(h, "tutorialBattle2/ougonBakusouButton");
-			TapWhenEnabled(h, "tutorialBattle2/ougonBakusouActionButton");
+			TapUntilDone(h, "ougonBakusouButton", () => !Button(h, "ougonBakusouButton").enabled);
+			TapUntilDone(h, "ougonBakusouActionButton", () => !Tutorial(h, "tutorialBattle2/ougonBakusouActionWindow").activeSelf);
 			TapSteps(h, "tutorialBattle2", 7);
-			TapWhenEnabled(h, "tutorialBattle2/summinGirlButton");
-			TapWhenEnabled(h, "tutorialBattle2/summinGirlActionButton");
+			TapUntilDone(h, "summinGirlButton", () => !Button(h, "summinGirlButton").enabled);
+			TapUntilDone(h, "summinGirlActionButton", () => !Tutorial(h, "tutorialBattle2/summinGirlActionWindow").activeSelf);
 			TapSteps(h, "tutorialBattle2", 8, 9);
-			TapWhenEnabled(h, "tutorialBattle2/bakusouButton");
-			TapWhenEnabled(h, "tutorialBattle2/bakusouActionButton2");
+			Assert.True(h.Until(() => Button(h, "bakusouButton").enabled, 30));
+			TapUntilDone(h, "bakusouButton", () => !Button(h, "bakusouButton").enabled);
+			TapUntilDone(h, "bakusouActionButton2", () => !Tutorial(h, "tutorialBattle2/bakusouActionWindow2").activeSelf);
 
 			// The profile: a name and a prefecture from the picker, confirmed, registers the user.
 			var profile = Tutorial(h, "tutorialInputUserProfile");
@@ -218,9 +237,9 @@ public class ScenarioTests
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
 			h.Do("tap /FirstTutorial/tutorialInputUserProfile/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(WaitSent(h, "execTutorial"));
-			string registered = Sent(h, "execTutorial")[0];
-			Assert.Contains("\"name\":\"新人野郎\"", registered);
-			Assert.Contains("\"prefecture\":13", registered);
+			var registered = System.Text.Json.Nodes.JsonNode.Parse(Sent(h, "execTutorial")[0])["body"];
+			Assert.Equal("新人野郎", (string)registered["name"]);
+			Assert.Equal(13, (int)registered["prefecture"]);
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, Sent(h, "sendTutorialProgress").Select(p => int.Parse(System.Text.RegularExpressions.Regex.Match(p, "\"step\":(\\d+)").Groups[1].Value)));
 
 			// The boss greets the player by the new name; then the game returns to MyPage.
