@@ -22,6 +22,7 @@ public static partial class Scenes
 		EngineHost.IntroStates["GachaTop"] = "GachaTopUIAnim";
 		EngineHost.IntroStates["GarageTop"] = "GarageTopUIAnimation";
 		EngineHost.IntroStates["CompositionTopScene"] = "CompositionTopUIAnim";
+		EngineHost.TriggerStates["PvP_result/actionFlag"] = isOn => isOn("isWin") ? "ResultAnimation_Win" : "ResultAnimation_Lose";
 
 		// Boot
 		Add("splashLogo");

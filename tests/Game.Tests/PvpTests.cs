@@ -225,7 +225,7 @@ public class PvpTests
 	{
 		using (var h = new GameHarness())
 		{
-			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1"));
+			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1", "\"rankAfter\": 2", "\"rankAfter\": 3"));
 			h.Do("scene PvP_result");
 			Assert.True(h.WaitSent("getPvpResult"));
 			Assert.Contains("\"type\":\"new\"", h.Sent("getPvpResult")[0]);
@@ -236,6 +236,8 @@ public class PvpTests
 			Assert.Equal("????", TextOf(result, "totalPowerOpponentText"));
 			// After the win/loss animation the total counts up to the new value.
 			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350", 5));
+			// Then, in the lose state, a changed title (2 -> 3) opens the title window.
+			Assert.True(h.Until(() => EngineHost.AllObjects().Any(o => o.name.EndsWith("(Clone)") && Runner.Has<PvpTitleChangeProductionWindow>(o) != null)));
 		}
 	}
 

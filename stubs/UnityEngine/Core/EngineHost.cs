@@ -80,6 +80,8 @@ namespace UnityEngine
 
 		// Scene data the table cannot hold otherwise: the default (intro) Animator state of a scene's objects.
 		public static readonly System.Collections.Generic.Dictionary<string, string> IntroStates = new System.Collections.Generic.Dictionary<string, string>();
+		// ... and, keyed "scene/trigger", the state a trigger leads to, chosen from the Animator's bool parameters.
+		public static readonly System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>>();
 		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").
 		public static readonly System.Collections.Generic.Dictionary<Type, string> RootNames = new System.Collections.Generic.Dictionary<Type, string>();
 

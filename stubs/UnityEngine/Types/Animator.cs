@@ -122,7 +122,16 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { bools = new Dictionary<string, bool>(bools) { [name] = value }; }
 		public void SetFloat(string name, float value) { floats = new Dictionary<string, float>(floats) { [name] = value }; }
 		// With no controller graph here, a trigger moves straight to the state of the same name.
-		public void SetTrigger(string name) { triggers = new HashSet<string>(triggers) { name }; Play(name); }
+		// or to the state the scene's controller names for it (EngineHost.TriggerStates).
+		public void SetTrigger(string name)
+		{
+			triggers = new HashSet<string>(triggers) { name };
+			Func<Func<string, bool>, string> transition;
+			if (EngineHost.TriggerStates.TryGetValue(gameObject.scene.name + "/" + name, out transition))
+				Play(transition(p => bools.TryGetValue(p, out var b) && b));
+			else
+				Play(name);
+		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
