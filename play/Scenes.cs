@@ -3,7 +3,9 @@
 // Scenes whose name the code does not give are named after their controller or Depot key.
 using System;
 using System.Collections.Generic;
+using game.common.selectItemWindow;
 using UnityEngine;
+using UnityEngine.Events;
 
 public static partial class Scenes
 {
@@ -14,6 +16,7 @@ public static partial class Scenes
 		if (!arranging)
 		{
 			EngineHost.SceneChanged += Arrange;
+			EngineHost.PrefabMade += ArrangePrefab;
 			arranging = true;
 		}
 
@@ -148,6 +151,30 @@ public static partial class Scenes
 		ArrangeWork(scene);
 		ArrangePvp(scene);
 		ArrangePhoto(scene);
+	}
+
+	// What the common prefabs held beyond the engine stand-in's wiring rules.
+	static void ArrangePrefab(GameObject prefab)
+	{
+		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
+		{
+			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.
+			GameObject node = (GameObject)HomeField(window, "nodePrefab");
+			if (node == null)
+				continue;   // deeper than the engine's placeholders go
+			UnityEngine.UI.Button own = node.AddComponent<UnityEngine.UI.Button>();
+			SelectItemNode entry = node.AddComponent<SelectItemNode>();
+			UnityEngine.Object.DestroyImmediate(((Component)HomeField(entry, "buttonComponent")).gameObject);
+			HomeSetField(entry, "buttonComponent", own);
+			// The OK and cancel buttons, their labels and On Click entries.
+			foreach (string name in new[] { "okButton", "cancelButton" })
+			{
+				GameObject button = Part(prefab, name);
+				button.AddComponent<UnityEngine.UI.Image>();
+				button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(name == "okButton" ? (UnityAction)window.OnOkButton : window.OnCancelButton);
+				((Component)HomeField(window, name + "Text")).transform.SetParent(button.transform, false);
+			}
+		}
 	}
 
 	static void Add(string scene, params Type[] components)

@@ -8,6 +8,8 @@ public static partial class Scenes
 {
 	static void ArrangeCompany(string scene)
 	{
+		if (scene == "CompanyRecruit")
+			ArrangeCompanyRecruit();
 		if (scene == "CompanyChat")
 		{
 			// CompanyChat sits on the list of balloons, which it clears before each rebuild; the balloon templates, the
@@ -113,6 +115,14 @@ public static partial class Scenes
 			}
 			tabs.AddComponent<game.common.selectTab.SelectTabController>();
 		}
+	}
+
+	// The recruit search reads each choice from its picker button's label.
+	static void ArrangeCompanyRecruit()
+	{
+		var panel = Object.FindObjectOfType<game.pages.companyRecruit.CompanySearchPanel>();
+		foreach (string choice in new[] { "culture", "carrier", "chat", "progress", "userCount" })
+			CompanySetField(panel, choice + "Text", ((Component)CompanyField(panel, choice + "SelectButton")).GetComponentInChildren<Text>());
 	}
 
 	static object CompanyField(object target, string name)

@@ -3,6 +3,7 @@
 // stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Collections.Generic;
 using System.Reflection;
+using game.common.selectItemWindow;
 using game.common.selectTab;
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,6 +26,13 @@ public static partial class Scenes
 			var title = new GameObject("Text");
 			title.transform.SetParent(bar.transform, false);
 			title.AddComponent<Text>();
+			// The auto-equip picker's patterns.
+			GarageSetField(GarageField<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
+		}
+		else if (scene == "PartsArchive")
+		{
+			// The rarity picker's filters.
+			GarageSetField(GarageField<SelectButton>(Object.FindObjectOfType<PartsArchive>(), "raritySelectButton"), "datas", Choices("全て", "N", "R", "SR", "SSR"));
 		}
 		else if (scene == "GarageParts")
 		{
@@ -163,6 +171,12 @@ public static partial class Scenes
 			cells.Add(go);
 		}
 		return cells;
+	}
+
+	// A picker's entries, by name.
+	static SelectItemData[] Choices(params string[] names)
+	{
+		return System.Array.ConvertAll(names, name => new SelectItemData(name));
 	}
 
 	static T GarageField<T>(object target, string name)

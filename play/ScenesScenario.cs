@@ -38,10 +38,6 @@ public static partial class Scenes
 		Transform garage = tutorial.transform.Find("tutorialGarage/garageScene");
 		if (garage.Find("3D") == null)
 			new GameObject("3D").transform.SetParent(garage, false);
-		// The prefecture picker's list item prefab is a SelectItemNode (its name text, cursor and button inside it).
-		object window = GetTutorialField(tutorial.transform.Find("tutorialInputUserProfile/selectPrefectureButton").GetComponent<game.common.selectItemWindow.SelectButton>(), "selectItemWindowPrefab");
-		object node = GetTutorialField(((GameObject)window).GetComponent<game.common.selectItemWindow.SelectItemWindow>(), "nodePrefab");
-		((GameObject)node).GetComponent<game.common.selectItemWindow.SelectItemNode>();
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)

@@ -239,10 +239,14 @@ public class CompanyBattleTests
 			Assert.Contains("\"offset\":5", h.Sent("getCompanyList")[1]);
 			Assert.True(h.Until(() => pages.Count == 2));
 
-			// The player's choices: a culture by name, and "なし" (none) for the chat, which is sent as 0.
-			root.transform.Find("cultureText").GetComponent<Text>().text = "ガチ勢";
-			root.transform.Find("chatText").GetComponent<Text>().text = "なし";
-			root.transform.Find("carrierText").GetComponent<Text>().text = "経験者";
+			// The player's choices in the pickers: a culture by name, and "なし" (none) for the chat, which is sent as 0.
+			foreach (var (button, choice) in new[] { ("cultureSelectButton", "ガチ勢"), ("chatSelectButton", "なし"), ("carrierSelectButton", "経験者") })
+			{
+				h.Do("tap " + button);
+				h.Do("tap " + choice);
+				h.Do("tap okButton");
+				h.Frames(5);
+			}
 			h.Do("call /CompanySearchPanel CompanySearchPanel OnClickSearchButton");
 			Assert.True(h.WaitSent("getCompanyList", 3));
 			string sent = h.Sent("getCompanyList")[2];

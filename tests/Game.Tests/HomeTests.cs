@@ -68,19 +68,28 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void LoginBonus_ReceivedToday_ShowsWindow_CloseContinuesChain()
+	public void LoginBonus_ReceivedTodayInTwoCampaigns_ShowsTheirWindowsInTurn_CloseContinuesChain()
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
-				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
-				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}]}");
+			string campaign(string days) => "{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
+				+ "\"dateText\":\"\",\"nokoriDay\":\"" + days + "\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
+				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}";
+			h.Server.SetBody("getLoginBonus", "{\"bonus\":[" + campaign("残り5日") + "," + campaign("残り2日") + "]}");
 			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
 			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && h.Sent("getNewArrived").Count == 2));
 			h.Frames(30);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
-			h.Find<LoginBonusWindow>().OnCloseButtonPressed();
+			Assert.Equal("残り5日", Text(h, "nokoriText"));
+			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
+			Assert.True(h.Until(() => h.Obj("nokoriText") != null && Text(h, "nokoriText") == "残り2日"));
+			h.Frames(5);
+			Assert.Equal(2, h.Sent("getNewArrived").Count);
+			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count == 3));
+			// The home menu's button opens the campaigns again.
+			h.Do("call newArrivedMenu NewArrivedMenu OnLoginBonusPressed");
+			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 2 && h.Find<LoginBonusWindow>() != null));
 		}
 	}
 

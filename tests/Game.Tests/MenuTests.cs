@@ -152,6 +152,28 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void FriendsTop_ConditionSearch_SendsTheLevelPickedInThePicker()
+	{
+		using (var h = new GameHarness("FriendsTop"))
+		{
+			h.Frames(5);
+			// A cancelled pick keeps the recommended level; an accepted one shows on the button and is searched for.
+			h.Do("tap selectLevelButton");
+			h.Do("tap 1-10");
+			h.Do("tap cancelButton");
+			h.Frames(5);
+			Assert.Equal("おすすめ", h.Obj("selectLevelButton").GetComponentInChildren<Text>().text);
+			h.Do("tap selectLevelButton");
+			h.Do("tap 1-10");
+			h.Do("tap okButton");
+			Assert.Equal("1-10", h.Obj("selectLevelButton").GetComponentInChildren<Text>().text);
+			h.Do("call SearchFriends SearchFriends OnSearchFriendsButton");
+			Assert.True(h.Until(() => Sent(h, "searchFriend").Count == 1));
+			Assert.Contains("\"minLevel\":1,\"maxLevel\":10", Sent(h, "searchFriend")[0]);
+		}
+	}
+
+	[Fact]
 	public void Friends_DenyRefused_ShowsFailureAndKeepsRow()
 	{
 		using (var h = new GameHarness("MyPage"))

@@ -230,9 +230,10 @@ public class ScenarioTests
 			var profile = Tutorial(h, "tutorialInputUserProfile");
 			Assert.True(h.Until(() => profile.activeInHierarchy, 60));
 			h.Frames(5);
-			h.Do("call selectPrefectureButton SelectButton OpenWindow");
-			h.Do("tap /FirstTutorial/tutorialInputUserProfile/selectPrefectureButton/parentTransform/selectItemWindowPrefab(Clone)/content/東京都/buttonComponent");
-			h.Do("call selectItemWindowPrefab(Clone) SelectItemWindow OnOkButton");
+			h.Do("tap selectPrefectureButton");
+			h.Do("tap 東京都");
+			h.Do("tap okButton");
+			Assert.Equal("東京都", h.Obj("selectPrefectureButton").GetComponentInChildren<UnityEngine.UI.Text>().text);
 			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人野郎");
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
 			h.Do("tap /FirstTutorial/tutorialInputUserProfile/uiCanvas/messageBoxPrefab(Clone)/positive1Button");

@@ -93,14 +93,16 @@ namespace UnityEngine
 		}
 
 		// Unity's serialization rules: engine objects by reference (remapped), lists and arrays copied, [Serializable] classes of
-		// the game copied deeply; delegates, events' listeners and other classes are not serialized (the clone keeps its own).
+		// the game copied deeply, UnityEvents with their persistent calls (remapped); delegates, events' runtime listeners and
+		// other classes are not serialized (the clone keeps its own).
 		private static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
 			var t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
-			if (v is Delegate || v is Events.UnityEventBase || depth > 8) return Skip;
+			if (v is Events.UnityEventBase ev) return ev.ClonePersistent(x => map.TryGetValue(x, out var c) ? c : x);
+			if (v is Delegate || depth > 8) return Skip;
 			if (v is Array arr)
 			{
 				var et = t.GetElementType();

@@ -32,6 +32,17 @@ namespace UnityEngine
 			try { handler(name); } catch (Exception e) { Debug.LogException(e); }
 		}
 
+		// Raised when a prefab asset is made (Resources.Load or a prefab field), its script added: what the prefab file held
+		// beyond the placeholders can be arranged here.
+		public static event Action<GameObject> PrefabMade;
+
+		internal static void RaisePrefabMade(GameObject prefab)
+		{
+			var handler = PrefabMade;
+			if (handler == null) return;
+			try { handler(prefab); } catch (Exception e) { Debug.LogException(e); }
+		}
+
 		public static event Action<string, string> SceneChanged;
 		public static event Action<string> Log;
 		public static bool Quiet { get; set; }

@@ -126,8 +126,8 @@ namespace UnityEngine
 				var c = go.Existing(typeof(T));
 				if (c is T found) return found;
 			}
-			// Nothing in the tree: a blank object takes the component itself.
-			return m_Blank ? (T)(object)AddExpected(typeof(T)) : default(T);
+			// What the tree holds, nothing added (a blank object takes a component asked of itself only).
+			return default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -4,7 +4,7 @@
 // plain classes: a few blank ones (ArrayLength), other arrays and lists: empty; fields of
 // [Serializable] plain classes (and UnityEvents) get a new instance with its own fields filled the same way, as Unity's loader does.
 // Scene wiring guessed from names: a field named "...Prefab" gets a prefab (outside the scenes) carrying the game's script of that
-// name; a component field whose type sits on an ancestor links to it, a GameObject field to a root of the scene of its name; a script
+// name; a component field (not a UI one) whose type sits on an ancestor links to it, a GameObject field to a root of the scene of its name; a script
 // that holds an Animator field gets an Animator; buttons, texts and images get what Unity's UI menu gives them (DefaultUi).
 // All these objects are blank (GameObject.m_Blank): a component the game asks them for is added then.
 using System;
@@ -116,9 +116,10 @@ namespace UnityEngine
 					var script = Resources.ScriptType(PrefabScriptName(f.Name, ft));
 					var prefab = new GameObject(f.Name, null, true) { m_Blank = true, m_BlankDepth = prefabDepth };
 					if (script != null) Lifecycle.AddComponent(prefab, script, prefabDepth, true);
-					if (ft == typeof(GameObject)) { f.SetValue(owner, prefab); return; }
-					if (typeof(Transform).IsAssignableFrom(ft)) { f.SetValue(owner, prefab.transform); return; }
-					f.SetValue(owner, prefab.Existing(ft) ?? Lifecycle.AddComponent(prefab, ft, prefabDepth, true));
+					object made = ft == typeof(GameObject) ? prefab : typeof(Transform).IsAssignableFrom(ft) ? prefab.transform
+						: prefab.Existing(ft) ?? Lifecycle.AddComponent(prefab, ft, prefabDepth, true);
+					EngineHost.RaisePrefabMade(prefab);
+					f.SetValue(owner, made);
 				}
 				finally
 				{
@@ -133,9 +134,9 @@ namespace UnityEngine
 					if (root.m_Scene == Scenes.ForNewObject && root != owner.transform.root.gameObject && string.Equals(root.name, f.Name, StringComparison.OrdinalIgnoreCase))
 					{ f.SetValue(owner, root); return; }
 			}
-			if (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft))
+			if (ft != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(ft) && !typeof(EventSystems.UIBehaviour).IsAssignableFrom(ft))
 			{
-				// A link back to an owner that the scene holds above this object.
+				// A link back to an owner that the scene holds above this object (a UI component is the object's own).
 				for (var t = owner.transform.parent; t != null; t = t.parent)
 				{
 					var found = t.gameObject.Existing(ft);
@@ -150,18 +151,20 @@ namespace UnityEngine
 			f.SetValue(owner, added);
 		}
 
-		// What Unity's UI menu puts on a new control, guessed from the field's type or name: a button or toggle has an
-		// Image and a child "Text" label; an object named "...Text"/"...Label" a Text, "...Image"/"...Icon" an Image.
+		// What Unity's UI menu puts on a new control, guessed from the field's type or name: a button or toggle (or a
+		// script named "...Button", made on one) has an Image and a "Text" label as its first child; an object named "...Text"/"...Label"
+		// a Text, "...Image"/"...Icon" an Image.
 		private static void DefaultUi(GameObject go, string name, Type ft)
 		{
 			bool button = ft == typeof(UI.Button) || ft == typeof(UI.Toggle)
-				|| (ft == null && (name.EndsWith("Button", StringComparison.OrdinalIgnoreCase) || name.EndsWith("Btn", StringComparison.OrdinalIgnoreCase)));
+				|| ((ft == null || !typeof(EventSystems.UIBehaviour).IsAssignableFrom(ft)) && (name.EndsWith("Button", StringComparison.OrdinalIgnoreCase) || name.EndsWith("Btn", StringComparison.OrdinalIgnoreCase)));
 			if (button)
 			{
 				if (go.Existing(typeof(UI.Image)) == null) go.AddComponent<UI.Image>();
 				if (ft == null && go.Existing(typeof(UI.Selectable)) == null) go.AddComponent<UI.Button>();
 				var label = new GameObject("Text", go.transform, false) { m_Blank = true, m_BlankDepth = go.m_BlankDepth + 1 };
 				label.AddComponent<UI.Text>();
+				label.transform.SetAsFirstSibling();
 			}
 			else if (ft == null && (name.EndsWith("Text", StringComparison.OrdinalIgnoreCase) || name.EndsWith("Label", StringComparison.OrdinalIgnoreCase)))
 				go.AddComponent<UI.Text>();

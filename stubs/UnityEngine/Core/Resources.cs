@@ -80,6 +80,7 @@ namespace UnityEngine
 			var script = ScriptType(name);
 			if (script != null) go.AddComponent(script);
 			s_Cache[(path, typeof(GameObject))] = go;
+			EngineHost.RaisePrefabMade(go);
 			return go;
 		}
 

@@ -52,7 +52,13 @@ namespace UnityEngine
 			Quaternion rot = rotation;
 			var oldScene = root.gameObject.m_Scene;
 			Detach();
-			if (parent != null) Attach(parent, -1);
+			if (parent != null)
+			{
+				Attach(parent, -1);
+				// Put into a prefab (the host arranging it): part of that asset from now on.
+				if (parent.m_GameObject.m_IsAsset)
+					foreach (var go in m_GameObject.Tree(true)) go.m_IsAsset = true;
+			}
 			else
 			{
 				m_GameObject.m_Scene = oldScene;

@@ -1,6 +1,10 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEventBase, UnityEvent, UnityEvent<T0>): runtime listener lists that Invoke calls in order.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEventBase, UnityEvent, UnityEvent<T0>): the persistent calls a
+// scene or prefab file holds (a target object and its method; Instantiate points them at the clone's copy of the target) and
+// the runtime listener list, which Invoke calls in that order.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -10,14 +14,42 @@ namespace UnityEngine.Events
 	[Serializable]
 	public abstract class UnityEventBase
 	{
+		private List<(Delegate call, object[] arguments)> persistent = new List<(Delegate, object[])>();
 		private readonly List<Delegate> listeners = new List<Delegate>();
 
 		internal void Add(Delegate call) { if (call != null) listeners.Add(call); }
 
 		internal void Remove(Delegate call) { listeners.RemoveAll(d => d.Equals(call)); }
 
-		// A snapshot, so listeners added or removed while invoking take effect from the next Invoke (as in Unity).
-		internal Delegate[] Snapshot() { return listeners.ToArray(); }
+		// Host side (what Unity's editor stores for an entry of the event's list): call is a method of a scene or prefab
+		// object; it gets the arguments given here, or else the event's own argument where it takes one.
+		public void AddPersistentListener(Delegate call, params object[] arguments)
+		{
+			if (!(call?.Target is Object)) throw new ArgumentException("a persistent call needs a method of an engine object");
+			persistent.Add((call, arguments.Length > 0 ? arguments : null));
+		}
+
+		// The persistent calls of live targets, then the listeners as they were when the Invoke began (added or removed
+		// while invoking: from the next Invoke, as in Unity).
+		internal void Invoke(object argument, Action<Delegate> listener)
+		{
+			var snapshot = listeners.ToArray();
+			foreach (var (call, arguments) in persistent.ToArray())
+			{
+				if (!Object.IsAlive((Object)call.Target)) continue;
+				try { call.DynamicInvoke(arguments ?? (call.Method.GetParameters().Length == 0 ? null : new[] { argument })); }
+				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+			}
+			foreach (var d in snapshot) listener(d);
+		}
+
+		// Instantiate's copy: the persistent calls, each on the object that stands for its target in the clone.
+		internal UnityEventBase ClonePersistent(Func<Object, Object> remap)
+		{
+			var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
+			copy.persistent = persistent.ConvertAll(p => (Delegate.CreateDelegate(p.call.GetType(), remap((Object)p.call.Target), p.call.Method), p.arguments));
+			return copy;
+		}
 
 		public void RemoveAllListeners() { listeners.Clear(); }
 	}
@@ -29,10 +61,7 @@ namespace UnityEngine.Events
 
 		public void RemoveListener(UnityAction call) { Remove(call); }
 
-		public void Invoke()
-		{
-			foreach (var d in Snapshot()) ((UnityAction)d)();
-		}
+		public void Invoke() { Invoke(null, d => ((UnityAction)d)()); }
 	}
 
 	[Serializable]
@@ -40,9 +69,6 @@ namespace UnityEngine.Events
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
 
-		public void Invoke(T0 arg0)
-		{
-			foreach (var d in Snapshot()) ((UnityAction<T0>)d)(arg0);
-		}
+		public void Invoke(T0 arg0) { Invoke(arg0, d => ((UnityAction<T0>)d)(arg0)); }
 	}
 }
