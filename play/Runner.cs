@@ -37,8 +37,8 @@ public class Runner
 			case "call": Call(words); break;
 			case "tap": Tap(Need(words, 1)); break;
 			case "type": Type(Need(words, 1), RestAfter(line, 2)); break;
-			case "press": Input.Press(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture)); break;
-			case "move": Input.Move(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture)); break;
+			case "press": Input.Press(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture), words.Count > 3 ? Active(words[3]) : null); break;
+			case "move": Input.Move(float.Parse(Need(words, 1), System.Globalization.CultureInfo.InvariantCulture), float.Parse(Need(words, 2), System.Globalization.CultureInfo.InvariantCulture), words.Count > 3 ? Active(words[3]) : null); break;
 			case "release": Input.Release(); break;
 			case "wait": RunFrames(words.Count > 1 ? int.Parse(words[1]) : 1); break;
 			case "until": Until(Need(words, 1), words.Count > 2 ? double.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture) : 20); break;
@@ -87,12 +87,16 @@ public class Runner
 		return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	// tap <object>: what a touch on that object's Button or Toggle does.
+	// tap <object>: what a touch on that object's Button or Toggle does (or on the one it holds, where it has none itself).
 	void Tap(string name)
 	{
-		GameObject go = Object(name);
-		if (!go.activeInHierarchy)
-			throw new InvalidOperationException(go.name + " is not active");
+		GameObject go = Active(name);
+		if (Has<Button>(go) == null && Has<Toggle>(go) == null)
+		{
+			Selectable[] inside = go.GetComponentsInChildren<Selectable>().Where(c => c is Button || c is Toggle).ToArray();
+			if (inside.Length == 1)
+				go = inside[0].gameObject;
+		}
 		Button button = Has<Button>(go);
 		Toggle toggle = Has<Toggle>(go);
 		Selectable selectable = (Selectable)button ?? toggle;
@@ -110,7 +114,7 @@ public class Runner
 	// type <object> <text>: the text an input field ends up with after an edit.
 	void Type(string name, string text)
 	{
-		InputField field = Has<InputField>(Object(name));
+		InputField field = Has<InputField>(Active(name));
 		if (field == null)
 			throw new ArgumentException(name + " has no InputField");
 		field.text = text;
@@ -181,9 +185,13 @@ public class Runner
 			Dump(go.transform.GetChild(i).gameObject, depth + 1, text);
 	}
 
-	// An object by path ("/A/B", "A/B") or by name, the active one first.
+	// An object by path ("/A/B", "A/B") or by name, the active one first; "Name#n" is the n-th active object of that name, counted
+	// in the order dump lists them.
 	public static GameObject Find(string name, bool activeOnly)
 	{
+		int at = name.LastIndexOf('#');
+		if (at > 0 && int.TryParse(name.Substring(at + 1), out int n))
+			return InTreeOrder(EngineHost.RootObjects()).Where(go => go.name == name.Substring(0, at) && go.activeInHierarchy).Skip(n - 1).FirstOrDefault();
 		if (name.Contains('/'))
 			return GameObject.Find(name);
 		GameObject inactive = null;
@@ -204,11 +212,30 @@ public class Runner
 		return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
 	}
 
+	static IEnumerable<GameObject> InTreeOrder(IEnumerable<GameObject> objects)
+	{
+		foreach (GameObject go in objects)
+		{
+			yield return go;
+			foreach (GameObject child in InTreeOrder(go.transform.Cast<Transform>().Select(t => t.gameObject)))
+				yield return child;
+		}
+	}
+
 	static GameObject Object(string name)
 	{
 		GameObject go = Find(name, false);
 		if (go == null)
 			throw new ArgumentException("no object " + name);
+		return go;
+	}
+
+	// What the player touches or types into: an object on screen.
+	static GameObject Active(string name)
+	{
+		GameObject go = Object(name);
+		if (!go.activeInHierarchy)
+			throw new InvalidOperationException(go.name + " is not active");
 		return go;
 	}
 

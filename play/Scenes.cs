@@ -26,6 +26,9 @@ public static partial class Scenes
 		EngineHost.IntroStates["GarageTop"] = "GarageTopUIAnimation";
 		EngineHost.IntroStates["CompositionTopScene"] = "CompositionTopUIAnim";
 		EngineHost.TriggerStates["PvP_result/actionFlag"] = isOn => isOn("isWin") ? "ResultAnimation_Win" : "ResultAnimation_Lose";
+		// The result clips' event at their end.
+		foreach (string state in new[] { "ResultAnimation_Win", "ResultAnimation_Lose" })
+			EngineHost.StateEndEvents["PvP_result/" + state] = animated => animated.GetComponentInParent<pvp_result>().OnEndPvpResultAnimation();
 
 		// Boot
 		Add("splashLogo");

@@ -2,6 +2,8 @@
 // there beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -21,6 +23,12 @@ public static partial class Scenes
 				gauge.SetParent(Part(row, "progressGaugeFrame").transform, false);
 			foreach (string list in new[] { "dailyMission", "normalMission" })
 				HomeSetField(HomeField(missionWindow, list), "missionItemPrefab", row);
+			// The flick gesture on the 3D view hands each flick's direction to the view.
+			var view = (Mypage3D)HomeField(Object.FindObjectOfType<Mypage>(), "mypage3d");
+			view.gameObject.AddComponent<FlickGesture>().Flicked += (sender, flick) => view.flickDirection = flick.Direction;
+			// Its warnings are hidden until it shows one.
+			foreach (string alert in new[] { "leftAlert", "rightAlert" })
+				((GameObject)HomeField(view, alert)).SetActive(false);
 		}
 		if (scene == "MyPage" || scene == "FriendsTop")
 		{
@@ -31,6 +39,17 @@ public static partial class Scenes
 			foreach (Component c in lists)
 				if (c is Friends || c is SearchFriends || c is WaitingFriends)
 					HomeSetField(c, "friendsPrefab", Resources.Load<GameObject>("Friend"));
+			// The search's fields show their text on the search's parameter texts and tell it of each change; its
+			// buttons' On Click entries.
+			foreach (Component c in lists)
+				if (c is SearchFriends search && ((InputField)HomeField(search, "userIdInput")).textComponent == null)
+				{
+					SearchField(search, "userIdInput", "userIdParameter").onValueChanged.AddPersistentListener((UnityAction)search.OnUserIdChanged);
+					SearchField(search, "userNameInput", "userNameParameter").onValueChanged.AddPersistentListener((UnityAction)search.OnSearchParameterChanged);
+					SearchButton(search, "userIdSerchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsByUserId);
+					SearchButton(search, "serchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsButton);
+					((GameObject)HomeField(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
+				}
 		}
 		if (scene == "Menu")
 		{
@@ -47,6 +66,20 @@ public static partial class Scenes
 			HomeSetField(setPanel.AddComponent<SetMigrationCode>(), "getMigrationPanel", getPanel);
 			HomeSetField(getPanel.AddComponent<GetMigrationCode>(), "setMigrationPanel", setPanel);
 		}
+	}
+
+	// An input field of the search, showing its text on the search's text of that name.
+	static InputField SearchField(SearchFriends search, string field, string text)
+	{
+		var input = (InputField)HomeField(search, field);
+		input.textComponent = (Text)HomeField(search, text);
+		return input;
+	}
+
+	// The Button of one of the search's button controllers.
+	static Button SearchButton(SearchFriends search, string field)
+	{
+		return (Button)HomeField(HomeField(search, field), "button_");
 	}
 
 	// The scenery an EnvController drives: the sun light, the sky, the reflection probes and the roadside objects

@@ -32,6 +32,8 @@ public static partial class Scenes
 			const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
 			typeof(NumericTextCountAnimation).GetField("target_", field).SetValue(count, result.transform.Find("totalTaimanExpText").GetComponent<Text>());
 			((UnityEvent)typeof(NumericTextCountAnimation).GetField("onEndCount_", field).GetValue(count)).AddListener(result.OnEndTotalTaimanPointCountAnimation);
+			// The event result window stays hidden until the result animation's end opens it.
+			result.transform.Find("pvpEventResultWindow").gameObject.SetActive(false);
 		}
 	}
 }

@@ -38,6 +38,14 @@ public static partial class Scenes
 		Transform garage = tutorial.transform.Find("tutorialGarage/garageScene");
 		if (garage.Find("3D") == null)
 			new GameObject("3D").transform.SetParent(garage, false);
+		// The profile's name field, which shows what is typed on the profile's name text.
+		Transform profile = tutorial.transform.Find("tutorialInputUserProfile");
+		if (profile.Find("userNameInput") == null)
+		{
+			GameObject field = new GameObject("userNameInput");
+			field.transform.SetParent(profile, false);
+			field.AddComponent<UnityEngine.UI.InputField>().textComponent = (UnityEngine.UI.Text)GetTutorialField(profile.GetComponent<TutorialInputUserProfile>(), "userNameText");
+		}
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)

@@ -1,6 +1,8 @@
 // Scene arrangements of the work area (Work, GhostWork): what the scene files held beyond the engine's placeholders.
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 public static partial class Scenes
 {
@@ -64,6 +66,33 @@ public static partial class Scenes
 		GameObject weapon = Resources.Load<GameObject>("rightWeapon");
 		WorkPart(weapon, "prop").AddComponent<SkinnedMeshRenderer>();
 		WorkField<AvatarManager.AvatarParts>(work3d, "enemyAvatarParts").rightWeapon = weapon;
+
+		// The enemy truck prefabs hold no madonna swipe handle: the run gives each madonna its own (maddonaSwiperPrefab).
+		foreach (FieldInfo f in typeof(Work).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		{
+			EnemyTruck truck = f.Name.Contains("nemyTruckPrefab") ? (f.GetValue(work) as GameObject)?.GetComponent<EnemyTruck>() : null;
+			if (truck != null && truck.maddonaSwiper != null)
+			{
+				Object.DestroyImmediate(truck.maddonaSwiper.gameObject);
+				truck.maddonaSwiper = null;
+			}
+		}
+
+		// The bonus chance's swipe ends on its end area: the pointer coming over it, or leaving it, tells the swipe.
+		WorkBonusSwipe swipe = WorkField<WorkBonusSwipe>(WorkField<GameObject>(work, "bonusChancePrefab").GetComponent<BonusChance>(), "workBonusSwipe");
+		EventTrigger trigger = WorkField<Transform>(swipe, "swipeEndCollider").gameObject.AddComponent<EventTrigger>();
+		foreach (bool enter in new[] { true, false })
+		{
+			var entry = new EventTrigger.Entry { eventID = enter ? EventTriggerType.PointerEnter : EventTriggerType.PointerExit };
+			entry.callback.AddPersistentListener((UnityAction<bool>)swipe.setOnTheCollider, enter);
+			trigger.triggers.Add(entry);
+		}
+
+		// The winning-streak effect's digits 0 to 9.
+		var digits = new Sprite[10];
+		for (int i = 0; i < digits.Length; i++)
+			digits[i] = new Sprite { name = "number_" + i };
+		SetWorkField(WorkField<GameObject>(work, "winningStreakEffectPrefab").GetComponent<WorkWinningStreakEffect>(), "numberImages", digits);
 
 		// The user's truck is the object named "TruckController" whose engine sound starts once every truck is built.
 		WorkField<TruckController>(work3d, "userTruckController").gameObject.name = "TruckController";

@@ -94,6 +94,34 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void MyPage_FlickTowardTheShownWarning_AppliesTheIncentive()
+	{
+		// From the splash screen, which fetches the truck's parts that the flick turns.
+		using (var h = new GameHarness("Splash"))
+		{
+			h.Server.SetBody("getMypage", System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "getMypage.json"))
+				.Replace("{base}", h.Server.BaseUrl).Replace("\"percentageSuccess\": 30", "\"percentageSuccess\": 100"));
+			Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
+			h.Do("tap tapScreenButton");
+			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 1 && h.Logs.Contains("[scene] unloaded Splash")));
+			// With no warning shown a flick only changes lane.
+			h.Do("press 100 400 mypage3d");
+			h.Do("move 300 400");
+			h.Do("release");
+			Assert.True(h.Until(() => h.Logs.Contains("flick.Right")));
+			Assert.Empty(h.Sent("applyFlickInsentive"));
+			// A flick toward a shown warning wins the incentive.
+			string toward = null;
+			Assert.True(h.Until(() => (toward = h.Obj("rightAlert").activeInHierarchy ? "300" : h.Obj("leftAlert").activeInHierarchy ? "0" : null) != null, 15));
+			h.Do("press 150 400 mypage3d");
+			h.Do("move " + toward + " 400");
+			h.Do("release");
+			Assert.True(h.WaitSent("applyFlickInsentive"));
+			Assert.Contains("\"id\":1", h.Sent("applyFlickInsentive")[0]);
+		}
+	}
+
+	[Fact]
 	public void HomeMenu_PresentBox_ReceivesAll_ThenRefreshesBadges()
 	{
 		using (var h = new GameHarness("MyPage"))

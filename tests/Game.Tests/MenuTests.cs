@@ -140,8 +140,8 @@ public class MenuTests
 			Assert.Contains("\"targetId\":\"100003\"", Sent(h, "acceptFriend")[0]);
 			Assert.True(h.Until(() => Sent(h, "getFriendList").Count == 2));   // Dirty: the lists are fetched again
 
-			Field<Text>(search, "userIdParameter").text = "100004";
-			search.OnSearchFriendsByUserId();
+			h.Do("type userIdInput 100004");
+			h.Do("tap userIdSerchButton");
 			Assert.True(h.Until(() => FirstRow(search) != null));
 			Assert.Contains("\"userId\":\"100004\"", Sent(h, "searchFriend")[0]);
 			FirstRow(search).OnExecOffereClick();
@@ -167,7 +167,7 @@ public class MenuTests
 			h.Do("tap 1-10");
 			h.Do("tap okButton");
 			Assert.Equal("1-10", h.Obj("selectLevelButton").GetComponentInChildren<Text>().text);
-			h.Do("call SearchFriends SearchFriends OnSearchFriendsButton");
+			h.Do("tap serchButton");
 			Assert.True(h.Until(() => Sent(h, "searchFriend").Count == 1));
 			Assert.Contains("\"minLevel\":1,\"maxLevel\":10", Sent(h, "searchFriend")[0]);
 		}

@@ -91,19 +91,20 @@ public class PvpTests
 		using (var h = new GameHarness("PvP_list"))
 		{
 			Assert.True(h.WaitSent("getPvpList"));
-			PvpUserPanelNode node = null;
-			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
+			// The second rival of the list.
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
 			h.Frames(10);
-			node.onPvpBattleButtonPressed();
-			var window = Object.FindObjectsOfType<PvpUserConfirmationWindow>().Single(w => w.name != "pvpConfirmationWindowPrefab");
+			h.Do("call nodePrefab(Clone)#2 PvpUserPanelNode onPvpBattleButtonPressed");
+			var window = h.Obj("pvpConfirmationWindowPrefab(Clone)");
+			Assert.Equal("夜霧にタイマンを仕掛けますか？", TextOf(window, "message"));
 			// Free duels are used before tickets.
-			Assert.Equal("タイマンチケット0枚消費", TextOf(window.gameObject, "costPvpTicketText"));
+			Assert.Equal("タイマンチケット0枚消費", TextOf(window, "costPvpTicketText"));
 
-			window.onPvpBattleButtonPressed();
+			h.Do("call pvpConfirmationWindowPrefab(Clone) PvpUserConfirmationWindow onPvpBattleButtonPressed");
 			Assert.True(Loaded(h, "PvP_battle"));
 			Assert.True(h.WaitSent("getPvpBattleInfo"));
-			Assert.Contains("\"userId\":\"200001\"", h.Sent("preAddPvpBattle")[0]);
-			Assert.Contains("\"userId\":\"200001\"", h.Sent("addPvpBattle")[0]);
+			Assert.Contains("\"userId\":\"200002\"", h.Sent("preAddPvpBattle")[0]);
+			Assert.Contains("\"userId\":\"200002\"", h.Sent("addPvpBattle")[0]);
 		}
 	}
 
@@ -225,7 +226,8 @@ public class PvpTests
 	{
 		using (var h = new GameHarness())
 		{
-			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1", "\"rankAfter\": 2", "\"rankAfter\": 3"));
+			h.Server.SetBody("getPvpResult", DataWith(h, "getPvpResult", "\"result\": \"win\"", "\"result\": \"lose\"", "\"vsUserTrans\": 13500", "\"vsUserTrans\": -1", "\"rankAfter\": 2", "\"rankAfter\": 3",
+				"\"pvpEventResultAvailable\": false", "\"pvpEventResultAvailable\": true"));
 			h.Do("scene PvP_result");
 			Assert.True(h.WaitSent("getPvpResult"));
 			Assert.Contains("\"type\":\"new\"", h.Sent("getPvpResult")[0]);
@@ -236,8 +238,10 @@ public class PvpTests
 			Assert.Equal("????", TextOf(result, "totalPowerOpponentText"));
 			// After the win/loss animation the total counts up to the new value.
 			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350", 5));
-			// Then, in the lose state, a changed title (2 -> 3) opens the title window.
+			// Then, in the lose state, a changed title (2 -> 3) opens the title window; the end of the result animation
+			// opens the event result.
 			Assert.True(h.Until(() => EngineHost.AllObjects().Any(o => o.name.EndsWith("(Clone)") && Runner.Has<PvpTitleChangeProductionWindow>(o) != null)));
+			Assert.True(h.Until(() => h.Obj("pvpEventResultWindow").activeInHierarchy));
 		}
 	}
 

@@ -234,7 +234,7 @@ public class ScenarioTests
 			h.Do("tap 東京都");
 			h.Do("tap okButton");
 			Assert.Equal("東京都", h.Obj("selectPrefectureButton").GetComponentInChildren<UnityEngine.UI.Text>().text);
-			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人野郎");
+			h.Do("type userNameInput 新人野郎");
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
 			h.Do("tap /FirstTutorial/tutorialInputUserProfile/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(WaitSent(h, "execTutorial"));
@@ -264,7 +264,7 @@ public class ScenarioTests
 			h.Frames(5);
 
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
-			h.Do("call /FirstTutorial/tutorialInputUserProfile/userNameText Text set_text 新人トラック野郎です");
+			h.Do("type userNameInput 新人トラック野郎です");
 			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
 			var boxes = profile.GetComponentsInChildren<MessageBox>(true).Select(b => b.transform.Find("messageText").GetComponent<UnityEngine.UI.Text>().text).ToList();
 			Assert.Equal(2, boxes.Count);

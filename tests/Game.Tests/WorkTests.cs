@@ -114,12 +114,40 @@ public class WorkTests
 			Assert.True(h.Until(() => (chance = UnityEngine.Object.FindObjectsOfType<BonusChance>().FirstOrDefault(b => b.onSwipeEnd != null)) != null));
 			Assert.All(UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null && t.workItem.workId.StartsWith("b-")), t => Assert.False(t.IsTransportable));
 
-			var lanes = UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.workItem != null).OrderBy(t => t.workItem.workId).ToArray();
-			chance.onSwipeEnd(lanes[0], lanes[1], lanes[2]);
+			// A swipe that stops short of the end area sends nothing; one onto it sends the three.
+			h.Do("press 100 100 bonusChancePrefab(Clone)/workBonusSwipe");
+			h.Do("move 200 100");
+			h.Do("release");
+			h.Frames(10);
+			Assert.Empty(Sent(h, "executeBonusItem"));
+			h.Do("press 100 100 bonusChancePrefab(Clone)/workBonusSwipe");
+			h.Do("move 400 100 swipeEndCollider");
+			h.Do("release");
 			Assert.True(WaitSent(h, "executeBonusItem"));
 			var sent = Sent(h, "executeBonusItem")[0];
 			Assert.Contains("\"workId1\":\"b-1\"", sent);
 			Assert.Contains("\"workId3\":\"b-3\"", sent);
+		}
+	}
+
+	[Fact]
+	public void WorkRun_MadonnaSwipedUpIsStocked()
+	{
+		// Only an upward swipe of the madonna's handle stocks her; a downward one leaves her in her lane.
+		using (var h = new GameHarness("Work"))
+		{
+			Loaded<Work>(h);
+			Assert.True(h.Until(() => h.Obj("maddonaSwiperPrefab(Clone)") != null));
+			h.Do("press 100 300 maddonaSwiperPrefab(Clone)");
+			h.Do("move 100 100");
+			h.Do("release");
+			h.Frames(10);
+			Assert.Empty(Sent(h, "executeWorkItemMadonna"));
+			h.Do("press 100 100 maddonaSwiperPrefab(Clone)");
+			h.Do("move 100 300");
+			h.Do("release");
+			Assert.True(WaitSent(h, "executeWorkItemMadonna"));
+			Assert.Contains("\"workId\":\"w-0002\"", Sent(h, "executeWorkItemMadonna")[0]);
 		}
 	}
 

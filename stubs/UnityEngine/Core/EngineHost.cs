@@ -93,6 +93,8 @@ namespace UnityEngine
 		public static readonly System.Collections.Generic.Dictionary<string, string> IntroStates = new System.Collections.Generic.Dictionary<string, string>();
 		// ... and, keyed "scene/trigger", the state a trigger leads to, chosen from the Animator's bool parameters.
 		public static readonly System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>>();
+		// ... and, keyed "scene/state", the animation event at the end of that state's clip (given the Animator's object).
+		public static readonly System.Collections.Generic.Dictionary<string, Action<GameObject>> StateEndEvents = new System.Collections.Generic.Dictionary<string, Action<GameObject>>();
 		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").
 		public static readonly System.Collections.Generic.Dictionary<Type, string> RootNames = new System.Collections.Generic.Dictionary<Type, string>();
 
@@ -128,6 +130,7 @@ namespace UnityEngine
 				Lifecycle.RunStarts();
 				Lifecycle.Broadcast(Messages.FixedUpdateName, true);
 				Lifecycle.Broadcast(Messages.UpdateName, true);
+				Animator.RunEndEvents();
 				Invokes.Run();
 				Coroutines.Run(false);
 				Lifecycle.Broadcast(Messages.LateUpdateName, true);

@@ -4,7 +4,8 @@
 // the first pass, 2.x = second pass...) and code waiting for the state to change or to reach its end goes on.
 // Before any Play the state is the default one: "Entry", or the intro state registered for the scene being built
 // (EngineHost.IntroStates); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
-// active) restarts at "Entry".
+// active) restarts at "Entry". An animation event that the scene's clip holds at a state's end (EngineHost.StateEndEvents)
+// runs once when that state has played through.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -27,6 +28,8 @@ namespace UnityEngine
 		private bool stopped;
 		private bool holdAtEnd;            // the scene's intro state stays on its last frame instead of passing through Exit
 		private float speedValue = 1f;
+		private Action<GameObject> endEvent;                                   // the current state's end event, until it runs
+		private static readonly List<Animator> s_Ending = new List<Animator>();  // animators whose state has one
 		// Parameters; each change replaces the table, so a cloned Animator never shares changes.
 		private Dictionary<string, bool> bools = new Dictionary<string, bool>();
 		private Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -172,6 +175,25 @@ namespace UnityEngine
 			fullHash = StringToHash(LayerName + "." + shortName);
 			stateTime = normalizedTime;
 			stopped = false;
+			endEvent = null;
+			if (m_GameObject != null && EngineHost.StateEndEvents.TryGetValue(gameObject.scene.name + "/" + shortName, out endEvent) && !s_Ending.Contains(this))
+				s_Ending.Add(this);
+		}
+
+		// Each frame (after Update, as Unity's animators run): the end events of the states that have played through.
+		internal static void RunEndEvents()
+		{
+			foreach (var a in s_Ending.ToArray())
+			{
+				if (!IsAlive(a) || a.endEvent == null) { s_Ending.Remove(a); continue; }
+				if (!a.isActiveAndEnabled) continue;
+				a.Sample();
+				if (a.stateTime < 1) continue;
+				var e = a.endEvent;
+				a.endEvent = null;
+				s_Ending.Remove(a);
+				try { e(a.gameObject); } catch (Exception x) { Debug.LogException(x); }
+			}
 		}
 
 		// Advances the animation clock by the real time since the last look, while enabled and active.
