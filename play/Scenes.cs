@@ -3,7 +3,9 @@
 // Scenes whose name the code does not give are named after their controller or Depot key.
 using System;
 using System.Collections.Generic;
+using game.common.selectItemWindow;
 using UnityEngine;
+using UnityEngine.Events;
 
 public static partial class Scenes
 {
@@ -14,6 +16,7 @@ public static partial class Scenes
 		if (!arranging)
 		{
 			EngineHost.SceneChanged += Arrange;
+			EngineHost.PrefabMade += ArrangePrefab;
 			arranging = true;
 		}
 
@@ -23,6 +26,9 @@ public static partial class Scenes
 		EngineHost.IntroStates["GarageTop"] = "GarageTopUIAnimation";
 		EngineHost.IntroStates["CompositionTopScene"] = "CompositionTopUIAnim";
 		EngineHost.TriggerStates["PvP_result/actionFlag"] = isOn => isOn("isWin") ? "ResultAnimation_Win" : "ResultAnimation_Lose";
+		// The result clips' event at their end.
+		foreach (string state in new[] { "ResultAnimation_Win", "ResultAnimation_Lose" })
+			EngineHost.StateEndEvents["PvP_result/" + state] = animated => animated.GetComponentInParent<pvp_result>().OnEndPvpResultAnimation();
 
 		// Boot
 		Add("splashLogo");
@@ -148,6 +154,30 @@ public static partial class Scenes
 		ArrangeWork(scene);
 		ArrangePvp(scene);
 		ArrangePhoto(scene);
+	}
+
+	// What the common prefabs held beyond the engine stand-in's wiring rules.
+	static void ArrangePrefab(GameObject prefab)
+	{
+		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
+		{
+			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.
+			GameObject node = (GameObject)HomeField(window, "nodePrefab");
+			if (node == null)
+				continue;   // deeper than the engine's placeholders go
+			UnityEngine.UI.Button own = node.AddComponent<UnityEngine.UI.Button>();
+			SelectItemNode entry = node.AddComponent<SelectItemNode>();
+			UnityEngine.Object.DestroyImmediate(((Component)HomeField(entry, "buttonComponent")).gameObject);
+			HomeSetField(entry, "buttonComponent", own);
+			// The OK and cancel buttons, their labels and On Click entries.
+			foreach (string name in new[] { "okButton", "cancelButton" })
+			{
+				GameObject button = Part(prefab, name);
+				button.AddComponent<UnityEngine.UI.Image>();
+				button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(name == "okButton" ? (UnityAction)window.OnOkButton : window.OnCancelButton);
+				((Component)HomeField(window, name + "Text")).transform.SetParent(button.transform, false);
+			}
+		}
 	}
 
 	static void Add(string scene, params Type[] components)

@@ -68,19 +68,56 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void LoginBonus_ReceivedToday_ShowsWindow_CloseContinuesChain()
+	public void LoginBonus_ReceivedTodayInTwoCampaigns_ShowsTheirWindowsInTurn_CloseContinuesChain()
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
-				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
-				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}]}");
+			string campaign(string days) => "{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
+				+ "\"dateText\":\"\",\"nokoriDay\":\"" + days + "\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
+				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}";
+			h.Server.SetBody("getLoginBonus", "{\"bonus\":[" + campaign("残り5日") + "," + campaign("残り2日") + "]}");
 			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
 			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && h.Sent("getNewArrived").Count == 2));
 			h.Frames(30);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
-			h.Find<LoginBonusWindow>().OnCloseButtonPressed();
+			Assert.Equal("残り5日", Text(h, "nokoriText"));
+			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
+			Assert.True(h.Until(() => h.Obj("nokoriText") != null && Text(h, "nokoriText") == "残り2日"));
+			h.Frames(5);
+			Assert.Equal(2, h.Sent("getNewArrived").Count);
+			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count == 3));
+			// The home menu's button opens the campaigns again.
+			h.Do("call newArrivedMenu NewArrivedMenu OnLoginBonusPressed");
+			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 2 && h.Find<LoginBonusWindow>() != null));
+		}
+	}
+
+	[Fact]
+	public void MyPage_FlickTowardTheShownWarning_AppliesTheIncentive()
+	{
+		// From the splash screen, which fetches the truck's parts that the flick turns.
+		using (var h = new GameHarness("Splash"))
+		{
+			h.Server.SetBody("getMypage", System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "getMypage.json"))
+				.Replace("{base}", h.Server.BaseUrl).Replace("\"percentageSuccess\": 30", "\"percentageSuccess\": 100"));
+			Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
+			h.Do("tap tapScreenButton");
+			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 1 && h.Logs.Contains("[scene] unloaded Splash")));
+			// With no warning shown a flick only changes lane.
+			h.Do("press 100 400 mypage3d");
+			h.Do("move 300 400");
+			h.Do("release");
+			Assert.True(h.Until(() => h.Logs.Contains("flick.Right")));
+			Assert.Empty(h.Sent("applyFlickInsentive"));
+			// A flick toward a shown warning wins the incentive.
+			string toward = null;
+			Assert.True(h.Until(() => (toward = h.Obj("rightAlert").activeInHierarchy ? "300" : h.Obj("leftAlert").activeInHierarchy ? "0" : null) != null, 15));
+			h.Do("press 150 400 mypage3d");
+			h.Do("move " + toward + " 400");
+			h.Do("release");
+			Assert.True(h.WaitSent("applyFlickInsentive"));
+			Assert.Contains("\"id\":1", h.Sent("applyFlickInsentive")[0]);
 		}
 	}
 

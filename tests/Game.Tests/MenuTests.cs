@@ -140,14 +140,36 @@ public class MenuTests
 			Assert.Contains("\"targetId\":\"100003\"", Sent(h, "acceptFriend")[0]);
 			Assert.True(h.Until(() => Sent(h, "getFriendList").Count == 2));   // Dirty: the lists are fetched again
 
-			Field<Text>(search, "userIdParameter").text = "100004";
-			search.OnSearchFriendsByUserId();
+			h.Do("type userIdInput 100004");
+			h.Do("tap userIdSerchButton");
 			Assert.True(h.Until(() => FirstRow(search) != null));
 			Assert.Contains("\"userId\":\"100004\"", Sent(h, "searchFriend")[0]);
 			FirstRow(search).OnExecOffereClick();
 			LastBox().onPositive1ButtonPressed();
 			Assert.True(h.Until(() => Sent(h, "execOffer").Count == 1));
 			Assert.Contains("100004", Sent(h, "execOffer")[0]);
+		}
+	}
+
+	[Fact]
+	public void FriendsTop_ConditionSearch_SendsTheLevelPickedInThePicker()
+	{
+		using (var h = new GameHarness("FriendsTop"))
+		{
+			h.Frames(5);
+			// A cancelled pick keeps the recommended level; an accepted one shows on the button and is searched for.
+			h.Do("tap selectLevelButton");
+			h.Do("tap 1-10");
+			h.Do("tap cancelButton");
+			h.Frames(5);
+			Assert.Equal("おすすめ", h.Obj("selectLevelButton").GetComponentInChildren<Text>().text);
+			h.Do("tap selectLevelButton");
+			h.Do("tap 1-10");
+			h.Do("tap okButton");
+			Assert.Equal("1-10", h.Obj("selectLevelButton").GetComponentInChildren<Text>().text);
+			h.Do("tap serchButton");
+			Assert.True(h.Until(() => Sent(h, "searchFriend").Count == 1));
+			Assert.Contains("\"minLevel\":1,\"maxLevel\":10", Sent(h, "searchFriend")[0]);
 		}
 	}
 

@@ -32,6 +32,17 @@ namespace UnityEngine
 			try { handler(name); } catch (Exception e) { Debug.LogException(e); }
 		}
 
+		// Raised when a prefab asset is made (Resources.Load or a prefab field), its script added: what the prefab file held
+		// beyond the placeholders can be arranged here.
+		public static event Action<GameObject> PrefabMade;
+
+		internal static void RaisePrefabMade(GameObject prefab)
+		{
+			var handler = PrefabMade;
+			if (handler == null) return;
+			try { handler(prefab); } catch (Exception e) { Debug.LogException(e); }
+		}
+
 		public static event Action<string, string> SceneChanged;
 		public static event Action<string> Log;
 		public static bool Quiet { get; set; }
@@ -82,6 +93,8 @@ namespace UnityEngine
 		public static readonly System.Collections.Generic.Dictionary<string, string> IntroStates = new System.Collections.Generic.Dictionary<string, string>();
 		// ... and, keyed "scene/trigger", the state a trigger leads to, chosen from the Animator's bool parameters.
 		public static readonly System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>>();
+		// ... and, keyed "scene/state", the animation event at the end of that state's clip (given the Animator's object).
+		public static readonly System.Collections.Generic.Dictionary<string, Action<GameObject>> StateEndEvents = new System.Collections.Generic.Dictionary<string, Action<GameObject>>();
 		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").
 		public static readonly System.Collections.Generic.Dictionary<Type, string> RootNames = new System.Collections.Generic.Dictionary<Type, string>();
 
@@ -117,6 +130,7 @@ namespace UnityEngine
 				Lifecycle.RunStarts();
 				Lifecycle.Broadcast(Messages.FixedUpdateName, true);
 				Lifecycle.Broadcast(Messages.UpdateName, true);
+				Animator.RunEndEvents();
 				Invokes.Run();
 				Coroutines.Run(false);
 				Lifecycle.Broadcast(Messages.LateUpdateName, true);
