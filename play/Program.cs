@@ -1,8 +1,10 @@
-// The start: `play [SceneName]` runs the game on the engine and server stand-ins. It starts the server, points the
-// game at it, loads Splash (or the named scene), runs frames at about 60 a second and carries out the player's
-// actions read from standard input, one a line (see Runner). Debug.Log lines and scene changes are printed.
+// The start: `play [--data <variant>]... [SceneName]` runs the game on the engine and server stand-ins. It starts the
+// server (answering from the named variants of its data first, e.g. newuser), points the game at it, loads Splash (or
+// the named scene), runs frames at about 60 a second and carries out the player's actions read from standard input,
+// one a line (see Runner). Debug.Log lines and scene changes are printed.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using GameServer;
@@ -18,13 +20,23 @@ public static class Program
 		if (string.IsNullOrEmpty(dataPath))
 			dataPath = Path.Combine(Directory.GetCurrentDirectory(), ".data");
 
-		using (var server = new Server())
+		var variants = new List<string>();
+		string scene = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--data" && i + 1 < args.Length)
+				variants.Add(args[++i]);
+			else
+				scene = args[i];
+		}
+
+		using (var server = new Server(null, 0, variants.ToArray()))
 		{
 			server.Start();
 			Console.WriteLine("[server] " + server.BaseUrl);
 			EngineHost.SceneChanged += (what, scene) => Console.WriteLine("[scene] " + what + " " + scene);
 			Boot.Setup(server, dataPath);
-			Boot.LoadFirstScene(args.Length > 0 ? args[0] : null);
+			Boot.LoadFirstScene(scene);
 
 			var runner = new Runner(Console.Out) { FrameSleepMs = FrameMs };
 			var lines = new ConcurrentQueue<string>();

@@ -134,6 +134,15 @@ public static partial class Scenes
 			panel.AddComponent<UnityEngine.UI.Image>();
 			panel.AddComponent<BlackPanel>();
 		}
+		else if (scene == "Maintenance")
+		{
+			// The update button, its label inside, wired to the screen's press.
+			Maintenance maintenance = UnityEngine.Object.FindObjectOfType<Maintenance>();
+			var button = new GameObject("updateButton");
+			button.transform.SetParent(maintenance.transform, false);
+			button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(maintenance.OnClickUpdateButton);
+			maintenance.buttonLabel.transform.SetParent(button.transform, false);
+		}
 		else if (scene == "Debug")
 		{
 			// The domain buttons find the API address field by its name.

@@ -1,5 +1,7 @@
-// Stand-in for the game's server, run on its own: `GameServer [port]` serves data/ until stdin closes or Ctrl+C.
+// Stand-in for the game's server, run on its own: `GameServer [port] [variant...]` serves data/ (with the named
+// variants' folders data/<variant>/ read first) until stdin closes or Ctrl+C.
 using System;
+using System.Linq;
 using System.Threading;
 
 namespace GameServer
@@ -9,7 +11,7 @@ namespace GameServer
 		public static int Main(string[] args)
 		{
 			int port = args.Length > 0 ? int.Parse(args[0]) : 0;
-			using (var server = new Server(null, port))
+			using (var server = new Server(null, port, args.Skip(1).ToArray()))
 			{
 				server.Start();
 				Console.WriteLine(server.BaseUrl);

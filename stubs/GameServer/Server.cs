@@ -1,8 +1,12 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's JSON-RPC
 // calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
 // uploaded images (/img/) and answers any web page (/web/) with a small html page.
-// After a call to <method> that has a data file, data/<method>.then.json (an object of method -> body), if
-// present, replaces the bodies of those methods for later calls (e.g. execTutorial makes userExists true).
+// A data file holding an array gives the method's answers in turn, the last one repeating.
+// data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
+// After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
+// header fields), if present, replaces those for later calls (e.g. execTutorial makes userExists true); a
+// .then.json holding an array applies its Nth object after the Nth call (the last one after every later call).
+// Variants (data/<variant>/, named at the start) hold files that are read in place of data/'s.
 // "{base}" in a data file stands for this server's address (image and page URLs).
 using System;
 using System.Collections.Generic;
@@ -23,16 +27,25 @@ namespace GameServer
 			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
 		readonly string dataDir;
+		readonly string[] variants;
 		readonly int requestedPort;
-		readonly Dictionary<string, string> bodies = new Dictionary<string, string>();
+		readonly Dictionary<string, List<string>> bodies = new Dictionary<string, List<string>>();
+		readonly Dictionary<string, JsonObject> headers = new Dictionary<string, JsonObject>();
+		readonly Dictionary<string, int> calls = new Dictionary<string, int>();
 		readonly Dictionary<string, object> header = new Dictionary<string, object>();
 		HttpListener listener;
 		Thread thread;
 
-		public Server(string dataDir = null, int port = 0)
+		public Server(string dataDir = null, int port = 0, params string[] variants)
 		{
 			this.dataDir = Path.GetFullPath(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
 			requestedPort = port;
+			this.variants = variants ?? new string[0];
+			foreach (string variant in this.variants)
+			{
+				if (variant.IndexOfAny(new[] { '/', '\\', '.' }) >= 0 || !Directory.Exists(Path.Combine(this.dataDir, variant)))
+					throw new ArgumentException("no data variant " + variant);
+			}
 		}
 
 		public int Port { get; private set; }
@@ -44,10 +57,11 @@ namespace GameServer
 		public List<(string method, string paramsJson)> Calls { get; } = new List<(string method, string paramsJson)>();
 		public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
 
+		// bodyJson: one body, or an array of the answers in turn.
 		public void SetBody(string method, string bodyJson)
 		{
-			JsonNode.Parse(bodyJson);
-			lock (bodies) bodies[method] = bodyJson;
+			var answers = Answers(JsonNode.Parse(bodyJson));
+			lock (bodies) bodies[method] = answers;
 		}
 
 		public void SetHeader(string field, object value)
@@ -174,11 +188,7 @@ namespace GameServer
 			if (string.IsNullOrEmpty(method))
 				return Error(id, -32600, "Invalid Request");
 
-			string body;
-			lock (bodies) bodies.TryGetValue(method, out body);
-			string file = DataFile(null, method + ".json");
-			if (body == null && file != null && File.Exists(file))
-				body = File.ReadAllText(file).Replace("{base}", BaseUrl);
+			string body = NextBody(method);
 			if (body == null)
 			{
 				Console.Error.WriteLine("GameServer: no data file for method " + method);
@@ -195,6 +205,11 @@ namespace GameServer
 				["debug"] = false,
 				["uiData"] = new JsonArray(),
 			};
+			JsonObject fields;
+			lock (headers) headers.TryGetValue(method, out fields);
+			fields = fields ?? Read(method + ".header.json")?.AsObject();
+			foreach (var pair in fields ?? new JsonObject())
+				head[pair.Key] = pair.Value?.DeepClone();
 			lock (header)
 			{
 				foreach (var pair in header)
@@ -210,14 +225,75 @@ namespace GameServer
 			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
-		// data/<method>.then.json: the bodies that later calls of other methods return once <method> was called.
+		// The method's next answer: the first of its answers in turn (data file or SetBody), kept when it is the last.
+		string NextBody(string method)
+		{
+			lock (bodies)
+			{
+				List<string> answers;
+				if (!bodies.TryGetValue(method, out answers))
+				{
+					JsonNode node = Read(method + ".json");
+					if (node == null)
+						return null;
+					bodies[method] = answers = Answers(node);
+				}
+				string body = answers[0];
+				if (answers.Count > 1)
+					answers.RemoveAt(0);
+				return body;
+			}
+		}
+
+		static List<string> Answers(JsonNode node)
+		{
+			var answers = new List<string>();
+			if (node is JsonArray list)
+			{
+				foreach (JsonNode item in list)
+					answers.Add(item == null ? "null" : item.ToJsonString());
+			}
+			else
+			{
+				answers.Add(node == null ? "null" : node.ToJsonString());
+			}
+			return answers;
+		}
+
+		// data/<method>.then.json: the bodies (and "<other>.header" fields) that later calls return once <method> was called.
 		void ApplyThen(string method)
 		{
-			string file = DataFile(null, method + ".then.json");
-			if (file == null || !File.Exists(file))
+			int count;
+			lock (calls) calls[method] = count = (calls.TryGetValue(method, out count) ? count : 0) + 1;
+			JsonNode then = Read(method + ".then.json");
+			if (then is JsonArray steps)
+				then = steps.Count == 0 ? null : steps[Math.Min(count, steps.Count) - 1];
+			if (then == null)
 				return;
-			foreach (var pair in JsonNode.Parse(File.ReadAllText(file).Replace("{base}", BaseUrl)).AsObject())
-				SetBody(pair.Key, pair.Value == null ? "null" : pair.Value.ToJsonString());
+			foreach (var pair in then.AsObject())
+			{
+				if (pair.Key.EndsWith(".header"))
+				{
+					lock (headers) headers[pair.Key.Substring(0, pair.Key.Length - 7)] = pair.Value?.DeepClone().AsObject() ?? new JsonObject();
+				}
+				else
+				{
+					SetBody(pair.Key, pair.Value == null ? "null" : pair.Value.ToJsonString());
+				}
+			}
+		}
+
+		// A data file's JSON ("{base}" filled in), from the first variant that has it, else from data/; null when none has it.
+		JsonNode Read(string name)
+		{
+			foreach (string folder in variants)
+			{
+				string file = DataFile(folder, name);
+				if (file != null && File.Exists(file))
+					return JsonNode.Parse(File.ReadAllText(file).Replace("{base}", BaseUrl));
+			}
+			string main = DataFile(null, name);
+			return main != null && File.Exists(main) ? JsonNode.Parse(File.ReadAllText(main).Replace("{base}", BaseUrl)) : null;
 		}
 
 		static string Error(JsonNode id, int code, string message)
