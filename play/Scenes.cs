@@ -35,7 +35,7 @@ public static partial class Scenes
 		Add("ScenarioModeTest", typeof(ScenarioModeTest));
 
 		// Home
-		Add("MyPage", typeof(Mypage), typeof(LoginBonusSystem));
+		Add("MyPage", typeof(Canvas), typeof(Mypage), typeof(LoginBonusSystem));
 		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel));
 		Add("Setting", typeof(Setting));
 		Add("License", T("License"));

@@ -20,12 +20,20 @@ public class HomeTests
 		return h.Obj(path).GetComponent<Text>().text;
 	}
 
+	// The Nth answer (from 0) of a shipped data file that lists a method's answers in turn.
+	static string ShippedAnswer(string method, int n)
+	{
+		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "data", method + ".json");
+		return System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(file))[n].ToJsonString();
+	}
+
 	[Fact]
 	public void MyPage_LoadsStatus_ShowsRanking_ThenLoginBonus_ThenRefreshesBadges()
 	{
 		// The popup chain: getMypage, then the login bonus (nothing received today: no window), then newArrivedMenu.connect.
 		using (var h = new GameHarness("MyPage"))
 		{
+			h.Server.SetBody("getLoginBonus", ShippedAnswer("getLoginBonus", 1));
 			Assert.True(h.Until(() => Methods(h).Contains("getLoginBonus") && Methods(h).LastIndexOf("getNewArrived") > Methods(h).IndexOf("getLoginBonus")));
 			Assert.True(Methods(h).IndexOf("getMypage") < Methods(h).IndexOf("getLoginBonus"));
 			Assert.Null(h.Find<LoginBonusWindow>());
@@ -70,13 +78,16 @@ public class HomeTests
 	[Fact]
 	public void LoginBonus_ReceivedToday_ShowsWindow_CloseContinuesChain()
 	{
+		// The first answer of a run: today's bonus received in two campaigns, one window each, in turn.
 		using (var h = new GameHarness("MyPage"))
 		{
-			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":true,\"countLogin\":2,"
-				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100},"
-				+ "{\"name\":\"コイン\",\"imageUrl\":\"\",\"value\":1}],\"serif\":[]}]}");
 			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
 			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && h.Sent("getNewArrived").Count == 2));
+			h.Frames(30);
+			Assert.Equal(2, h.Sent("getNewArrived").Count);
+			var first = h.Find<LoginBonusWindow>();
+			first.OnCloseButtonPressed();
+			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && h.Find<LoginBonusWindow>() != first));
 			h.Frames(30);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
 			h.Find<LoginBonusWindow>().OnCloseButtonPressed();
