@@ -1,6 +1,8 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's JSON-RPC
 // calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
 // uploaded images (/img/) and answers any web page (/web/) with a small html page.
+// data/<method>.<field>=<value>.json, if present, answers the calls whose request body has that field value
+// (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6).
 // A data file holding an array gives the method's answers in turn, the last one repeating.
 // data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
 // After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
@@ -188,7 +190,7 @@ namespace GameServer
 			if (string.IsNullOrEmpty(method))
 				return Error(id, -32600, "Invalid Request");
 
-			string body = NextBody(method);
+			string body = NextBody(AnswerKey(method, prms?["body"] as JsonObject));
 			if (body == null)
 			{
 				Console.Error.WriteLine("GameServer: no data file for method " + method);
@@ -223,6 +225,22 @@ namespace GameServer
 			};
 			ApplyThen(method);
 			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+		}
+
+		// "<method>.<field>=<value>" when a body field's value has answers of its own, else the method.
+		string AnswerKey(string method, JsonObject body)
+		{
+			foreach (var pair in body ?? new JsonObject())
+			{
+				if (!(pair.Value is JsonValue value))
+					continue;
+				string key = method + "." + pair.Key + "=" + value;
+				bool known;
+				lock (bodies) known = bodies.ContainsKey(key);
+				if (known || Read(key + ".json") != null)
+					return key;
+			}
+			return method;
 		}
 
 		// The method's next answer: the first of its answers in turn (data file or SetBody), kept when it is the last.

@@ -168,6 +168,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void Friends_CancelSentRequest_RemovesItsRow()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			var friends = OpenFriends(h);
+			Transform pending = Field<GameObject>(friends, "pendingFriendsList").transform;
+			Assert.True(h.Until(() => pending.childCount == 2));
+			pending.GetChild(0).GetComponent<Friend>().OnCancelOffereClick();
+			LastBox().onPositive1ButtonPressed();
+			Assert.True(h.Until(() => Sent(h, "cancelFriendOffer").Count == 1 && pending.childCount == 1));
+			Assert.Contains("100006", Sent(h, "cancelFriendOffer")[0]);
+		}
+	}
+
+	[Fact]
 	public void License_ShowsOwnCard_AndSavesComment()
 	{
 		using (var h = new GameHarness("Menu"))
