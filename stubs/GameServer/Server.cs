@@ -7,7 +7,8 @@
 // data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
 // After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
 // header fields), if present, replaces those for later calls (e.g. execTutorial makes userExists true); a
-// .then.json holding an array applies its Nth object after the Nth call (the last one after every later call).
+// .then.json holding an array applies its Nth object after the method's Nth answer (counted from when its
+// answers were last set; the last object after every later answer).
 // Variants (data/<variant>/, named at the start) hold files that are read in place of data/'s.
 // "{base}" in a data file stands for this server's address (image and page URLs).
 using System;
@@ -33,7 +34,7 @@ namespace GameServer
 		readonly int requestedPort;
 		readonly Dictionary<string, List<string>> bodies = new Dictionary<string, List<string>>();
 		readonly Dictionary<string, JsonObject> headers = new Dictionary<string, JsonObject>();
-		readonly Dictionary<string, int> calls = new Dictionary<string, int>();
+		readonly Dictionary<string, int> given = new Dictionary<string, int>();
 		readonly Dictionary<string, object> header = new Dictionary<string, object>();
 		HttpListener listener;
 		Thread thread;
@@ -63,7 +64,11 @@ namespace GameServer
 		public void SetBody(string method, string bodyJson)
 		{
 			var answers = Answers(JsonNode.Parse(bodyJson));
-			lock (bodies) bodies[method] = answers;
+			lock (bodies)
+			{
+				bodies[method] = answers;
+				given.Remove(method);
+			}
 		}
 
 		public void SetHeader(string field, object value)
@@ -190,7 +195,8 @@ namespace GameServer
 			if (string.IsNullOrEmpty(method))
 				return Error(id, -32600, "Invalid Request");
 
-			string body = NextBody(AnswerKey(method, prms?["body"] as JsonObject));
+			int index;
+			string body = NextBody(AnswerKey(method, prms?["body"] as JsonObject), out index);
 			if (body == null)
 			{
 				Console.Error.WriteLine("GameServer: no data file for method " + method);
@@ -223,7 +229,7 @@ namespace GameServer
 				["id"] = id,
 				["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
 			};
-			ApplyThen(method);
+			ApplyThen(method, index);
 			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
@@ -243,12 +249,13 @@ namespace GameServer
 			return method;
 		}
 
-		// The method's next answer: the first of its answers in turn (data file or SetBody), kept when it is the last.
-		string NextBody(string method)
+		// The method's next answer of its answers in turn (data file or SetBody; the last one repeats); index: which.
+		string NextBody(string method, out int index)
 		{
 			lock (bodies)
 			{
 				List<string> answers;
+				index = 0;
 				if (!bodies.TryGetValue(method, out answers))
 				{
 					JsonNode node = Read(method + ".json");
@@ -256,10 +263,9 @@ namespace GameServer
 						return null;
 					bodies[method] = answers = Answers(node);
 				}
-				string body = answers[0];
-				if (answers.Count > 1)
-					answers.RemoveAt(0);
-				return body;
+				given.TryGetValue(method, out index);
+				given[method] = index + 1;
+				return answers[Math.Min(index, answers.Count - 1)];
 			}
 		}
 
@@ -279,13 +285,11 @@ namespace GameServer
 		}
 
 		// data/<method>.then.json: the bodies (and "<other>.header" fields) that later calls return once <method> was called.
-		void ApplyThen(string method)
+		void ApplyThen(string method, int index)
 		{
-			int count;
-			lock (calls) calls[method] = count = (calls.TryGetValue(method, out count) ? count : 0) + 1;
 			JsonNode then = Read(method + ".then.json");
 			if (then is JsonArray steps)
-				then = steps.Count == 0 ? null : steps[Math.Min(count, steps.Count) - 1];
+				then = steps.Count == 0 ? null : steps[Math.Min(index, steps.Count - 1)];
 			if (then == null)
 				return;
 			foreach (var pair in then.AsObject())

@@ -354,8 +354,9 @@ public class WorkTests
 	{
 		using (var h = new GameHarness())
 		{
+			// The shipped second answer: the scrap-dragon event runs, the gold event's closed banner beside it.
 			string areas = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getAreaList.json"));
-			h.Server.SetBody("getAreaList", areas.Replace("\"areaId\": 1001", "\"areaId\": 2001").Replace("setGoldEventInit", "setDragonEventInit"));
+			h.Server.SetBody("getAreaList", System.Text.Json.Nodes.JsonNode.Parse(areas)[1].ToJsonString());
 			h.Do("scene AreaRouteSelect");
 			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
