@@ -62,9 +62,7 @@ public class BootTests
 	[Fact]
 	public void Splash_NewUserFetchesNoSubTutorialStates()
 	{
-		using var h = new GameHarness();
-		h.Server.SetBody("userExists", "{\"result\":false}");
-		Boot.LoadFirstScene("Splash");
+		using var h = new GameHarness("Splash", "newuser");
 		Assert.True(h.Until(() => Active(h, "tapScreenButton")));
 		Assert.DoesNotContain("getSubTutorialState", Methods(h));
 	}

@@ -85,9 +85,7 @@ public class ScenarioTests
 	// A new user's Splash: the tap opens MyPage and the first tutorial plays over it, holding on the agreement.
 	static GameHarness NewUser()
 	{
-		var h = new GameHarness();
-		h.Server.SetBody("userExists", "{\"result\":false}");
-		Boot.LoadFirstScene("Splash");
+		var h = new GameHarness("Splash", "newuser");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
 		h.Do("call Splash Splash onTapScreen");
 		Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene"), 60));
@@ -247,6 +245,8 @@ public class ScenarioTests
 			Assert.True(h.Until(() => ending.text.Contains("新人野郎、よく走った")));
 			h.Do("call serifBottom ScenarioModeSerif OnNextSerif");
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
+			// The after-tutorial scenario is still pending: it plays over the new MyPage once its popups close.
+			Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene", 2), 30));
 		}
 	}
 

@@ -17,9 +17,10 @@ public sealed class GameHarness : IDisposable
 
 	readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
-	public GameHarness(string scene = null)
+	// variants: the server's data variants read first (play's --data), e.g. "newuser".
+	public GameHarness(string scene = null, params string[] variants)
 	{
-		Server = new Server();
+		Server = new Server(null, 0, variants);
 		Server.Start();
 		EngineHost.Quiet = true;
 		EngineHost.Log += OnLog;
