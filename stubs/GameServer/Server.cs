@@ -1,8 +1,9 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's JSON-RPC
 // calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
 // uploaded images (/img/) and answers any web page (/web/) with a small html page.
-// data/<method>.<field>=<value>.json, if present, answers the calls whose request body has that field value
-// (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6).
+// data/<method>.<field>=<value>.json (and .then.json), if present, answers (follows) the calls whose request body
+// has that field value (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6),
+// unless SetBody or a .then set the method's own answers.
 // A data file holding an array gives the method's answers in turn, the last one repeating.
 // data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
 // After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
@@ -35,6 +36,7 @@ namespace GameServer
 		readonly Dictionary<string, List<string>> bodies = new Dictionary<string, List<string>>();
 		readonly Dictionary<string, JsonObject> headers = new Dictionary<string, JsonObject>();
 		readonly Dictionary<string, int> given = new Dictionary<string, int>();
+		readonly HashSet<string> set = new HashSet<string>();
 		readonly Dictionary<string, object> header = new Dictionary<string, object>();
 		HttpListener listener;
 		Thread thread;
@@ -68,6 +70,7 @@ namespace GameServer
 			{
 				bodies[method] = answers;
 				given.Remove(method);
+				set.Add(method);
 			}
 		}
 
@@ -196,7 +199,8 @@ namespace GameServer
 				return Error(id, -32600, "Invalid Request");
 
 			int index;
-			string body = NextBody(AnswerKey(method, prms?["body"] as JsonObject), out index);
+			var asked = prms?["body"] as JsonObject;
+			string body = NextBody(AnswerKey(method, asked, ".json"), out index);
 			if (body == null)
 			{
 				Console.Error.WriteLine("GameServer: no data file for method " + method);
@@ -229,21 +233,27 @@ namespace GameServer
 				["id"] = id,
 				["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
 			};
-			ApplyThen(method, index);
+			ApplyThen(AnswerKey(method, asked, ".then.json"), index);
 			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
-		// "<method>.<field>=<value>" when a body field's value has answers of its own, else the method.
-		string AnswerKey(string method, JsonObject body)
+		// "<method>.<field>=<value>" when a body field's value has answers (suffix ".json") or a then (".then.json") of
+		// its own, else the method.
+		string AnswerKey(string method, JsonObject body, string suffix)
 		{
+			lock (bodies)
+			{
+				if (suffix == ".json" && set.Contains(method))
+					return method;
+			}
 			foreach (var pair in body ?? new JsonObject())
 			{
 				if (!(pair.Value is JsonValue value))
 					continue;
 				string key = method + "." + pair.Key + "=" + value;
 				bool known;
-				lock (bodies) known = bodies.ContainsKey(key);
-				if (known || Read(key + ".json") != null)
+				lock (bodies) known = suffix == ".json" && set.Contains(key);
+				if (known || Read(key + suffix) != null)
 					return key;
 			}
 			return method;
