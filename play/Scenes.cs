@@ -41,7 +41,7 @@ public static partial class Scenes
 		Add("ScenarioModeTest", typeof(ScenarioModeTest));
 
 		// Home
-		Add("MyPage", typeof(Mypage), typeof(LoginBonusSystem));
+		Add("MyPage", typeof(Canvas), typeof(Mypage), typeof(LoginBonusSystem));
 		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel));
 		Add("Setting", typeof(Setting));
 		Add("License", T("License"));
@@ -139,6 +139,15 @@ public static partial class Scenes
 			panel.transform.SetParent(black.transform, false);
 			panel.AddComponent<UnityEngine.UI.Image>();
 			panel.AddComponent<BlackPanel>();
+		}
+		else if (scene == "Maintenance")
+		{
+			// The update button, its label inside, wired to the screen's press.
+			Maintenance maintenance = UnityEngine.Object.FindObjectOfType<Maintenance>();
+			var button = new GameObject("updateButton");
+			button.transform.SetParent(maintenance.transform, false);
+			button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(maintenance.OnClickUpdateButton);
+			maintenance.buttonLabel.transform.SetParent(button.transform, false);
 		}
 		else if (scene == "Debug")
 		{

@@ -1,8 +1,16 @@
 // Stand-in for the game's server: a small HTTP server on 127.0.0.1 that answers the client's JSON-RPC
 // calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
 // uploaded images (/img/) and answers any web page (/web/) with a small html page.
-// After a call to <method> that has a data file, data/<method>.then.json (an object of method -> body), if
-// present, replaces the bodies of those methods for later calls (e.g. execTutorial makes userExists true).
+// data/<method>.<field>=<value>.json (and .then.json), if present, answers (follows) the calls whose request body
+// has that field value (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6),
+// unless SetBody or a .then set the method's own answers.
+// A data file holding an array gives the method's answers in turn, the last one repeating.
+// data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
+// After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
+// header fields), if present, replaces those for later calls (e.g. execTutorial makes userExists true); a
+// .then.json holding an array applies its Nth object after the method's Nth answer (counted from when its
+// answers were last set; the last object after every later answer).
+// Variants (data/<variant>/, named at the start) hold files that are read in place of data/'s.
 // "{base}" in a data file stands for this server's address (image and page URLs).
 using System;
 using System.Collections.Generic;
@@ -23,16 +31,26 @@ namespace GameServer
 			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 
 		readonly string dataDir;
+		readonly string[] variants;
 		readonly int requestedPort;
-		readonly Dictionary<string, string> bodies = new Dictionary<string, string>();
+		readonly Dictionary<string, List<string>> bodies = new Dictionary<string, List<string>>();
+		readonly Dictionary<string, JsonObject> headers = new Dictionary<string, JsonObject>();
+		readonly Dictionary<string, int> given = new Dictionary<string, int>();
+		readonly HashSet<string> set = new HashSet<string>();
 		readonly Dictionary<string, object> header = new Dictionary<string, object>();
 		HttpListener listener;
 		Thread thread;
 
-		public Server(string dataDir = null, int port = 0)
+		public Server(string dataDir = null, int port = 0, params string[] variants)
 		{
 			this.dataDir = Path.GetFullPath(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"));
 			requestedPort = port;
+			this.variants = variants ?? new string[0];
+			foreach (string variant in this.variants)
+			{
+				if (variant.IndexOfAny(new[] { '/', '\\', '.' }) >= 0 || !Directory.Exists(Path.Combine(this.dataDir, variant)))
+					throw new ArgumentException("no data variant " + variant);
+			}
 		}
 
 		public int Port { get; private set; }
@@ -44,10 +62,16 @@ namespace GameServer
 		public List<(string method, string paramsJson)> Calls { get; } = new List<(string method, string paramsJson)>();
 		public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
 
+		// bodyJson: one body, or an array of the answers in turn.
 		public void SetBody(string method, string bodyJson)
 		{
-			JsonNode.Parse(bodyJson);
-			lock (bodies) bodies[method] = bodyJson;
+			var answers = Answers(JsonNode.Parse(bodyJson));
+			lock (bodies)
+			{
+				bodies[method] = answers;
+				given.Remove(method);
+				set.Add(method);
+			}
 		}
 
 		public void SetHeader(string field, object value)
@@ -174,11 +198,9 @@ namespace GameServer
 			if (string.IsNullOrEmpty(method))
 				return Error(id, -32600, "Invalid Request");
 
-			string body;
-			lock (bodies) bodies.TryGetValue(method, out body);
-			string file = DataFile(null, method + ".json");
-			if (body == null && file != null && File.Exists(file))
-				body = File.ReadAllText(file).Replace("{base}", BaseUrl);
+			int index;
+			var asked = prms?["body"] as JsonObject;
+			string body = NextBody(AnswerKey(method, asked, ".json"), out index);
 			if (body == null)
 			{
 				Console.Error.WriteLine("GameServer: no data file for method " + method);
@@ -195,6 +217,11 @@ namespace GameServer
 				["debug"] = false,
 				["uiData"] = new JsonArray(),
 			};
+			JsonObject fields;
+			lock (headers) headers.TryGetValue(method, out fields);
+			fields = fields ?? Read(method + ".header.json")?.AsObject();
+			foreach (var pair in fields ?? new JsonObject())
+				head[pair.Key] = pair.Value?.DeepClone();
 			lock (header)
 			{
 				foreach (var pair in header)
@@ -206,18 +233,99 @@ namespace GameServer
 				["id"] = id,
 				["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
 			};
-			ApplyThen(method);
+			ApplyThen(AnswerKey(method, asked, ".then.json"), index);
 			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 		}
 
-		// data/<method>.then.json: the bodies that later calls of other methods return once <method> was called.
-		void ApplyThen(string method)
+		// "<method>.<field>=<value>" when a body field's value has answers (suffix ".json") or a then (".then.json") of
+		// its own, else the method.
+		string AnswerKey(string method, JsonObject body, string suffix)
 		{
-			string file = DataFile(null, method + ".then.json");
-			if (file == null || !File.Exists(file))
+			lock (bodies)
+			{
+				if (suffix == ".json" && set.Contains(method))
+					return method;
+			}
+			foreach (var pair in body ?? new JsonObject())
+			{
+				if (!(pair.Value is JsonValue value))
+					continue;
+				string key = method + "." + pair.Key + "=" + value;
+				bool known;
+				lock (bodies) known = suffix == ".json" && set.Contains(key);
+				if (known || Read(key + suffix) != null)
+					return key;
+			}
+			return method;
+		}
+
+		// The method's next answer of its answers in turn (data file or SetBody; the last one repeats); index: which.
+		string NextBody(string method, out int index)
+		{
+			lock (bodies)
+			{
+				List<string> answers;
+				index = 0;
+				if (!bodies.TryGetValue(method, out answers))
+				{
+					JsonNode node = Read(method + ".json");
+					if (node == null)
+						return null;
+					bodies[method] = answers = Answers(node);
+				}
+				given.TryGetValue(method, out index);
+				given[method] = index + 1;
+				return answers[Math.Min(index, answers.Count - 1)];
+			}
+		}
+
+		static List<string> Answers(JsonNode node)
+		{
+			var answers = new List<string>();
+			if (node is JsonArray list)
+			{
+				foreach (JsonNode item in list)
+					answers.Add(item == null ? "null" : item.ToJsonString());
+			}
+			else
+			{
+				answers.Add(node == null ? "null" : node.ToJsonString());
+			}
+			return answers;
+		}
+
+		// data/<method>.then.json: the bodies (and "<other>.header" fields) that later calls return once <method> was called.
+		void ApplyThen(string method, int index)
+		{
+			JsonNode then = Read(method + ".then.json");
+			if (then is JsonArray steps)
+				then = steps.Count == 0 ? null : steps[Math.Min(index, steps.Count - 1)];
+			if (then == null)
 				return;
-			foreach (var pair in JsonNode.Parse(File.ReadAllText(file).Replace("{base}", BaseUrl)).AsObject())
-				SetBody(pair.Key, pair.Value == null ? "null" : pair.Value.ToJsonString());
+			foreach (var pair in then.AsObject())
+			{
+				if (pair.Key.EndsWith(".header"))
+				{
+					lock (headers) headers[pair.Key.Substring(0, pair.Key.Length - 7)] = pair.Value?.DeepClone().AsObject() ?? new JsonObject();
+				}
+				else
+				{
+					SetBody(pair.Key, pair.Value == null ? "null" : pair.Value.ToJsonString());
+				}
+			}
+		}
+
+		// A data file's JSON ("{base}" filled in), from the first variant that has it, else from data/; null when none has it.
+		JsonNode Read(string name)
+		{
+			foreach (string folder in variants)
+			{
+				string file = DataFile(folder, name);
+				if (file != null && File.Exists(file))
+					return JsonNode.Parse(File.ReadAllText(file).Replace("{base}", BaseUrl));
+			}
+			string main = DataFile(null, name);
+			return main != null && File.Exists(main) ? JsonNode.Parse(File.ReadAllText(main).Replace("{base}", BaseUrl)) : null;
 		}
 
 		static string Error(JsonNode id, int code, string message)
