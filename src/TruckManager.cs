@@ -154,6 +154,13 @@ public class TruckManager : MonoBehaviour
 		{
 			if (root != null)
 			{
+				// The driver is AvatarManager's avatar, not a part: it is hidden under the manager, not destroyed with the truck.
+				Transform seat = truckPartsRefs.pivots.avatar.transform;
+				while (seat.childCount > 0)
+				{
+					seat.GetChild(0).gameObject.SetActive(false);
+					seat.GetChild(0).SetParent(TruckManager.Instance.transform, false);
+				}
 				UnityEngine.Object.Destroy(root);
 			}
 			truckPartsRefs = new TruckParts();

@@ -247,6 +247,11 @@ public class ScenarioTests
 			Assert.True(h.Until(() => ending.text.Contains("新人野郎、よく走った")));
 			h.Do("call serifBottom ScenarioModeSerif OnNextSerif");
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
+			// The tutorial's garage rebuilt the user's truck; the user's avatar drives it again.
+			Transform seat = null;
+			Assert.True(h.Until(() => TruckManager.GetBuildStatus(TruckManager.TruckType.UserTruck) == TruckManager.TruckBuildStatus.Ready
+				&& (seat = TruckManager.GetTruckPartsRefs(TruckManager.TruckType.UserTruck).pivots.avatar.transform).Find("UserAvatar") != null, 30));
+			Assert.True(seat.Find("UserAvatar").gameObject.activeInHierarchy);
 		}
 	}
 
