@@ -90,6 +90,15 @@ public static partial class Scenes
 				GarageSetField(node, "soulLineageImageList", icons);
 			}
 		}
+		else if (scene == "SummonGirlMain")
+		{
+			// The girls' pictures, an entry per girl (one here); a girl without an entry shows the first.
+			var entry = new summonGirl.summonGirlSpriteInfo();
+			GarageSetField(entry, "id", 1);
+			foreach (string picture in new[] { "icon", "image", "halfImage" })
+				GarageSetField(entry, picture, new Sprite { name = "summonGirl1_" + picture });
+			GarageSetField(Object.FindObjectOfType<summonGirl>(), "summonGirlSpriteList", new List<summonGirl.summonGirlSpriteInfo> { entry });
+		}
 		else if (scene == "SkillSetting")
 		{
 			// The Battle and Raid tabs are found by name; the Pvp tab is the serialized button.

@@ -111,6 +111,7 @@ public class summonGirl : MonoBehaviour
 
 				if (summonGirlList.Count > 0) {
 					var main = summonGirlList.Count - 1;
+					setupCurrentSummonGirlInfo(summonGirlList[main].userPartsId);
 				}
 			}
 		});
@@ -144,6 +145,7 @@ public class summonGirl : MonoBehaviour
 		mainSummonGirl.sprite = spriteInfo.HalfImage;
 
         nameLabel.text = info.name;
+        levelLabel.text = info.secretsLevel.ToString();
         descriptionLabel.text = info.secretsDescription;
         serifLabel.text = info.serif;
 

@@ -243,13 +243,19 @@ public class GarageTests
 	}
 
 	[Fact]
-	public void SummonGirl_ListShowsExpGauge()
+	public void SummonGirl_ListShowsTheMainGirl()
 	{
-		using (var h = new GameHarness("SummonGirlMain"))
+		using (var h = new GameHarness())
 		{
-			Assert.True(h.WaitSent("getSummonGirlList"));
-			var girls = h.Find<summonGirl>();
-			Assert.True(h.Until(() => Field<List<summonGirlApi.summonGirlInfo>>(girls, "summonGirlList")?.Count == 1));
+			// Of the listed girls the last is the main one: her name, level and experience are shown.
+			string girl(int id, string name, int level) => "{\"userPartsId\":" + id + ",\"partsId\":1,\"name\":\"" + name + "\",\"secretsLevel\":" + level
+				+ ",\"secretsExp\":30,\"nextFullSecretsExp\":120,\"secretsDescription\":\"\",\"serif\":\"\"}";
+			h.Server.SetBody("getSummonGirlList", "{\"summonGirlList\":[" + girl(5005, "Hana", 2) + "," + girl(5006, "Yuki", 4) + "]}");
+			h.Do("scene SummonGirlMain");
+			summonGirl girls = null;
+			Assert.True(h.Until(() => (girls = h.Find<summonGirl>()) != null && Text(girls, "nameLabel") == "Yuki"));
+			Assert.Equal("4", Text(girls, "levelLabel"));
+			Assert.Equal("次のレベルまであと90", Text(girls, "nextExpLabel"));
 		}
 	}
 
