@@ -166,6 +166,7 @@ public class Friends : MonoBehaviour {
 		friend.Attach(friendInfo);
 		friend.FriendType = type;
 		friend.OnAvatarButtonEvent += OpenLicense;
+		friend.OnGreetingToFriend += GreetingToFriend;
 		ins.transform.SetParent(list.transform, false);
 		friendNodes.Add(ins);
 		return friend;
@@ -189,6 +190,17 @@ public class Friends : MonoBehaviour {
 				}
 			});
 		}, null, null);
+	}
+
+	private void GreetingToFriend(Friend friendItem, friendApi.Friend friendToGreet) {
+		personalChatApi.postAisatsu(this, friendToGreet.userId, (error, result) => {
+			if (error != null || result.result.error != null) {
+				return;
+			}
+			friendItem.OnGreetingCompleted();
+			MessageBox.ShowMessageBox(messageBoxPrefab, transform, "挨拶完了", string.Format("{0}に挨拶しました。", friendToGreet.userName),
+			                          "閉じる", string.Empty, string.Empty, true, false, false, null, null, null);
+		});
 	}
 
 	private void CancelOffer(Friend friendItem, friendApi.Friend friendToCancel) {

@@ -108,9 +108,9 @@ public class MenuTests
 		return Object.FindObjectsOfType<Friends>().First(f => f.gameObject.activeInHierarchy);
 	}
 
-	static Friend FirstRow(Component list)
+	static Friend FirstRow(Component list, string field = "friendsList")
 	{
-		Transform content = Field<GameObject>(list, "friendsList").transform;
+		Transform content = Field<GameObject>(list, field).transform;
 		for (int i = 0; i < content.childCount; i++)
 			if (content.GetChild(i).GetComponent<Friend>() != null)
 				return content.GetChild(i).GetComponent<Friend>();
@@ -164,6 +164,24 @@ public class MenuTests
 			Assert.True(h.Until(() => Shown("申請の削除をできませんでした")));
 			h.Frames(2);
 			Assert.NotNull(FirstRow(waiting));
+		}
+	}
+
+	[Fact]
+	public void Friends_GreetingIsSent_AnsweredAndNotOfferedAgain()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			h.Server.SetBody("postAisatsu", "{}");
+			var friends = OpenFriends(h);
+			Friend row = null;
+			Assert.True(h.Until(() => (row = FirstRow(friends, "myFriendsList")) != null));
+			var greeting = Field<Button>(Field<game.common.button.ButtonController>(row, "greetingButtonController"), "button_");
+			Assert.True(greeting.interactable);
+			row.OnGreetingFriendClick();
+			Assert.True(h.Until(() => Shown("相棒に挨拶しました。")));
+			Assert.Contains("\"userId\":\"100002\"", Sent(h, "postAisatsu")[0]);
+			Assert.False(greeting.interactable);
 		}
 	}
 
