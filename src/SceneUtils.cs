@@ -41,6 +41,11 @@ public class SceneUtils : MonoBehaviour {
 
 	private bool isLoading;
 
+	/// <summary>
+	/// The change that the running fade-out leads to (remembering the way back, then loading); null once it started.
+	/// </summary>
+	private Func<IEnumerator> nextLoad;
+
 	public static SceneUtils Instance {
 		get {
 			// A destroyed instance compares equal to null, so it is looked up again.
@@ -77,18 +82,22 @@ public class SceneUtils : MonoBehaviour {
 			Debug.LogError("SceneUtils.LoadScene: no scene name");
 			return;
 		}
-		// A second request while a change is running (a double tap) is dropped.
-		if (isLoading) {
+		// A request made while an earlier one still fades out takes its place: the later call decides. Once the load
+		// has started, a further request (a double tap) is dropped.
+		if (isLoading && nextLoad == null) {
 			Debug.LogWarning("SceneUtils.LoadScene: " + sceneName + " ignored, a scene change is running");
 			return;
 		}
-
-		if (!isBackTransition) {
-			rememberBackScene(sceneName, backSceneName, isAdditive);
+		nextLoad = () => {
+			if (!isBackTransition) {
+				rememberBackScene(sceneName, backSceneName, isAdditive);
+			}
+			return loadSceneCoroutine(sceneName, isAdditive, onLoaded);
+		};
+		if (!isLoading) {
+			isLoading = true;
+			StartCoroutine(fadeAndLoad(effectType));
 		}
-
-		isLoading = true;
-		StartCoroutine(loadSceneCoroutine(sceneName, effectType, isAdditive, onLoaded));
 	}
 
 	public void LoadSceneWithFade(string sceneName, string backSceneName = "", bool isBackTransition = false) {
@@ -140,11 +149,19 @@ public class SceneUtils : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator loadSceneCoroutine(string sceneName, SceneEffectType effectType, bool isAdditive, Action onLoaded) {
+	private IEnumerator fadeAndLoad(SceneEffectType effectType) {
 		if (effectType == SceneEffectType.fade) {
 			yield return StartCoroutine(waitFrames(FadeFrames));
 		}
+		Func<IEnumerator> load = nextLoad;
+		nextLoad = null;
+		yield return StartCoroutine(load());
+		if (effectType == SceneEffectType.fade) {
+			yield return StartCoroutine(waitFrames(FadeFrames));
+		}
+	}
 
+	private IEnumerator loadSceneCoroutine(string sceneName, bool isAdditive, Action onLoaded) {
 		callExitSceneEventListeners();
 
 		AsyncOperation operation = SceneManager.LoadSceneAsync(sceneName, isAdditive ? LoadSceneMode.Additive : LoadSceneMode.Single);
@@ -157,10 +174,6 @@ public class SceneUtils : MonoBehaviour {
 
 		if (onLoaded != null) {
 			onLoaded();
-		}
-
-		if (effectType == SceneEffectType.fade) {
-			yield return StartCoroutine(waitFrames(FadeFrames));
 		}
 	}
 

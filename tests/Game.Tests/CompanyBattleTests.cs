@@ -310,7 +310,7 @@ public class CompanyBattleTests
 	}
 
 	[Fact]
-	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaLoadsTheClearScene()
+	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaAndRouteLoadTheRouteClearScene()
 	{
 		using (var h = new GameHarness("KunitoriStatus"))
 		{
@@ -326,11 +326,13 @@ public class CompanyBattleTests
 			Assert.Equal(2, PlayerPrefs.GetInt(Constants.PlayerPrefsKeys.CurrentRouteIdKey));
 			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
 
-			// Choosing an area: its answer is used as-is (area 1), a change from the last visit, so the clear scene follows.
+			// Choosing an area: its answer is used as-is (area 1, stage 1), both changed since the last visit, so the
+			// later of the two clear scenes asked for, the route's, follows.
 			h.Do("call BattleStatusController BattleStatusController onSelectArea 1");
 			Assert.True(h.WaitSent("setStartArea"));
 			Assert.Contains("\"areaId\":1", h.Sent("setStartArea")[0]);
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaClearFlash")));
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded RouteClearFlash")));
+			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
 		}
 	}
 
