@@ -23,6 +23,12 @@ public static partial class Scenes
 				tab.AddComponent<Button>().onClick.AddListener(() => tabs.OnClick(tab));
 			}
 		}
+		else if (scene == "PvP_battle")
+		{
+			// The rival's truck runs as the enemy truck; only the user's is the player's own.
+			var rival = typeof(pvp_battle).GetField("rivalTruckController", BindingFlags.Instance | BindingFlags.NonPublic);
+			((TruckController)rival.GetValue(Object.FindObjectOfType<pvp_battle>())).truckType = TruckManager.TruckType.EnemyTruck;
+		}
 		else if (scene == "PvP_result")
 		{
 			// The total's count-up counts on the total's own text and, when it ends, tells the result screen

@@ -113,7 +113,7 @@ public class pvp_battle : MonoBehaviour
 				isEnableSalary = body.isEnableSalary;
 				isEnableChat = body.isEnableChat;
 				userTruckController.initialize(body.user.partsInfoList, null);
-				rivalTruckController.initialize(body.rival.partsInfoList, null);
+				rivalTruckController.initializeEnemyFromAssetBundle(TruckManager.TruckType.EnemyTruck, body.rival.partsInfoList);
 				buttonManager.enableInitializeConnectedDisableButtons();
 			}
 		}, null);

@@ -155,6 +155,29 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void Battle_RivalIsBuiltAsAnEnemyTruck_ThePlayersTruckStaysOnItsSide()
+	{
+		// From the start (Splash stores the asset bundle list the trucks are built from), then the duel.
+		using (var h = new GameHarness("Splash"))
+		{
+			Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+			h.Do("tap tapScreenButton");
+			Assert.True(Loaded(h, "MyPage") && h.Until(() => h.Logs.Contains("[scene] unloaded Splash")));
+			h.Frames(30);
+			h.Do("scene PvP_battle");
+			Assert.True(Loaded(h, "PvP_battle"));
+			Transform user = null, rival = null;
+			Assert.True(h.Until(() => (user = GameObject.Find("/pvp_battle/userTruckController/root3d")?.transform.Find("UserTruck")) != null
+				&& (rival = GameObject.Find("/pvp_battle/rivalTruckController/root3d")?.transform.Find("EnemyTruck_rivalTruckController")) != null, 30));
+			// The rival's truck is built from the rival's parts, as an enemy truck of its own.
+			Assert.NotNull(rival.Find("accel_pivot"));
+			h.Frames(10);
+			Assert.Equal("root3d", user.parent.name);
+			Assert.Equal("userTruckController", user.parent.parent.name);
+		}
+	}
+
+	[Fact]
 	public void Battle_NoGuts_OpensShortageDialogAndRefusedChallengeStartsNothing()
 	{
 		using (var h = new GameHarness())
