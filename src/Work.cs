@@ -974,7 +974,7 @@ public class Work : MonoBehaviour
             for (int i = 0; i < holder.transform.childCount; ++i)
             {
                 var child = holder.transform.GetChild(i);
-                UnityEngine.Object.Destroy(child);
+                UnityEngine.Object.Destroy(child.gameObject);
             }
         }
 

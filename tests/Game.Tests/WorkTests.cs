@@ -202,7 +202,13 @@ public class WorkTests
 		// A loss reloads the work screen and plays the defeat scenario; the route is not changed.
 		using (var h = BossRun("{\"bossStatus\":false,\"areaClearFlag\":false,\"routeClearFlag\":false,\"nextAreaId\":1,\"nextRouteId\":1}"))
 		{
+			// The reloaded queue holds one truck: it alone stands in the holders, the earlier three are gone.
+			string lane(string id) => "{\"workId\":\"" + id + "\",\"workType\":" + (id == "" ? 0 : 1) + ",\"name\":\"\",\"level\":1,\"exp\":1,\"dm\":1,\"color\":1,\"success\":1}";
+			h.Server.SetBody("getWorkItemList", "{\"workItemList\":{\"left\":" + lane("x-1") + ",\"center\":" + lane("") + ",\"right\":" + lane("")
+				+ ",\"other\":[]},\"madonnaList\":[],\"bossStatus\":3,\"workCountMax\":12,\"workWaitMinute\":5,\"routeInfo\":{\"routeName\":\"駅前通り\",\"areaId\":1,\"routeId\":1}}");
 			Assert.True(WaitSent(h, "getWorkItemList", 2));
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Where(t => t.transform.parent != null && t.transform.parent.name.StartsWith("enemyHolder"))
+				.Select(t => t.workItem.workId).SequenceEqual(new[] { "x-1" })));
 			Assert.True(h.Until(() => h.Logs.Contains("starting scenario AreaBossLosed...")));
 			Assert.Empty(Sent(h, "setRoute"));
 			Assert.DoesNotContain("[scene] loaded AreaRouteSelect", h.Logs);
