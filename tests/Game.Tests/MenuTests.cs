@@ -108,9 +108,9 @@ public class MenuTests
 		return Object.FindObjectsOfType<Friends>().First(f => f.gameObject.activeInHierarchy);
 	}
 
-	static Friend FirstRow(Component list)
+	static Friend FirstRow(Component list, string field = "friendsList")
 	{
-		Transform content = Field<GameObject>(list, "friendsList").transform;
+		Transform content = Field<GameObject>(list, field).transform;
 		for (int i = 0; i < content.childCount; i++)
 			if (content.GetChild(i).GetComponent<Friend>() != null)
 				return content.GetChild(i).GetComponent<Friend>();
@@ -201,6 +201,23 @@ public class MenuTests
 			LastBox().onPositive1ButtonPressed();
 			Assert.True(h.Until(() => Sent(h, "cancelFriendOffer").Count == 1 && pending.childCount == 1));
 			Assert.Contains("100006", Sent(h, "cancelFriendOffer")[0]);
+		}
+	}
+
+	[Fact]
+	public void Friends_GreetingIsSent_AnsweredAndNotOfferedAgain()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			var friends = OpenFriends(h);
+			Friend row = null;
+			Assert.True(h.Until(() => (row = FirstRow(friends, "myFriendsList")) != null));
+			var greeting = Field<Button>(Field<game.common.button.ButtonController>(row, "greetingButtonController"), "button_");
+			Assert.True(greeting.interactable);
+			row.OnGreetingFriendClick();
+			Assert.True(h.Until(() => Shown("相棒に挨拶しました。")));
+			Assert.Contains("\"userId\":\"100002\"", Sent(h, "postAisatsu")[0]);
+			Assert.False(greeting.interactable);
 		}
 	}
 
