@@ -1,7 +1,8 @@
-// Stand-in for the Inspector wiring of the scenarios (Unity keeps a ScenarioConfig asset referenced by the persistent
-// objects): one ScenarioConfig with an entry for each scenario XML shipped under Resources/Scenario/, set on the
-// InterScenarioModeController object (made here when the persistent objects do not hold one) and on the
-// ScenarioModeController; the area boss scenarios (AreaBossAttack_NN) fill the controller's per-area list.
+// Stand-in for the Inspector wiring of the scenarios (Unity keeps ScenarioConfig assets referenced by the persistent
+// objects), from the scenario XMLs shipped under Resources/Scenario/: the ScenarioModeController's config holds the
+// first tutorial (the one it plays), the InterScenarioModeController's (made here when the persistent objects do not
+// hold one) every other scenario; the area boss scenarios (AreaBossAttack_NN) fill the latter's per-area list. No area
+// story scenarios ship, so the controller's area settings are empty. The ScenarioModeTest scene holds the same assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,8 +13,11 @@ public static class ScenarioAssets
 {
 	const BindingFlags Field = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-	// Every scenario shipped with the game, by file name (the TextAsset's name is the scenario's name).
-	public static ScenarioConfig Config()
+	const string FirstTutorial = "FirstTutorial";
+
+	// The scenarios shipped with the game, by file name (the TextAsset's name is the scenario's name): the first
+	// tutorial alone, or every other one.
+	public static ScenarioConfig Config(bool firstTutorial)
 	{
 		var entries = new List<ScenarioConfigEntry>();
 		string dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Scenario");
@@ -24,7 +28,7 @@ public static class ScenarioAssets
 			foreach (string file in files)
 			{
 				var asset = Resources.Load<TextAsset>("Scenario/" + Path.GetFileNameWithoutExtension(file));
-				if (asset != null)
+				if (asset != null && (asset.name == FirstTutorial) == firstTutorial)
 					entries.Add(new ScenarioConfigEntry { scenarioDataSource = asset });
 			}
 		}
@@ -36,7 +40,7 @@ public static class ScenarioAssets
 
 	public static void Wire()
 	{
-		ScenarioConfig config = Config();
+		ScenarioConfig config = Config(false);
 		var inter = InterScenarioModeController.GetScenarioModeController();
 		if (inter == null)
 		{
@@ -51,6 +55,17 @@ public static class ScenarioAssets
 			bossScenarios.Add(config.FindEntry(string.Format("AreaBossAttack_{0:d2}", area)));
 		typeof(InterScenarioModeController).GetField("areaBossAttackScenario", Field).SetValue(inter, bossScenarios.ToArray());
 		var controller = ScenarioModeController.GetScenarioModeController();
-		typeof(ScenarioModeController).GetField("scenarioConfig", Field).SetValue(controller, config);
+		typeof(ScenarioModeController).GetField("scenarioConfig", Field).SetValue(controller, Config(true));
+		typeof(ScenarioModeController).GetField("areaScenarioSettings", Field).SetValue(controller, new AreaScenarioSetting[0]);
+	}
+
+	// The scenario test scene's configs: the scenario mode's, the interrupting scenarios' and the area scenarios.
+	public static void WireTest(ScenarioModeTest test)
+	{
+		var controller = ScenarioModeController.GetScenarioModeController();
+		foreach (string field in new[] { "scenarioConfig", "areaScenarioSettings" })
+			typeof(ScenarioModeTest).GetField(field, Field).SetValue(test, typeof(ScenarioModeController).GetField(field, Field).GetValue(controller));
+		typeof(ScenarioModeTest).GetField("interScenarioConfig", Field).SetValue(test,
+			typeof(InterScenarioModeController).GetField("scenarioConfig", Field).GetValue(InterScenarioModeController.GetScenarioModeController()));
 	}
 }

@@ -6,10 +6,12 @@ using System.Collections.Generic;
 using game.common.selectItemWindow;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	static bool arranging;
+	static readonly List<string> sceneNames = new List<string>();
 
 	public static void Register()
 	{
@@ -17,6 +19,7 @@ public static partial class Scenes
 		{
 			EngineHost.SceneChanged += Arrange;
 			EngineHost.PrefabMade += ArrangePrefab;
+			EngineHost.SceneBuilt += ArrangeBuilt;
 			arranging = true;
 		}
 
@@ -33,7 +36,7 @@ public static partial class Scenes
 		// Boot
 		Add("splashLogo");
 		Add("Splash", typeof(Splash));
-		Add("Debug", typeof(Canvas), typeof(DebugPanel), typeof(DebugDomainSetter), typeof(DebugSceneSelector));
+		Add("Debug", typeof(Canvas), typeof(DebugPanel));
 		Add("Maintenance", typeof(Maintenance));
 		Add("MyPageLoader", typeof(MyPageLoader));
 		Add("WebViewScene", typeof(WebViewScene));
@@ -42,10 +45,10 @@ public static partial class Scenes
 
 		// Home
 		Add("MyPage", typeof(Mypage), typeof(LoginBonusSystem));
-		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel));
+		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel), typeof(Help), typeof(Lobi), typeof(CacheClear));
 		Add("Setting", typeof(Setting));
 		Add("License", T("License"));
-		Add("FriendsTop", typeof(SearchFriends), typeof(WaitingFriends));
+		Add("FriendsTop", typeof(Friends));
 
 		// Garage & parts
 		Add("GarageTop", typeof(GarageTop));
@@ -154,11 +157,61 @@ public static partial class Scenes
 		ArrangeWork(scene);
 		ArrangePvp(scene);
 		ArrangePhoto(scene);
+		ArrangeDebug(scene);
+	}
+
+	// The Debug scene's tools: a button for each scene of the table (its selector reads the scene from the label), a
+	// button for each server environment (its setter reads the label), the panel's buttons, and the boss areas'
+	// toggles labelled with their area numbers.
+	static void ArrangeDebug(string scene)
+	{
+		if (scene != "Debug")
+			return;
+		Transform canvas = GameObject.Find("/Canvas").transform;
+		foreach (string name in sceneNames)
+			if (name != "splashLogo" && name != "Debug")
+			{
+				Button button = UiButton(canvas, name, name);
+				button.onClick.AddPersistentListener((UnityAction)button.gameObject.AddComponent<DebugSceneSelector>().onSelectScene);
+			}
+		foreach (string label in new[] { "開発環境", "ステージング", "本番環境", "dev-a", "dev-b", "qa1" })
+		{
+			Button button = UiButton(canvas, label, label);
+			button.onClick.AddPersistentListener((UnityAction)button.gameObject.AddComponent<DebugDomainSetter>().onSetDomain);
+		}
+		DebugPanel panel = UnityEngine.Object.FindObjectOfType<DebugPanel>();
+		UiButton(panel.transform, "saveButton", "").onClick.AddPersistentListener((UnityAction)panel.onSave);
+		UiButton(panel.transform, "killButton", "").onClick.AddPersistentListener((UnityAction)panel.onKillMyself);
+		UiButton(panel.transform, "copyDomainButton", "").onClick.AddPersistentListener((UnityAction)panel.onCopyDomainFromAPI);
+		UiButton(panel.transform, "clearImageCacheButton", "").onClick.AddPersistentListener((UnityAction)panel.onClearImageCacheFiles);
+		var areas = (Toggle[])HomeField(panel, "bossDebugAreaId");
+		for (int i = 0; i < areas.Length; i++)
+			areas[i].GetComponentInChildren<Text>().text = (i + 1).ToString();
+	}
+
+	// What a scene held that its scripts read in Awake: arranged as the scene is built, before its objects wake.
+	static void ArrangeBuilt(string scene)
+	{
+		ArrangeHomeBuilt(scene);
+	}
+
+	// A button as Unity's UI menu makes it under a parent: an Image, the Button, and its label ("Text") as first child.
+	static Button UiButton(Transform parent, string name, string label)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.AddComponent<Image>();
+		var text = new GameObject("Text");
+		text.transform.SetParent(go.transform, false);
+		text.AddComponent<Text>().text = label;
+		return go.AddComponent<Button>();
 	}
 
 	// What the common prefabs held beyond the engine stand-in's wiring rules.
 	static void ArrangePrefab(GameObject prefab)
 	{
+		ArrangeHomePrefab(prefab);
+		ArrangeTutorialPrefab(prefab);
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.
@@ -182,6 +235,8 @@ public static partial class Scenes
 
 	static void Add(string scene, params Type[] components)
 	{
+		if (!sceneNames.Contains(scene))
+			sceneNames.Add(scene);
 		var found = new List<Type>();
 		foreach (Type t in components)
 			if (t != null)

@@ -1,6 +1,10 @@
-// Scene arrangements of the home scenes (MyPage, Menu, settings, friends, license card): what Unity's scene files held
-// there beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
+// Scene arrangements of the home scenes (MyPage, Menu, settings, friends, license card) and their windows' prefabs
+// (login bonus, mission detail): what Unity's scene and prefab files held there beyond the engine stand-in's wiring
+// rules, where the code relies on it, including the buttons' On Click entries (see Scenes.Arrange).
+using System.Collections.Generic;
 using System.Reflection;
+using game.common.banner;
+using game.common.selectTab;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -23,6 +27,36 @@ public static partial class Scenes
 				gauge.SetParent(Part(row, "progressGaugeFrame").transform, false);
 			foreach (string list in new[] { "dailyMission", "normalMission" })
 				HomeSetField(HomeField(missionWindow, list), "missionItemPrefab", row);
+			// Its tabs are the buttons DairyButton and NormalButton, each handing itself to the tab controller; the daily
+			// tab is the one selected at first.
+			var tabs = (SelectTabController)HomeField(missionWindow, "tabs");
+			Object.DestroyImmediate((GameObject)HomeField(tabs, "selectedButton"));
+			foreach (string tab in new[] { "dailyMissionTab", "normalMissionTab" })
+			{
+				var button = (Button)HomeField(missionWindow, tab);
+				button.name = tab == "dailyMissionTab" ? "DairyButton" : "NormalButton";
+				button.transform.SetParent(tabs.transform, false);
+				button.onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, button.gameObject);
+			}
+			HomeSetField(tabs, "selectedButton", ((Button)HomeField(missionWindow, "dailyMissionTab")).gameObject);
+			// An event banner is a button following its link (the parallax panel's button and link are the banner's own).
+			var banners = (BannerView)HomeField(Object.FindObjectOfType<Mypage>(), "eventBannerView");
+			var banner = (GameObject)HomeField(banners, "nodePrefab");
+			var parallax = banner.AddComponent<BannerPanelparallax>();
+			foreach (string field in new[] { "button", "linkButton" })
+				Object.DestroyImmediate(((Component)HomeField(parallax, field)).gameObject);
+			HomeSetField(parallax, "button", Own(banner, null));
+			HomeSetField(parallax, "linkButton", banner.AddComponent<LinkButton>());
+			// The home menu's buttons; the equip-point button's link leads to the equipment points.
+			var menu = Object.FindObjectOfType<NewArrivedMenu>();
+			HomeButton(menu, "buttonMain", menu.OnMainButtonPressed);
+			HomeButton(menu, "buttonPresent", menu.OnPresentButtonPressed);
+			Link(HomeButton(menu, "buttonEquipPoint", menu.OnEquipPointButtonPressed), "EquipmentPointMain");
+			HomeButton(menu, "buttonSalary", menu.OnSalaryButtonPressed);
+			HomeButton(menu, "buttonNotification", menu.OnNoticeButtonDown);
+			HomeButton(menu, "buttonLoginBonus", menu.OnLoginBonusPressed);
+			HomeButton(menu, "buttonDecofriend", menu.OnDecofriendButtonPressed);
+			HomeButton(menu, "missonButton", menu.onMissonButtonClicked);
 			// The flick gesture on the 3D view hands each flick's direction to the view.
 			var view = (Mypage3D)HomeField(Object.FindObjectOfType<Mypage>(), "mypage3d");
 			view.gameObject.AddComponent<FlickGesture>().Flicked += (sender, flick) => view.flickDirection = flick.Direction;
@@ -34,6 +68,7 @@ public static partial class Scenes
 		{
 			// The friends window and its lists hold the Friend row prefab.
 			var lists = new System.Collections.Generic.List<Component>(Resources.Load<GameObject>("Friends").GetComponentsInChildren<Component>(true));
+			lists.AddRange(Object.FindObjectsOfType<Friends>());
 			lists.AddRange(Object.FindObjectsOfType<SearchFriends>());
 			lists.AddRange(Object.FindObjectsOfType<WaitingFriends>());
 			foreach (Component c in lists)
@@ -51,23 +86,144 @@ public static partial class Scenes
 					((GameObject)HomeField(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
 				}
 		}
-		if (scene == "Menu")
+	}
+
+	// The Menu scene, arranged before its objects wake (the migration close button reads a banner command in Awake).
+	static void ArrangeHomeBuilt(string scene)
+	{
+		if (scene != "Menu")
+			return;
+		// The menu's buttons: the license card and friends (each hands its parcel, then its link opens the scene),
+		// settings, the badge and medal exchanges, debug, help (its page), Lobi and the cache clear.
+		var menu = Object.FindObjectOfType<Menu>();
+		Link(Own(UiButton(menu.transform, "licenseButton", "").gameObject, menu.onLicenseButton).gameObject, "License");
+		Link(Own(UiButton(menu.transform, "friendButton", "").gameObject, menu.onFriendButton).gameObject, "FriendsTop");
+		Link(UiButton(menu.transform, "settingButton", "").gameObject, "Setting");
+		Link(HomeButton(menu, "badgeButtonObj", null), "ExchangeBadge");
+		Link(HomeButton(menu, "medalButtonObj", null), "ExchangeMedal");
+		Link((GameObject)HomeField(menu, "debugButton"), "Debug");
+		var help = Object.FindObjectOfType<Help>();
+		Own(help.gameObject, null).onClick.AddPersistentListener((UnityAction<string>)help.OnHelpButtonDown, "/");
+		var lobi = Object.FindObjectOfType<Lobi>();
+		Own(lobi.gameObject, lobi.OnLobiButtonDown);
+		// The cache clear hides itself and shows its done dialog, which sits beside it and closes.
+		var cache = Object.FindObjectOfType<CacheClear>();
+		Own(cache.gameObject, cache.Clear);
+		var done = (GameObject)HomeField(cache, "doneDialog");
+		done.transform.SetParent(null, false);
+		done.SetActive(false);
+		UiButton(done.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction<bool>)done.SetActive, false);
+
+		// The transfer panels: hidden until the migration button is tapped, each with its script and a link to the other.
+		var menuPanel = Object.FindObjectOfType<MigrationMenuPanel>();
+		Own(menuPanel.gameObject, menuPanel.OnTapButton);
+		((Text)HomeField(menuPanel, "buttonText")).transform.SetAsFirstSibling();
+		var setPanel = (GameObject)HomeField(menuPanel, "setMigrationPanel");
+		var getPanel = (GameObject)HomeField(menuPanel, "getMigrationPanel");
+		foreach (GameObject panel in new[] { setPanel, getPanel })
 		{
-			// The transfer panels: hidden until the migration button is tapped, each with its script and a link to the other.
-			var menuPanel = Object.FindObjectOfType<MigrationMenuPanel>();
-			var setPanel = (GameObject)HomeField(menuPanel, "setMigrationPanel");
-			var getPanel = (GameObject)HomeField(menuPanel, "getMigrationPanel");
-			foreach (GameObject panel in new[] { setPanel, getPanel })
-			{
-				// Beside the menu panel, which hides itself when tapped.
-				panel.transform.SetParent(menuPanel.transform.parent, false);
-				panel.SetActive(false);
-			}
-			HomeSetField(setPanel.AddComponent<SetMigrationCode>(), "getMigrationPanel", getPanel);
-			HomeSetField(getPanel.AddComponent<GetMigrationCode>(), "setMigrationPanel", setPanel);
+			// Beside the menu panel, which hides itself when tapped.
+			panel.transform.SetParent(menuPanel.transform.parent, false);
+			panel.SetActive(false);
+		}
+		var set = setPanel.AddComponent<SetMigrationCode>();
+		HomeSetField(set, "getMigrationPanel", getPanel);
+		UiButton(setPanel.transform, "setButton", "").onClick.AddPersistentListener((UnityAction)set.OnSet);
+		var get = getPanel.AddComponent<GetMigrationCode>();
+		HomeSetField(get, "setMigrationPanel", setPanel);
+		UiButton(getPanel.transform, "sendMailButton", "").onClick.AddPersistentListener((UnityAction)get.OnSendEmail);
+		UiButton(getPanel.transform, "copyButton", "").onClick.AddPersistentListener((UnityAction)get.OnCopyMigrationCode);
+		UiButton(getPanel.transform, "changeButton", "").onClick.AddPersistentListener((UnityAction)get.OnChangeMigrationID);
+		// The panel restoring another device's data; a "get_migration" banner command opens it instead of the menu panel.
+		MigrationPanel(null, menuPanel.gameObject);
+	}
+
+	// The panel that restores another device's data (ExecDataMigration: code and password fields, its run button), hidden
+	// until opened, inside a holder carrying the close button's script (MigrateCloseButton, which the panel's close
+	// button calls; menuPanel, where given, is hidden when a banner opens the panel). Returns the panel.
+	static GameObject MigrationPanel(Transform parent, GameObject menuPanel)
+	{
+		var holder = new GameObject("migration");
+		holder.transform.SetParent(parent, false);
+		var panel = new GameObject("ExecMigrationPanel");
+		panel.SetActive(false);
+		panel.transform.SetParent(holder.transform, false);
+		var exec = panel.AddComponent<ExecDataMigration>();
+		UiButton(panel.transform, "execButton", "").onClick.AddPersistentListener((UnityAction)exec.OnExecMigration);
+		var close = holder.AddComponent<MigrateCloseButton>();
+		Object.DestroyImmediate((GameObject)HomeField(close, "getMigration"));
+		HomeSetField(close, "getMigration", panel);
+		if (menuPanel != null)
+		{
+			Object.DestroyImmediate((GameObject)HomeField(close, "menuPanel"));
+			HomeSetField(close, "menuPanel", menuPanel);
+		}
+		UiButton(panel.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)close.OnClose);
+		return panel;
+	}
+
+	// The prefabs of the home windows.
+	static void ArrangeHomePrefab(GameObject prefab)
+	{
+		foreach (LoginBonusWindow window in prefab.GetComponents<LoginBonusWindow>())
+		{
+			// A row of the stamp card holds six cells.
+			var row = (GameObject)HomeField(window, "nodePrefab");
+			var cells = new List<LoginBonusItemNode>();
+			for (int i = 0; i < 6; i++)
+				cells.Add(Part(row, "itemNode" + i).AddComponent<LoginBonusItemNode>());
+			HomeSetField(row.AddComponent<LoginBonusRowNode>(), "nodes", cells);
+			// A tap on the window goes on; the skip button and the close button (among the buttons shown while today's
+			// bonus is not received) close it.
+			Own(prefab, window.OnWindowPressed);
+			((GameObject)HomeField(window, "skipButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)window.OnSkipButtonPressed);
+			UiButton(((GameObject)HomeField(window, "buttonField")).transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)window.OnCloseButtonPressed);
+		}
+		foreach (PresentWindow present in prefab.GetComponents<PresentWindow>())
+		{
+			// The present box's receive-all and close buttons.
+			((GameObject)HomeField(present, "receiveAllButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)present.onReceiveAllButtonPressed);
+			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)present.onCloseButtonPressed);
+		}
+		foreach (MissionDetailWindow detail in prefab.GetComponents<MissionDetailWindow>())
+		{
+			// The challenge button carries the link to the mission's scene.
+			var link = (LinkButton)HomeField(detail, "charengeMissionLinkButton");
+			Object.DestroyImmediate(link.gameObject);
+			HomeSetField(detail, "charengeMissionLinkButton", ((Button)HomeField(detail, "charengeMissionButton")).gameObject.AddComponent<LinkButton>());
 		}
 	}
 
+	// The home menu's button of that field: its own Image and Button, whose On Click calls the handler.
+	static GameObject HomeButton(Component owner, string field, UnityAction handler)
+	{
+		var go = (GameObject)HomeField(owner, field);
+		Own(go, handler);
+		return go;
+	}
+
+	// An object's own Button (made with an Image where it has none), calling the handler (if any).
+	static Button Own(GameObject go, UnityAction handler)
+	{
+		Button[] buttons = go.GetComponents<Button>();
+		Button button = buttons.Length > 0 ? buttons[0] : null;
+		if (button == null)
+		{
+			if (go.GetComponents<Image>().Length == 0)
+				go.AddComponent<Image>();
+			button = go.AddComponent<Button>();
+		}
+		if (handler != null)
+			button.onClick.AddPersistentListener(handler);
+		return button;
+	}
+
+	// A link to a scene on a button (LinkButton, following it when the button is pressed).
+	static void Link(GameObject button, string scene)
+	{
+		Own(button, null);
+		button.AddComponent<LinkButton>().SceneName = scene;
+	}
 	// An input field of the search, showing its text on the search's text of that name.
 	static InputField SearchField(SearchFriends search, string field, string text)
 	{

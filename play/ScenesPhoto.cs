@@ -1,8 +1,10 @@
-// Scene arrangements of the truck, avatar and photo parts: what Unity's scene files held there beyond the engine
-// stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
+// Scene arrangements of the truck, avatar and photo parts (and the screenshot test tool): what Unity's scene files held
+// there beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -42,7 +44,22 @@ public static partial class Scenes
 			new GameObject("3D");
 		}
 		else if (scene == "ScreenshotTest")
+		{
 			new GameObject("unity_base_truck_4_baked");   // the studio's stage the truck is put on
+			// Each item tests one angle (angle1 to angle4): its take, download and send buttons and its sent checkbox; the
+			// send button of the screen sends the shots left unsent.
+			ScreenshotTest test = Object.FindObjectOfType<ScreenshotTest>();
+			PhotoField<Button>(test, "sendUnsentScreenshotButton").onClick.AddPersistentListener((UnityAction)test.OnSendUnsentScreenshotButton);
+			for (int i = 1; i <= 4; i++)
+			{
+				var item = PhotoField<ScreenshotTestItem>(test, "angle" + i);
+				HomeSetField(item, "angle", "angle" + i);
+				UiButton(item.transform, "takeShotButton", "").onClick.AddPersistentListener((UnityAction)item.TakeTruckShotTest);
+				UiButton(item.transform, "getImageButton", "").onClick.AddPersistentListener((UnityAction)item.GetTruckImageTest);
+				UiButton(item.transform, "sendShotButton", "").onClick.AddPersistentListener((UnityAction)item.SendTruckShotTest);
+				PhotoField<Toggle>(item, "sentCheckBox").onValueChanged.AddPersistentListener((UnityAction)item.OnToggleSentState);
+			}
+		}
 		if (scene == "AvatarPhotoStudio" || scene == "AvatarDressUp")
 		{
 			// The avatar photographer's stage: the avatar is put under its "avatarRoot" child.

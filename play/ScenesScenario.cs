@@ -1,11 +1,29 @@
-// Scene arrangements of the scenario player and the first tutorial (what the ScenarioModeScene scene and the
-// Resources/ScenarioMode/FirstTutorial prefab held beyond what the engine's wiring rules give).
+// Scene arrangements of the scenario player, the scenario test scene and the first tutorial (what the ScenarioModeScene
+// and ScenarioModeTest scenes and the Resources/ScenarioMode/FirstTutorial prefab held beyond what the engine's wiring
+// rules give), including the tutorial screens' On Click entries.
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	static void ArrangeScenario(string scene)
 	{
+		if (scene == "ScenarioModeTest")
+		{
+			// The test scene's scenario assets; its play button is a prefab (a button with its label), copied for each
+			// scenario.
+			ScenarioModeTest test = Object.FindObjectOfType<ScenarioModeTest>();
+			ScenarioAssets.WireTest(test);
+			Object.DestroyImmediate((GameObject)GetTutorialField(test, "scenarioPlayButton"));
+			GameObject button = Resources.Load<GameObject>("scenarioPlayButton");
+			if (button.GetComponents<Button>().Length == 0)
+			{
+				Own(button, null);
+				new GameObject("Text", typeof(Text)).transform.SetParent(button.transform, false);
+			}
+			SetTutorialField(test, "scenarioPlayButton", button);
+		}
 		if (scene != "ScenarioModeScene")
 			return;
 		// The serif boxes' lines (name, text, plain text, frames), deeper than the engine's placeholder depth.
@@ -15,37 +33,8 @@ public static partial class Scenes
 				{
 					GameObject line = new GameObject(field);
 					line.transform.SetParent(item.transform, false);
-					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<UnityEngine.UI.Text>());
+					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<Text>());
 				}
-		// The tutorial prefab (loaded by the scenario when it starts; the engine keeps one prefab per path): each
-		// screen is hidden until its command shows it, and the gacha shutter is a chain of four panels.
-		GameObject prefab = Resources.Load<GameObject>("ScenarioMode/FirstTutorial");
-		FirstTutorial tutorial = prefab.GetComponent<FirstTutorial>();
-		foreach (Transform screen in tutorial.transform)
-			screen.gameObject.SetActive(false);
-		// The scripted battles' log steps, each a log the player taps once (Step1..StepN use steps[0..N-1]).
-		TutorialBattle1 battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
-		var steps1 = new TutorialBattle1.TutorialBattle1Step[3];
-		for (int i = 0; i < steps1.Length; i++)
-			steps1[i] = new TutorialBattle1.TutorialBattle1Step { step = TutorialStep(battle1.transform, i), subSteps = new[] { new TutorialBattle1.TutorialBattle1Step.SubStep { step = TutorialStep(battle1.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
-		SetTutorialField(battle1, "steps", steps1);
-		TutorialBattle2 battle2 = tutorial.GetComponentInChildren<TutorialBattle2>(true);
-		var steps2 = new TutorialBattle2.TutorialBattle2Step[10];
-		for (int i = 0; i < steps2.Length; i++)
-			steps2[i] = new TutorialBattle2.TutorialBattle2Step { step = TutorialStep(battle2.transform, i), subSteps = new[] { new TutorialBattle2.TutorialBattle2Step.SubStep { step = TutorialStep(battle2.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
-		SetTutorialField(battle2, "steps", steps2);
-		// The tutorial garage's 3D view, which the truck is shown under (hidden with the garage).
-		Transform garage = tutorial.transform.Find("tutorialGarage/garageScene");
-		if (garage.Find("3D") == null)
-			new GameObject("3D").transform.SetParent(garage, false);
-		// The profile's name field, which shows what is typed on the profile's name text.
-		Transform profile = tutorial.transform.Find("tutorialInputUserProfile");
-		if (profile.Find("userNameInput") == null)
-		{
-			GameObject field = new GameObject("userNameInput");
-			field.transform.SetParent(profile, false);
-			field.AddComponent<UnityEngine.UI.InputField>().textComponent = (UnityEngine.UI.Text)GetTutorialField(profile.GetComponent<TutorialInputUserProfile>(), "userNameText");
-		}
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)
@@ -54,10 +43,93 @@ public static partial class Scenes
 			gameUI.transform.SetParent(canvas, false);
 			canvas.Find("navigationBar").SetParent(gameUI.transform, false);
 		}
-		Transform shutter = tutorial.transform.Find("tutorialGachaScene/mShutter2");
-		for (int i = 0; i < 4; i++)
-			if (shutter.Find("Shutter0" + i) == null)
+	}
+
+	// The tutorial's component prefab (loaded by the scenario when it starts; the engine keeps one prefab per path).
+	static void ArrangeTutorialPrefab(GameObject prefab)
+	{
+		foreach (FirstTutorial tutorial in prefab.GetComponents<FirstTutorial>())
+		{
+			// Each screen is hidden until its command shows it.
+			foreach (Transform screen in tutorial.transform)
+				screen.gameObject.SetActive(false);
+			// The scripted battles' log steps, each a log the player taps once (Step1..StepN use steps[0..N-1]).
+			TutorialBattle1 battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
+			var steps1 = new TutorialBattle1.TutorialBattle1Step[3];
+			for (int i = 0; i < steps1.Length; i++)
+				steps1[i] = new TutorialBattle1.TutorialBattle1Step { step = TutorialStep(battle1.transform, i), subSteps = new[] { new TutorialBattle1.TutorialBattle1Step.SubStep { step = TutorialStep(battle1.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
+			SetTutorialField(battle1, "steps", steps1);
+			TutorialBattle2 battle2 = tutorial.GetComponentInChildren<TutorialBattle2>(true);
+			var steps2 = new TutorialBattle2.TutorialBattle2Step[10];
+			for (int i = 0; i < steps2.Length; i++)
+				steps2[i] = new TutorialBattle2.TutorialBattle2Step { step = TutorialStep(battle2.transform, i), subSteps = new[] { new TutorialBattle2.TutorialBattle2Step.SubStep { step = TutorialStep(battle2.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
+			SetTutorialField(battle2, "steps", steps2);
+			// The tutorial garage's 3D view, which the truck is shown under (hidden with the garage).
+			new GameObject("3D").transform.SetParent(tutorial.transform.Find("tutorialGarage/garageScene"), false);
+			// The profile's name field, which shows what is typed on the profile's name text.
+			Transform profile = tutorial.transform.Find("tutorialInputUserProfile");
+			GameObject field = new GameObject("userNameInput");
+			field.transform.SetParent(profile, false);
+			field.AddComponent<InputField>().textComponent = (Text)GetTutorialField(profile.GetComponent<TutorialInputUserProfile>(), "userNameText");
+			// The gacha shutter is a chain of four panels.
+			Transform shutter = tutorial.transform.Find("tutorialGachaScene/mShutter2");
+			for (int i = 0; i < 4; i++)
 				new GameObject("Shutter0" + i).transform.SetParent(shutter, false);
+			TutorialButtons(tutorial);
+		}
+	}
+
+	// The screens' buttons and their On Click entries: the agreement's checkbox, start and data migration, the sex and
+	// truck-type choices, the first battle's attack, the gacha, garage and equip buttons, the profile's commit and the
+	// finish.
+	static void TutorialButtons(FirstTutorial tutorial)
+	{
+		var agreement = tutorial.GetComponentInChildren<TutorialAgreement>(true);
+		var toggle = (Toggle)GetTutorialField(agreement, "agreementToggle");
+		toggle.isOn = false;
+		toggle.onValueChanged.AddPersistentListener((UnityAction)agreement.onAgreement);
+		var start = (Button)GetTutorialField(agreement, "startButton");
+		start.interactable = false;
+		start.onClick.AddPersistentListener((UnityAction)agreement.OnStart);
+		((Image)GetTutorialField(agreement, "startButtonBackground")).gameObject.SetActive(false);
+		GameObject migration = MigrationPanel(agreement.transform, null);
+		((Button)GetTutorialField(agreement, "migrationButton")).onClick.AddPersistentListener((UnityAction<bool>)migration.SetActive, true);
+
+		var sex = tutorial.GetComponentInChildren<TutorialChooseSex>(true);
+		TutorialButton(((Image)GetTutorialField(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
+		TutorialButton(((Image)GetTutorialField(sex, "femaleImage")).gameObject, sex.OnFemaleChoosed);
+		// The truck types' buttons: speed, smart, balance.
+		var type = tutorial.GetComponentInChildren<TutorialChooseTruckType>(true);
+		var types = (Button[])GetTutorialField(type, "typeButtons");
+		for (int i = 3; i < types.Length; i++)
+			Object.DestroyImmediate(types[i].gameObject);
+		UnityAction[] choose = { type.OnChooseSpeed, type.OnChooseSmart, type.OnChooseBalance };
+		string[] names = { "speedButton", "smartButton", "balanceButton" };
+		for (int i = 0; i < 3; i++)
+		{
+			types[i].name = names[i];
+			types[i].onClick.AddPersistentListener(choose[i]);
+		}
+		SetTutorialField(type, "typeButtons", new[] { types[0], types[1], types[2] });
+
+		var battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
+		((Button)GetTutorialField(battle1, "attackButton")).onClick.AddPersistentListener((UnityAction)battle1.OnClickAttackButton);
+		var gacha = tutorial.GetComponentInChildren<TutorialGacha>(true);
+		((Button)GetTutorialField(gacha, "executeGachaButton")).onClick.AddPersistentListener((UnityAction)gacha.OnExecuteGacha);
+		var myPage = tutorial.GetComponentInChildren<TutorialMyPage>(true);
+		((Button)GetTutorialField(myPage, "garageButton")).onClick.AddPersistentListener((UnityAction)myPage.OnClickGarageButton);
+		var garage = tutorial.GetComponentInChildren<TutorialGarage>(true);
+		((Button)GetTutorialField(garage, "equipButton")).onClick.AddPersistentListener((UnityAction)garage.OnClickEquipButton);
+		var profile = tutorial.GetComponentInChildren<TutorialInputUserProfile>(true);
+		((Button)GetTutorialField(GetTutorialField(profile, "commitButtonController"), "button_")).onClick.AddPersistentListener((UnityAction)profile.OnCommitUserName);
+		var finish = tutorial.GetComponentInChildren<TutorialFinish>(true);
+		((Button)GetTutorialField(finish, "finishButton")).onClick.AddPersistentListener((UnityAction)finish.OnFinishTutorial);
+	}
+
+	// An image the player taps: its Button calls the handler.
+	static void TutorialButton(GameObject image, UnityAction handler)
+	{
+		image.AddComponent<Button>().onClick.AddPersistentListener(handler);
 	}
 
 	// A battle's log step i (hidden until shown) with its one tap sub-step.

@@ -48,6 +48,13 @@ public class Friends : MonoBehaviour {
 	private bool spawned;
 	private List<GameObject> friendNodes = new List<GameObject>();
 
+	// A list that a scene holds (FriendsTop) opens as the scene starts; a window is opened by Spawn.
+	void Start () {
+		if (!spawned) {
+			Spawn();
+		}
+	}
+
 	void Update () {
 		if (spawned && Dirty) {
 			Dirty = false;

@@ -47,7 +47,7 @@ public class BootTests
 
 		Assert.True(h.Until(() => Active(h, "tapScreenButton")));
 		Assert.Equal(new[] { "userExists", "getSubTutorialState" }, Methods(h).Where(m => m != "getNavigationBarInfo"));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => Logged(h, "processed ")));
 		Assert.False(Active(h, "debugButton"));
 		Assert.True(h.Until(() => Logged(h, "[scene] unloaded Splash")));
@@ -75,10 +75,10 @@ public class BootTests
 		using var h = new GameHarness("Splash");
 		h.Server.SetHeader("debug", true);
 		Assert.True(h.Until(() => Active(h, "tapScreenButton")));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => Active(h, "debugButton")));
 		Assert.True(Constants.isDebug);
-		h.Do("call Splash Splash onDebugButtonDown");
+		h.Do("tap debugButton");
 		Assert.True(h.Until(() => Loads(h, "Debug") == 1));
 	}
 
@@ -146,7 +146,7 @@ public class BootTests
 		using var h = new GameHarness("Debug");
 		Assert.True(h.Until(() => h.Find<DebugPanel>()?.CDNUrl.text == h.Server.CdnUrl));
 		h.Do("type APIURLInputField http://127.0.0.1:9/Api");
-		h.Do("call DebugPanel DebugPanel onSave");
+		h.Do("tap saveButton");
 		Assert.Equal("http://127.0.0.1:9/Api", PlayerPrefs.GetString(Constants.PlayerPrefsKeys.APIUrlDebugKey));
 		Assert.Equal("http://127.0.0.1:9/Api", Constants.Urls.APIUrl);
 		Assert.Equal(h.Server.CdnUrl, Constants.Urls.CDNUrl);
@@ -160,10 +160,7 @@ public class BootTests
 	{
 		using var h = new GameHarness("Debug");
 		h.Frames(2);
-		var text = new GameObject("Text").AddComponent<Text>();
-		text.transform.SetParent(h.Obj("DebugDomainSetter").transform, false);
-		text.text = label;
-		h.Do("call DebugDomainSetter DebugDomainSetter onSetDomain");
+		h.Do("tap " + label);
 		Assert.Equal(url, Runner.Has<InputField>(h.Obj("APIURLInputField")).text);
 	}
 
@@ -172,10 +169,41 @@ public class BootTests
 	{
 		using var h = new GameHarness("Debug");
 		h.Frames(2);
-		var text = new GameObject("Text").AddComponent<Text>();
-		text.transform.SetParent(h.Obj("DebugSceneSelector").transform, false);
-		text.text = "Menu";
-		h.Do("call DebugSceneSelector DebugSceneSelector onSelectScene");
+		h.Do("tap Menu");
 		Assert.True(h.Until(() => Loads(h, "Menu") == 1));
+	}
+
+	// An area toggle saves the area of its label; the boss switch saves the first area toggled on, by its place, and
+	// switched off clears both.
+	[Fact]
+	public void Debug_BossAreaToggleSavesItsArea()
+	{
+		using var h = new GameHarness("Debug");
+		h.Frames(2);
+		h.Do("tap bossDebugAreaId2");
+		Assert.Equal(3, DebugPanel.getBossDebugAreaId());
+		h.Do("tap bossDebugAreaId0");
+		h.Do("tap bossDebug");
+		Assert.True(DebugPanel.getBossDebugFlag());
+		Assert.Equal(1, DebugPanel.getBossDebugAreaId());
+		h.Do("tap bossDebug");
+		Assert.False(DebugPanel.getBossDebugFlag());
+		Assert.Equal(-1, DebugPanel.getBossDebugAreaId());
+	}
+
+	// The scenario test lists each shipped scenario once and plays the one tapped.
+	[Fact]
+	public void ScenarioModeTest_PlaysTheTappedScenario()
+	{
+		using var h = new GameHarness("Debug");
+		h.Frames(2);
+		h.Do("tap ScenarioModeTest");
+		Assert.True(h.Until(() => Active(h, "scenarioPlayButton(Clone)")));
+		var labels = h.Obj("buttonContainer").GetComponentsInChildren<Text>().Select(t => t.text).ToList();
+		Assert.Equal(labels.Distinct().Count(), labels.Count);
+		Assert.Contains("FirstTutorial", labels);
+		h.Do("tap scenarioPlayButton(Clone)#" + (labels.IndexOf("AreaBossArrival") + 1));
+		Assert.True(h.Until(() => Loads(h, "ScenarioModeScene") == 1));
+		Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<Text>().text.Contains("エリアボス") == true));
 	}
 }

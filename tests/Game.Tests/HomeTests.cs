@@ -1,6 +1,6 @@
 // Tests of the home jobs (MyPage, home menu, login bonus, missions, salary) and the rules their comments state, each
-// started on the MyPage scene as the Debug scene's selector opens it, against the server stand-in; the player's taps are
-// the handlers the scene's buttons call.
+// started on the MyPage scene as the Debug scene's selector opens it, against the server stand-in, through the player's
+// taps on the scene's buttons.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,10 @@ public class HomeTests
 	{
 		return h.Obj(path).GetComponent<Text>().text;
 	}
+
+	// The home menu shows every button (the shipped data hides some).
+	const string AllShown = "{\"showNew\":true,\"showPresent\":true,\"showEquipPoint\":true,\"showSalary\":true,\"showNotification\":true,"
+		+ "\"showNotificationNew\":false,\"showDecoFriend\":true,\"countPresent\":2,\"countEquipPoint\":3,\"countDecoFriend\":1}";
 
 	[Fact]
 	public void MyPage_LoadsStatus_ShowsRanking_ThenLoginBonus_ThenRefreshesBadges()
@@ -81,15 +85,33 @@ public class HomeTests
 			h.Frames(30);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
 			Assert.Equal("残り5日", Text(h, "nokoriText"));
-			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
+			h.Do("tap skipButton");
 			Assert.True(h.Until(() => h.Obj("nokoriText") != null && Text(h, "nokoriText") == "残り2日"));
 			h.Frames(5);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
-			h.Do("call DailyBonusWindow LoginBonusWindow OnCloseButtonPressed");
+			h.Do("tap skipButton");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count == 3));
-			// The home menu's button opens the campaigns again.
-			h.Do("call newArrivedMenu NewArrivedMenu OnLoginBonusPressed");
-			Assert.True(h.Until(() => h.Sent("getLoginBonus").Count == 2 && h.Find<LoginBonusWindow>() != null));
+		}
+	}
+
+	[Fact]
+	public void LoginBonus_FromHomeMenu_StampCardInRowsOfSix_CloseRefreshesBadges()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			string day = "{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100}";
+			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":false,\"countLogin\":7,"
+				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[" + string.Join(",", Enumerable.Repeat(day, 7)) + "],\"serif\":[]}]}");
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 2));
+			h.Do("tap buttonLoginBonus");
+			Assert.True(h.Until(() => h.Find<LoginBonusRowNode>() != null));
+			// Seven days: a row of six, then a row of one (today's).
+			var rows = h.Find<LoginBonusWindow>().GetComponentsInChildren<LoginBonusRowNode>();
+			Assert.Equal(new[] { 6, 1 }, rows.Select(r => r.GetComponentsInChildren<LoginBonusItemNode>().Length));
+			Assert.Equal("7日目", rows[1].GetComponentInChildren<LoginBonusItemNode>().transform.Find("dateText").GetComponent<Text>().text);
+			int before = h.Sent("getNewArrived").Count;
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count > before && h.Find<LoginBonusWindow>() == null));
 		}
 	}
 
@@ -127,15 +149,14 @@ public class HomeTests
 		using (var h = new GameHarness("MyPage"))
 		{
 			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
-			h.Find<NewArrivedMenu>().OnPresentButtonPressed();
+			h.Do("tap buttonPresent");
 			Assert.True(h.Until(() => h.Sent("getPresentList").Count == 1 && h.Find<PresentWindow>() != null));
 			h.Frames(5);
-			var window = h.Find<PresentWindow>();
-			window.onReceiveAllButtonPressed();
+			h.Do("tap receiveAllButton");
 			Assert.True(h.Until(() => h.Sent("execReceivePresent").Count == 1));
 			Assert.Contains("\"receiveIdList\":[11,12]", h.Sent("execReceivePresent")[0]);
 			int before = h.Sent("getNewArrived").Count;
-			window.onCloseButtonPressed();
+			h.Do("tap " + h.Find<PresentWindow>().name + "/closeButton");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count > before));
 		}
 	}
@@ -146,7 +167,7 @@ public class HomeTests
 		using (var h = new GameHarness("MyPage"))
 		{
 			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
-			h.Find<NewArrivedMenu>().onMissonButtonClicked();
+			h.Do("tap missonButton");
 			Assert.True(h.Until(() => h.Find<MissionItem>() != null && h.Find<MissionItem>().gameObject.activeInHierarchy));
 			Assert.Equal("出稼ぎを3回する", Text(h, "missionTitle"));
 			h.Do("tap missionCompletedButton");
@@ -161,17 +182,48 @@ public class HomeTests
 		}
 	}
 
+	// The normal tab lists the missions still open; a mission's challenge button leads to its scene.
+	[Fact]
+	public void Missions_NormalTab_ChallengeOpensTheMissionsScene()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
+			h.Do("tap missonButton");
+			Assert.True(h.Until(() => h.Obj("NormalButton").GetComponent<Button>().enabled && h.Find<MissionItem>() != null));
+			h.Do("tap NormalButton");
+			Assert.True(h.Until(() => h.Find<MissionItem>() != null && Text(h, "missionTitle") == "ガチャを1回引く"));
+			Assert.Equal("通常ミッション", Text(h, "title"));
+			h.Do("tap viewMissionDetailButton");
+			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
+			h.Do("tap charengeMissionButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GachaTop")));
+		}
+	}
+
+	[Fact]
+	public void HomeMenu_EquipPointButton_OpensTheEquipmentPoints()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			h.Server.SetBody("getNewArrived", AllShown);
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 2));
+			h.Do("tap buttonEquipPoint");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded EquipmentPointMain")));
+		}
+	}
+
 	[Fact]
 	public void Salary_Confirmed_FetchesSalary_AndRecordsReceiveTime()
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			h.Frames(2);
-			h.Find<NewArrivedMenu>().OnSalaryButtonPressed();
-			Assert.NotNull(h.Find<MessageBox>());
+			h.Server.SetBody("getNewArrived", AllShown);
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 2));
+			h.Do("tap buttonSalary");
 			Assert.Empty(h.Sent("getSalary"));
-			h.Find<MessageBox>().onNegativeButtonPressed();   // the 閉じる button carries the close handler that opens the salary window
-			Assert.True(h.Until(() => PlayerPrefs.HasKey(Constants.PlayerPrefsKeys.SalaryDateKey)));
+			h.Do("tap newArrivedMenu/messageBoxPrefab(Clone)/negativeButton");   // the 閉じる button carries the close handler that opens the salary window
+			Assert.True(h.WaitSent("getSalary"));
 			Assert.Single(h.Sent("getSalary"));
 			var at = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(Constants.PlayerPrefsKeys.SalaryDateKey)));
 			Assert.True(Math.Abs((DateTime.Now - at).TotalMinutes) < 1);

@@ -1,6 +1,7 @@
 // Tests of the menu, settings, data migration, friends, license card and personal chat jobs and the rules their
-// comments state, each started on its scene (or window) as the program opens it, against the server stand-in. Prefab
-// fields that Unity's scene would fill are set to the game's own prefab (Resources.Load of its name).
+// comments state, each started on its scene (or window) as the program opens it, against the server stand-in, through
+// the scenes' buttons where they have them. Prefab fields that Unity's scene would fill are set to the game's own prefab
+// (Resources.Load of its name).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -31,7 +32,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Menu_ShowsExchangeButtonsFromServer_AndRoutesFriendsToSearch()
+	public void Menu_ShowsExchangeButtonsFromServer_AndOpensFriendsOnTheSearchTab()
 	{
 		using (var h = new GameHarness("Menu"))
 		{
@@ -42,9 +43,28 @@ public class MenuTests
 			Assert.False(Field<GameObject>(menu, "medalButtonObj").activeSelf);
 			Assert.False(Field<GameObject>(menu, "debugButton").activeSelf);
 
-			menu.onFriendButton();
-			var parcels = game.common.delivery.Depot.instance().get("FriendsTop", false);
-			Assert.Equal("Search", parcels.get("tabName").obtain<string>());
+			h.Do("tap friendButton");
+			Assert.True(h.Until(() => Sent(h, "getFriendList").Count == 1));
+			var friends = h.Find<Friends>();
+			Assert.True(Field<GameObject>(friends, "searchFriendsTab").activeSelf);
+			Assert.False(Field<GameObject>(friends, "myFriendsTab").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Menu_HelpOpensItsPage_LobiOpens_CacheClearShowsDone()
+	{
+		using (var h = new GameHarness("Menu"))
+		{
+			h.Frames(2);
+			h.Do("tap Help");
+			Assert.EndsWith("/Help/", h.Find<WebView>().url);
+			int lobi = NativeUtils.LobiOpenCount;
+			h.Do("tap Lobi");
+			Assert.Equal(lobi + 1, NativeUtils.LobiOpenCount);
+			h.Do("tap CacheClear");
+			Assert.True(h.Obj("doneDialog").activeInHierarchy);
+			Assert.False(h.Obj("CacheClear").activeInHierarchy);
 		}
 	}
 
@@ -67,7 +87,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void Migration_RegisterShowsCode_WrongCodeRefused()
+	public void Migration_RegisterShowsCode()
 	{
 		using (var h = new GameHarness("Menu"))
 		{
@@ -75,36 +95,55 @@ public class MenuTests
 			h.Frames(5);
 			Assert.Equal("ID/パスワード登録", Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text);
 
-			h.Find<MigrationMenuPanel>().OnTapButton();
+			h.Do("tap MigrationMenuPanel");
 			var set = h.Find<SetMigrationCode>();
 			var get = h.Find<GetMigrationCode>();
 			Assert.True(set.gameObject.activeSelf && !get.gameObject.activeSelf);
 			h.Frames(3);
-			set.migrationCode.text = "TRK100001";
-			set.migrationPass.text = "road2024";
-			set.mail.text = "driver@example.com";
-			set.OnSet();
+			h.Do("type migrationCode TRK100001");
+			h.Do("type migrationPass road2024");
+			h.Do("type mail driver@example.com");
+			h.Do("tap setButton");
 			Assert.True(h.Until(() => get.migrationCode.text == "TRK100001"));
 			Assert.Contains("road2024", Sent(h, "setMigrationPass")[0]);
 			Assert.Equal("road2024", get.password.text);
-
-			h.Server.SetBody("execDataMigration", "{\"status\":false,\"message\":\"IDまたはパスワードが違います\"}");
-			var exec = new GameObject("ExecMigrationPanel").AddComponent<ExecDataMigration>();
-			h.Frames(2);
-			exec.migrationId.text = "WRONG";
-			exec.migrationPass.text = "nope";
-			exec.OnExecMigration();
-			Assert.True(h.Until(() => Shown("IDまたはパスワードが違います")));
-			h.Frames(30);
-			Assert.DoesNotContain("[scene] loaded Splash", h.Logs);
 		}
 	}
 
-	// Opens the friends window from the home menu as the player does.
+	// A MyPage banner whose link carries the "get_migration" command opens the Menu on the panel restoring another
+	// device's data; a refused code keeps the player there, and the close button brings the menu back.
+	[Fact]
+	public void Migration_BannerOpensRestore_WrongCodeRefused_CloseReloadsMenu()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			var mypage = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getMypage.json"))
+				.Replace("{base}", h.Server.BaseUrl));
+			mypage["eventBanner"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"imageUrlBack\":\"\",\"imageUrlMiddle\":\"\",\"imageUrlFront\":\"\",\"type\":\"scene\",\"nextSceneName\":\"Menu#get_migration\",\"url\":\"\"}]");
+			h.Server.SetBody("getMypage", mypage.ToJsonString());
+			h.Server.SetBody("execDataMigration", "{\"status\":false,\"message\":\"IDまたはパスワードが違います\"}");
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
+			h.Do("tap nodePrefab(Clone)");
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) != null));
+			Assert.False(h.Obj("MigrationMenuPanel").activeSelf);
+			h.Do("type migrationId WRONG");
+			h.Do("type migrationPass nope");
+			h.Do("tap execButton");
+			Assert.True(h.Until(() => Shown("IDまたはパスワードが違います")));
+			h.Frames(30);
+			Assert.DoesNotContain("[scene] loaded Splash", h.Logs);
+			h.Do("tap ExecMigrationPanel/closeButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Menu") == 2 && Runner.Find("MigrationMenuPanel", true) != null));
+		}
+	}
+
+	// Opens the friends window from the home menu as the player does (the menu shows its friends button).
 	static Friends OpenFriends(GameHarness h)
 	{
-		h.Frames(2);
-		h.Find<NewArrivedMenu>().OnDecofriendButtonPressed();
+		h.Server.SetBody("getNewArrived", "{\"showNew\":true,\"showPresent\":true,\"showEquipPoint\":false,\"showSalary\":false,\"showNotification\":true,"
+			+ "\"showNotificationNew\":false,\"showDecoFriend\":true,\"countPresent\":2,\"countEquipPoint\":0,\"countDecoFriend\":1}");
+		Assert.True(h.Until(() => Sent(h, "getNewArrived").Count >= 2));
+		h.Do("tap buttonDecofriend");
 		return Object.FindObjectsOfType<Friends>().First(f => f.gameObject.activeInHierarchy);
 	}
 
@@ -195,8 +234,7 @@ public class MenuTests
 		using (var h = new GameHarness("Menu"))
 		{
 			h.Frames(2);
-			h.Find<Menu>().onLicenseButton();
-			h.Do("scene License");
+			h.Do("tap licenseButton");
 			Assert.True(h.Until(() => Sent(h, "getLicenseInfo").Count == 1));
 			Assert.Contains("\"userId\":\"\"", Sent(h, "getLicenseInfo")[0]);
 			var card = h.Find<License>();

@@ -16,7 +16,7 @@ public class PhotoTests
 	{
 		var h = new GameHarness("Splash");
 		Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => Logged(h, "[scene] loaded MyPage")));
 		return h;
 	}
@@ -51,7 +51,7 @@ public class PhotoTests
 		TruckPhotographer.setTruckPhotoMustBeSend(true);
 		Boot.LoadFirstScene("Splash");
 		Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => ScreenshotManager.GetTruckrScreenshotSendState("angle1") && ScreenshotManager.GetTruckrScreenshotSendState("angle2")));
 		Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, Upload(h, "100001_truck_angle1.png").Take(4));
 		Assert.NotNull(Upload(h, "100001_truck_angle2.png"));
@@ -95,10 +95,27 @@ public class PhotoTests
 		Assert.True(ScreenshotManager.HasUnsentScreenshots());
 		Assert.False(ScreenshotManager.GetTruckrScreenshotSendState("angle1"));
 
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => Upload(h, "100001_truck_angle1.png") != null));
 		Assert.Equal(photo, Upload(h, "100001_truck_angle1.png"));
 		Assert.True(h.Until(() => !ScreenshotManager.HasUnsentScreenshots()));
 		Assert.True(ScreenshotManager.GetTruckrScreenshotSendState("angle1"));
+	}
+
+	// The Debug scene's screenshot test: an angle's shot, taken and sent, is filed under that angle and checked as sent.
+	[Fact]
+	public void ScreenshotTest_SendsTheShotUnderItsAngle()
+	{
+		using var h = new GameHarness("Debug");
+		h.Frames(2);
+		h.Do("tap ScreenshotTest");
+		Assert.True(h.Until(() => Runner.Find("angle3", true) != null));
+		h.Frames(2);
+		h.Do("tap angle3/takeShotButton");
+		Assert.True(h.Until(() => h.Obj("angle3/capturedImage").GetComponent<UnityEngine.UI.Image>().sprite != null));
+		h.Do("tap angle3/sendShotButton");
+		Assert.True(h.Until(() => Upload(h, "100001_truck_angle3.png") != null));
+		Assert.True(h.Until(() => h.Obj("angle3/sentCheckBox").GetComponent<UnityEngine.UI.Toggle>().isOn));
+		Assert.False(h.Obj("angle2/sentCheckBox").GetComponent<UnityEngine.UI.Toggle>().isOn);
 	}
 }

@@ -89,7 +89,7 @@ public class ScenarioTests
 		h.Server.SetBody("userExists", "{\"result\":false}");
 		Boot.LoadFirstScene("Splash");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene"), 60));
 		Assert.True(h.Until(() => h.Obj("tutorialAgreement") != null && h.Obj("tutorialAgreement").activeInHierarchy));
 		return h;
@@ -128,14 +128,20 @@ public class ScenarioTests
 		}
 	}
 
-	// Taps a button of the screen once the tutorial enables it; handler: the screen's method the scene wires to it.
-	static void TapWhenEnabled(GameHarness h, string path, string handler = null)
+	// Taps a button of the screen once the tutorial enables it.
+	static void TapWhenEnabled(GameHarness h, string path)
 	{
 		var button = Tutorial(h, path).GetComponent<UnityEngine.UI.Button>();
 		Assert.True(h.Until(() => button.enabled && button.gameObject.activeInHierarchy, 30));
 		h.Do("tap /FirstTutorial/" + path);
-		if (handler != null)
-			h.Do("call /FirstTutorial/" + path.Split('/')[0] + " " + handler);
+	}
+
+	// The agreement: the start button waits for the terms' checkbox.
+	static void Agree(GameHarness h)
+	{
+		Assert.False(Tutorial(h, "tutorialAgreement/startButton").GetComponent<UnityEngine.UI.Button>().interactable);
+		h.Do("tap agreementToggle");
+		h.Do("tap tutorialAgreement/startButton");
 	}
 
 	static UnityEngine.UI.Button Button(GameHarness h, string name)
@@ -164,7 +170,7 @@ public class ScenarioTests
 			// The agreement holds the scenario until the start button.
 			h.Frames(30);
 			Assert.Empty(Sent(h, "sendTutorialProgress"));
-			h.Do("call tutorialAgreement TutorialAgreement OnStart");
+			Agree(h);
 
 			// The opening story plays while the tutorial files download, then waits for a tap on the screen.
 			var story = Tutorial(h, "tutorialOpening/textArea");
@@ -180,20 +186,20 @@ public class ScenarioTests
 			// Both avatars are built, then the loading panel gives way to the choice.
 			Assert.True(h.Until(() => !Tutorial(h, "tutorialChooseSex/loadingPanel").activeSelf, 30));
 			Assert.Equal(1, Tutorial(h, "tutorialChooseSex/femaleAvatarRoot").transform.childCount);
-			h.Do("call tutorialChooseSex TutorialChooseSex OnMaleChoosed");
+			h.Do("tap maleImage");
 			h.Do("tap /FirstTutorial/tutorialChooseSex/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Tutorial(h, "tutorialChooseTruckType").activeInHierarchy));
-			h.Do("call tutorialChooseTruckType TutorialChooseTruckType OnChooseSpeed");
+			h.Do("tap speedButton");
 
 			// The first scripted battle: three log taps around one attack.
 			ReadGuidance(h, "guidanceC", "チンピラ");
 			TapSteps(h, "tutorialBattle1", 0, 1);
-			TapWhenEnabled(h, "tutorialBattle1/attackButton", "TutorialBattle1 OnClickAttackButton");
+			TapWhenEnabled(h, "tutorialBattle1/attackButton");
 			TapSteps(h, "tutorialBattle1", 2);
 
 			// The first gacha: the banner's button, the shutter swiped up, the cards, a tap.
 			ReadGuidance(h, "guidanceA", "パーツを手に入れて");
-			TapWhenEnabled(h, "tutorialGacha/executeGachaButton", "TutorialGacha OnExecuteGacha");
+			TapWhenEnabled(h, "tutorialGacha/executeGachaButton");
 			var gachaScene = Tutorial(h, "tutorialGachaScene");
 			Assert.True(h.Until(() => gachaScene.activeInHierarchy, 30));
 			h.Do("press 10 10");
@@ -205,10 +211,10 @@ public class ScenarioTests
 
 			// The drawn part is equipped in the garage, then the company room shows its leader.
 			ReadGuidance(h, "guidanceC", "ガレージで装備");
-			TapWhenEnabled(h, "tutorialMyPage/garageButton", "TutorialMyPage OnClickGarageButton");
+			TapWhenEnabled(h, "tutorialMyPage/garageButton");
 			var garage3D = Tutorial(h, "tutorialGarage/garageScene/3D");
 			Assert.True(h.Until(() => garage3D.activeInHierarchy && garage3D.transform.childCount == 1, 30));
-			TapWhenEnabled(h, "tutorialGarage/equipButton", "TutorialGarage OnClickEquipButton");
+			TapWhenEnabled(h, "tutorialGarage/equipButton");
 			ReadGuidance(h, "guidanceA", "ここが会社だ");
 
 			// The second battle: log taps, the rampage, the golden rampage, the summoned girl, a last rampage.
@@ -235,7 +241,7 @@ public class ScenarioTests
 			h.Do("tap okButton");
 			Assert.Equal("東京都", h.Obj("selectPrefectureButton").GetComponentInChildren<UnityEngine.UI.Text>().text);
 			h.Do("type userNameInput 新人野郎");
-			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			h.Do("tap tutorialInputUserProfile/commitButtonController");
 			h.Do("tap /FirstTutorial/tutorialInputUserProfile/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(WaitSent(h, "execTutorial"));
 			var registered = System.Text.Json.Nodes.JsonNode.Parse(Sent(h, "execTutorial")[0])["body"];
@@ -258,22 +264,47 @@ public class ScenarioTests
 		{
 			// Straight to the name entry, by the scenario's own jump (as TutorialFinish jumps back to it).
 			h.Do("call ScenarioModeScene ScenarioModeScene SetNextCommand UserNameInput");
-			h.Do("call tutorialAgreement TutorialAgreement OnStart");
+			Agree(h);
 			var profile = Tutorial(h, "tutorialInputUserProfile");
 			Assert.True(h.Until(() => profile.activeInHierarchy));
 			h.Frames(5);
+			// No prefecture chosen yet: the commit button stays disabled.
+			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
+			h.Do("tap selectPrefectureButton");
+			h.Do("tap 東京都");
+			h.Do("tap okButton");
 
-			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			h.Do("tap tutorialInputUserProfile/commitButtonController");
 			h.Do("type userNameInput 新人トラック野郎です");
-			h.Do("call /FirstTutorial/tutorialInputUserProfile TutorialInputUserProfile OnCommitUserName");
+			h.Do("tap tutorialInputUserProfile/commitButtonController");
 			var boxes = profile.GetComponentsInChildren<MessageBox>(true).Select(b => b.transform.Find("messageText").GetComponent<UnityEngine.UI.Text>().text).ToList();
 			Assert.Equal(2, boxes.Count);
 			Assert.Equal("名前を入力してください。", boxes[0]);
 			Assert.Contains("8文字以内", boxes[1]);
 			h.Frames(30);
 			Assert.Empty(Sent(h, "execTutorial"));
-			// No prefecture chosen yet: the commit button stays disabled.
-			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
+		}
+	}
+
+	// The agreement's migration button opens the panel restoring another device's data; a restore turns the first
+	// tutorial off and, once its message is closed, starts again from the title.
+	[Fact]
+	public void FirstTutorial_AgreementRestoresAnotherDevicesData()
+	{
+		using (var h = NewUser())
+		{
+			h.Do("tap migrationButton");
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) != null));
+			h.Do("type migrationId TRK100001");
+			h.Do("type migrationPass road2024");
+			h.Do("tap execButton");
+			Assert.True(WaitSent(h, "execDataMigration"));
+			Assert.Contains("TRK100001", Sent(h, "execDataMigration")[0]);
+			Assert.Contains("road2024", Sent(h, "execDataMigration")[0]);
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel/messageBoxPrefab(Clone)/positive1Button", true) != null));
+			Assert.True(h.Obj("navigationBar").activeSelf);   // the first tutorial's mode is off
+			h.Do("tap ExecMigrationPanel/messageBoxPrefab(Clone)/positive1Button");
+			Assert.True(h.Until(() => Loaded(h, "Splash", 2), 30));
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEventBase, UnityEvent, UnityEvent<T0>): the persistent calls a
-// scene or prefab file holds (a target object and its method; Instantiate points them at the clone's copy of the target) and
-// the runtime listener list, which Invoke calls in that order.
+// scene or prefab file holds (a target object and its method, maybe an argument; Instantiate points them at the clone's
+// copies of the target and of an object argument) and the runtime listener list, which Invoke calls in that order.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -43,11 +43,13 @@ namespace UnityEngine.Events
 			foreach (var d in snapshot) listener(d);
 		}
 
-		// Instantiate's copy: the persistent calls, each on the object that stands for its target in the clone.
+		// Instantiate's copy: the persistent calls, each on the object that stands for its target in the clone (and so is an
+		// engine object given as the call's argument).
 		internal UnityEventBase ClonePersistent(Func<Object, Object> remap)
 		{
 			var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-			copy.persistent = persistent.ConvertAll(p => (Delegate.CreateDelegate(p.call.GetType(), remap((Object)p.call.Target), p.call.Method), p.arguments));
+			copy.persistent = persistent.ConvertAll(p => (Delegate.CreateDelegate(p.call.GetType(), remap((Object)p.call.Target), p.call.Method),
+				p.arguments == null ? null : Array.ConvertAll(p.arguments, a => a is Object o ? remap(o) : a)));
 			return copy;
 		}
 
