@@ -2,6 +2,7 @@
 // beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -22,6 +23,9 @@ public static partial class Scenes
 			foreach (Transform part in parts)
 				part.SetParent(panel, false);
 			chat.transform.SetParent(panel, false);
+			// The input field tells the chat of each change; the send button's On Click entry.
+			chat.inputFiled.onValueChanged.AddPersistentListener((UnityAction<string>)chat.onValueChangeInInputField);
+			WorkClick(((Component)CompanyField(CompanyField(chat, "sendMessageButton"), "button_")).gameObject, (UnityAction)chat.OnPostButtonDown);
 		}
 		// The screens are drawn on a canvas at the controller's root; windows open under it.
 		foreach (System.Type type in new[] { typeof(BattleStatusManager), typeof(LeagueRankingManager), typeof(companyData), typeof(CompanyChat) })
@@ -52,6 +56,18 @@ public static partial class Scenes
 			for (int i = 2; i < slots.Length; i++)
 				Object.DestroyImmediate(slots[i]);
 			CompanySetField(window, "ketsujo", new[] { slots[0], slots[1] });
+			// The On Click entries: the battle button, each own-company panel's company and sit-out buttons, the league
+			// panel's prize list and prize receipt buttons.
+			WorkClick((GameObject)CompanyField(manager, "battleButton"), (UnityAction)manager.OnClickBattleSceneButton);
+			foreach (string field in new[] { "ownCompanyNormal", "ownCompanyLeague" })
+			{
+				var own = ((GameObject)CompanyField(manager, field)).GetComponent<OwnCompany>();
+				WorkClick(WorkPart(own.gameObject, "companyButton"), (UnityAction)own.OnClickCompanyButton);
+				WorkClick(WorkPart(own.gameObject, "ketsujoButton"), (UnityAction)own.OnClickKetsujoButton);
+			}
+			var league = ((GameObject)CompanyField(manager, "leagueInfoObj")).GetComponent<LeagueInfo>();
+			WorkClick((GameObject)CompanyField(league, "prizeListButton"), (UnityAction)league.OnClickRankingPrizeButton);
+			WorkClick((GameObject)CompanyField(league, "myPrizeReceiveButton"), (UnityAction)league.OnClickMyPrizeReceiveButton);
 		}
 		else if (scene == "KunitoriStatus")
 		{
@@ -75,6 +91,12 @@ public static partial class Scenes
 			controller.bendedProgressBar_animation = new Material();
 			controller.bendedProgressBar_red = new Material();
 			controller.bendedProgressBar_black = new Material();
+			// The area choice: one button per area of the map (ids from 1); a match row opens its popup on the scene's
+			// "Canvas" when tapped.
+			for (int i = 0; i < controller.mapTargets.Length; i++)
+				WorkClick(WorkPart(controller.areaSelectPanel, "areaButton" + (i + 1)), (UnityAction<int>)controller.onSelectArea, i + 1);
+			WorkClick(controller.itemPrefab, (UnityAction)controller.itemPrefab.GetComponent<BattleStatusListItem>().onTap);
+			new GameObject("Canvas").AddComponent<Canvas>();
 		}
 		else if (scene == "LeagueRanking")
 		{
@@ -114,15 +136,35 @@ public static partial class Scenes
 				tab.AddComponent<Button>();
 			}
 			tabs.AddComponent<game.common.selectTab.SelectTabController>();
+			LegendRanking legend = Object.FindObjectOfType<LegendRanking>();
+			WorkClick((GameObject)CompanyField(legend, "yesterdayRankingReloadButton"), (UnityAction)legend.OnClickYesterdayRankingReloadButton);
+			WorkClick((GameObject)CompanyField(legend, "totalRankingReloadButton"), (UnityAction)legend.OnClickTotalRankingReloadButton);
+		}
+		else if (scene == "CompanyData")
+		{
+			// The profile's buttons: the staff list, the company's history, its ranking and the recruit information.
+			companyData company = Object.FindObjectOfType<companyData>();
+			WorkClick(WorkPart(company.gameObject, "staffListButton"), (UnityAction)company.OnStaffListButtonPressed);
+			WorkClick(WorkPart(company.gameObject, "companyTrendButton"), (UnityAction)company.onCompanyTrendButtonPressed);
+			WorkClick(WorkPart(company.gameObject, "companyRankingButton"), (UnityAction)company.onCompanyRankingButtonPressed);
+			WorkClick(WorkPart(company.gameObject, "recruiteInfoButton"), (UnityAction)company.onRecruiteInfoButtonPressed);
 		}
 	}
 
-	// The recruit search reads each choice from its picker button's label.
+	// The recruit search reads each choice from its picker button's label; the pickers open their windows on the system UI
+	// (no parent of their own). The search button's On Click entry.
 	static void ArrangeCompanyRecruit()
 	{
 		var panel = Object.FindObjectOfType<game.pages.companyRecruit.CompanySearchPanel>();
 		foreach (string choice in new[] { "culture", "carrier", "chat", "progress", "userCount" })
-			CompanySetField(panel, choice + "Text", ((Component)CompanyField(panel, choice + "SelectButton")).GetComponentInChildren<Text>());
+		{
+			var picker = (Component)CompanyField(panel, choice + "SelectButton");
+			Object.DestroyImmediate(((Component)CompanyField(panel, choice + "Text")).gameObject);
+			CompanySetField(panel, choice + "Text", picker.GetComponentInChildren<Text>());
+			Object.DestroyImmediate(((Component)CompanyField(picker, "parentTransform")).gameObject);
+			CompanySetField(picker, "parentTransform", null);
+		}
+		WorkClick(((Component)CompanyField(CompanyField(panel, "searchButtonController"), "button_")).gameObject, (UnityAction)panel.OnClickSearchButton);
 	}
 
 	static object CompanyField(object target, string name)

@@ -1,13 +1,39 @@
-// Scene arrangements of the work area (Work, GhostWork): what the scene files held beyond the engine's placeholders.
+// Scene arrangements of the work area (route selection, Work, GhostWork, the dragon battle, the side business): what the
+// scene files held beyond the engine's placeholders.
+using System;
 using System.Reflection;
+using game.common.button;
+using game.common.selectTab;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static partial class Scenes
 {
 	static void ArrangeWork(string scene)
 	{
+		if (scene == "AreaRouteSelect")
+			ArrangeRouteSelect();
+		else if (scene == "GhostBattle")
+		{
+			// The attack buttons (a normal and a special attack) and the gauge's star attack button.
+			var battle = Object.FindObjectOfType<BattleDragonManager>();
+			for (int exType = 0; exType < 2; exType++)
+				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.ExecuteAttack, exType);
+			StarAttackGauge gauge = WorkField<StarAttackGauge>(battle, "starAttackGauge");
+			WorkClick(WorkPart(gauge.gameObject, "starAttackButton"), (UnityAction)gauge.OnClickAttackButton);
+		}
+		else if (scene == "SideBiz")
+		{
+			// One start button per side job of the list (types 0 to 2); the status's result button.
+			var sideBiz = Object.FindObjectOfType<SideBiz>();
+			for (int type = 0; type < 3; type++)
+				WorkClick(WorkPart(WorkField<GameObject>(sideBiz, "sideBizListPanel"), "sideBizButton" + type), (UnityAction<int>)sideBiz.OnStartSideBiz, type);
+			SideBizStatus status = WorkField<SideBizStatus>(sideBiz, "sideBizStatus");
+			WorkClick(WorkField<Button>(status, "resultButton").gameObject, (UnityAction)status.OnShowSideBisResult);
+		}
 		if (scene != "Work" && scene != "GhostWork")
 			return;
 		Work work = Object.FindObjectOfType<Work>();
@@ -67,16 +93,36 @@ public static partial class Scenes
 		WorkPart(weapon, "prop").AddComponent<SkinnedMeshRenderer>();
 		WorkField<AvatarManager.AvatarParts>(work3d, "enemyAvatarParts").rightWeapon = weapon;
 
-		// The enemy truck prefabs hold no madonna swipe handle: the run gives each madonna its own (maddonaSwiperPrefab).
-		foreach (FieldInfo f in typeof(Work).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+		// Only the dragon's scene (GhostWork) holds the scrap-dragon event.
+		if (scene == "Work")
 		{
-			EnemyTruck truck = f.Name.Contains("nemyTruckPrefab") ? (f.GetValue(work) as GameObject)?.GetComponent<EnemyTruck>() : null;
-			if (truck != null && truck.maddonaSwiper != null)
-			{
-				Object.DestroyImmediate(truck.maddonaSwiper.gameObject);
-				truck.maddonaSwiper = null;
-			}
+			Object.DestroyImmediate(WorkField<WorkEventScrapDragon>(work, "workEventScrapDragon").gameObject);
+			SetWorkField(work, "workEventScrapDragon", null);
 		}
+
+		// The enemy truck prefabs (the run's and the madonna stock's cards) hold no madonna swipe handle: the run gives
+		// each madonna in a lane its own (maddonaSwiperPrefab).
+		foreach (object owner in new object[] { work, WorkField<MadonnaStock>(work, "madonnaStock") })
+			foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				EnemyTruck truck = f.Name.Contains("nemyTruckPrefab") ? (f.GetValue(owner) as GameObject)?.GetComponent<EnemyTruck>() : null;
+				if (truck != null && truck.maddonaSwiper != null)
+				{
+					Object.DestroyImmediate(truck.maddonaSwiper.gameObject);
+					truck.maddonaSwiper = null;
+				}
+			}
+
+		// The On Click entries of the run's buttons: the items, the madonna stock, the route change, the boss's attack
+		// button and the item window's use button.
+		WorkClick(WorkField<Button>(work, "nekoButton").gameObject, (UnityAction)work.OnNekoClicked);
+		WorkClick(WorkField<Button>(work, "stadonButton").gameObject, (UnityAction)work.OnStadonClicked);
+		WorkClick(work.madonnaStockButton.gameObject, (UnityAction)work.OnMaddonaClicked);
+		WorkClick(work.areaSelectButton.gameObject, (UnityAction)work.OnSelectAreaRoute);
+		GameObject attack = WorkField<GameObject>(work, "bossAttackPrefab");
+		WorkClick(attack, (UnityAction)attack.GetComponent<WorkBossAttackButton>().onAttack);
+		WorkItemUseWindow window = WorkField<GameObject>(work, "useItemPanelPrefab").GetComponent<WorkItemUseWindow>();
+		WorkClick(WorkField<Button>(WorkField<ButtonController>(window, "useItemButton"), "button_").gameObject, (UnityAction)window.onUseItem);
 
 		// The bonus chance's swipe ends on its end area: the pointer coming over it, or leaving it, tells the swipe.
 		WorkBonusSwipe swipe = WorkField<WorkBonusSwipe>(WorkField<GameObject>(work, "bonusChancePrefab").GetComponent<BonusChance>(), "workBonusSwipe");
@@ -96,6 +142,62 @@ public static partial class Scenes
 
 		// The user's truck is the object named "TruckController" whose engine sound starts once every truck is built.
 		WorkField<TruckController>(work3d, "userTruckController").gameObject.name = "TruckController";
+	}
+
+	// The route selection: the work choices, the area buttons and each area's route buttons (which tell its area id), the
+	// back button, and the event maps' buttons and ranking windows.
+	static void ArrangeRouteSelect()
+	{
+		var select = Object.FindObjectOfType<SelectRouteController>();
+		WorkClick(WorkPart(WorkField<GameObject>(select, "topSelectObject"), "normalWorkButton"), (UnityAction<string>)select.onSelectWork, "normal");
+		WorkClick(WorkField<WorkEventButton>(select, "workGoldEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "eventGold");
+		WorkClick(WorkField<WorkEventButton>(select, "scrapDragonEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "scrapDragon");
+		WorkClick(WorkField<Button>(select, "backButton").gameObject, (UnityAction)select.OnCancelSelect);
+		AreaButton[] areas = WorkField<AreaButton[]>(select.selectAareaPanel, "areaButtons");
+		for (int i = 0; i < areas.Length; i++)
+			WorkClick(WorkField<Button>(areas[i], "button").gameObject, (UnityAction<int>)select.onSelectArea, i + 1);
+		AreaRoutes[] routes = WorkField<AreaRoutes[]>(select, "areaRouteList");
+		for (int i = 0; i < routes.Length; i++)
+		{
+			SetWorkField(routes[i], "areaId", i + 1);
+			foreach (SelectRouteButton route in WorkField<SelectRouteButton[]>(routes[i], "selectRouteButtons"))
+				WorkClick(WorkField<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
+		}
+
+		var gold = WorkField<WorkEventGoldRouteMap>(select, "workEventRouteMap");
+		WorkClick(WorkPart(gold.gameObject, "rankingButton"), (UnityAction)gold.onViewRanking);
+		WorkClick(WorkPart(gold.gameObject, "workButton"), (UnityAction)gold.onGotoGoldenWork);
+		var dragon = WorkField<ScrapDragonEventRouteMap>(select, "scrapDragonEventRouteMap");
+		WorkClick(WorkPart(dragon.gameObject, "rankingButton"), (UnityAction)dragon.onViewRanking);
+		WorkClick(WorkPart(dragon.gameObject, "workButton"), (UnityAction)dragon.onGotoGhostWork);
+		WorkClick(WorkField<GameObject>(dragon, "bossBattleButton"), (UnityAction)dragon.onGotoBossBattle);
+		foreach (Component map in new Component[] { gold, dragon })
+		{
+			// The ranking window opens on its top-100 tab, whose list is the paged top list; its two tabs, found by name. A
+			// list's read-more button is the one its button controller turns off.
+			var window = WorkField<GameObject>(map, "rankingWindowPrefab").GetComponent<WorkEventGoldRankingWindow>();
+			SetWorkField(WorkField<WorkEventGoldRankingList>(window, "top100Ranking"), "topRanking", true);
+			foreach (string name in new[] { "top100Ranking", "neighborsRanking" })
+			{
+				var list = WorkField<WorkEventGoldRankingList>(window, name);
+				var readMore = WorkField<ButtonController>(list, "readMoreButtonController");
+				Object.DestroyImmediate(WorkField<Button>(readMore, "button_").gameObject);
+				SetWorkField(readMore, "button_", WorkField<Button>(list, "readMoreButton"));
+			}
+			var tabs = WorkField<SelectTabController>(window, "tabs");
+			foreach (string name in new[] { "Top100Button", "MyNeighborsButton" })
+			{
+				GameObject tab = WorkPart(tabs.gameObject, name);
+				tab.AddComponent<Image>();
+				WorkClick(tab, (UnityAction<GameObject>)tabs.OnClick, tab);
+			}
+		}
+	}
+
+	// A button's On Click entry: the method of a scene or prefab object, with the arguments the entry gives.
+	static void WorkClick(GameObject button, Delegate call, params object[] arguments)
+	{
+		(button.GetComponent<Button>() ?? button.AddComponent<Button>()).onClick.AddPersistentListener(call, arguments);
 	}
 
 	static GameObject WorkPart(GameObject parent, string name)

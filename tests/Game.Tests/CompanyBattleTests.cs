@@ -52,7 +52,7 @@ public class CompanyBattleTests
 			// Only the finished game (status 3) is queued for the battle scene.
 			Assert.Equal(9001, ISingleton<Depot>.instance().get("BattleSchedule", false).get("scheduleID").obtain<int>());
 
-			h.Do("call /BattleStatusManager BattleStatusManager OnClickBattleSceneButton");
+			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Battle")));
 		}
 	}
@@ -94,7 +94,7 @@ public class CompanyBattleTests
 		using (var h = new GameHarness("BattleStatus"))
 		{
 			GameObject root = BattleStatus(h);
-			h.Do("call /BattleStatusManager/ownCompanyLeague OwnCompany OnClickKetsujoButton");
+			h.Do("tap ownCompanyLeague/ketsujoButton");
 			Assert.True(h.WaitSent("getBattleSetting"));
 			BattleSetting second = null;
 			Assert.True(h.Until(() => (second = Object.FindObjectsOfType<BattleSetting>().Where(s => s.settingInfo != null && s.settingInfo.game_count == 2).FirstOrDefault()) != null));
@@ -167,7 +167,7 @@ public class CompanyBattleTests
 			Assert.Equal("10位", list.Find("LegendRankingItem_10/rankingText").GetComponent<Text>().text);
 
 			// Page 2 is appended under page 1; it is the last page, so the button hides.
-			h.Do("call /LegendRanking LegendRanking OnClickYesterdayRankingReloadButton");
+			h.Do("tap yesterdayRankingReloadButton");
 			Assert.True(h.Until(() => list.childCount == 12));
 			Assert.False(root.transform.Find("yesterdayRankingReloadButton").gameObject.activeSelf);
 		}
@@ -191,7 +191,7 @@ public class CompanyBattleTests
 			Assert.Equal("社員募集状況を見る", TextOf(root, "recruitText"));
 
 			// -1 was the own company: the windows get its real id.
-			h.Do("call /companyData companyData OnStaffListButtonPressed");
+			h.Do("tap staffListButton");
 			Assert.True(h.WaitSent("getCompanyStaffList"));
 			Assert.Contains("\"companyId\":501", h.Sent("getCompanyStaffList")[0]);
 			CompanyStaffListItem hanako = null;
@@ -202,7 +202,7 @@ public class CompanyBattleTests
 			Assert.True(h.WaitSent("expelCompanyStaff"));
 			Assert.Contains("\"userId\":\"100002\"", h.Sent("expelCompanyStaff")[0]);
 
-			h.Do("call /companyData companyData onCompanyRankingButtonPressed");
+			h.Do("tap companyRankingButton");
 			Assert.True(h.WaitSent("getCompanyRankingData"));
 			Assert.Contains("\"companyId\":501", h.Sent("getCompanyRankingData")[0]);
 			CompanyUserRankingWindow ranking = null;
@@ -247,7 +247,7 @@ public class CompanyBattleTests
 				h.Do("tap okButton");
 				h.Frames(5);
 			}
-			h.Do("call /CompanySearchPanel CompanySearchPanel OnClickSearchButton");
+			h.Do("tap searchButtonController");
 			Assert.True(h.WaitSent("getCompanyList", 3));
 			string sent = h.Sent("getCompanyList")[2];
 			Assert.Contains("\"recruitCorporateCulture\":2", sent);
@@ -287,7 +287,7 @@ public class CompanyBattleTests
 		using (var h = new GameHarness("BattleStatus"))
 		{
 			GameObject root = BattleStatus(h);
-			h.Do("call leagueInfoObj LeagueInfo OnClickRankingPrizeButton");
+			h.Do("tap prizeListButton");
 			Assert.True(h.WaitSent("getLeaguePrizeList"));
 			// Fixed request values, sent unchanged.
 			Assert.Contains("\"leagueId\":-1", h.Sent("getLeaguePrizeList")[0]);
@@ -298,7 +298,13 @@ public class CompanyBattleTests
 			Assert.Equal("ゴールド\nガチャチケット", first.transform.Find("prize").GetComponent<Text>().text);
 			Assert.Equal("×500\n×1", first.transform.Find("count").GetComponent<Text>().text);
 
-			h.Do("call leagueInfoObj LeagueInfo OnClickMyPrizeReceiveButton");
+			// A league whose prizes are being given out shows the receive button in place of the prize list.
+			h.Server.SetBody("getBattleSchedule", Data("getBattleSchedule").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
+				.Replace("\"rewardLeagueId\": -1", "\"rewardLeagueId\": 11").Replace("\"isEnableReward\": false", "\"isEnableReward\": true"));
+			h.Do("scene BattleStatus");
+			Assert.True(h.Until(() => h.Obj("myPrizeReceiveButton")?.activeInHierarchy == true));
+			Assert.False(h.Obj("prizeListButton").activeSelf);
+			h.Do("tap myPrizeReceiveButton");
 			Assert.True(h.WaitSent("getLeagueMyPrizeList"));
 			RankingMyPrizeWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectOfType<RankingMyPrizeWindow>()) != null && window.GetComponentInChildren<MyPrizeItem>() != null));
@@ -331,7 +337,10 @@ public class CompanyBattleTests
 			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
 
 			// Choosing an area: its answer is used as-is (area 1), a change from the last visit, so the clear scene follows.
-			h.Do("call BattleStatusController BattleStatusController onSelectArea 1");
+			// A match row's tap opens its popup on the scene's canvas.
+			h.Do("tap itemPrefab(Clone)#2");
+			Assert.Equal(1, GameObject.Find("Canvas").transform.childCount);
+			h.Do("tap areaButton1");
 			Assert.True(h.WaitSent("setStartArea"));
 			Assert.Contains("\"areaId\":1", h.Sent("setStartArea")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaClearFlash")));
@@ -369,14 +378,13 @@ public class CompanyBattleTests
 			Assert.True(h.WaitSent("getCompanyChatList"));
 			CompanyChat chat = h.Find<CompanyChat>();
 			Assert.True(h.Until(() => chat.GetComponentInChildren<ChatBalloonItemPanel>() != null));
-			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
-			h.Frames(3);
-			Assert.Empty(h.Sent("postCompanyChatMessage"));
+			// Nothing typed: the send button is off.
+			Assert.False(h.Obj("sendMessageButton/button_").GetComponent<Button>().interactable);
 
 			h.Do("type inputFiled こんにちは");
-			Assert.True(h.Obj("sendMessageButton").GetComponent<Button>().interactable);
+			Assert.True(h.Obj("sendMessageButton/button_").GetComponent<Button>().interactable);
 			int fetches = h.Sent("getCompanyChatList").Count;
-			h.Do("call CompanyChat CompanyChat OnPostButtonDown");
+			h.Do("tap sendMessageButton");
 			Assert.True(h.WaitSent("postCompanyChatMessage"));
 			Assert.Contains("\"message\":\"こんにちは\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("postCompanyChatMessage")[0]));
 			Assert.Equal("", h.Obj("inputFiled").GetComponent<InputField>().text);
@@ -396,7 +404,7 @@ public class CompanyBattleTests
 			GameObject root = Root(h, "companyData");
 			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
 
-			h.Do("call /companyData companyData onCompanyTrendButtonPressed");
+			h.Do("tap companyTrendButton");
 			Assert.True(h.WaitSent("getCompanyHistory"));
 			Assert.Contains("\"companyId\":501", h.Sent("getCompanyHistory")[0]);
 			companyHistoryViewPanel history = null;
@@ -407,7 +415,7 @@ public class CompanyBattleTests
 				history.transform.Find("historyText").GetComponent<Text>().text);
 			Assert.False(history.transform.Find("moreButton").gameObject.activeSelf);
 
-			h.Do("call /companyData companyData onRecruiteInfoButtonPressed");
+			h.Do("tap recruiteInfoButton");
 			Assert.True(h.WaitSent("getCompanyRecruitInfo"));
 			recruiteInfoPanel recruit = null;
 			Assert.True(h.Until(() => (recruit = Object.FindObjectOfType<recruiteInfoPanel>()) != null

@@ -58,7 +58,7 @@ public class PvpTests
 			Assert.True(Loaded(h, "FirstPvP") && h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));
 			Assert.False(InterScenarioModeController.StartScenarioIfNotCompleted("FirstPvP"));
 
-			h.Do("call /pvp_top pvp_top onPvpButton");
+			h.Do("tap pvpButton");
 			Assert.True(Loaded(h, "PvP_list"));
 			Assert.Empty(h.Sent("confPvpBattle"));
 		}
@@ -78,7 +78,7 @@ public class PvpTests
 			// Not joined yet: the "challenged" line replaces the "in a duel" line.
 			Assert.Equal("峠の龍にタイマンを挑まれています！", TextOf(top, "existPvpText"));
 
-			h.Do("call /pvp_top pvp_top onPvpButton");
+			h.Do("tap pvpButton");
 			Assert.True(h.WaitSent("confPvpBattle"));
 			Assert.Contains("\"appearId\":77", h.Sent("confPvpBattle")[0]);
 			Assert.True(Loaded(h, "PvP_battle"));
@@ -94,13 +94,13 @@ public class PvpTests
 			// The second rival of the list.
 			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
 			h.Frames(10);
-			h.Do("call nodePrefab(Clone)#2 PvpUserPanelNode onPvpBattleButtonPressed");
+			h.Do("tap nodePrefab(Clone)#2");
 			var window = h.Obj("pvpConfirmationWindowPrefab(Clone)");
 			Assert.Equal("夜霧にタイマンを仕掛けますか？", TextOf(window, "message"));
 			// Free duels are used before tickets.
 			Assert.Equal("タイマンチケット0枚消費", TextOf(window, "costPvpTicketText"));
 
-			h.Do("call pvpConfirmationWindowPrefab(Clone) PvpUserConfirmationWindow onPvpBattleButtonPressed");
+			h.Do("tap pvpBattleButton");
 			Assert.True(Loaded(h, "PvP_battle"));
 			Assert.True(h.WaitSent("getPvpBattleInfo"));
 			Assert.Contains("\"userId\":\"200002\"", h.Sent("preAddPvpBattle")[0]);
@@ -115,16 +115,15 @@ public class PvpTests
 		{
 			h.Server.SetBody("getPvpList", DataWith(h, "getPvpList", "\"pvpTicket\": 3", "\"pvpTicket\": 0", "\"freePvp\": 2", "\"freePvp\": 0"));
 			h.Do("scene PvP_list");
-			PvpUserPanelNode node = null;
-			Assert.True(h.Until(() => (node = Object.FindObjectsOfType<PvpUserPanelNode>().FirstOrDefault(n => n.transform.parent.name == "nodeParent")) != null));
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
 			h.Frames(10);
-			node.onPvpBattleButtonPressed();
+			h.Do("tap nodePrefab(Clone)");
 			var window = Object.FindObjectsOfType<PvpUserConfirmationWindow>().Single(w => w.name != "pvpConfirmationWindowPrefab");
 			Assert.Equal("タイマンチケット不足", TextOf(window.gameObject, "titleText"));
 			Assert.False(window.transform.Find("pvpBattleButton").gameObject.activeSelf);
 			Assert.True(window.transform.Find("shopButton").gameObject.activeSelf);
 
-			window.onShopButtonPressed();
+			h.Do("tap shopButton");
 			Assert.True(Loaded(h, "ItemShop"));
 			Assert.Empty(h.Sent("addPvpBattle"));
 		}
@@ -141,13 +140,13 @@ public class PvpTests
 			GameObject battle = GameObject.Find("/pvp_battle");
 			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "900/900"));
 
-			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
+			h.Do("tap attackButton");
 			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "600/900"));
 			Assert.Equal("4/5", TextOf(battle, "pvpGutsText"));
 			Assert.True(battle.transform.Find("surrenderButton").gameObject.activeSelf);
 
 			h.Server.SetBody("executePvpAttack", "{\"status\":true,\"pvp_guts\":3,\"damage\":700,\"isEndPvp\":true}");
-			h.Do("call /pvp_battle pvp_battle onAttackButton 1");
+			h.Do("tap specialAttackButton");
 			Assert.True(Loaded(h, "PvP_result"));
 			Assert.Contains("\"exType\":1", h.Sent("executePvpAttack")[1]);
 			Assert.True(h.WaitSent("getPvpResult"));
@@ -164,7 +163,7 @@ public class PvpTests
 			h.Do("scene PvP_battle");
 			Assert.True(h.WaitSent("getPvpBattleInfo"));
 			h.Frames(5);
-			h.Do("call /pvp_battle pvp_battle onAttackButton 0");
+			h.Do("tap attackButton");
 			h.Frames(5);
 			Assert.Empty(h.Sent("executePvpAttack"));
 			Assert.Contains(Object.FindObjectsOfType<PvpTransitionWindow>(), w => w.name != "transitionWindowPrefab");
@@ -195,8 +194,7 @@ public class PvpTests
 			PvpUserPanelNode row = h.Find<PvpUserPanelNode>();
 			Assert.Equal("流星", TextOf(row.gameObject, "userNameText"));
 			Assert.True(row.transform.Find("resultViewButton").gameObject.activeSelf);
-			row.onResultViewButton();
-			h.Do("scene PvP_result");
+			h.Do("tap resultViewButton");
 			Assert.True(h.WaitSent("getPvpResult"));
 			Assert.Contains("\"type\":\"history\"", h.Sent("getPvpResult")[0]);
 			Assert.Contains("\"appearId\":501", h.Sent("getPvpResult")[0]);
@@ -205,7 +203,7 @@ public class PvpTests
 			Assert.True(result.transform.Find("winImage").gameObject.activeSelf);
 			Assert.False(result.transform.Find("loseImage").gameObject.activeSelf);
 
-			h.Do("call /pvp_result pvp_result onHistoryButtonPressed");
+			h.Do("tap pvpHistoryButton");
 			Assert.True(h.WaitSent("getPvpBattleLog"));
 			Assert.Contains("\"perPage\":10", h.Sent("getPvpBattleLog")[0]);
 			Assert.Contains("\"appearId\":501", h.Sent("getPvpBattleLog")[0]);
@@ -214,7 +212,7 @@ public class PvpTests
 				&& window.transform.Find("logList").childCount == 2));
 			Assert.True(window.transform.Find("moreButton").gameObject.activeSelf);
 			// More lines on the server than returned: the "more" button asks for the whole enlarged range.
-			window.onMoreButtonPressed();
+			h.Do("tap moreButton");
 			Assert.True(h.WaitSent("getPvpBattleLog", 2));
 			Assert.Contains("\"perPage\":20", h.Sent("getPvpBattleLog")[1]);
 			Assert.Contains("\"offsetId\":0", h.Sent("getPvpBattleLog")[1]);
@@ -254,13 +252,13 @@ public class PvpTests
 			Assert.Contains("\"pageNo\":1", h.Sent("getPvpEventRankListUserTop")[0]);
 			Assert.True(h.Until(() => GameObject.Find("/PvPEventRanking").transform.Find("topRankingContainer").childCount == 2));
 
-			h.Do("call /PvPEventRanking PvPEventRanking OnClickUserTab");
+			h.Do("tap userTab");
 			Assert.True(h.WaitSent("getPvpEventRankListUser"));
 			Transform nearby = GameObject.Find("/PvPEventRanking").transform.Find("userRankingContainer");
 			Assert.True(h.Until(() => nearby.childCount == 2));
 			Assert.Equal("42位", nearby.GetChild(1).Find("rankingText").GetComponent<Text>().text);
 
-			nearby.GetChild(1).GetComponent<PvPEventRankingItem>().OnClickAvatar();
+			h.Do("tap userRankingContainer/itemPrefab(Clone)");
 			Assert.True(Loaded(h, "License"));
 		}
 	}

@@ -39,22 +39,30 @@ public class WorkTests
 		return h.Until(() => Sent(h, method).Count >= count);
 	}
 
+	// The route selection's normal work, then an area's button (the second area here) once the area list has arrived.
+	static void SelectSecondArea(GameHarness h)
+	{
+		Loaded<SelectRouteController>(h);
+		Assert.True(WaitSent(h, "getAreaList"));
+		Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
+		h.Do("tap normalWorkButton");
+		h.Do("tap areaButtons1");
+		Assert.True(WaitSent(h, "getRouteList"));
+		Assert.Contains("\"areaId\":2", Sent(h, "getRouteList")[0]);
+		Assert.True(h.Until(() => h.Obj("areaRouteList1/selectRouteButtons1/selectRouteLabel").GetComponent<UnityEngine.UI.Text>().text != ""));
+	}
+
 	[Fact]
 	public void RouteSelect_AreaThenRoute_SetsBothAndLoadsWork()
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
-			Loaded<SelectRouteController>(h);
-			Assert.True(WaitSent(h, "getAreaList"));
-			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
-			h.Do("call SelectRouteController SelectRouteController onSelectWork normal");
-			h.Do("call SelectRouteController SelectRouteController onSelectArea 1");
-			Assert.True(WaitSent(h, "getRouteList"));
-			Assert.Contains("\"areaId\":1", Sent(h, "getRouteList")[0]);
-
-			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
+			SelectSecondArea(h);
+			// The area's second route: its area is the one the route list belongs to.
+			h.Do("tap areaRouteList1/selectRouteButtons1");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Work")));
-			Assert.Contains("\"areaId\":1", Sent(h, "setArea")[0]);
+			Assert.Contains("\"areaId\":2", Sent(h, "setArea")[0]);
+			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
 			Assert.Contains("\"routeId\":2", Sent(h, "setRoute")[0]);
 		}
 	}
@@ -66,9 +74,8 @@ public class WorkTests
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
 			h.Server.SetBody("setArea", "{\"status\":false}");
-			Loaded<SelectRouteController>(h);
-			Assert.True(WaitSent(h, "getAreaList"));
-			h.Do("call SelectRouteController SelectRouteController onSelectRoute 1 2");
+			SelectSecondArea(h);
+			h.Do("tap areaRouteList1/selectRouteButtons1");
 			Assert.True(WaitSent(h, "setArea"));
 			h.Frames(30);
 			Assert.Empty(Sent(h, "setRoute"));
@@ -96,6 +103,8 @@ public class WorkTests
 			Assert.True(WaitSent(h, "executeWorkItem"));
 			Assert.Contains("\"workId\":\"w-0001\"", Sent(h, "executeWorkItem")[0]);
 			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<LevelUp>().Length > 0));
+			// Only the dragon's scene (GhostWork) polls the scrap-dragon event.
+			Assert.Empty(Sent(h, "getDragonEventWorkInfo"));
 		}
 	}
 
@@ -166,6 +175,8 @@ public class WorkTests
 			var work = Loaded<Work>(h);
 			Assert.True(h.Until(() => work.NumOfMadonnaText.text == "MAX"));
 			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Count(t => t.IsStockedMadonna));
+			// A stocked card has no swipe handle.
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<EnemyTruck>(), t => t.IsStockedMadonna && t.hasMaddonaSwiper());
 		}
 	}
 
@@ -176,13 +187,12 @@ public class WorkTests
 		using (var h = new GameHarness("Work"))
 		{
 			Loaded<Work>(h);
-			Assert.True(WaitSent(h, "getWorkItemList"));
-			h.Do("call Work Work OnStadonClicked");
+			TapItemButton(h, "stadonButton");
 			WorkItemUseWindow window = null;
 			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null));
 			Assert.Contains("\"itemId\":6", Sent(h, "getWorkItemInfo").Last());
 			Assert.True(UseButton(window).interactable);
-			window.onUseItem();
+			h.Do("tap useItemButton");
 			Assert.True(WaitSent(h, "useWorkItem"));
 			Assert.Contains("\"itemId\":6", Sent(h, "useWorkItem")[0]);
 		}
@@ -204,7 +214,7 @@ public class WorkTests
 		h.Do("scene Work");
 		// The attack button comes once the boss's entrance ends; it opens the area's boss scenario, whose fight button sends the fight.
 		Assert.True(h.Until(() => h.Obj("bossAttackPrefab") != null));
-		h.Do("call bossAttackPrefab WorkBossAttackButton onAttack");
+		h.Do("tap bossAttackPrefab");
 		Assert.True(h.Until(() => h.Obj("fightButton") != null));
 		h.Do("tap fightButton");
 		Assert.True(WaitSent(h, "executeWorkBoss"));
@@ -252,6 +262,15 @@ public class WorkTests
 		}
 	}
 
+	// Taps an item button once the run's first item counts (neko, then stadon) have arrived: the buttons are off while they
+	// load. The item's info is asked for again.
+	static void TapItemButton(GameHarness h, string button)
+	{
+		Assert.True(h.Until(() => Sent(h, "getWorkItemInfo").Count == 2 && h.Obj("stadonButton").GetComponent<UnityEngine.UI.Button>().enabled));
+		h.Do("tap " + button);
+		Assert.True(WaitSent(h, "getWorkItemInfo", 3));
+	}
+
 	static UnityEngine.UI.Button UseButton(WorkItemUseWindow window)
 	{
 		return window.transform.Find("useItemButton/button_").GetComponent<UnityEngine.UI.Button>();
@@ -267,10 +286,9 @@ public class WorkTests
 			h.Server.SetBody("getWorkItemInfo", info.Replace("\"count\": 2", "\"count\": 0"));
 			h.Do("scene Work");
 			Loaded<Work>(h);
-			Assert.True(WaitSent(h, "getWorkItemList"));
-			h.Do("call Work Work OnNekoClicked");
+			TapItemButton(h, "nekoButton");
 			WorkItemUseWindow window = null;
-			Assert.True(h.Until(() => Sent(h, "getWorkItemInfo").Any(p => p.Contains("\"itemId\":12"))));
+			Assert.Contains("\"itemId\":12", Sent(h, "getWorkItemInfo").Last());
 			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && window.transform.Find("count").GetComponent<UnityEngine.UI.Text>().text == "所持数：0個"));
 			Assert.False(UseButton(window).interactable);
 		}
@@ -313,14 +331,17 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("SideBiz"))
 		{
+			// The job started here is answered as already finished, so its result button shows.
+			string started = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "startSideBiz.json"));
+			h.Server.SetBody("startSideBiz", started.Replace("\"sideBizComplete\": false", "\"sideBizComplete\": true"));
 			Assert.True(WaitSent(h, "getSideBizStatus"));
 			h.Frames(5);
-			h.Do("call SideBiz SideBiz OnStartSideBiz 0");
+			h.Do("tap sideBizButton0");
 			Assert.True(WaitSent(h, "startSideBiz"));
 			Assert.Contains("\"sideBizType\":0", Sent(h, "startSideBiz")[0]);
 			Assert.True(h.Until(() => StatusText("needTime") == "８時間"));
 
-			h.Do("call SideBiz SideBiz ViewSideBisResult");
+			h.Do("tap resultButton");
 			Assert.True(WaitSent(h, "resultSideBiz"));
 			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<LevelUp>().Length > 0));
 		}
@@ -347,13 +368,39 @@ public class WorkTests
 			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
-			h.Do("call SelectRouteController SelectRouteController onSelectWork eventGold");
+			h.Do("tap workGoldEventButton");
 			Assert.True(WaitSent(h, "getGoldRouteList"));
 			lock (h.Server.Calls)
 			{
 				var methods = h.Server.Calls.Select(c => c.method).ToList();
 				Assert.True(methods.IndexOf("setGoldEventInit") >= 0 && methods.IndexOf("setGoldEventInit") < methods.IndexOf("getGoldRouteList"));
 			}
+		}
+	}
+
+	[Fact]
+	public void GoldEvent_RankingOpensOnTheTopListThenTheNearbyTab()
+	{
+		// Each tab asks for its list the first time it opens: the top 100 from page 1 (read-more asks for the next page while
+		// there is one), then the ranks around the player.
+		using (var h = new GameHarness())
+		{
+			string top = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getGoldEventRankListUserTop.json"));
+			h.Server.SetBody("getGoldEventRankListUserTop", top.Replace("\"nextPage\": false", "\"nextPage\": true"));
+			h.Do("scene AreaRouteSelect");
+			Assert.True(h.Until(() => h.Obj("workGoldEventButton") != null && h.Find<WorkEventGoldBanner>().EventAvailable));
+			h.Do("tap workGoldEventButton");
+			Assert.True(WaitSent(h, "getGoldRouteList"));
+			h.Do("tap workEventRouteMap/rankingButton");
+			Assert.True(WaitSent(h, "getGoldEventRankListUserTop"));
+			Assert.Contains("\"pageNo\":1", Sent(h, "getGoldEventRankListUserTop")[0]);
+			Assert.True(h.Until(() => h.Find<WorkEventGoldRankingItem>() != null));
+			h.Do("tap readMoreButton");
+			Assert.True(WaitSent(h, "getGoldEventRankListUserTop", 2));
+			Assert.Contains("\"pageNo\":2", Sent(h, "getGoldEventRankListUserTop")[1]);
+			Assert.Empty(Sent(h, "getGoldEventRankListUser"));
+			h.Do("tap MyNeighborsButton");
+			Assert.True(WaitSent(h, "getGoldEventRankListUser"));
 		}
 	}
 
@@ -388,20 +435,23 @@ public class WorkTests
 			Loaded<SelectRouteController>(h);
 			Assert.True(WaitSent(h, "getAreaList"));
 			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
-			h.Do("call SelectRouteController SelectRouteController onSelectWork scrapDragon");
+			h.Do("tap scrapDragonEventButton");
 			Assert.True(WaitSent(h, "getDragonRouteList"));
 			Assert.Contains("setDragonEventInit", h.Server.Calls.Select(c => c.method));
 			h.Frames(5);
+			// The event's ranking window opens on the top list.
+			h.Do("tap scrapDragonEventRouteMap/rankingButton");
+			Assert.True(WaitSent(h, "getDragonEventRankListUserTop"));
 
 			// Not yet joined: the player is registered for the fight first, and the battle loads on the reply.
-			h.Do("call scrapDragonEventRouteMap ScrapDragonEventRouteMap onGotoBossBattle");
+			h.Do("tap bossBattleButton");
 			Assert.True(WaitSent(h, "setUserToDragonBattle"));
 			Assert.Contains("\"appearId\":7", Sent(h, "setUserToDragonBattle")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostBattle")));
 
 			// The attack is sent with the gauge of the last battle status, once that has arrived.
 			Assert.True(h.Until(() => h.Obj("gaugeText")?.GetComponent<UnityEngine.UI.Text>().text == "40"));
-			h.Do("call BattleDragonManager BattleDragonManager ExecuteAttack 1");
+			h.Do("tap specialAttackButton");
 			Assert.True(WaitSent(h, "executeDragonAttack"));
 			var sent = Sent(h, "executeDragonAttack")[0];
 			Assert.Contains("\"ex_type\":1", sent);
@@ -410,7 +460,7 @@ public class WorkTests
 
 			// Without the star flag from the last status, the gauge button shows the server's message and sends nothing.
 			h.Frames(10);
-			h.Find<StarAttackGauge>().OnClickAttackButton();
+			h.Do("tap starAttackButton");
 			h.Frames(10);
 			Assert.Single(Sent(h, "executeDragonAttack"));
 		}

@@ -43,11 +43,13 @@ namespace UnityEngine.Events
 			foreach (var d in snapshot) listener(d);
 		}
 
-		// Instantiate's copy: the persistent calls, each on the object that stands for its target in the clone.
+		// Instantiate's copy: the persistent calls, each on the object that stands for its target (and an object argument)
+		// in the clone.
 		internal UnityEventBase ClonePersistent(Func<Object, Object> remap)
 		{
 			var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-			copy.persistent = persistent.ConvertAll(p => (Delegate.CreateDelegate(p.call.GetType(), remap((Object)p.call.Target), p.call.Method), p.arguments));
+			copy.persistent = persistent.ConvertAll(p => (Delegate.CreateDelegate(p.call.GetType(), remap((Object)p.call.Target), p.call.Method),
+				p.arguments == null ? null : Array.ConvertAll(p.arguments, a => a is Object o ? remap(o) : a)));
 			return copy;
 		}
 
