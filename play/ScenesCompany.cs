@@ -49,6 +49,11 @@ public static partial class Scenes
 					labels[i].transform.SetParent(row.transform, false);
 				}
 				CompanySetField(row, "battleTextMatch", labels);
+				// The row's note, opponent, battle log and details buttons.
+				WorkClick((GameObject)CompanyField(row, "noteButtonOn"), (UnityAction)row.OnClickNoteButton);
+				WorkClick(WorkPart(row.gameObject, "enemyCompanyButton"), (UnityAction)row.OnclickEnemyCompanyButton);
+				WorkClick((GameObject)CompanyField(row, "historyButton"), (UnityAction)row.OnClickLogButton);
+				WorkClick((GameObject)CompanyField(row, "accordionButton"), (UnityAction)row.OnClickAccordionButton);
 			}
 			// The absentee window holds one slot per battle of the day (two, at 12:00 and 21:00).
 			var window = ((GameObject)CompanyField(manager, "missConfBoxPrefab")).GetComponent<BattleSettingManager>();
@@ -56,6 +61,16 @@ public static partial class Scenes
 			for (int i = 2; i < slots.Length; i++)
 				Object.DestroyImmediate(slots[i]);
 			CompanySetField(window, "ketsujo", new[] { slots[0], slots[1] });
+			// Each slot's "do" and "don't" buttons (the lit one of each pair is only a mark), the window's close button.
+			foreach (GameObject slot in new[] { slots[0], slots[1] })
+			{
+				var setting = slot.GetComponent<BattleSetting>();
+				WorkClick((GameObject)CompanyField(setting, "doButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, true);
+				WorkClick((GameObject)CompanyField(setting, "dontButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, false);
+			}
+			WorkClick(WorkPart(window.gameObject, "closeButton"), (UnityAction)window.OnClickCloseButton);
+			var prizes = ((GameObject)CompanyField(manager, "myPrizeBoxPrefab")).GetComponent<RankingMyPrizeWindow>();
+			WorkClick((GameObject)CompanyField(prizes, "receiveButton"), (UnityAction)prizes.OnClickReceiveButton);
 			// The On Click entries: the battle button, each own-company panel's company and sit-out buttons, the league
 			// panel's prize list and prize receipt buttons.
 			WorkClick((GameObject)CompanyField(manager, "battleButton"), (UnityAction)manager.OnClickBattleSceneButton);
@@ -122,6 +137,9 @@ public static partial class Scenes
 				tab.AddComponent<Button>();
 			}
 			tabs.AddComponent<game.common.selectTab.SelectTabController>();
+			// A row's company button.
+			var row = ((GameObject)CompanyField(manager, "rankingListItemPrefab")).GetComponent<RankingListItem>();
+			WorkClick(WorkPart(row.gameObject, "companyButton"), (UnityAction)row.OnClickCompanyButton);
 		}
 		else if (scene == "LegendRanking")
 		{
@@ -148,6 +166,15 @@ public static partial class Scenes
 			WorkClick(WorkPart(company.gameObject, "companyTrendButton"), (UnityAction)company.onCompanyTrendButtonPressed);
 			WorkClick(WorkPart(company.gameObject, "companyRankingButton"), (UnityAction)company.onCompanyRankingButtonPressed);
 			WorkClick(WorkPart(company.gameObject, "recruiteInfoButton"), (UnityAction)company.onRecruiteInfoButtonPressed);
+			// The windows' buttons: a staff row's expel button, the ranking's tabs (one per CompanyUserRankingWindow.Tab)
+			// and the recruit state's button.
+			var staff = ((GameObject)CompanyField(((GameObject)CompanyField(company, "companyStaffListWindowPrefab")).GetComponent<CompanyStaffList>(), "staffItemPrefab")).GetComponent<CompanyStaffListItem>();
+			WorkClick((GameObject)CompanyField(staff, "expelButton"), (UnityAction)staff.onExpelButtonPressed);
+			var ranking = ((GameObject)CompanyField(company, "companyRankingWindowPrefab")).GetComponent<CompanyUserRankingWindow>();
+			foreach (CompanyUserRankingWindow.Tab tab in System.Enum.GetValues(typeof(CompanyUserRankingWindow.Tab)))
+				WorkClick(WorkPart(ranking.gameObject, "tab" + tab), (UnityAction<int>)ranking.OnClickTab, (int)tab);
+			var recruit = ((GameObject)CompanyField(company, "recruiteInfoPanelPrefab")).GetComponent<recruiteInfoPanel>();
+			WorkClick(WorkPart(recruit.gameObject, "recruitStateButton"), (UnityAction)recruit.onRecruitStateButtonPressed);
 		}
 	}
 

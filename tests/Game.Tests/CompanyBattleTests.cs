@@ -102,7 +102,7 @@ public class CompanyBattleTests
 			Assert.True(second.transform.Find("doButtonOn").gameObject.activeSelf);
 			Assert.False(second.transform.Find("dontButtonOn").gameObject.activeSelf);
 
-			second.OnClickKetsujoButton(false);
+			h.Do("tap ketsujo1/dontButtonOff");
 			Assert.True(h.WaitSent("setKetujo"));
 			Assert.Contains("\"flgNumber\":2", h.Sent("setKetujo")[0]);
 			Assert.Contains("\"isKetujo\":false", h.Sent("setKetujo")[0]);
@@ -111,7 +111,7 @@ public class CompanyBattleTests
 
 			// Closing the window fetches the schedule again.
 			int schedules = h.Sent("getBattleSchedule").Count;
-			second.transform.parent.GetComponent<BattleSettingManager>().OnClickCloseButton();
+			h.Do("tap closeButton");
 			Assert.True(h.WaitSent("getBattleSchedule", schedules + 1));
 		}
 	}
@@ -198,7 +198,7 @@ public class CompanyBattleTests
 			Assert.True(h.Until(() => (hanako = Object.FindObjectsOfType<CompanyStaffListItem>().FirstOrDefault(i => i.transform.Find("userNameText").GetComponent<Text>().text == "荷台の花子")) != null));
 			// Only a member the server lets go has the expel button.
 			Assert.True(hanako.transform.Find("expelButton").gameObject.activeSelf);
-			hanako.onExpelButtonPressed();
+			h.Do("tap expelButton");
 			Assert.True(h.WaitSent("expelCompanyStaff"));
 			Assert.Contains("\"userId\":\"100002\"", h.Sent("expelCompanyStaff")[0]);
 
@@ -209,7 +209,7 @@ public class CompanyBattleTests
 			Assert.True(h.Until(() => (ranking = Object.FindObjectsOfType<CompanyUserRankingWindow>().FirstOrDefault(w => w.name.EndsWith("(Clone)"))) != null
 				&& ranking.GetComponentsInChildren<CompanyUserRankingItem>().Length == 2));
 			// The defense tab rebuilds from the list already held, without another request.
-			ranking.OnClickTab((int)CompanyUserRankingWindow.Tab.Defense);
+			h.Do("tap tabDefense");
 			h.Frames(2);
 			Assert.Single(ranking.GetComponentsInChildren<CompanyUserRankingItem>());
 			Assert.Single(h.Sent("getCompanyRankingData"));
@@ -268,14 +268,14 @@ public class CompanyBattleTests
 		{
 			GameObject root = BattleStatus(h);
 			Transform rows = root.transform.Find("scheduleListLeague/battleSchedule");
-			rows.GetChild(0).GetComponent<Schedule>().OnClickNoteButton();
+			h.Do("tap noteButtonOn");
 			Assert.True(h.WaitSent("getBattleNote"));
 			Assert.Contains("\"scheduleId\":9001", h.Sent("getBattleNote")[0]);
 			// The own team's layout shows guts out of 100.
 			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("guts").GetComponent<Text>().text == "45/100")));
 
 			// The opponent of a row with notes: its note, by the opponent's schedule id.
-			rows.GetChild(0).GetComponent<Schedule>().OnclickEnemyCompanyButton();
+			h.Do("tap enemyCompanyButton");
 			Assert.True(h.WaitSent("getBattleNote", 2));
 			Assert.Contains("\"scheduleId\":9101", h.Sent("getBattleNote")[1]);
 		}
@@ -309,7 +309,7 @@ public class CompanyBattleTests
 			RankingMyPrizeWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectOfType<RankingMyPrizeWindow>()) != null && window.GetComponentInChildren<MyPrizeItem>() != null));
 			int schedules = h.Sent("getBattleSchedule").Count;
-			window.OnClickReceiveButton();
+			h.Do("tap receiveButton");
 			Assert.True(h.WaitSent("receiveLeaguePrize"));
 			Assert.True(h.Until(() => h.Obj("messageBoxPrefab(Clone)") != null));
 			Assert.Equal(schedules, h.Sent("getBattleSchedule").Count);
@@ -365,7 +365,7 @@ public class CompanyBattleTests
 			Assert.Equal(1f - 1f / 3f, root.transform.Find("scrollRectNearly").GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
 
 			// A row opens that company's profile.
-			nearly.GetChild(0).GetComponent<RankingListItem>().OnClickCompanyButton();
+			h.Do("tap scrollRectNearly/nearlyRankingList/rankingListItemPrefab(Clone)");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded CompanyData")));
 		}
 	}
@@ -421,7 +421,7 @@ public class CompanyBattleTests
 			Assert.True(h.Until(() => (recruit = Object.FindObjectOfType<recruiteInfoPanel>()) != null
 				&& recruit.transform.Find("recruitStateText").GetComponent<Text>().text != ""));
 			string before = recruit.transform.Find("recruitStateText").GetComponent<Text>().text;
-			recruit.onRecruitStateButtonPressed();
+			h.Do("tap recruitStateButton");
 			Assert.True(h.WaitSent("setRecruitState"));
 			Assert.True(h.Until(() => recruit.transform.Find("recruitStateText").GetComponent<Text>().text != before));
 		}
