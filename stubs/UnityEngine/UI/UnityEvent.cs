@@ -43,8 +43,8 @@ namespace UnityEngine.Events
 			foreach (var d in snapshot) listener(d);
 		}
 
-		// Instantiate's copy: the persistent calls, each on the object that stands for its target in the clone (and so is an
-		// engine object given as the call's argument).
+		// Instantiate's copy: the persistent calls, each on the object that stands for its target (and an object argument)
+		// in the clone.
 		internal UnityEventBase ClonePersistent(Func<Object, Object> remap)
 		{
 			var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
