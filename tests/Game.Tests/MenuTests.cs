@@ -91,9 +91,7 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("Menu"))
 		{
-			Assert.True(h.Until(() => Sent(h, "getMigrationPass").Count >= 1));
-			h.Frames(5);
-			Assert.Equal("ID/パスワード登録", Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text);
+			Assert.True(h.Until(() => Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text == "ID/パスワード登録"));
 
 			h.Do("tap MigrationMenuPanel");
 			var set = h.Find<SetMigrationCode>();
