@@ -91,7 +91,7 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("Menu"))
 		{
-			Assert.True(h.Until(() => Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text == "ID/パスワード登録"));
+			Assert.True(h.Until(() => h.Find<MigrationMenuPanel>() != null && Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text == "ID/パスワード登録"));
 
 			h.Do("tap MigrationMenuPanel");
 			var set = h.Find<SetMigrationCode>();
