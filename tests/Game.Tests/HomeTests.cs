@@ -104,10 +104,10 @@ public class HomeTests
 				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[" + string.Join(",", Enumerable.Repeat(day, 7)) + "],\"serif\":[]}]}");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 2));
 			h.Do("tap buttonLoginBonus");
-			Assert.True(h.Until(() => h.Find<LoginBonusRowNode>() != null));
-			// Seven days: a row of six, then a row of one (today's).
-			var rows = h.Find<LoginBonusWindow>().GetComponentsInChildren<LoginBonusRowNode>();
-			Assert.Equal(new[] { 6, 1 }, rows.Select(r => r.GetComponentsInChildren<LoginBonusItemNode>().Length));
+			// Seven days: a row of six, then a row of one (today's); the rows load one after another.
+			LoginBonusRowNode[] rows = null;
+			Assert.True(h.Until(() => h.Find<LoginBonusWindow>() != null && (rows = h.Find<LoginBonusWindow>().GetComponentsInChildren<LoginBonusRowNode>())
+				.Select(r => r.GetComponentsInChildren<LoginBonusItemNode>().Length).SequenceEqual(new[] { 6, 1 })));
 			Assert.Equal("7日目", rows[1].GetComponentInChildren<LoginBonusItemNode>().transform.Find("dateText").GetComponent<Text>().text);
 			int before = h.Sent("getNewArrived").Count;
 			h.Do("tap closeButton");
