@@ -3,16 +3,29 @@
 // stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Collections.Generic;
 using System.Reflection;
+using game.common.button;
 using game.common.selectItemWindow;
 using game.common.selectTab;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	static void ArrangeGarage(string scene)
 	{
-		if (scene == "Garage")
+		if (scene == "GarageTop")
+		{
+			// The menu's buttons and their On Click entries.
+			GarageTop top = Object.FindObjectOfType<GarageTop>();
+			Wire(GarageObject(top, "garageButton"), top.onGarageButtonPressed);
+			Wire(GarageObject(top, "compositionButton"), top.onCompositionButtonPressed);
+			Wire(GarageObject(top, "partsListButton"), top.onPartsListButtonPressed);
+			Wire(GarageObject(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
+			Wire(GarageObject(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
+		}
+		else if (scene == "Garage")
 		{
 			// The category and main/sub tab buttons, found by the names the code switches on.
 			Garage garage = Object.FindObjectOfType<Garage>();
@@ -26,21 +39,83 @@ public static partial class Scenes
 			var title = new GameObject("Text");
 			title.transform.SetParent(bar.transform, false);
 			title.AddComponent<Text>();
+			// Each slot (a part's or a girl's, main or sub) has its change button, which hands the slot on and opens the picker.
+			foreach (string slot in new[] { "garagePartsMainNodePrefab", "summonGirlMainNodePrefab", "garagePartsSubNodePrefab", "summonGirlSubNodePrefab" })
+			{
+				GameObject node = GarageField<GameObject>(Object.FindObjectOfType<GaragePartsView>(), slot);
+				GameObject change = GarageObject(node.transform, "changeButton");
+				Wire(change, node.GetComponent<GaragePartsNode>().onChangeButtonPressed);
+				LinkButton link = change.AddComponent<LinkButton>();
+				link.SceneName = "GarageParts";
+				link.BackSceneName = "Garage";
+			}
 			// The auto-equip picker's patterns.
 			GarageSetField(GarageField<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
 		}
 		else if (scene == "PartsArchive")
 		{
-			// The rarity picker's filters.
-			GarageSetField(GarageField<SelectButton>(Object.FindObjectOfType<PartsArchive>(), "raritySelectButton"), "datas", Choices("全て", "N", "R", "SR", "SSR"));
+			// The rarity picker's filters; the main tabs, found by name; the sub tabs, the first (the default) and the second each
+			// holding its label.
+			PartsArchive archive = Object.FindObjectOfType<PartsArchive>();
+			GarageSetField(GarageField<SelectButton>(archive, "raritySelectButton"), "datas", Choices("全て", "N", "R", "SR", "SSR"));
+			GarageTabs(GarageField<SelectTabController>(archive, "mainCategoryTab"), "core", "top", "under", "box", "girl", "material");
+			var sub = GarageField<SelectTabController>(archive, "subCategoryTab");
+			GameObject first = GarageField<GameObject>(archive, "subCategoryDefaultTab");
+			first.transform.SetParent(sub.transform, false);
+			WireTab(sub, first);
+			Text label = GarageField<Text>(archive, "subCategoryTabText1");
+			label.transform.SetParent(first.transform, false);
+			label.text = "キャビン";
+			GameObject second = GarageObject(sub, "subCategoryTab2");
+			WireTab(sub, second);
+			label = GarageField<Text>(archive, "subCategoryTabText2");
+			label.transform.SetParent(second.transform, false);
+			label.text = "シャシー";
+			// A row holds four cells; a long press on a cell shows its details.
+			GameObject row = GarageField<GameObject>(GarageField<PartsArchiveView>(archive, "partsArchiveView"), "rowNodePrefab");
+			List<GameObject> cells = GarageCells<PartsArchiveNode>(row, "partsArchiveNode", 4);
+			GarageSetField(row.GetComponent<PartsArchiveRowNode>(), "nodes", cells);
+			foreach (GameObject cell in cells)
+			{
+				cell.AddComponent<Image>();
+				GarageField<Button.ButtonClickedEvent>(cell.AddComponent<game.common.LongPressComponent>(), "callback")
+					.AddPersistentListener((UnityAction)cell.GetComponent<PartsArchiveNode>().onLongPressed);
+			}
+		}
+		else if (scene == "EvolutionTop")
+		{
+			// The lump (Cluster) and fragment (Debri) tabs; a row's button, its label on it, raises a cap or exchanges.
+			EvolutionTop top = Object.FindObjectOfType<EvolutionTop>();
+			GarageTabs(GarageField<SelectTabController>(top, "tabController"), "Cluster", "Debri");
+			LimitOverItemNode node = GarageField<GameObject>(GarageField<LimitOverItemView>(top, "itemView"), "limitOverItemNodePrefab").GetComponent<LimitOverItemNode>();
+			GameObject button = GarageField<GameObject>(node, "buttonObject");
+			Wire(button, node.onButtonPressed);
+			GarageField<Text>(node, "buttonText").transform.SetParent(button.transform, false);
 		}
 		else if (scene == "GarageParts")
 		{
-			// A row of the picker holds four part cells, each pressed through its button.
+			// A row of the picker holds four part cells (and the row's remove button), each pressed through its button.
 			var view = Object.FindObjectOfType<GaragePartsItemView>();
 			GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
-			GarageSetField(row.GetComponent<GaragePartsItemRowNode>(), "nodes",
-				GarageCells<GaragePartsItemNode>(row, "partsItemNode", 4));
+			GaragePartsItemRowNode rowNode = row.GetComponent<GaragePartsItemRowNode>();
+			List<GameObject> cells = GarageCells<GaragePartsItemNode>(row, "partsItemNode", 4);
+			GarageSetField(rowNode, "nodes", cells);
+			foreach (GameObject cell in cells)
+				Wire(cell, cell.GetComponent<GaragePartsItemNode>().onPressed);
+			Wire(GarageField<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
+			// The two sub tabs sit in the tab controller (shown with its holder for a sub slot), each labelled by its name
+			// text; the OK button.
+			GarageParts parts = Object.FindObjectOfType<GarageParts>();
+			var sub = GarageField<SelectTabController>(parts, "subCategoryTab");
+			sub.transform.SetParent(GarageField<GameObject>(parts, "categoryTabParent").transform, false);
+			foreach (int i in new[] { 1, 2 })
+			{
+				GameObject tab = GarageField<GameObject>(parts, "subCategoryTab" + i);
+				tab.transform.SetParent(sub.transform, false);
+				WireTab(sub, tab);
+				GarageField<Text>(parts, "subCategoryTab" + i + "Name").transform.SetParent(tab.transform, false);
+			}
+			Wire(GarageField<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
 		}
 		else if (scene == "PartsList" || scene == "EvolutionPartsList")
 		{
@@ -54,15 +129,13 @@ public static partial class Scenes
 			GameObject all = GarageField<GameObject>(list, "subCategoryAllTab");
 			all.name = "all";
 			all.transform.SetParent(sub.transform, false);
-			all.AddComponent<Button>().onClick.AddListener(() => sub.OnClick(all));
+			WireTab(sub, all);
 			List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
 			GarageField<Text>(list, "subCategoryTabText1").transform.SetParent(shared[0].transform, false);
 			GarageField<Text>(list, "subCategoryTabText2").transform.SetParent(shared[1].transform, false);
 			// A row of the list holds four part cells.
 			var view = GarageField<PartsItemView>(list, "partsItemView");
-			GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
-			GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes",
-				GarageCells<PartsItemNode>(row, "partsItemNode", 4));
+			GarageListRow(GarageField<GameObject>(view, "partsItemRowNodePrefab"));
 		}
 		else if (scene == "CompositionTopScene")
 		{
@@ -85,9 +158,55 @@ public static partial class Scenes
 			ConfirmButtonHandler confirm = Object.FindObjectOfType<ConfirmButtonHandler>();
 			confirm.scriptRootObj = points.gameObject;
 			GarageSetField(confirm, "PointsCellParentObject", points.pointsCellParent.gameObject);
+			// The cells sit in the screen's canvas, found by name.
+			GameObject canvas = GarageObject(points, "EquipmentPointCanvas");
+			canvas.AddComponent<Canvas>();
+			points.pointsCellParent.SetParent(canvas.transform, false);
+			// The recommend and save buttons.
+			Wire(GarageField<Button>(GarageField<ButtonController>(points, "recommendedButtonController"), "button_").gameObject, points.OnSetRecommended);
+			Wire(GarageField<Button>(GarageField<ButtonController>(points, "confirmationButtonController"), "button_").gameObject, confirm.ActivateConfirmPanel);
+			// A cell's + and - buttons add or take points while held (a pointer down starts, up stops).
+			PointsCell cell = points.pointsCellPrefab.GetComponent<PointsCell>();
+			foreach (Button button in new[] { cell.upButton, cell.downButton })
+			{
+				var handler = button.gameObject.AddComponent<PointsButtonHandler>();
+				Object.DestroyImmediate(handler.scriptRootObj);
+				Object.DestroyImmediate(handler.thisButton.gameObject);
+				handler.scriptRootObj = points.gameObject;
+				handler.thisButton = button;
+				bool up = button == cell.upButton;
+				GarageTrigger(button.gameObject, EventTriggerType.PointerDown, up ? (UnityAction)handler.StartPushUp : handler.StartPushDown);
+				GarageTrigger(button.gameObject, EventTriggerType.PointerUp, up ? (UnityAction)handler.StopPushUp : handler.StopPushDown);
+			}
+		}
+		else if (scene == "SummonGirlReinforcement")
+		{
+			// The item sprites, one per image index (item id - 200, from 0); the enhance button feeds items while held.
+			SummonGirlReinforcement screen = Object.FindObjectOfType<SummonGirlReinforcement>();
+			var sprites = new List<Sprite>();
+			for (int i = 0; i <= 5; i++)
+				sprites.Add(new Sprite { name = "summonGirlItem" + i });
+			GarageSetField(GarageField<SummonGirlReinforcementItemView>(screen, "itemView"), "itemImageList", sprites);
+			GameObject hold = GarageField<Button>(screen, "reinforcementButton").gameObject;
+			GarageTrigger(hold, EventTriggerType.PointerDown, screen.OnBiginTap);
+			GarageTrigger(hold, EventTriggerType.PointerUp, screen.OnEndTap);
+			GarageTrigger(hold, EventTriggerType.PointerExit, screen.OnExitButton);
 		}
 		else if (scene == "SoulChange")
 		{
+			// The chosen soul's window is the panel itself, hidden until a soul is tapped; its change button is the one its
+			// controller enables; the screen's back button.
+			SoulChange soul = Object.FindObjectOfType<SoulChange>();
+			SelectedSoulPanel selected = GarageField<SelectedSoulPanel>(soul, "selectedSoulPanel");
+			Object.DestroyImmediate(GarageField<GameObject>(soul, "selectedSoulWindow"));
+			GarageSetField(soul, "selectedSoulWindow", selected.gameObject);
+			ButtonController controller = GarageField<ButtonController>(selected, "buttonController");
+			Object.DestroyImmediate(GarageField<Button>(controller, "button_").gameObject);
+			GarageSetField(controller, "button_", Wire(GarageField<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
+			Wire(GarageObject(soul, "backButton"), soul.onBackButtonPressed);
+			// The skills a soul teaches show their panel's sprite.
+			foreach (LearningPossibleSkillPanel skills in Object.FindObjectsOfType<LearningPossibleSkillPanel>())
+				GarageSetField(GarageField<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>(), "panelImages", SkillPanelSprites());
 			// Each soul tree shows its lineage icon, one sprite per lineage type (1 to 3).
 			foreach (SoulTreePanel panel in Object.FindObjectsOfType<SoulTreePanel>())
 			{
@@ -96,7 +215,11 @@ public static partial class Scenes
 				for (int i = 1; i <= 3; i++)
 					icons.Add(new Sprite { name = "soulLineage" + i });
 				GarageSetField(node, "soulLineageImageList", icons);
+				// A soul of the tree is tapped to choose it.
+				foreach (SoulNode soulNode in node.GetComponentsInChildren<SoulNode>(true))
+					Wire(soulNode.gameObject, soulNode.onPressed);
 			}
+			selected.gameObject.SetActive(false);
 		}
 		else if (scene == "SkillSetting")
 		{
@@ -106,7 +229,7 @@ public static partial class Scenes
 			GarageTabs(tabs, "Battle", "Raid");
 			GameObject pvp = GarageField<GameObject>(setting, "tabPvpButton");
 			pvp.name = "Pvp";
-			pvp.GetComponent<Button>().onClick.AddListener(() => tabs.OnClick(pvp));
+			WireTab(tabs, pvp);
 			// Each equipped-skill view holds two skill panels, of the slot type its name gives.
 			foreach (string slot in new[] { "Front", "Back", "Support", "PvpFront", "PvpSupport", "RaidFront", "RaidBack", "RaidSupport" })
 			{
@@ -116,7 +239,23 @@ public static partial class Scenes
 				FieldInfo type = view.GetType().GetField("skillType", BindingFlags.Instance | BindingFlags.NonPublic);
 				string kind = slot.Replace("Pvp", "").Replace("Raid", "").ToLowerInvariant();
 				type.SetValue(view, System.Enum.Parse(type.FieldType, kind));
+				// A slot shows its skill's panel sprite and is tapped to pick another skill.
+				foreach (EquipedSkillPanel panel in GarageField<List<EquipedSkillPanel>>(view, "skillPanels"))
+				{
+					GarageSetField(panel, "panelImages", SkillPanelSprites());
+					Wire(panel.gameObject, panel.OnClickButton);
+				}
 			}
+			// The picker window: its skill cells (each tapped to show it), the "none" cell, the skill's details, OK and cancel.
+			SkillSettingWindow window = GarageField<GameObject>(setting, "skillSettingWindowPrefab").GetComponent<SkillSettingWindow>();
+			SkillListView list = GarageField<SkillListView>(window, "skillListView");
+			SkillPanel cell = GarageField<GameObject>(list, "skillPanelPrefab").GetComponent<SkillPanel>();
+			GarageSetField(cell, "panelImages", SkillPanelSprites());
+			Wire(cell.gameObject, cell.OnClickButton);
+			Wire(GarageField<GameObject>(list, "noneSettingPanel"), list.onNoneSettingButton);
+			GarageSetField(GarageField<GameObject>(window, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
+			Wire(GarageField<Button>(window, "decideButton").gameObject, window.OnDesideButton);
+			Wire(GarageObject(window, "cancelButton"), window.OnCancelButton);
 		}
 	}
 
@@ -126,10 +265,8 @@ public static partial class Scenes
 		var buttons = new List<GameObject>();
 		foreach (string name in names)
 		{
-			var go = new GameObject(name);
-			go.transform.SetParent(tabs.transform, false);
-			go.AddComponent<Image>();
-			go.AddComponent<Button>().onClick.AddListener(() => tabs.OnClick(go));
+			GameObject go = GarageObject(tabs, name);
+			WireTab(tabs, go);
 			buttons.Add(go);
 		}
 		return buttons;
@@ -150,16 +287,23 @@ public static partial class Scenes
 		GameObject all = GarageField<GameObject>(view, "subCategoryAll");
 		all.name = "all";
 		all.transform.SetParent(sub.transform, false);
-		all.AddComponent<Button>().onClick.AddListener(() => sub.OnClick(all));
+		WireTab(sub, all);
 		List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
 		GarageField<Text>(view, "subCategoryTabText1").transform.SetParent(shared[0].transform, false);
 		GarageField<Text>(view, "subCategoryTabText2").transform.SetParent(shared[1].transform, false);
-		GameObject row = GarageField<GameObject>(GarageField<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab");
-		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", GarageCells<PartsItemNode>(row, "partsItemNode", 4));
+		GarageListRow(GarageField<GameObject>(GarageField<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab"));
 	}
 
-	// The cells of a list row (a prefab): count children carrying the cell script (a clone's button listeners are
-	// not copied, so a cell is pressed through its script's handler: call <cell> <Script> <handler>).
+	// A row of a parts list: four part cells, each pressed through its button.
+	static void GarageListRow(GameObject row)
+	{
+		List<GameObject> cells = GarageCells<PartsItemNode>(row, "partsItemNode", 4);
+		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", cells);
+		foreach (GameObject cell in cells)
+			Wire(cell, cell.GetComponent<PartsItemNode>().onButtonPressed);
+	}
+
+	// The cells of a list row (a prefab): count children carrying the cell script.
 	static List<GameObject> GarageCells<T>(GameObject row, string name, int count) where T : Component
 	{
 		var cells = new List<GameObject>();
@@ -171,6 +315,52 @@ public static partial class Scenes
 			cells.Add(go);
 		}
 		return cells;
+	}
+
+	// A button's On Click entry (the object gets its Image and Button where it has none).
+	static Button Wire(GameObject go, UnityAction call)
+	{
+		if (go.GetComponent<Image>() == null)
+			go.AddComponent<Image>();
+		Button button = go.GetComponent<Button>();
+		if (button == null)
+			button = go.AddComponent<Button>();
+		if (call != null)
+			button.onClick.AddPersistentListener(call);
+		return button;
+	}
+
+	// A skill cell's backgrounds, one per panel image type (0 to 2).
+	static List<Sprite> SkillPanelSprites()
+	{
+		return new List<Sprite> { new Sprite { name = "skillPanel0" }, new Sprite { name = "skillPanel1" }, new Sprite { name = "skillPanel2" } };
+	}
+
+	// A pointer event's entry on the object's event trigger.
+	static void GarageTrigger(GameObject go, EventTriggerType type, UnityAction call)
+	{
+		EventTrigger trigger = go.GetComponent<EventTrigger>() ?? go.AddComponent<EventTrigger>();
+		var entry = new EventTrigger.Entry { eventID = type };
+		entry.callback.AddPersistentListener(call);
+		trigger.triggers.Add(entry);
+	}
+
+	// A tab button handing itself to its tab controller.
+	static void WireTab(SelectTabController tabs, GameObject tab)
+	{
+		Wire(tab, null).onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, tab);
+	}
+
+	static GameObject GarageObject(Component parent, string name)
+	{
+		return GarageObject(parent.transform, name);
+	}
+
+	static GameObject GarageObject(Transform parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		return go;
 	}
 
 	// A picker's entries, by name.

@@ -3,7 +3,7 @@
 // one more clip length and then plays the state again, so normalizedTime keeps counting (1.x = in Exit after
 // the first pass, 2.x = second pass...) and code waiting for the state to change or to reach its end goes on.
 // Before any Play the state is the default one: "Entry", or the intro state registered for the scene being built
-// (EngineHost.IntroStates); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
+// (EngineHost.IntroStates) or given to this Animator (EngineHost.SetIntroState); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
 // active) restarts at "Entry". An animation event that the scene's clip holds at a state's end (EngineHost.StateEndEvents)
 // runs once when that state has played through.
 using System;
@@ -57,6 +57,13 @@ namespace UnityEngine
 		}
 
 		private string introState;
+
+		// The default state that this Animator's own controller names (EngineHost.SetIntroState); clones keep it.
+		internal void SetIntroState(string state)
+		{
+			introState = state;
+			Restart();
+		}
 
 		public bool isInitialized => true;
 

@@ -1,14 +1,14 @@
 // Stand-in for Unity's UnityEngine.EventSystems.EventTrigger: a scene's list of pointer events on its object, each with the
-// calls it makes (here the pointer entering and leaving the object).
+// calls it makes (here the pointer entering and leaving the object, going down and up on it).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1 }
+	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3 }
 
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler
 	{
 		[Serializable]
 		public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -27,6 +27,10 @@ namespace UnityEngine.EventSystems
 		public virtual void OnPointerEnter(PointerEventData eventData) { Execute(EventTriggerType.PointerEnter, eventData); }
 
 		public virtual void OnPointerExit(PointerEventData eventData) { Execute(EventTriggerType.PointerExit, eventData); }
+
+		public virtual void OnPointerDown(PointerEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+
+		public virtual void OnPointerUp(PointerEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
 
 		private void Execute(EventTriggerType id, BaseEventData eventData)
 		{
