@@ -1,6 +1,6 @@
 // Tests of the garage jobs (garage top, equip screen, part picker, parts list, composition, evolution, archive, soul,
 // skills, equipment points, summon girls) and the rules their comments state, driven through the game's own scenes
-// and handlers against the server stand-in.
+// and their buttons (taps, presses) against the server stand-in.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -12,13 +12,6 @@ using Xunit;
 
 public class GarageTests
 {
-	// A handler the scene wires to a UI event (private in the game), run as that event would.
-	static object Fire(object target, string method, params object[] args)
-	{
-		MethodInfo m = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		return m.Invoke(target, args);
-	}
-
 	static T Field<T>(object target, string field)
 	{
 		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
@@ -29,13 +22,53 @@ public class GarageTests
 		return Field<Text>(target, field).text;
 	}
 
+	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
+	static string Named(Component c)
+	{
+		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
+		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
+	}
+
+	static IEnumerable<GameObject> Tree(GameObject go)
+	{
+		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
+	}
+
+	// The garage from its top, on the sub slots of the core parts.
+	static GameHarness GarageSubSlots()
+	{
+		var h = new GameHarness("GarageTop");
+		Assert.True(h.Until(() => h.Obj("garageButton") != null));
+		h.Do("tap garageButton");
+		Assert.True(h.Until(() => h.Find<EquipStatusPanel>() != null && Text(h.Find<EquipStatusPanel>(), "atkText") == "270"));
+		h.Frames(2);
+		h.Do("tap sub");
+		Assert.True(h.Until(() => h.Obj("garagePartsMainNodePrefab(Clone)") == null));
+		return h;
+	}
+
+	// From the garage's first sub slot (Light Cabin, 5003) to the picker's chassis tab, with the Heavy Chassis (5004) chosen.
+	static void PickHeavyChassis(GameHarness h)
+	{
+		h.Do("tap changeButton");
+		Assert.True(h.Until(() => h.Obj("chassis") != null && h.Find<GaragePartsItemNode>()?.data != null));
+		h.Do("tap chassis");
+		h.Do("tap " + Named(Cell(5004)));
+	}
+
+	static GaragePartsItemNode Cell(int id)
+	{
+		return EngineHost.AllObjects().Select(go => Runner.Has<GaragePartsItemNode>(go))
+			.First(n => n != null && n.gameObject.activeInHierarchy && n.data != null && n.data.id == id);
+	}
+
 	[Fact]
 	public void GarageTop_EquipPress_HandsCoreCategoryAndOpensGarage()
 	{
 		using (var h = new GameHarness("GarageTop"))
 		{
 			h.Frames(2);
-			h.Do("call GarageTop GarageTop onGarageButtonPressed");
+			h.Do("tap garageButton");
 			Parcels p = ISingleton<Depot>.instance().get("Garage", false);
 			Assert.Equal("coreParts", p.get("mainCategory").obtain<string>(""));
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Garage")));
@@ -60,31 +93,35 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void Garage_AutoEquipPattern_FillsSubSlotsWithinPoints()
+	{
+		using (var h = GarageSubSlots())
+		{
+			h.Do("tap selectButton");
+			h.Do("tap 防御重視");
+			h.Do("tap okButton");
+			// 100 points less the mains' 55 leave 45 for the two sub slots: Heavy Chassis first (70 defence / 15 points = 4 a
+			// point), then Light Cabin (30 / 10 = 3).
+			Assert.True(h.WaitSent("setGarageEquip"));
+			string sent = h.Sent("setGarageEquip")[0];
+			Assert.Contains("{\"id\":5004,\"mainCategory\":\"coreParts\",\"subCategory\":\"chassis\",\"equipNumber\":2}", sent);
+			Assert.Contains("{\"id\":5003,\"mainCategory\":\"coreParts\",\"subCategory\":\"cabin\",\"equipNumber\":3}", sent);
+			Assert.DoesNotContain("5001", sent);
+		}
+	}
+
+	[Fact]
 	public void GarageParts_PickSubPart_UnequipsReplacedAndEquipsChosen()
 	{
-		using (var h = new GameHarness())
+		using (var h = GarageSubSlots())
 		{
-			var old = new GaragePartsItemData(new garageApi.garagePartsData { id = 5003, category = "cabin", equipPoint = 10, equipNumber = 2 });
-			var parcels = new Parcels();
-			parcels.add(Parcel.create("removeParts", old));
-			parcels.add(Parcel.create("selectEquipNumber", 2));
-			parcels.add(Parcel.create("selectMainCategory", "coreParts"));
-			parcels.add(Parcel.create("selectSubCategory", "cabin"));
-			parcels.add(Parcel.create("selectEquipType", "sub"));
-			ISingleton<Depot>.instance().add("GarageParts", parcels);
-			h.Do("scene GarageParts");
-			Assert.True(h.WaitSent("getGaragePartsList"));
-			h.Frames(3);
-
-			var picker = h.Find<GarageParts>();
-			var chosen = new GaragePartsItemData(new garageApi.garagePartsData { id = 5004, category = "chassis", equipPoint = 15 });
-			Fire(picker, "onNodePressed", chosen);
-			h.Do("call GarageParts GarageParts onDeterminationButton");
+			PickHeavyChassis(h);
+			h.Do("tap determinationButton");
 			Assert.True(h.WaitSent("setGarageEquip"));
 			string sent = h.Sent("setGarageEquip")[0];
 			Assert.Contains("{\"id\":5003,\"mainCategory\":\"coreParts\",\"subCategory\":\"cabin\",\"equipNumber\":0}", sent);
 			Assert.Contains("{\"id\":5004,\"mainCategory\":\"coreParts\",\"subCategory\":\"chassis\",\"equipNumber\":2}", sent);
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Garage")));
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Garage") == 2));
 		}
 	}
 
@@ -92,14 +129,11 @@ public class GarageTests
 	public void GarageParts_DuringPvp_DoesNotChangeEquipment()
 	{
 		// equipParts checks the server PvP state first; equipment cannot change during a duel.
-		using (var h = new GameHarness("GarageParts"))
+		using (var h = GarageSubSlots())
 		{
 			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
-			Assert.True(h.WaitSent("getGaragePartsList"));
-			h.Frames(3);
-			var picker = h.Find<GarageParts>();
-			Fire(picker, "onNodePressed", new GaragePartsItemData(new garageApi.garagePartsData { id = 5004, category = "chassis", equipPoint = 15 }));
-			h.Do("call GarageParts GarageParts equipParts");
+			PickHeavyChassis(h);
+			h.Do("tap determinationButton");
 			Assert.True(h.WaitSent("confPvpState"));
 			h.Frames(20);
 			Assert.Empty(h.Sent("setGarageEquip"));
@@ -107,28 +141,49 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void GarageParts_SortOrder_IsSavedUnderGarageEquip()
+	{
+		using (var h = GarageSubSlots())
+		{
+			h.Do("tap changeButton");
+			Assert.True(h.Until(() => h.Find<GaragePartsItemNode>()?.data != null));
+			h.Do("tap sortButton");
+			h.Do("tap 古い順");
+			h.Do("tap okButton");
+			Assert.True(h.WaitSent("setPartsSortOrder"));
+			Assert.Contains("\"sceneName\":\"GarageEquip\",\"sortOrder\":\"古い順\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("setPartsSortOrder")[0]));
+			Assert.Equal("古い順", h.Obj("sortButton").GetComponentInChildren<Text>().text);
+		}
+	}
+
+	// The active parts list cell showing part id.
+	static PartsItemNode ListCell(int id)
+	{
+		return EngineHost.AllObjects().Select(go => Runner.Has<PartsItemNode>(go))
+			.First(n => n != null && n.gameObject.activeInHierarchy && Field<PartsItemData>(n, "data")?.id == id);
+	}
+
+	[Fact]
 	public void PartsList_MultiSelect_TotalsPricesAndSkipsEquipped()
 	{
-		using (var h = new GameHarness())
+		using (var h = new GameHarness("GarageTop"))
 		{
-			ISingleton<Depot>.instance().add("PartsList", Parcel.create("isEvolution", false));
-			h.Do("scene PartsList");
+			Assert.True(h.Until(() => h.Obj("partsListButton") != null));
+			h.Do("tap partsListButton");
 			Assert.True(h.WaitSent("getUserParts"));
 			var list = h.Find<PartsList>();
 			List<PartsItemData> datas = null;
-			Assert.True(h.Until(() => (datas = Field<List<PartsItemData>>(list, "partsItemDatas")) != null));
+			Assert.True(h.Until(() => (list = h.Find<PartsList>()) != null && (datas = Field<List<PartsItemData>>(list, "partsItemDatas")) != null));
 			h.Frames(3);
 
-			list.onNodePressed(datas.Find(d => d.id == 5004));
-			list.onNodePressed(datas.Find(d => d.id == 5006));
 			// Equipped (5001) and unsellable (5005) parts can never be picked.
-			list.onNodePressed(datas.Find(d => d.id == 5001));
-			list.onNodePressed(datas.Find(d => d.id == 5005));
+			foreach (int id in new[] { 5004, 5006, 5001, 5005 })
+				h.Do("tap " + Named(ListCell(id)));
 			Assert.Equal("700", Text(list, "sellDmText"));
 			Assert.Equal(new[] { 0, 1 }, new[] { datas.Find(d => d.id == 5004).selectIndex, datas.Find(d => d.id == 5006).selectIndex });
 
 			// Deselecting the first closes the gap.
-			list.onNodePressed(datas.Find(d => d.id == 5004));
+			h.Do("tap " + Named(ListCell(5004)));
 			Assert.Equal(0, datas.Find(d => d.id == 5006).selectIndex);
 			Assert.Equal("200", Text(list, "sellDmText"));
 		}
@@ -142,11 +197,11 @@ public class GarageTests
 			ISingleton<Depot>.instance().add("Composition", Parcel.create<int>("base_parts_id", 5001));
 			h.Do("scene CompositionTopScene");
 			Assert.True(h.WaitSent("getUserParts"));
-			var view = h.Find<CompositionMaterialSelectView>();
-			Assert.True(h.Until(() => view != null && view.isActiveAndEnabled && Field<List<PartsItemData>>(view, "partsDatas").Count > 0));
-			var datas = Field<List<PartsItemData>>(view, "partsDatas");
-			Fire(view, "onNodePressed", datas.Find(d => d.id == 5004));
-			Fire(view, "onNodePressed", datas.Find(d => d.id == 5007));
+			CompositionMaterialSelectView view = null;
+			Assert.True(h.Until(() => (view = h.Find<CompositionMaterialSelectView>()) != null && view.isActiveAndEnabled && Field<List<PartsItemData>>(view, "partsDatas").Count > 0));
+			h.Frames(3);
+			h.Do("tap " + Named(ListCell(5004)));
+			h.Do("tap " + Named(ListCell(5007)));
 			// 2 x (BaseTotal 280 x 0.4) x ((3 + 1) / 50) + 160 x 0.005 + lump atk 100 x 0.005 = 17.92 + 1.3 -> 19
 			Assert.Equal("19", Text(view, "needDmText"));
 		}
@@ -158,11 +213,11 @@ public class GarageTests
 		using (var h = new GameHarness("EvolutionTop"))
 		{
 			Assert.True(h.WaitSent("getEvolutionItemList"));
-			var top = h.Find<EvolutionTop>();
-			Assert.True(h.Until(() => Field<object>(top, "debriExchangeDatas") != null));
-			var fragment = Field<List<LimitOverItemData>>(top, "debriExchangeDatas")[0];
-			Fire(top, "onNodeExchangeButtonPressed", fragment);
-			Fire(top, "onConfirmationWindowExchangeButtonPressed");
+			h.Frames(3);
+			h.Do("tap Debri");
+			Assert.Equal("虹のカケラを選択", Text(h.Find<EvolutionTop>(), "itemViewTitleText"));
+			h.Do("tap buttonObject");
+			h.Do("tap positive2Button");
 			Assert.True(h.WaitSent("exchangeEvolutionItem"));
 			Assert.Contains("3", h.Sent("exchangeEvolutionItem")[0]);
 			Assert.True(h.WaitSent("getEvolutionItemList", 2));
@@ -177,8 +232,65 @@ public class GarageTests
 			Assert.True(h.WaitSent("getArchiveList"));
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
 			Assert.Contains("cabin_001", h.Sent("hideNewMarkOfArchive")[0]);
+			h.Frames(5);
+			h.Do("tap chassis");
+			h.Do("tap cabin");
 			h.Frames(20);
 			Assert.Single(h.Sent("hideNewMarkOfArchive"));
+		}
+	}
+
+	[Fact]
+	public void PartsArchive_RarityFilterAndGirlTab_LongPressShowsDetails()
+	{
+		using (var h = new GameHarness("PartsArchive"))
+		{
+			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			h.Frames(5);
+			// Of the two cabins only the SR one (rare 5) passes the SR filter.
+			h.Do("tap raritySelectButton");
+			h.Do("tap SR");
+			h.Do("tap okButton");
+			Assert.Single(h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>());
+			h.Do("tap raritySelectButton");
+			h.Do("tap 全て");
+			h.Do("tap okButton");
+			h.Do("tap girl");
+			Assert.True(h.WaitSent("hideNewMarkOfArchive", 2));
+			h.Frames(3);
+			h.Do("press 10 10 partsArchiveNode0");
+			h.Frames(5);
+			Assert.Empty(h.Sent("getArchiveDetail"));
+			Assert.True(h.Until(() => h.Sent("getArchiveDetail").Count == 1));
+			h.Do("release");
+			Assert.Contains("girl_001", h.Sent("getArchiveDetail")[0]);
+			Assert.True(h.Until(() => h.Obj("girlDetailWindowPrefab(Clone)") != null));
+		}
+	}
+
+	// The soul screen once its trees are shown.
+	static void SoulTree(GameHarness h)
+	{
+		Assert.True(h.Until(() => h.Find<SoulChange>() != null && Field<object>(h.Find<SoulChange>(), "settingSoul") != null));
+		h.Frames(2);
+	}
+
+	[Fact]
+	public void SoulChange_SaveOnLeaving_ChangesSoulThenGoesBack()
+	{
+		using (var h = new GameHarness("GarageTop"))
+		{
+			Assert.True(h.Until(() => h.Obj("soulSettingButton") != null));
+			h.Do("tap soulSettingButton");
+			SoulTree(h);
+			// The owned Veteran (2) chosen, then Back: the prompt's save changes the soul and leaves for the garage top.
+			h.Do("tap highSoulNode1");
+			h.Do("tap backButton");
+			h.Frames(2);
+			h.Do("tap positive2Button");
+			Assert.True(h.WaitSent("changeSoul"));
+			Assert.Contains("2", h.Sent("changeSoul")[0]);
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded GarageTop") == 2));
 		}
 	}
 
@@ -188,10 +300,10 @@ public class GarageTests
 		using (var h = new GameHarness("SoulChange"))
 		{
 			h.Server.SetBody("confBattleState", "{\"isBattleOrPvp\":true,\"isRaidBattle\":false}");
-			Assert.True(h.WaitSent("getSoulList"));
-			var soul = h.Find<SoulChange>();
-			Assert.True(h.Until(() => Field<object>(soul, "settingSoul") != null));
-			Fire(soul, "changeSoul");
+			SoulTree(h);
+			h.Do("tap highSoulNode1");
+			h.Frames(2);
+			h.Do("tap changeSoulButton");
 			Assert.True(h.WaitSent("confBattleState"));
 			h.Frames(20);
 			Assert.Empty(h.Sent("changeSoul"));
@@ -203,15 +315,16 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("SkillSetting"))
 		{
-			Assert.True(h.WaitSent("getSkillSettingInfo"));
-			h.Frames(5);
-			var setting = h.Find<SkillSetting>();
-			var front = new SkillData(new soulApi.SkillDetail { id = 11, name = "Ram" }, true, 1);
-			var none = new SkillData(new soulApi.SkillDetail { id = 0, name = "" }, true, 1);
-			Fire(setting, "setSkill", front, none);
+			Assert.True(h.Until(() => h.Find<EquipedSkillPanel>()?.skillData != null));
+			h.Frames(2);
+			// The front slot's Ram (11) taken off: the picker's "none" cell, then OK.
+			h.Do("tap skillPanel0");
+			h.Do("tap noneSettingPanel");
+			h.Do("tap decideButton");
 			Assert.True(h.WaitSent("setSkill"));
 			Assert.Single(h.Sent("confBattleState"));
-			Assert.Contains("11", h.Sent("setSkill")[0]);
+			Assert.Contains("\"skill1\":0,\"skill2\":0", h.Sent("setSkill")[0]);
+			Assert.DoesNotContain(h.Logs, l => l.Contains("範囲外の数値です"));
 		}
 	}
 
@@ -226,19 +339,39 @@ public class GarageTests
 			PointsCell cell = null;
 			Assert.True(h.Until(() => (cell = points.pointsCellParent.GetComponentsInChildren<PointsCell>().FirstOrDefault()) != null && EquipmentPoints.availablePoints == 5));
 
-			cell.ReducePoint();   // nothing spent yet: nothing to give back
+			h.Do("press 10 10 downButton");   // nothing spent yet: nothing to give back
+			h.Do("release");
 			Assert.Equal(5, EquipmentPoints.availablePoints);
-			for (int i = 0; i < 7; i++)
-				cell.AddPoint();  // the pool holds 5
-			Assert.Equal(0, EquipmentPoints.availablePoints);
+			h.Do("press 10 10 upButton");     // held: points keep going in until the pool of 5 is empty
+			Assert.True(h.Until(() => EquipmentPoints.availablePoints == 0, 5));
+			h.Frames(30);
+			h.Do("release");
 			Assert.Equal("105", Text(cell, "pointAfterText"));
-			cell.ReducePoint();
+			h.Do("press 10 10 downButton");
+			h.Do("release");
 			Assert.Equal(1, EquipmentPoints.availablePoints);
 
-			h.Do("call ConfirmButtonHandler ConfirmButtonHandler ActivateConfirmPanel");
-			h.Do("call messageBoxPrefab(Clone) MessageBox onPositive1ButtonPressed");
+			h.Do("tap confirmationButtonController");
+			h.Do("tap positive1Button");
 			Assert.True(h.WaitSent("setEquipPoint"));
 			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":104}", h.Sent("setEquipPoint")[0]);
+		}
+	}
+
+	[Fact]
+	public void EquipmentPoints_Recommended_GivesEachCategoryItsShare()
+	{
+		using (var h = new GameHarness("EquipmentPointMain"))
+		{
+			Assert.True(h.WaitSent("getEquipPoint"));
+			Assert.True(h.Until(() => EquipmentPoints.availablePoints == 5 && h.Obj("pointsCellPrefab(Clone)") != null));
+			h.Do("tap recommendedButtonController");
+			Assert.Equal(0, EquipmentPoints.availablePoints);
+			h.Do("tap confirmationButtonController");
+			h.Do("tap positive1Button");
+			Assert.True(h.WaitSent("setEquipPoint"));
+			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":103}", h.Sent("setEquipPoint")[0]);
+			Assert.Contains("{\"category\":\"topParts\",\"equipPoint\":62}", h.Sent("setEquipPoint")[0]);
 		}
 	}
 
@@ -261,10 +394,11 @@ public class GarageTests
 			Assert.True(h.WaitSent("getSummonGirlReinforcementInfo"));
 			var screen = h.Find<SummonGirlReinforcement>();
 			Assert.True(h.Until(() => Field<int>(screen, "userItem") == 3, 10));
-			h.Do("call SummonGirlReinforcement SummonGirlReinforcement OnBiginTap");
-			h.Do("call SummonGirlReinforcement SummonGirlReinforcement OnEndTap");
+			h.Do("press 10 10 reinforcementButton");
+			h.Do("release");
 			Assert.True(h.WaitSent("getSummonGirlReinforcementResult"));
 			Assert.Contains("\"usedCount\":1", h.Sent("getSummonGirlReinforcementResult")[0]);
+			Assert.DoesNotContain(h.Logs, l => l.Contains("ArgumentOutOfRange"));
 		}
 	}
 }
