@@ -30,7 +30,11 @@ public static partial class Scenes
 			genders.name = "AvatarPartsListTab";
 			GarageTabs(genders, "all", "mens", "ledies");
 			Wire(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton);
-			var panel = GarageField<GameObject>(GarageField<AvatarPartsView>(list, "partsView"), "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
+			// Each list view (the parts held, the parts to enhance) holds its content, hidden with it.
+			var view = GarageField<AvatarPartsView>(list, "partsView");
+			foreach (string root in new[] { "partsListView", "selectReinforcementPartsView" })
+				GarageField<GameObject>(view, root + "Content").transform.SetParent(GarageField<GameObject>(view, root + "Root").transform, false);
+			var panel = GarageField<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
 			Wire(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
 			Wire(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
 		}

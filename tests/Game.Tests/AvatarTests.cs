@@ -12,12 +12,6 @@ using Xunit;
 
 public class AvatarTests
 {
-	// A handler the scene wires to a UI event (private in the game), run as that event would.
-	static void Fire(object target, string method, params object[] args)
-	{
-		target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
-	}
-
 	static T Field<T>(object target, string field)
 	{
 		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
@@ -68,11 +62,30 @@ public class AvatarTests
 	{
 		var h = new GameHarness("Splash");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
 		h.Frames(30);
 		h.Do("scene " + scene);
 		return h;
+	}
+
+	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
+	static string Named(Component c)
+	{
+		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
+		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
+	}
+
+	static IEnumerable<GameObject> Tree(GameObject go)
+	{
+		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
+	}
+
+	// Save, then the confirmation's save.
+	static void Save(GameHarness h)
+	{
+		h.Do("tap saveButton");
+		h.Do("tap " + Named(Field<Text>(Made<DressUpConfirmationWindow>(h), "saveButtonText").transform.parent));
 	}
 
 	// The dress-up scene once its parts list is loaded.
@@ -103,15 +116,13 @@ public class AvatarTests
 			Assert.Equal("16", Text(panel, "atkText"));
 
 			// Trying the jacket on (25 attack) in place of the T-shirt shows the change before saving.
-			Tile(102).onPressed();
+			h.Do("tap " + Named(Field<Button>(Tile(102), "iconButton")));
 			Assert.Equal("31", Text(panel, "atkText"));
 			Assert.Equal("+15", Text(panel, "atkChangeText"));
 			Assert.Empty(h.Sent("equipAvatarParts"));
 
-			dress.onSaveButtonPressed();
-			var confirm = Made<DressUpConfirmationWindow>(h);
-			Assert.Contains("1パーツ変更されています", Texts(confirm.gameObject));
-			confirm.onSaveButtonPressed();
+			Save(h);
+			Assert.Contains("1パーツ変更されています", Texts(Made<DressUpConfirmationWindow>(h).gameObject));
 			Assert.True(h.WaitSent("equipAvatarParts"));
 			Assert.Contains("{\"primaryId\":103,\"category\":\"bottoms\"}", h.Sent("equipAvatarParts")[0]);
 			Assert.Contains("{\"primaryId\":102,\"category\":\"tops\"}", h.Sent("equipAvatarParts")[0]);
@@ -127,13 +138,31 @@ public class AvatarTests
 		using (var h = FromStart("AvatarDressUp"))
 		{
 			h.Server.SetBody("confPvpState", "{\"isPvp\":true}");
-			var dress = DressUp(h);
-			Tile(102).onPressed();
-			dress.onSaveButtonPressed();
-			Made<DressUpConfirmationWindow>(h).onSaveButtonPressed();
+			DressUp(h);
+			h.Do("tap " + Named(Field<Button>(Tile(102), "iconButton")));
+			Save(h);
 			Assert.True(h.WaitSent("confPvpState"));
 			Assert.True(h.Until(() => Box("タイマン中は装備の変更が出来ません") != null));
 			Assert.Empty(h.Sent("equipAvatarParts"));
+		}
+	}
+
+	[Fact]
+	public void DressUp_RemoveCell_TakesThePartOffAndSavesWithoutIt()
+	{
+		using (var h = FromStart("AvatarDressUp"))
+		{
+			var panel = Field<AvatarShopStatusPanel>(DressUp(h), "statusPanel");
+			// The T-shirt (10 attack) comes off; the jeans stay, shown on the bottoms tab.
+			h.Do("tap removeButtonNode");
+			Assert.Equal("6", Text(panel, "atkText"));
+			Assert.Equal("-10", Text(panel, "atkChangeText"));
+			h.Do("tap bottoms");
+			Assert.Equal(103, Tile(103).partsData.id);
+			Save(h);
+			Assert.True(h.WaitSent("equipAvatarParts"));
+			Assert.Contains("{\"primaryId\":103,\"category\":\"bottoms\"}", h.Sent("equipAvatarParts")[0]);
+			Assert.DoesNotContain("\"category\":\"tops\"", h.Sent("equipAvatarParts")[0]);
 		}
 	}
 
@@ -154,21 +183,43 @@ public class AvatarTests
 		using (var h = new GameHarness())
 		{
 			var list = PartsList(h);
-			var parts = Field<List<AvatarPartsItemData>>(list, "partsData");
 			// Picking a worn part for sale is ignored; the jacket (1,200 DM) is picked.
-			Fire(list, "onPanelPressed", parts.Find(d => d.id == 101));
+			h.Do("tap " + Named(Field<Image>(Listed("白Tシャツ"), "partsImage")));
 			Assert.Equal("0", Text(list, "totalSellPriceText"));
-			Fire(list, "onPanelPressed", parts.Find(d => d.id == 102));
+			h.Do("tap " + Named(Field<Image>(Listed("革ジャン"), "partsImage")));
 			Assert.Equal("1,200", Text(list, "totalSellPriceText"));
 
-			list.onSellButton();
+			h.Do("tap sellButton");
 			MessageBox box = null;
 			Assert.True(h.Until(() => (box = Box("12,000\n↓\n13,200")) != null));
-			box.onPositive1ButtonPressed();
+			h.Do("tap " + Named(Field<Button>(box, "positive1Button")));
 			Assert.True(h.WaitSent("execAvatarSell"));
 			Assert.Contains("\"sellList\":[102]}", h.Sent("execAvatarSell")[0]);
 			Assert.True(h.Until(() => Text(list, "userMoneyText") == "13,200"));
 			Assert.Equal("2", Text(list, "totalNumText"));
+		}
+	}
+
+	// The shown list panel of the part named name.
+	static AvatarPartsItemDetailPanel Listed(string name)
+	{
+		return EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemDetailPanel>(go))
+			.FirstOrDefault(p => p != null && p.gameObject.activeInHierarchy && Text(p, "partsNameText") == name);
+	}
+
+	[Fact]
+	public void PartsList_CategoryAndGenderTabs_FilterTheList()
+	{
+		using (var h = new GameHarness())
+		{
+			var list = PartsList(h);
+			h.Do("tap bottoms");
+			Assert.NotNull(Listed("デニム"));
+			Assert.Null(Listed("革ジャン"));
+			// Every part held is a men's part: the ladies' tab shows the no-parts message.
+			h.Do("tap ledies");
+			Assert.Null(Listed("デニム"));
+			Assert.True(Field<GameObject>(Field<AvatarPartsView>(list, "partsView"), "nonePartsMessage").activeSelf);
 		}
 	}
 
@@ -181,7 +232,7 @@ public class AvatarTests
 			Assert.True(h.Until(() => Text(shop, "userDMText") == "15,000"));
 			Assert.Equal("1,500", Text(shop, "userGoldText"));
 			Assert.Equal("いらっしゃい！新作アパレル入荷中！", Text(shop, "naviMessageText"));
-			h.Do("call AvatarShopMenu AvatarShopMenu onFemaleButtonPressed");
+			h.Do("tap femaleButton");
 			Assert.Equal("アパレルコーナー(女)", ISingleton<Depot>.instance().get("AvatarShop", false).get("Name").obtain<string>(""));
 		}
 	}
@@ -195,12 +246,11 @@ public class AvatarTests
 			h.Server.SetBody("getAvatarReinforcementTopInfo", "{\"isReinforce\":false,\"needTime\":0,\"userGold\":12000,"
 				+ "\"normalTicketCount\":3,\"bronzeTicketCount\":1}");
 			Assert.True(h.Until(() => h.Obj("reinforcementEmptyField") != null && h.Obj("reinforcementEmptyField").activeInHierarchy));
-			h.Do("call reinforcementEmptyField EmptyReinforcementPanel onclick");
-			var list = PartsList(h);
+			h.Do("tap reinforcementEmptyField");
+			var list = Loaded<AvatarPartsList>(h);
+			Assert.True(h.Until(() => Listed("革ジャン") != null));
 			Assert.True(Field<GameObject>(list, "reinforcementObject").activeSelf);
-			var panel = EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemDetailPanel>(go))
-				.First(p => p != null && p.transform.parent != null && Texts(p.gameObject).Contains("革ジャン"));
-			panel.onButtonPressed();
+			h.Do("tap " + Named(Field<GameObject>(Listed("革ジャン"), "buttonFrame").transform));
 
 			var window = Made<SelectTicketWindow>(h);
 			Assert.True(h.WaitSent("confReinforcementAvatar"));
