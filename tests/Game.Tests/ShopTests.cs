@@ -25,14 +25,33 @@ public class ShopTests
 		return null;
 	}
 
+	// The open message box's first button, pressed once the box says part.
 	static bool Press(GameHarness h, string part)
 	{
 		MessageBox box = null;
 		if (!h.Until(() => (box = Box(part)) != null, 10))
 			return false;
-		box.onPositive1ButtonPressed();
+		h.Do("tap " + Named(box.transform.Find("positive1Button")));
 		h.Frames(3);
 		return true;
+	}
+
+	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
+	static string Named(Component c)
+	{
+		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
+		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
+	}
+
+	static IEnumerable<GameObject> Tree(GameObject go)
+	{
+		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
+	}
+
+	// A card's single or multiple draw button, tapped.
+	static void Draw(GameHarness h, GachaItem card, string button)
+	{
+		h.Do("tap " + Named(card.transform.Find(button)));
 	}
 
 	// The first active T instantiated into the scene (not a blank prefab, which has no parent and is inactive).
@@ -55,7 +74,7 @@ public class ShopTests
 	{
 		var h = new GameHarness("Splash");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-		h.Do("call Splash Splash onTapScreen");
+		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
 		h.Frames(30);
 		h.Do("scene " + scene);
@@ -97,7 +116,7 @@ public class ShopTests
 	// From the top: one copper draw confirmed, the draw scene played by pushing the slider, then the result screen.
 	static GachaResultManager DrawToResult(GameHarness h)
 	{
-		Card(h, "銅ガチャ").onSingleGachaClicked();
+		Draw(h, Card(h, "銅ガチャ"), "singleGachaButton");
 		Assert.True(Press(h, "ガチャを回しますか"));
 		Assert.True(Loaded(h, "GachaAnim"));
 		GachaSceneManager anim = null;
@@ -106,7 +125,7 @@ public class ShopTests
 		anim.slider.value = 1;
 		anim.TapGachaSlider();
 		Assert.True(h.Until(() => anim.resultButton.activeSelf, 10));
-		anim.GachaResultButton();
+		h.Do("tap resultButton");
 		Assert.True(Loaded(h, "GachaResult"));
 		GachaResultManager result = null;
 		Assert.True(h.Until(() => (result = h.Find<GachaResultManager>()) != null));
@@ -120,7 +139,7 @@ public class ShopTests
 		{
 			GachaItem copper = Card(h, "銅ガチャ");
 			Assert.NotNull(copper);
-			copper.onSingleGachaClicked();
+			Draw(h, copper, "singleGachaButton");
 			// One copper coin per draw: 950 held, 949 after; one more part.
 			Assert.NotNull(Box("950枚 → 949枚"));
 			Assert.NotNull(Box("75 → 76/100"));
@@ -151,12 +170,12 @@ public class ShopTests
 	{
 		using (var h = GachaTop(CopperList(0, 950, true)))
 		{
-			Card(h, "銅ガチャ").onMultipleGachaClicked();
+			Draw(h, Card(h, "銅ガチャ"), "multipleGachaButton");
 			Assert.NotNull(Box("パーツの所持数が上限"));
 		}
 		using (var h = GachaTop(CopperList(25, 0, false)))
 		{
-			Card(h, "銅ガチャ").onSingleGachaClicked();
+			Draw(h, Card(h, "銅ガチャ"), "singleGachaButton");
 			Assert.NotNull(Box("銅ガチャコインが不足"));
 			h.Frames(5);
 			Assert.Empty(h.Sent("executeGacha"));
@@ -164,15 +183,17 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Gacha_AutoSellConfig_SavesAndKeepsServerSetting()
+	public void Gacha_CardsIntroEnds_ShowsNewsThenAutoSellConfigSaves()
 	{
 		using (var h = GachaTop())
 		{
+			// Once a card's intro has played, the news is shown and the auto-sell settings button is enabled.
 			Card(h, "銅ガチャ");
-			h.Find<GachaTopManager>().OnAutoSellConfig();
+			Assert.True(h.Until(() => h.Obj("gachaNewsItemPrefab(Clone)") != null));
+			h.Do("tap autoSellConfigButton");
 			var window = Made<GachaAutoSellConfigWindow>(h);
-			Child<Toggle>(window, "rareToggle").isOn = true;
-			window.OnDecideButtonPressed();
+			h.Do("tap rareToggle");
+			h.Do("tap decideButton");
 			Assert.True(h.Until(() => h.Sent("setAutoSellSetting").Count == 1));
 			Assert.Contains("\"rare\":true", h.Sent("setAutoSellSetting")[0]);
 			Assert.True(h.Until(() => GameObject.Find("GachaDataObject").GetComponent<GachaData>().autoSellSetting.rare));
@@ -267,11 +288,13 @@ public class ShopTests
 			var shop = h.Find<ExchangeShop>();
 			Assert.Single(h.Sent("getMedalExchangeList"));
 
-			item.onClickExchangeButton();
-			ExchangeWindow window = Made<ExchangeWindow>(h);
+			h.Do("tap Item");
+			Assert.False(Child<Transform>(shop, "partsView").gameObject.activeSelf);
+			h.Do("tap " + Named(item.transform.Find("exchangeButton")));
+			Made<ExchangeWindow>(h);
 			Assert.True(h.Until(() => h.Sent("confMedalExchangeParts").Count == 1));
 			Assert.Contains("\"needMedal\":50", h.Sent("confMedalExchangeParts")[0]);
-			window.onClickDecideButton();
+			h.Do("tap decideButton");
 			Assert.True(h.Until(() => h.Sent("execMedalExchange").Count == 1));
 			Assert.True(h.Until(() => Box("120→70") != null));
 			Assert.Equal("×70", Child<Text>(shop, "possessionCountText").text);
