@@ -69,6 +69,9 @@ public static partial class Scenes
 				WorkClick((GameObject)CompanyField(setting, "dontButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, false);
 			}
 			WorkClick(WorkPart(window.gameObject, "closeButton"), (UnityAction)window.OnClickCloseButton);
+			// The battle log window's close button (its page buttons are the paging's own).
+			var log = ((GameObject)CompanyField(manager, "battleLogWindowPrefab")).GetComponent<BattleLogManager>();
+			WorkClick(WorkPart(log.gameObject, "closeButton"), (UnityAction)log.onCloseButtonPressed);
 			var prizes = ((GameObject)CompanyField(manager, "myPrizeBoxPrefab")).GetComponent<RankingMyPrizeWindow>();
 			WorkClick((GameObject)CompanyField(prizes, "receiveButton"), (UnityAction)prizes.OnClickReceiveButton);
 			// The On Click entries: the battle button, each own-company panel's company and sit-out buttons, the league

@@ -64,6 +64,15 @@ public static partial class Scenes
 			foreach (string alert in new[] { "leftAlert", "rightAlert" })
 				((GameObject)HomeField(view, alert)).SetActive(false);
 		}
+		if (scene == "Setting")
+		{
+			// Each row's on and off buttons switch it.
+			foreach (SettingToggleCell cell in Object.FindObjectsOfType<SettingToggleCell>())
+			{
+				cell.onButton.onClick.AddPersistentListener((UnityAction<bool>)cell.OnToggle, true);
+				cell.offButton.onClick.AddPersistentListener((UnityAction<bool>)cell.OnToggle, false);
+			}
+		}
 		if (scene == "MyPage" || scene == "FriendsTop")
 		{
 			// The friends window and its lists hold the Friend row prefab.
@@ -84,6 +93,15 @@ public static partial class Scenes
 					SearchButton(search, "userIdSerchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsByUserId);
 					SearchButton(search, "serchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsButton);
 					((GameObject)HomeField(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
+				}
+			// Each list sits on its tab's page, which the tab's button shows.
+			foreach (Component c in lists)
+				if (c is Friends friends && ((GameObject)HomeField(friends, "myFriendsList")).transform.parent == friends.transform)
+				{
+					FriendsTab(friends, "myFriendsTab", (GameObject)HomeField(friends, "myFriendsList"), friends.OnMyFriendsTab);
+					FriendsTab(friends, "pendingFriendsTab", (GameObject)HomeField(friends, "pendingFriendsList"), friends.OnPendingFriendsTab);
+					FriendsTab(friends, "waitingFriendsTab", ((Component)HomeField(friends, "waitingFriends")).gameObject, friends.OnWaitingFriendsTab);
+					FriendsTab(friends, "searchFriendsTab", ((Component)HomeField(friends, "searchFriends")).gameObject, friends.OnSearchFriendsTab);
 				}
 		}
 	}
@@ -162,9 +180,30 @@ public static partial class Scenes
 		return panel;
 	}
 
+	// A friends tab: its page holds the list; its button (named after the page, "...Button") shows the page.
+	static void FriendsTab(Friends friends, string page, GameObject list, UnityAction show)
+	{
+		list.transform.SetParent(((GameObject)HomeField(friends, page)).transform, false);
+		UiButton(friends.transform, page + "Button", "").onClick.AddPersistentListener(show);
+	}
+
 	// The prefabs of the home windows.
 	static void ArrangeHomePrefab(GameObject prefab)
 	{
+		foreach (Friend row in prefab.GetComponents<Friend>())
+		{
+			// A friend row's buttons, in the group its type shows: a friend's greeting and revoke, a sent request's
+			// cancel, a waiting request's accept and deny, a found player's request. Its avatar opens the license card.
+			var greeting = (Component)HomeField(row, "greetingButtonController");
+			greeting.transform.SetParent(((GameObject)HomeField(row, "buttonsMyFriends")).transform, false);
+			((Button)HomeField(greeting, "button_")).onClick.AddPersistentListener((UnityAction)row.OnGreetingFriendClick);
+			FriendButton(row, "buttonsMyFriends", "revokeButton", row.OnRevokeFriendClick);
+			FriendButton(row, "buttonsPendingFriends", "cancelOfferButton", row.OnCancelOffereClick);
+			FriendButton(row, "buttonsWaitingFriends", "acceptButton", row.OnAcceptOffereClick);
+			FriendButton(row, "buttonsWaitingFriends", "denyButton", row.OnDenyOffereClick);
+			FriendButton(row, "buttonsSearchedFriends", "offerButton", row.OnExecOffereClick);
+			Own(((Component)HomeField(row, "avatarImage")).gameObject, row.OnAvatarClick);
+		}
 		foreach (LoginBonusWindow window in prefab.GetComponents<LoginBonusWindow>())
 		{
 			// A row of the stamp card holds six cells.
@@ -192,6 +231,11 @@ public static partial class Scenes
 			Object.DestroyImmediate(link.gameObject);
 			HomeSetField(detail, "charengeMissionLinkButton", ((Button)HomeField(detail, "charengeMissionButton")).gameObject.AddComponent<LinkButton>());
 		}
+	}
+
+	static void FriendButton(Friend row, string group, string name, UnityAction handler)
+	{
+		UiButton(((GameObject)HomeField(row, group)).transform, name, "").onClick.AddPersistentListener(handler);
 	}
 
 	// The home menu's button of that field: its own Image and Button, whose On Click calls the handler.

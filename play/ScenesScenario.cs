@@ -35,6 +35,19 @@ public static partial class Scenes
 					line.transform.SetParent(item.transform, false);
 					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<Text>());
 				}
+		// A tap on the navigator's window or on a line band shows the next line.
+		ScenarioMode mode = Object.FindObjectOfType<ScenarioMode>();
+		foreach (string field in new[] { "guidanceA", "guidanceC" })
+		{
+			var guidance = (ScenarioModeGuidance)GetTutorialField(mode, field);
+			Own(guidance.gameObject, guidance.OnNextSerif);
+		}
+		var characters = (ScenarioModeCharacters)GetTutorialField(mode, "characters");
+		foreach (string field in new[] { "serifAbove", "serifBottom" })
+		{
+			var band = (ScenarioModeSerif)GetTutorialField(characters, field);
+			Own(band.gameObject, band.OnNextSerif);
+		}
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
 		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
 		if (canvas.Find("GameUI") == null)

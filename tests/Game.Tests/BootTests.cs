@@ -97,7 +97,7 @@ public class BootTests
 		Assert.True(h.Until(() => h.Find<Maintenance>()?.info.text == "15時まで"));
 		h.Frames(30);
 		Assert.Equal(1, Loads(h, "Maintenance"));
-		h.Do("call Maintenance Maintenance OnClickUpdateButton");
+		h.Do("tap updateButton");
 		Assert.True(h.Until(() => Loads(h, "Maintenance") == 2));
 		Assert.Equal(0, Loads(h, "Splash"));
 	}
@@ -111,7 +111,7 @@ public class BootTests
 		Assert.True(h.Until(() => h.Find<Maintenance>()?.title.text == "アップデート情報"));
 		NativeUtils.OpenedUrls.Clear();
 		int asked = Methods(h).Length;
-		h.Do("call Maintenance Maintenance OnClickUpdateButton");
+		h.Do("tap updateButton");
 		Assert.Equal(new[] { Constants.Urls.StoreUrl }, NativeUtils.OpenedUrls);
 		Assert.Equal(asked, Methods(h).Length);
 	}

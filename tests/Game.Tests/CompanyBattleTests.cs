@@ -4,7 +4,6 @@
 // held beyond the engine's wiring rules is arranged by play/ScenesCompany.cs.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using game.common;
 using game.common.delivery;
 using UnityEngine;
@@ -117,13 +116,14 @@ public class CompanyBattleTests
 	}
 
 	[Fact]
-	public void BattleLog_FirstPageThenPageThreeAsksForThirty()
+	public void BattleLog_FromTheFinishedRow_NextPagesAskForEveryEntryUpToThem()
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			GameObject root = BattleStatus(h);
-			var info = new battleScheduleApi.scheduleInfo { schedule_id = 9001 };
-			root.GetComponent<BattleStatusManager>().OnClickLogButton(info);
+			// The log holds 30 lines, three pages of ten.
+			h.Server.SetBody("getBattleLog", Data("getBattleLog").Replace("\"maxLines\": 2", "\"maxLines\": 30"));
+			BattleStatus(h);
+			h.Do("tap historyButton");
 			Assert.True(h.WaitSent("getBattleLog"));
 			Assert.Contains("\"schedule_id\":9001", h.Sent("getBattleLog")[0]);
 			Assert.Contains("\"perPage\":10", h.Sent("getBattleLog")[0]);
@@ -137,13 +137,14 @@ public class CompanyBattleTests
 			Assert.True(row.transform.Find("ownLogMark").gameObject.activeSelf);
 
 			// Paging: every entry from page 1 through the chosen page is asked for.
-			BattleLogManager shown = Object.FindObjectsOfType<BattleLogManager>().First(w => w.name.EndsWith("(Clone)"));
-			var paging = shown.transform.Find("paging").GetComponent<game.common.Paging.Paging>();
-			var onPage = (System.Action<int>)paging.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
-				.First(f => f.FieldType == typeof(System.Action<int>)).GetValue(paging);
-			onPage(3);
+			Assert.Equal("1/3", h.Obj("pageText").GetComponent<Text>().text);
+			h.Do("tap nextButton");
 			Assert.True(h.WaitSent("getBattleLog", 2));
-			Assert.Contains("\"perPage\":30", h.Sent("getBattleLog")[1]);
+			Assert.Contains("\"perPage\":20", h.Sent("getBattleLog")[1]);
+			h.Do("tap nextButton");
+			Assert.True(h.WaitSent("getBattleLog", 3));
+			Assert.Contains("\"perPage\":30", h.Sent("getBattleLog")[2]);
+			Assert.False(h.Obj("nextButton").GetComponent<Button>().interactable);
 		}
 	}
 

@@ -77,7 +77,7 @@ public class MenuTests
 			h.Frames(5);
 			Assert.Empty(Sent(h, "setSettings"));   // showing the server's values uploads nothing
 			NativeUtils.Instance.SetLocalPushSchedule(NativeUtils.PushType.SalaryPush, 3600, "給与");
-			h.Do("call noticeSalaryCell SettingToggleCell OnToggle false");
+			h.Do("tap noticeSalaryCell/offButton");
 			Assert.True(h.Until(() => Sent(h, "setSettings").Count == 1));
 			Assert.Contains("\"notice_salary\":0", Sent(h, "setSettings")[0]);
 			Assert.Contains("\"notice_battle_before\":1", Sent(h, "setSettings")[0]);
@@ -154,11 +154,6 @@ public class MenuTests
 		return null;
 	}
 
-	static MessageBox LastBox()
-	{
-		return Object.FindObjectsOfType<MessageBox>().LastOrDefault(b => b.gameObject.activeInHierarchy);
-	}
-
 	[Fact]
 	public void Friends_FromHomeMenu_AcceptWaitingRequest_AndSendOffer()
 	{
@@ -171,18 +166,20 @@ public class MenuTests
 			Assert.Single(Sent(h, "getFriendList"));
 			Assert.True(Field<GameObject>(friends, "waitingFriendsTab").activeSelf);   // showWaiting from the home menu
 
-			FirstRow(waiting).OnAcceptOffereClick();
-			LastBox().onPositive1ButtonPressed();
+			h.Do("tap acceptButton");
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Sent(h, "acceptFriend").Count == 1));
 			Assert.Contains("\"targetId\":\"100003\"", Sent(h, "acceptFriend")[0]);
 			Assert.True(h.Until(() => Sent(h, "getFriendList").Count == 2));   // Dirty: the lists are fetched again
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");   // the accepted message closes
 
+			h.Do("tap searchFriendsTabButton");
 			h.Do("type userIdInput 100004");
 			h.Do("tap userIdSerchButton");
 			Assert.True(h.Until(() => FirstRow(search) != null));
 			Assert.Contains("\"userId\":\"100004\"", Sent(h, "searchFriend")[0]);
-			FirstRow(search).OnExecOffereClick();
-			LastBox().onPositive1ButtonPressed();
+			h.Do("tap offerButton");
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Sent(h, "execOffer").Count == 1));
 			Assert.Contains("100004", Sent(h, "execOffer")[0]);
 		}
@@ -194,6 +191,7 @@ public class MenuTests
 		using (var h = new GameHarness("FriendsTop"))
 		{
 			h.Frames(5);
+			h.Do("tap searchFriendsTabButton");
 			// A cancelled pick keeps the recommended level; an accepted one shows on the button and is searched for.
 			h.Do("tap selectLevelButton");
 			h.Do("tap 1-10");
@@ -218,8 +216,8 @@ public class MenuTests
 			h.Server.SetBody("denyFriend", "{\"result\":false}");
 			var waiting = Field<WaitingFriends>(OpenFriends(h), "waitingFriends");
 			Assert.True(h.Until(() => FirstRow(waiting) != null));
-			FirstRow(waiting).OnDenyOffereClick();
-			LastBox().onPositive1ButtonPressed();
+			h.Do("tap denyButton");
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Shown("申請の削除をできませんでした")));
 			h.Frames(2);
 			Assert.NotNull(FirstRow(waiting));
@@ -234,8 +232,9 @@ public class MenuTests
 			var friends = OpenFriends(h);
 			Transform pending = Field<GameObject>(friends, "pendingFriendsList").transform;
 			Assert.True(h.Until(() => pending.childCount == 2));
-			pending.GetChild(0).GetComponent<Friend>().OnCancelOffereClick();
-			LastBox().onPositive1ButtonPressed();
+			h.Do("tap pendingFriendsTabButton");
+			h.Do("tap cancelOfferButton");
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Sent(h, "cancelFriendOffer").Count == 1 && pending.childCount == 1));
 			Assert.Contains("100006", Sent(h, "cancelFriendOffer")[0]);
 		}
@@ -251,7 +250,8 @@ public class MenuTests
 			Assert.True(h.Until(() => (row = FirstRow(friends, "myFriendsList")) != null));
 			var greeting = Field<Button>(Field<game.common.button.ButtonController>(row, "greetingButtonController"), "button_");
 			Assert.True(greeting.interactable);
-			row.OnGreetingFriendClick();
+			h.Do("tap myFriendsTabButton");
+			h.Do("tap greetingButtonController");
 			Assert.True(h.Until(() => Shown("相棒に挨拶しました。")));
 			Assert.Contains("\"userId\":\"100002\"", Sent(h, "postAisatsu")[0]);
 			Assert.False(greeting.interactable);

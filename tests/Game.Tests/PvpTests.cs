@@ -52,7 +52,7 @@ public class PvpTests
 			Assert.True(h.Until(() => h.Obj("/FirstPvP/guidance") != null && h.Obj("/FirstPvP/guidance").activeSelf));
 			Text serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<Text>();
 			Assert.True(h.Until(() => serif.text.Contains("一対一")));
-			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
+			h.Do("tap /ScenarioModeScene/scenarioMode/guidanceA");
 			Assert.True(h.WaitSent("setSubTutorialState"));
 			Assert.Contains("\"sub_tutorial_id\":40", h.Sent("setSubTutorialState")[0]);
 			Assert.True(Loaded(h, "FirstPvP") && h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));

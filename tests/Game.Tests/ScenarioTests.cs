@@ -50,7 +50,7 @@ public class ScenarioTests
 			var serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<UnityEngine.UI.Text>();
 			Assert.True(h.Until(() => serif.text.Contains("ガチャでパーツを")));
 
-			h.Do("call /ScenarioModeScene/scenarioMode/guidanceA ScenarioModeGuidance OnNextSerif");
+			h.Do("tap /ScenarioModeScene/scenarioMode/guidanceA");
 			Assert.True(WaitSent(h, "setSubTutorialState"));
 			Assert.Contains("\"sub_tutorial_id\":30", Sent(h, "setSubTutorialState")[0]);
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene")));
@@ -111,7 +111,7 @@ public class ScenarioTests
 		GameObject serif = null;
 		Assert.True(h.Until(() => (serif = h.Obj("/ScenarioModeScene/scenarioMode/" + guidance + "/characterSerif")) != null
 			&& serif.GetComponent<UnityEngine.UI.Text>().text.Contains(text), 30));
-		h.Do("call /ScenarioModeScene/scenarioMode/" + guidance + " ScenarioModeGuidance OnNextSerif");
+		h.Do("tap /ScenarioModeScene/scenarioMode/" + guidance);
 	}
 
 	// A battle's log steps: each waits for a tap on the screen.
@@ -250,7 +250,7 @@ public class ScenarioTests
 			// The boss greets the player by the new name; then the game returns to MyPage.
 			var ending = h.Obj("/ScenarioModeScene/scenarioMode/characters/serifBottom/currentSerif/characterSerif").GetComponent<UnityEngine.UI.Text>();
 			Assert.True(h.Until(() => ending.text.Contains("新人野郎、よく走った")));
-			h.Do("call serifBottom ScenarioModeSerif OnNextSerif");
+			h.Do("tap serifBottom");
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
 			// The tutorial's garage rebuilt the user's truck; the user's avatar drives it again.
 			Transform seat = null;
