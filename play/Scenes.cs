@@ -40,7 +40,7 @@ public static partial class Scenes
 		Add("Maintenance", typeof(Maintenance));
 		Add("MyPageLoader", typeof(MyPageLoader));
 		Add("WebViewScene", typeof(WebViewScene));
-		Add("ScenarioModeScene", typeof(ScenarioModeScene), typeof(ScenarioMode));
+		Add("ScenarioModeScene", typeof(ScenarioModeScene));
 		Add("ScenarioModeTest", typeof(ScenarioModeTest));
 
 		// Home

@@ -1,6 +1,6 @@
 // Scene arrangements of the scenario player, the scenario test scene and the first tutorial (what the ScenarioModeScene
 // and ScenarioModeTest scenes and the Resources/ScenarioMode/FirstTutorial prefab held beyond what the engine's wiring
-// rules give), including the tutorial screens' On Click entries.
+// rules give), including the tutorial screens' and the navigator window's and line bands' On Click entries.
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -35,14 +35,17 @@ public static partial class Scenes
 					line.transform.SetParent(item.transform, false);
 					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<Text>());
 				}
-		// A tap on the navigator's window or on a line band shows the next line.
-		ScenarioMode mode = Object.FindObjectOfType<ScenarioMode>();
+		// A tap on the navigator's window or on a line band shows the next line. The windows and the characters' panel
+		// are hidden until their command shows them.
+		ScenarioMode mode = Object.FindObjectOfType<ScenarioModeScene>().scenarioMode;
 		foreach (string field in new[] { "guidanceA", "guidanceC" })
 		{
 			var guidance = (ScenarioModeGuidance)GetTutorialField(mode, field);
 			Own(guidance.gameObject, guidance.OnNextSerif);
+			guidance.gameObject.SetActive(false);
 		}
 		var characters = (ScenarioModeCharacters)GetTutorialField(mode, "characters");
+		characters.gameObject.SetActive(false);
 		foreach (string field in new[] { "serifAbove", "serifBottom" })
 		{
 			var band = (ScenarioModeSerif)GetTutorialField(characters, field);

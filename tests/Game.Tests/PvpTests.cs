@@ -50,9 +50,8 @@ public class PvpTests
 
 			// The guide plays over the lobby with its attack hint; once read it is recorded and leaves the lobby usable.
 			Assert.True(h.Until(() => h.Obj("/FirstPvP/guidance") != null && h.Obj("/FirstPvP/guidance").activeSelf));
-			Text serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<Text>();
-			Assert.True(h.Until(() => serif.text.Contains("一対一")));
-			h.Do("tap /ScenarioModeScene/scenarioMode/guidanceA");
+			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<Text>().text.Contains("一対一") == true));
+			h.Do("tap guidanceA");
 			Assert.True(h.WaitSent("setSubTutorialState"));
 			Assert.Contains("\"sub_tutorial_id\":40", h.Sent("setSubTutorialState")[0]);
 			Assert.True(Loaded(h, "FirstPvP") && h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));

@@ -47,10 +47,9 @@ public class ScenarioTests
 		{
 			h.Do("scene GachaTop");
 			Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene")));
-			var serif = h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif").GetComponent<UnityEngine.UI.Text>();
-			Assert.True(h.Until(() => serif.text.Contains("ガチャでパーツを")));
+			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<UnityEngine.UI.Text>().text.Contains("ガチャでパーツを") == true));
 
-			h.Do("tap /ScenarioModeScene/scenarioMode/guidanceA");
+			h.Do("tap guidanceA");
 			Assert.True(WaitSent(h, "setSubTutorialState"));
 			Assert.Contains("\"sub_tutorial_id\":30", Sent(h, "setSubTutorialState")[0]);
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene")));
@@ -111,7 +110,7 @@ public class ScenarioTests
 		GameObject serif = null;
 		Assert.True(h.Until(() => (serif = h.Obj("/ScenarioModeScene/scenarioMode/" + guidance + "/characterSerif")) != null
 			&& serif.GetComponent<UnityEngine.UI.Text>().text.Contains(text), 30));
-		h.Do("tap /ScenarioModeScene/scenarioMode/" + guidance);
+		h.Do("tap " + guidance);
 	}
 
 	// A battle's log steps: each waits for a tap on the screen.
@@ -248,8 +247,7 @@ public class ScenarioTests
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, Sent(h, "sendTutorialProgress").Select(p => int.Parse(System.Text.RegularExpressions.Regex.Match(p, "\"step\":(\\d+)").Groups[1].Value)));
 
 			// The boss greets the player by the new name; then the game returns to MyPage.
-			var ending = h.Obj("/ScenarioModeScene/scenarioMode/characters/serifBottom/currentSerif/characterSerif").GetComponent<UnityEngine.UI.Text>();
-			Assert.True(h.Until(() => ending.text.Contains("新人野郎、よく走った")));
+			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/characters/serifBottom/currentSerif/characterSerif")?.GetComponent<UnityEngine.UI.Text>().text.Contains("新人野郎、よく走った") == true));
 			h.Do("tap serifBottom");
 			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
 			// The tutorial's garage rebuilt the user's truck; the user's avatar drives it again.
