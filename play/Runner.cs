@@ -147,7 +147,7 @@ public class Runner
 		output.WriteLine("[scene] requested " + scene);
 	}
 
-	// dump [object]: the object tree with each object's components, texts and button states.
+	// dump [object]: the object tree with each object's components, texts, button, toggle and slider states.
 	void Dump(string name)
 	{
 		IEnumerable<GameObject> roots = name == null ? EngineHost.RootObjects() : new[] { Object(name) };
@@ -176,6 +176,8 @@ public class Runner
 				part += " (not interactable)";
 			else if (c is Toggle g)
 				part += g.isOn ? " (on)" : " (off)";
+			else if (c is Slider sl)
+				part += " (" + sl.value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
 			parts.Add(part);
 		}
 		if (parts.Count > 0)

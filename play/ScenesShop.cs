@@ -6,6 +6,7 @@ using game.common.button;
 using game.common.selectTab;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -37,6 +38,7 @@ public static partial class Scenes
 			var panel = GarageField<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
 			Wire(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
 			Wire(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
+			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
 		}
 		if (scene == "ExchangeBadge" || scene == "ExchangeMedal")
 		{
@@ -72,14 +74,72 @@ public static partial class Scenes
 			Wire(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
 			Wire(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
 		}
+		if (scene == "GachaResult")
+		{
+			// The result screen's sell-and-draw and draw-again buttons, its auto-sell settings button and window; a long press
+			// on a drawn part shows its details.
+			GachaResultManager result = Object.FindObjectOfType<GachaResultManager>();
+			Wire(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
+			Wire(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
+			Wire(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
+			var config = GarageField<GameObject>(result, "autoSellConfigWindowPrefab").GetComponent<GachaAutoSellConfigWindow>();
+			Wire(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
+			Wire(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+			GameObject part = GarageField<GameObject>(result, "getPartsPrefab");
+			part.AddComponent<Image>();
+			GarageField<Button.ButtonClickedEvent>(part.AddComponent<game.common.LongPressComponent>(), "callback")
+				.AddPersistentListener((UnityAction)part.GetComponent<GachaGetParts>().OnLongPressed);
+		}
+		if (scene == "ItemShop")
+		{
+			// The list tabs (the code counts them gold, work, gacha, side business, limited), each showing its list and marked
+			// by the tab controller; a listed item is tapped to buy it; the gold details button. The item window's amount
+			// buttons show their label; its close button.
+			ItemShopManager shop = Object.FindObjectOfType<ItemShopManager>();
+			GameObject[] tabs = GarageField<GameObject[]>(shop, "tabs");
+			string[] names = { "GoldTab", "WorkTab", "GachaTab", "SideBizTab", "LimitedTab" };
+			for (int i = 0; i < names.Length; i++)
+			{
+				tabs[i].name = names[i];
+				Wire(tabs[i], null).onClick.AddPersistentListener((UnityAction<int>)shop.SlectListTabButton, i);
+				WireTab(GarageField<SelectTabController>(shop, "selectTabController"), tabs[i]);
+			}
+			shopItem item = GarageField<GameObject>(shop, "itemPrefab").GetComponent<shopItem>();
+			Wire(item.gameObject, item.OnShopItemClicked);
+			Wire(GarageObject(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
+			var window = GarageField<GameObject>(shop, "itemDetailWindowPrefab").GetComponent<ExchangeShopItem>();
+			GarageObject(GarageField<Button>(window, "exchangeAmountButtonPrefab").transform, "Text").AddComponent<Text>();
+			Wire(GarageObject(window, "closeButton"), window.OnClose);
+		}
 		if (scene == "AvatarReinforcement")
 		{
 			// The enhancement top's empty field is the panel the player taps to pick a part for enhancement in the parts list.
-			GameObject empty = Object.FindObjectOfType<AvatarReinforcementTop>().transform.Find("reinforcementEmptyField").gameObject;
+			AvatarReinforcementTop top = Object.FindObjectOfType<AvatarReinforcementTop>();
+			GameObject empty = top.transform.Find("reinforcementEmptyField").gameObject;
 			Wire(empty, empty.AddComponent<EmptyReinforcementPanel>().onclick);
 			LinkButton link = empty.AddComponent<LinkButton>();
 			link.SceneName = "AvatarPartsList";
 			link.BackSceneName = "AvatarReinforcement";
+			// The part being enhanced sits in the field shown while enhancing: its shorten-time and details buttons, and once
+			// finished its receive and continue buttons; the receive window's receive, cancel, equip and don't-equip buttons
+			// (the last two in its equip choice); the ticket window for continuing.
+			var panel = GarageField<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
+			panel.transform.SetParent(GarageField<GameObject>(top, "duaringReinforcementField").transform, false);
+			Wire(GarageField<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
+			Wire(GarageObject(panel, "detailButton"), panel.onClickDetailViewButton);
+			Transform buttons = GarageField<GameObject>(panel, "buttonField").transform;
+			Wire(GarageObject(buttons, "receiveButton"), panel.onReceiveButton);
+			Wire(GarageObject(buttons, "continueButton"), panel.onReinforcementContinueButton);
+			var receive = GarageField<GameObject>(panel, "receiveReinforcementPartsWindowPrefab").GetComponent<ReceiveReinforcementPartsWindow>();
+			Wire(GarageObject(receive, "receiveButton"), receive.onClickReceiveButton);
+			Wire(GarageObject(receive, "cancelButton"), receive.onClickCancelButton);
+			foreach (string choice in new[] { "equipButton", "notEquipButton" })
+			{
+				GameObject button = GarageField<GameObject>(receive, choice);
+				button.transform.SetParent(GarageField<GameObject>(receive, "selectEquipField").transform, false);
+				Wire(button, choice == "equipButton" ? (UnityAction)receive.OnEquipButton : receive.OnNotEquipButton);
+			}
+			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
 		}
 		if (scene == "AvatarShop")
 		{
@@ -91,11 +151,13 @@ public static partial class Scenes
 		if (scene == "GachaAnim" || scene == "Gacha")
 		{
 			// The draw scene plays its "shutter" and "card" clips on its own legacy Animation, and shows the rarity
-			// badges found by name under "rarity"; its result button.
+			// badges found by name under "rarity"; the slider, dragged to its end, starts the draw when let go; its result
+			// button.
 			GachaSceneManager manager = Object.FindObjectOfType<GachaSceneManager>();
 			manager.gameObject.AddComponent<Animation>();
 			foreach (string badge in new[] { "SR", "SSR" })
 				new GameObject(badge).transform.SetParent(manager.rarity.transform, false);
+			GarageTrigger(manager.slider.gameObject, EventTriggerType.PointerUp, manager.TapGachaSlider);
 			Wire(manager.resultButton, manager.GachaResultButton);
 		}
 	}
@@ -137,6 +199,22 @@ public static partial class Scenes
 			Wire(button, name == "saveButton" ? (UnityAction)confirm.onSaveButtonPressed : confirm.onCancelButtonPressed);
 			GarageField<Text>(confirm, name + "Text").transform.SetParent(button.transform, false);
 		}
+	}
+
+	// The enhancement ticket window: a ticket is tapped to choose it (its node's name is the ticket kind sent); decide, cancel
+	// and the ticket shop button.
+	static void ArrangeTicketWindow(GameObject prefab)
+	{
+		SelectTicketWindow window = prefab.GetComponent<SelectTicketWindow>();
+		SelectTicketView view = GarageField<SelectTicketView>(window, "selectTicketView");
+		foreach (string ticket in new[] { "normalTicket", "bronzeTicket", "silverTicket", "goldTicket" })
+		{
+			ReinforcementTicketNode node = GarageField<ReinforcementTicketNode>(view, ticket);
+			Wire(GarageField<Button>(node, "button").gameObject, node.onClickButton);
+		}
+		Wire(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
+		Wire(GarageObject(window, "cancelButton"), window.onClickCancelButton);
+		Wire(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton);
 	}
 
 	// The Button of a script's ButtonController field.

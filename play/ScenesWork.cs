@@ -101,12 +101,16 @@ public static partial class Scenes
 		}
 
 		// The enemy truck prefabs (the run's and the madonna stock's cards) hold no madonna swipe handle: the run gives
-		// each madonna in a lane its own (maddonaSwiperPrefab).
+		// each madonna in a lane its own (maddonaSwiperPrefab). A truck is delivered by dragging it: its event trigger's
+		// begin drag starts the transport.
 		foreach (object owner in new object[] { work, WorkField<MadonnaStock>(work, "madonnaStock") })
 			foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				EnemyTruck truck = f.Name.Contains("nemyTruckPrefab") ? (f.GetValue(owner) as GameObject)?.GetComponent<EnemyTruck>() : null;
-				if (truck != null && truck.maddonaSwiper != null)
+				if (truck == null)
+					continue;
+				GarageTrigger(truck.gameObject, EventTriggerType.BeginDrag, truck.OnBeginTransport);
+				if (truck.maddonaSwiper != null)
 				{
 					Object.DestroyImmediate(truck.maddonaSwiper.gameObject);
 					truck.maddonaSwiper = null;

@@ -260,8 +260,11 @@ public class AvatarTests
 			Assert.Equal("25", Text(status, "beforeAtkText"));
 			Assert.Equal("3 / 5", Text(status, "afterReinforceText"));
 
-			Field<ReinforcementTicketNode>(Field<SelectTicketView>(window, "selectTicketView"), "bronzeTicket").onClickButton();
-			window.onDecideButton();
+			// Decide waits for a ticket to be chosen.
+			h.Do("tap decideButton");
+			Assert.Contains(h.Logs, l => l.Contains("decideButton is not interactable"));
+			h.Do("tap bronzeTicket");
+			h.Do("tap decideButton");
 			Assert.True(h.WaitSent("execReinforcementAvatar"));
 			Assert.Contains("\"primaryId\":102,\"useTicketKind\":\"bronzeTicket\"", h.Sent("execReinforcementAvatar")[0]);
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AvatarReinforcement")));
@@ -286,23 +289,23 @@ public class AvatarTests
 			// 3,725 seconds left shows as 01:02:05, then counts down each second.
 			Assert.Matches("^01:02:0[0-5]$", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
 
-			panel.onClickShorteningTimeButton();
+			h.Do("tap shorteningTimeButton");
 			MessageBox box = null;
 			// 12,000 owned and 3,000 needed shows 9,000 left.
 			Assert.True(h.Until(() => (box = Box("3,000ゴールド使用して")) != null));
 			Assert.Contains("<color=red>9,000</color>", Texts(box.gameObject));
-			box.onPositive1ButtonPressed();
+			h.Do("tap " + Named(box.transform.Find("positive1Button")));
 			Assert.True(h.WaitSent("execShorteningTime"));
 			Assert.Contains("\"primaryId\":102", h.Sent("execShorteningTime")[0]);
 			Assert.True(h.Until(() => Text(top, "userGoldText") == "9,000"));
 			Assert.True(Field<GameObject>(panel, "finishedReinforcementText").activeSelf);
 			Assert.Equal("00:00:00", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
 
-			panel.onReceiveButton();
+			h.Do("tap buttonField/receiveButton");
 			var receive = Made<ReceiveReinforcementPartsWindow>(h);
 			Assert.True(h.WaitSent("confReceiveReinforcementAvatar"));
 			Assert.True(h.Until(() => Text(receive, "partsName") == "革ジャン"));
-			receive.onClickReceiveButton();
+			h.Do("tap " + Named(receive.transform.Find("receiveButton")));
 			Assert.True(h.WaitSent("execReceiveReinforcementAvatar"));
 			Assert.Contains("\"primaryId\":102,\"isEquip\":true", h.Sent("execReceiveReinforcementAvatar")[0]);
 			Assert.True(h.Until(() => Box("受け取りました") != null));
@@ -316,11 +319,11 @@ public class AvatarTests
 		using (var h = new GameHarness("AvatarReinforcement"))
 		{
 			h.Server.SetBody("confShorteningTime", "{\"needGold\":12001,\"userGold\":12000}");
-			var panel = ReinforcementTop(h);
-			panel.onClickShorteningTimeButton();
+			ReinforcementTop(h);
+			h.Do("tap shorteningTimeButton");
 			MessageBox box = null;
 			Assert.True(h.Until(() => (box = Box("ゴールドが不足しています")) != null));
-			box.onPositive1ButtonPressed();
+			h.Do("tap " + Named(box.transform.Find("positive1Button")));
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ItemShop")));
 			Assert.Equal("GoldTab", ISingleton<Depot>.instance().get("ItemShop", false).get("TabName").obtain<string>(""));
 			Assert.Empty(h.Sent("getReinforcementNeedTime"));

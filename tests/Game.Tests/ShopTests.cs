@@ -113,7 +113,7 @@ public class ShopTests
 			+ "\"gachaBanner\":[],\"news\":[]}";
 	}
 
-	// From the top: one copper draw confirmed, the draw scene played by pushing the slider, then the result screen.
+	// From the top: one copper draw confirmed, the draw scene played by dragging the slider, then the result screen.
 	static GachaResultManager DrawToResult(GameHarness h)
 	{
 		Draw(h, Card(h, "銅ガチャ"), "singleGachaButton");
@@ -122,8 +122,15 @@ public class ShopTests
 		GachaSceneManager anim = null;
 		Assert.True(h.Until(() => (anim = h.Find<GachaSceneManager>()) != null));
 		h.Frames(1);
-		anim.slider.value = 1;
-		anim.TapGachaSlider();
+		// Let go halfway (half the slider's 100 pixels), it starts nothing; dragged on to its end and let go, the draw.
+		h.Do("press 0 0 slider");
+		h.Do("move 50 0");
+		h.Do("release");
+		Assert.Equal(0.5f, anim.slider.value);
+		Assert.False(anim.GetComponent<Animation>().isPlaying);
+		h.Do("press 0 0 slider");
+		h.Do("move 60 0");
+		h.Do("release");
 		Assert.True(h.Until(() => anim.resultButton.activeSelf, 10));
 		h.Do("tap resultButton");
 		Assert.True(Loaded(h, "GachaResult"));
@@ -213,11 +220,9 @@ public class ShopTests
 			List<GachaGetParts> parts = null;
 			Assert.True(h.Until(() => (parts = manager.GetComponentsInChildren<GachaGetParts>().ToList()).Count == 2));
 			foreach (var p in parts)
-				p.sellCheck.isOn = true;
+				h.Do("tap " + Named(p.sellCheck));
 			Assert.Equal("1300", Child<Text>(manager, "sellDm").text);
-			Assert.True(manager.transform.Find("sellAndGachaButton").gameObject.activeSelf);
-
-			manager.AllSellAndGacha();
+			h.Do("tap sellAndGachaButton");
 			Assert.True(Press(h, "SR以上"));
 			Assert.True(Press(h, "1,300DMで売却"));
 			Assert.True(h.Until(() => h.Sent("execPartsSell").Count == 1));
@@ -245,9 +250,10 @@ public class ShopTests
 		{
 			shopItem neko = ShopItem(h, "ネコ缶");
 			Assert.NotNull(neko);
-			neko.OnShopItemClicked();
-			ExchangeShopItem window = Made<ExchangeShopItem>(h);
-			window.GetComponentsInChildren<Button>().First(b => b.name == "2個").onClick.Invoke();
+			h.Do("tap WorkTab");
+			h.Do("tap " + Named(neko));
+			Made<ExchangeShopItem>(h);
+			h.Do("tap 2個");
 
 			Assert.True(h.Until(() => h.Sent("execItemExchange").Count == 1));
 			Assert.Contains("\"itemId\":101", h.Sent("execItemExchange")[0]);
@@ -263,14 +269,15 @@ public class ShopTests
 		using (var h = FromStart("ItemShop"))
 		{
 			shopItem gold = ShopItem(h, "ゴールド100");
-			gold.OnShopItemClicked();
+			h.Do("tap GoldTab");
+			h.Do("tap " + Named(gold));
 			Assert.True(h.Until(() => h.Logs.Any(l => l.Contains("Purchase not completed: gold_100"))));
 			Assert.Single(h.Sent("generatePurchaseUniqueId"));
 			Assert.Empty(h.Sent("execPurchase"));
 			Assert.Single(h.Sent("getItemShop"));
 
 			StoreBilling.PayNextPurchaseForTest();
-			gold.OnShopItemClicked();
+			h.Do("tap " + Named(gold));
 			Assert.True(h.Until(() => h.Sent("execPurchase").Count == 1));
 			Assert.Contains("gold_100", h.Sent("execPurchase")[0]);
 			Assert.True(h.Until(() => h.Sent("getItemShop").Count == 2));

@@ -91,15 +91,18 @@ public class WorkTests
 			// A delivery that levels the player up shows the level-up popup.
 			h.Server.SetBody("executeWorkItem", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "executeWorkItem.json"))
 				.Replace("\"levelUpFlag\": false", "\"levelUpFlag\": true").Replace("\"lvupPresent\": null", "\"lvupPresent\": {\"equipPoint\": 2, \"message\": \"装備ポイント獲得\"}"));
-			var work = Loaded<Work>(h);
-			Assert.True(WaitSent(h, "getWorkItemList"));
-			EnemyTruck truck = null;
-			Assert.True(h.Until(() => (truck = UnityEngine.Object.FindObjectsOfType<EnemyTruck>()
-				.FirstOrDefault(t => t.workItem != null && t.workItem.workId == "w-0001")) != null));
+			Loaded<Work>(h);
+			Assert.True(h.Until(() => h.Obj("EnemyTruck_w-0001") != null));
 			Assert.True(WaitSent(h, "getWorkContinuous"));
 
-			Assert.True(work.PreTransPort(truck));
-			work.OnBeginTransPort(truck);
+			// A press on the truck without a drag sends nothing; a drag on it delivers it.
+			h.Do("press 100 100 EnemyTruck_w-0001");
+			h.Do("release");
+			h.Frames(10);
+			Assert.Empty(Sent(h, "executeWorkItem"));
+			h.Do("press 100 100 EnemyTruck_w-0001");
+			h.Do("move 100 300");
+			h.Do("release");
 			Assert.True(WaitSent(h, "executeWorkItem"));
 			Assert.Contains("\"workId\":\"w-0001\"", Sent(h, "executeWorkItem")[0]);
 			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<LevelUp>().Length > 0));

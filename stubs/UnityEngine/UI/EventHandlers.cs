@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.EventSystems handler interfaces: the pointer and drag callbacks a component can receive.
+// Stand-in for Unity's UnityEngine.EventSystems handler interfaces: the pointer, drag and drop callbacks a component can receive.
 namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
@@ -18,4 +18,6 @@ namespace UnityEngine.EventSystems
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 }

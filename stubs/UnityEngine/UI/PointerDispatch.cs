@@ -3,7 +3,8 @@
 // does: enter and exit to the objects the pointer comes over and leaves (up to the parent they share), pointer down to that
 // object or the nearest parent with a handler, a drag (begin, each move, end) to the nearest drag handler once the pointer
 // has moved past the drag threshold, pointer up to the pressed object, a click when the release ends on the press's click
-// handler without a drag taking the press over, and the pointer leaves with the finger.
+// handler without a drag taking the press over (else, after a drag, a drop on the object under the pointer or the nearest
+// parent with a drop handler), and the pointer leaves with the finger.
 using System;
 
 namespace UnityEngine.EventSystems
@@ -54,6 +55,8 @@ namespace UnityEngine.EventSystems
 			Execute<IPointerUpHandler>(s_Press, h => h.OnPointerUp(s_Data));
 			if (s_Click && s_Press != null && s_Press == Handler<IPointerClickHandler>(s_Over))
 				Execute<IPointerClickHandler>(s_Press, h => h.OnPointerClick(s_Data));
+			else if (s_Dragging)
+				ExecuteHierarchy<IDropHandler>(s_Over, h => h.OnDrop(s_Data));
 			if (s_Dragging) Execute<IEndDragHandler>(s_Drag, h => h.OnEndDrag(s_Data));
 			Hover(null);
 			s_Data = null;

@@ -1,11 +1,17 @@
-// Stand-in for Unity's UnityEngine.UI.Slider: a value kept within 0..1; a change fires onValueChanged with the new value.
+// Stand-in for Unity's UnityEngine.UI.Slider: a value kept within 0..1; a change fires onValueChanged with the new value. A
+// drag on it moves the value, as Unity's does while the pointer holds the handle: there is no layout to place the pointer
+// on the slider, so the value moves by the pointer's distance from where it went down, along the slider's direction, over
+// the slider's length that way (its rect's width, or height for a vertical one: 100 unless the scene gives its size).
 using System;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Slider : Selectable
+	public class Slider : Selectable, IPointerDownHandler, IDragHandler
 	{
+		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+
 		[Serializable]
 		public class SliderEvent : UnityEvent<float> { }
 
@@ -13,9 +19,15 @@ namespace UnityEngine.UI
 		private const float MinValue = 0f;
 		private const float MaxValue = 1f;
 
+		[SerializeField] private Direction m_Direction = Direction.LeftToRight;
+
 		[SerializeField] private float m_Value;
 
 		private SliderEvent m_OnValueChanged = new SliderEvent();
+
+		private float m_PressValue;
+
+		public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
 
 		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
@@ -29,6 +41,23 @@ namespace UnityEngine.UI
 				m_Value = v;
 				m_OnValueChanged.Invoke(v);
 			}
+		}
+
+		public virtual void OnPointerDown(PointerEventData eventData)
+		{
+			m_PressValue = m_Value;
+		}
+
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			if (!interactable) return;
+			bool horizontal = m_Direction == Direction.LeftToRight || m_Direction == Direction.RightToLeft;
+			Rect rect = ((RectTransform)transform).rect;
+			float length = horizontal ? rect.width : rect.height;
+			Vector2 moved = eventData.position - eventData.pressPosition;
+			float share = length > 0f ? (horizontal ? moved.x : moved.y) / length : 0f;
+			bool reverse = m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom;
+			value = m_PressValue + (reverse ? -share : share) * (MaxValue - MinValue);
 		}
 	}
 }
