@@ -19,11 +19,11 @@ public static partial class Scenes
 		{
 			// The menu's buttons and their On Click entries.
 			GarageTop top = Object.FindObjectOfType<GarageTop>();
-			Wire(GarageObject(top, "garageButton"), top.onGarageButtonPressed);
-			Wire(GarageObject(top, "compositionButton"), top.onCompositionButtonPressed);
-			Wire(GarageObject(top, "partsListButton"), top.onPartsListButtonPressed);
-			Wire(GarageObject(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
-			Wire(GarageObject(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
+			Own(GarageObject(top, "garageButton"), top.onGarageButtonPressed);
+			Own(GarageObject(top, "compositionButton"), top.onCompositionButtonPressed);
+			Own(GarageObject(top, "partsListButton"), top.onPartsListButtonPressed);
+			Own(GarageObject(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
+			Own(GarageObject(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
 		}
 		else if (scene == "Garage")
 		{
@@ -44,7 +44,7 @@ public static partial class Scenes
 			{
 				GameObject node = GarageField<GameObject>(Object.FindObjectOfType<GaragePartsView>(), slot);
 				GameObject change = GarageObject(node.transform, "changeButton");
-				Wire(change, node.GetComponent<GaragePartsNode>().onChangeButtonPressed);
+				Own(change, node.GetComponent<GaragePartsNode>().onChangeButtonPressed);
 				LinkButton link = change.AddComponent<LinkButton>();
 				link.SceneName = "GarageParts";
 				link.BackSceneName = "Garage";
@@ -89,7 +89,7 @@ public static partial class Scenes
 			GarageTabs(GarageField<SelectTabController>(top, "tabController"), "Cluster", "Debri");
 			LimitOverItemNode node = GarageField<GameObject>(GarageField<LimitOverItemView>(top, "itemView"), "limitOverItemNodePrefab").GetComponent<LimitOverItemNode>();
 			GameObject button = GarageField<GameObject>(node, "buttonObject");
-			Wire(button, node.onButtonPressed);
+			Own(button, node.onButtonPressed);
 			GarageField<Text>(node, "buttonText").transform.SetParent(button.transform, false);
 		}
 		else if (scene == "GarageParts")
@@ -101,8 +101,8 @@ public static partial class Scenes
 			List<GameObject> cells = GarageCells<GaragePartsItemNode>(row, "partsItemNode", 4);
 			GarageSetField(rowNode, "nodes", cells);
 			foreach (GameObject cell in cells)
-				Wire(cell, cell.GetComponent<GaragePartsItemNode>().onPressed);
-			Wire(GarageField<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
+				Own(cell, cell.GetComponent<GaragePartsItemNode>().onPressed);
+			Own(GarageField<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
 			// The two sub tabs sit in the tab controller (shown with its holder for a sub slot), each labelled by its name
 			// text; the OK button.
 			GarageParts parts = Object.FindObjectOfType<GarageParts>();
@@ -115,7 +115,7 @@ public static partial class Scenes
 				WireTab(sub, tab);
 				GarageField<Text>(parts, "subCategoryTab" + i + "Name").transform.SetParent(tab.transform, false);
 			}
-			Wire(GarageField<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
+			Own(GarageField<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
 		}
 		else if (scene == "PartsList" || scene == "EvolutionPartsList")
 		{
@@ -163,8 +163,8 @@ public static partial class Scenes
 			canvas.AddComponent<Canvas>();
 			points.pointsCellParent.SetParent(canvas.transform, false);
 			// The recommend and save buttons.
-			Wire(GarageField<Button>(GarageField<ButtonController>(points, "recommendedButtonController"), "button_").gameObject, points.OnSetRecommended);
-			Wire(GarageField<Button>(GarageField<ButtonController>(points, "confirmationButtonController"), "button_").gameObject, confirm.ActivateConfirmPanel);
+			Own(GarageField<Button>(GarageField<ButtonController>(points, "recommendedButtonController"), "button_").gameObject, points.OnSetRecommended);
+			Own(GarageField<Button>(GarageField<ButtonController>(points, "confirmationButtonController"), "button_").gameObject, confirm.ActivateConfirmPanel);
 			// A cell's + and - buttons add or take points while held (a pointer down starts, up stops).
 			PointsCell cell = points.pointsCellPrefab.GetComponent<PointsCell>();
 			foreach (Button button in new[] { cell.upButton, cell.downButton })
@@ -202,8 +202,8 @@ public static partial class Scenes
 			GarageSetField(soul, "selectedSoulWindow", selected.gameObject);
 			ButtonController controller = GarageField<ButtonController>(selected, "buttonController");
 			Object.DestroyImmediate(GarageField<Button>(controller, "button_").gameObject);
-			GarageSetField(controller, "button_", Wire(GarageField<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
-			Wire(GarageObject(soul, "backButton"), soul.onBackButtonPressed);
+			GarageSetField(controller, "button_", Own(GarageField<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
+			Own(GarageObject(soul, "backButton"), soul.onBackButtonPressed);
 			// The skills a soul teaches show their panel's sprite.
 			foreach (LearningPossibleSkillPanel skills in Object.FindObjectsOfType<LearningPossibleSkillPanel>())
 				GarageSetField(GarageField<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>(), "panelImages", SkillPanelSprites());
@@ -217,7 +217,7 @@ public static partial class Scenes
 				GarageSetField(node, "soulLineageImageList", icons);
 				// A soul of the tree is tapped to choose it.
 				foreach (SoulNode soulNode in node.GetComponentsInChildren<SoulNode>(true))
-					Wire(soulNode.gameObject, soulNode.onPressed);
+					Own(soulNode.gameObject, soulNode.onPressed);
 			}
 			selected.gameObject.SetActive(false);
 		}
@@ -252,7 +252,7 @@ public static partial class Scenes
 				foreach (EquipedSkillPanel panel in GarageField<List<EquipedSkillPanel>>(view, "skillPanels"))
 				{
 					GarageSetField(panel, "panelImages", SkillPanelSprites());
-					Wire(panel.gameObject, panel.OnClickButton);
+					Own(panel.gameObject, panel.OnClickButton);
 				}
 			}
 			// The picker window: its skill cells (each tapped to show it), the "none" cell, the skill's details, OK and cancel.
@@ -260,11 +260,11 @@ public static partial class Scenes
 			SkillListView list = GarageField<SkillListView>(window, "skillListView");
 			SkillPanel cell = GarageField<GameObject>(list, "skillPanelPrefab").GetComponent<SkillPanel>();
 			GarageSetField(cell, "panelImages", SkillPanelSprites());
-			Wire(cell.gameObject, cell.OnClickButton);
-			Wire(GarageField<GameObject>(list, "noneSettingPanel"), list.onNoneSettingButton);
+			Own(cell.gameObject, cell.OnClickButton);
+			Own(GarageField<GameObject>(list, "noneSettingPanel"), list.onNoneSettingButton);
 			GarageSetField(GarageField<GameObject>(window, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
-			Wire(GarageField<Button>(window, "decideButton").gameObject, window.OnDesideButton);
-			Wire(GarageObject(window, "cancelButton"), window.OnCancelButton);
+			Own(GarageField<Button>(window, "decideButton").gameObject, window.OnDesideButton);
+			Own(GarageObject(window, "cancelButton"), window.OnCancelButton);
 		}
 	}
 
@@ -309,7 +309,7 @@ public static partial class Scenes
 		List<GameObject> cells = GarageCells<PartsItemNode>(row, "partsItemNode", 4);
 		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", cells);
 		foreach (GameObject cell in cells)
-			Wire(cell, cell.GetComponent<PartsItemNode>().onButtonPressed);
+			Own(cell, cell.GetComponent<PartsItemNode>().onButtonPressed);
 	}
 
 	// The cells of a list row (a prefab): count children carrying the cell script.
@@ -324,19 +324,6 @@ public static partial class Scenes
 			cells.Add(go);
 		}
 		return cells;
-	}
-
-	// A button's On Click entry (the object gets its Image and Button where it has none).
-	static Button Wire(GameObject go, UnityAction call)
-	{
-		if (go.GetComponent<Image>() == null)
-			go.AddComponent<Image>();
-		Button button = go.GetComponent<Button>();
-		if (button == null)
-			button = go.AddComponent<Button>();
-		if (call != null)
-			button.onClick.AddPersistentListener(call);
-		return button;
 	}
 
 	// A skill cell's backgrounds, one per panel image type (0 to 2).
@@ -357,7 +344,7 @@ public static partial class Scenes
 	// A tab button handing itself to its tab controller.
 	static void WireTab(SelectTabController tabs, GameObject tab)
 	{
-		Wire(tab, null).onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, tab);
+		Own(tab, null).onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, tab);
 	}
 
 	static GameObject GarageObject(Component parent, string name)

@@ -25,19 +25,19 @@ public static partial class Scenes
 			// A row's duel button; its result button hands the past duel to the result screen, which it opens (a scene
 			// link). The confirmation window's duel and shop buttons.
 			pvp_list list = Object.FindObjectOfType<pvp_list>();
-			var row = ((GameObject)PvpField(PvpField(list, "userPanelView"), "nodePrefab")).GetComponent<PvpUserPanelNode>();
-			WorkClick((GameObject)PvpField(row, "battleButton"), (UnityAction)row.onPvpBattleButtonPressed);
-			var result = (GameObject)PvpField(row, "resultViewButton");
+			var row = ((GameObject)HomeField(HomeField(list, "userPanelView"), "nodePrefab")).GetComponent<PvpUserPanelNode>();
+			WorkClick((GameObject)HomeField(row, "battleButton"), (UnityAction)row.onPvpBattleButtonPressed);
+			var result = (GameObject)HomeField(row, "resultViewButton");
 			WorkClick(result, (UnityAction)row.onResultViewButton);
 			result.AddComponent<LinkButton>().SceneName = "PvP_result";
-			var window = ((GameObject)PvpField(list, "pvpConfirmationWindowPrefab")).GetComponent<PvpUserConfirmationWindow>();
-			WorkClick((GameObject)PvpField(window, "pvpBattleButton"), (UnityAction)window.onPvpBattleButtonPressed);
-			WorkClick((GameObject)PvpField(window, "shopButton"), (UnityAction)window.onShopButtonPressed);
+			var window = ((GameObject)HomeField(list, "pvpConfirmationWindowPrefab")).GetComponent<PvpUserConfirmationWindow>();
+			WorkClick((GameObject)HomeField(window, "pvpBattleButton"), (UnityAction)window.onPvpBattleButtonPressed);
+			WorkClick((GameObject)HomeField(window, "shopButton"), (UnityAction)window.onShopButtonPressed);
 		}
 		else if (scene == "PvP_top")
 		{
 			pvp_top top = Object.FindObjectOfType<pvp_top>();
-			WorkClick((GameObject)PvpField(top, "pvpButton"), (UnityAction)top.onPvpButton);
+			WorkClick((GameObject)HomeField(top, "pvpButton"), (UnityAction)top.onPvpButton);
 		}
 		else if (scene == "PvP_battle")
 		{
@@ -45,9 +45,9 @@ public static partial class Scenes
 			pvp_battle battle = Object.FindObjectOfType<pvp_battle>();
 			for (int exType = 0; exType < 2; exType++)
 				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
-			WorkClick((GameObject)PvpField(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
+			WorkClick((GameObject)HomeField(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
 			// The rival's truck runs as the enemy truck; only the user's is the player's own.
-			((TruckController)PvpField(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
+			((TruckController)HomeField(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
 		}
 		else if (scene == "Pvp_event_ranking" || scene == "PvPEventRanking")
 		{
@@ -55,8 +55,8 @@ public static partial class Scenes
 			var ranking = Object.FindObjectOfType<PvPEventRanking>();
 			WorkClick(WorkPart(ranking.gameObject, "topTab"), (UnityAction)ranking.OnClickTopTab);
 			WorkClick(WorkPart(ranking.gameObject, "userTab"), (UnityAction)ranking.OnClickUserTab);
-			var item = ((GameObject)PvpField(ranking, "itemPrefab")).GetComponent<PvPEventRankingItem>();
-			WorkClick(((Component)PvpField(item, "avatarImageUrl")).gameObject, (UnityAction)item.OnClickAvatar);
+			var item = ((GameObject)HomeField(ranking, "itemPrefab")).GetComponent<PvPEventRankingItem>();
+			WorkClick(((Component)HomeField(item, "avatarImageUrl")).gameObject, (UnityAction)item.OnClickAvatar);
 		}
 		else if (scene == "PvP_result")
 		{
@@ -70,14 +70,9 @@ public static partial class Scenes
 			// The event result window stays hidden until the result animation's end opens it.
 			result.transform.Find("pvpEventResultWindow").gameObject.SetActive(false);
 			// The history button and the history window's "more" button.
-			WorkClick((GameObject)PvpField(result, "pvpHistoryButton"), (UnityAction)result.onHistoryButtonPressed);
-			var history = ((GameObject)PvpField(result, "historyWindowPrefab")).GetComponent<PvpHistoryWindow>();
-			WorkClick((GameObject)PvpField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
+			WorkClick((GameObject)HomeField(result, "pvpHistoryButton"), (UnityAction)result.onHistoryButtonPressed);
+			var history = ((GameObject)HomeField(result, "historyWindowPrefab")).GetComponent<PvpHistoryWindow>();
+			WorkClick((GameObject)HomeField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
 		}
-	}
-
-	static object PvpField(object target, string name)
-	{
-		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 	}
 }

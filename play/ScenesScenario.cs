@@ -112,8 +112,8 @@ public static partial class Scenes
 		((Button)GetTutorialField(agreement, "migrationButton")).onClick.AddPersistentListener((UnityAction<bool>)migration.SetActive, true);
 
 		var sex = tutorial.GetComponentInChildren<TutorialChooseSex>(true);
-		TutorialButton(((Image)GetTutorialField(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
-		TutorialButton(((Image)GetTutorialField(sex, "femaleImage")).gameObject, sex.OnFemaleChoosed);
+		Own(((Image)GetTutorialField(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
+		Own(((Image)GetTutorialField(sex, "femaleImage")).gameObject, sex.OnFemaleChoosed);
 		// The truck types' buttons: speed, smart, balance.
 		var type = tutorial.GetComponentInChildren<TutorialChooseTruckType>(true);
 		var types = (Button[])GetTutorialField(type, "typeButtons");
@@ -140,12 +140,6 @@ public static partial class Scenes
 		((Button)GetTutorialField(GetTutorialField(profile, "commitButtonController"), "button_")).onClick.AddPersistentListener((UnityAction)profile.OnCommitUserName);
 		var finish = tutorial.GetComponentInChildren<TutorialFinish>(true);
 		((Button)GetTutorialField(finish, "finishButton")).onClick.AddPersistentListener((UnityAction)finish.OnFinishTutorial);
-	}
-
-	// An image the player taps: its Button calls the handler.
-	static void TutorialButton(GameObject image, UnityAction handler)
-	{
-		image.AddComponent<Button>().onClick.AddPersistentListener(handler);
 	}
 
 	// A battle's log step i (hidden until shown) with its one tap sub-step.

@@ -30,14 +30,14 @@ public static partial class Scenes
 			var genders = GarageField<SelectTabController>(list, "partsListTab");
 			genders.name = "AvatarPartsListTab";
 			GarageTabs(genders, "all", "mens", "ledies");
-			Wire(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton);
+			Own(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton);
 			// Each list view (the parts held, the parts to enhance) holds its content, hidden with it.
 			var view = GarageField<AvatarPartsView>(list, "partsView");
 			foreach (string root in new[] { "partsListView", "selectReinforcementPartsView" })
 				GarageField<GameObject>(view, root + "Content").transform.SetParent(GarageField<GameObject>(view, root + "Root").transform, false);
 			var panel = GarageField<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
-			Wire(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
-			Wire(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
+			Own(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
+			Own(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
 			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
 		}
 		if (scene == "ExchangeBadge" || scene == "ExchangeMedal")
@@ -51,12 +51,12 @@ public static partial class Scenes
 				GarageField<Transform>(shop, prizes).SetParent(GarageField<GameObject>(shop, view).transform, false);
 			}
 			var parts = GarageField<GameObject>(shop, "exchangePartsPrefab").GetComponent<ExchangeParts>();
-			Wire(ShopButton(parts, "exchangeButton"), parts.onClickExchangeButton);
+			Own(ShopButton(parts, "exchangeButton"), parts.onClickExchangeButton);
 			var item = GarageField<GameObject>(shop, "exchangeItemPrefab").GetComponent<ExchangeItem>();
-			Wire(ShopButton(item, "exchangeButton"), item.onClickExchangeButton);
+			Own(ShopButton(item, "exchangeButton"), item.onClickExchangeButton);
 			var window = GarageField<GameObject>(shop, "exchangeWindowPrefab").GetComponent<ExchangeWindow>();
-			Wire(GarageObject(window, "decideButton"), window.onClickDecideButton);
-			Wire(GarageObject(window, "cancelButton"), window.onCancelButton);
+			Own(GarageObject(window, "decideButton"), window.onClickDecideButton);
+			Own(GarageObject(window, "cancelButton"), window.onCancelButton);
 		}
 		if (scene == "GachaTop")
 		{
@@ -66,25 +66,25 @@ public static partial class Scenes
 			{
 				GachaItem card = GarageField<GameObject>(top, prefab).GetComponent<GachaItem>();
 				EngineHost.SetIntroState(GarageField<EffectAnimation>(card, "animation").GetComponent<Animator>(), "GachaItemUIAnim");
-				Wire(GarageField<Button>(card, "singleGachaButton").gameObject, card.onSingleGachaClicked);
-				Wire(GarageField<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
+				Own(GarageField<Button>(card, "singleGachaButton").gameObject, card.onSingleGachaClicked);
+				Own(GarageField<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
 			}
-			Wire(ShopButton(top, "autoSellConfigButton"), top.OnAutoSellConfig);
+			Own(ShopButton(top, "autoSellConfigButton"), top.OnAutoSellConfig);
 			var config = GarageField<GameObject>(top, "autoSellConfigWindowPrefab").GetComponent<GachaAutoSellConfigWindow>();
-			Wire(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
-			Wire(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+			Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
+			Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
 		}
 		if (scene == "GachaResult")
 		{
 			// The result screen's sell-and-draw and draw-again buttons, its auto-sell settings button and window; a long press
 			// on a drawn part shows its details.
 			GachaResultManager result = Object.FindObjectOfType<GachaResultManager>();
-			Wire(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
-			Wire(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
-			Wire(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
+			Own(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
+			Own(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
+			Own(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
 			var config = GarageField<GameObject>(result, "autoSellConfigWindowPrefab").GetComponent<GachaAutoSellConfigWindow>();
-			Wire(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
-			Wire(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+			Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
+			Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
 			GameObject part = GarageField<GameObject>(result, "getPartsPrefab");
 			part.AddComponent<Image>();
 			GarageField<Button.ButtonClickedEvent>(part.AddComponent<game.common.LongPressComponent>(), "callback")
@@ -101,22 +101,22 @@ public static partial class Scenes
 			for (int i = 0; i < names.Length; i++)
 			{
 				tabs[i].name = names[i];
-				Wire(tabs[i], null).onClick.AddPersistentListener((UnityAction<int>)shop.SlectListTabButton, i);
+				Own(tabs[i], null).onClick.AddPersistentListener((UnityAction<int>)shop.SlectListTabButton, i);
 				WireTab(GarageField<SelectTabController>(shop, "selectTabController"), tabs[i]);
 			}
 			shopItem item = GarageField<GameObject>(shop, "itemPrefab").GetComponent<shopItem>();
-			Wire(item.gameObject, item.OnShopItemClicked);
-			Wire(GarageObject(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
+			Own(item.gameObject, item.OnShopItemClicked);
+			Own(GarageObject(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
 			var window = GarageField<GameObject>(shop, "itemDetailWindowPrefab").GetComponent<ExchangeShopItem>();
 			GarageObject(GarageField<Button>(window, "exchangeAmountButtonPrefab").transform, "Text").AddComponent<Text>();
-			Wire(GarageObject(window, "closeButton"), window.OnClose);
+			Own(GarageObject(window, "closeButton"), window.OnClose);
 		}
 		if (scene == "AvatarReinforcement")
 		{
 			// The enhancement top's empty field is the panel the player taps to pick a part for enhancement in the parts list.
 			AvatarReinforcementTop top = Object.FindObjectOfType<AvatarReinforcementTop>();
 			GameObject empty = top.transform.Find("reinforcementEmptyField").gameObject;
-			Wire(empty, empty.AddComponent<EmptyReinforcementPanel>().onclick);
+			Own(empty, empty.AddComponent<EmptyReinforcementPanel>().onclick);
 			LinkButton link = empty.AddComponent<LinkButton>();
 			link.SceneName = "AvatarPartsList";
 			link.BackSceneName = "AvatarReinforcement";
@@ -125,19 +125,19 @@ public static partial class Scenes
 			// (the last two in its equip choice); the ticket window for continuing.
 			var panel = GarageField<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
 			panel.transform.SetParent(GarageField<GameObject>(top, "duaringReinforcementField").transform, false);
-			Wire(GarageField<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
-			Wire(GarageObject(panel, "detailButton"), panel.onClickDetailViewButton);
+			Own(GarageField<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
+			Own(GarageObject(panel, "detailButton"), panel.onClickDetailViewButton);
 			Transform buttons = GarageField<GameObject>(panel, "buttonField").transform;
-			Wire(GarageObject(buttons, "receiveButton"), panel.onReceiveButton);
-			Wire(GarageObject(buttons, "continueButton"), panel.onReinforcementContinueButton);
+			Own(GarageObject(buttons, "receiveButton"), panel.onReceiveButton);
+			Own(GarageObject(buttons, "continueButton"), panel.onReinforcementContinueButton);
 			var receive = GarageField<GameObject>(panel, "receiveReinforcementPartsWindowPrefab").GetComponent<ReceiveReinforcementPartsWindow>();
-			Wire(GarageObject(receive, "receiveButton"), receive.onClickReceiveButton);
-			Wire(GarageObject(receive, "cancelButton"), receive.onClickCancelButton);
+			Own(GarageObject(receive, "receiveButton"), receive.onClickReceiveButton);
+			Own(GarageObject(receive, "cancelButton"), receive.onClickCancelButton);
 			foreach (string choice in new[] { "equipButton", "notEquipButton" })
 			{
 				GameObject button = GarageField<GameObject>(receive, choice);
 				button.transform.SetParent(GarageField<GameObject>(receive, "selectEquipField").transform, false);
-				Wire(button, choice == "equipButton" ? (UnityAction)receive.OnEquipButton : receive.OnNotEquipButton);
+				Own(button, choice == "equipButton" ? (UnityAction)receive.OnEquipButton : receive.OnNotEquipButton);
 			}
 			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
 		}
@@ -145,8 +145,8 @@ public static partial class Scenes
 		{
 			// The two corner buttons.
 			AvatarShopMenu menu = Object.FindObjectOfType<AvatarShopMenu>();
-			Wire(GarageObject(menu, "maleButton"), menu.onMaleButtonPressed);
-			Wire(GarageObject(menu, "femaleButton"), menu.onFemaleButtonPressed);
+			Own(GarageObject(menu, "maleButton"), menu.onMaleButtonPressed);
+			Own(GarageObject(menu, "femaleButton"), menu.onFemaleButtonPressed);
 		}
 		if (scene == "GachaAnim" || scene == "Gacha")
 		{
@@ -158,7 +158,7 @@ public static partial class Scenes
 			foreach (string badge in new[] { "SR", "SSR" })
 				new GameObject(badge).transform.SetParent(manager.rarity.transform, false);
 			GarageTrigger(manager.slider.gameObject, EventTriggerType.PointerUp, manager.TapGachaSlider);
-			Wire(manager.resultButton, manager.GachaResultButton);
+			Own(manager.resultButton, manager.GachaResultButton);
 		}
 	}
 
@@ -187,16 +187,16 @@ public static partial class Scenes
 		GameObject remove = GarageField<GameObject>(view, "removeButtonNode");
 		Transform cursorPlace = GarageField<Transform>(view, "removeButtonCursorTransform");
 		cursorPlace.SetParent(remove.transform, false);
-		Wire(remove, null).onClick.AddPersistentListener((UnityAction<Transform>)view.onRemoveButtonPressed, cursorPlace);
+		Own(remove, null).onClick.AddPersistentListener((UnityAction<Transform>)view.onRemoveButtonPressed, cursorPlace);
 		GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
 		AvatarPartsItemNode cell = GarageField<GameObject>(row.GetComponent<AvatarPartsItemRowNode>(), "prefab").GetComponent<AvatarPartsItemNode>();
-		Wire(GarageField<Button>(cell, "iconButton").gameObject, cell.onPressed);
-		Wire(GarageField<Button>(dress, "saveButton").gameObject, dress.onSaveButtonPressed);
+		Own(GarageField<Button>(cell, "iconButton").gameObject, cell.onPressed);
+		Own(GarageField<Button>(dress, "saveButton").gameObject, dress.onSaveButtonPressed);
 		var confirm = GarageField<GameObject>(dress, "confirmationWindowPrefab").GetComponent<DressUpConfirmationWindow>();
 		foreach (string name in new[] { "saveButton", "cancelButton" })
 		{
 			GameObject button = GarageObject(confirm, name);
-			Wire(button, name == "saveButton" ? (UnityAction)confirm.onSaveButtonPressed : confirm.onCancelButtonPressed);
+			Own(button, name == "saveButton" ? (UnityAction)confirm.onSaveButtonPressed : confirm.onCancelButtonPressed);
 			GarageField<Text>(confirm, name + "Text").transform.SetParent(button.transform, false);
 		}
 	}
@@ -210,11 +210,11 @@ public static partial class Scenes
 		foreach (string ticket in new[] { "normalTicket", "bronzeTicket", "silverTicket", "goldTicket" })
 		{
 			ReinforcementTicketNode node = GarageField<ReinforcementTicketNode>(view, ticket);
-			Wire(GarageField<Button>(node, "button").gameObject, node.onClickButton);
+			Own(GarageField<Button>(node, "button").gameObject, node.onClickButton);
 		}
-		Wire(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
-		Wire(GarageObject(window, "cancelButton"), window.onClickCancelButton);
-		Wire(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton);
+		Own(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
+		Own(GarageObject(window, "cancelButton"), window.onClickCancelButton);
+		Own(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton);
 	}
 
 	// The Button of a script's ButtonController field.
