@@ -57,6 +57,23 @@ public static partial class Scenes
 			HomeButton(menu, "buttonLoginBonus", menu.OnLoginBonusPressed);
 			HomeButton(menu, "buttonDecofriend", menu.OnDecofriendButtonPressed);
 			HomeButton(menu, "missonButton", menu.onMissonButtonClicked);
+			// The scene's links to the main screens (the summon girl's button is the page's own field) and the battle
+			// button; the page's button manager holds them disabled until the page is ready.
+			var page = Object.FindObjectOfType<Mypage>();
+			var links = (List<game.common.button.ButtonController>)HomeField(HomeField(page, "buttonManager_"), "initializeConnectedDisableButtons_");
+			var targets = new (string name, string scene)[] { ("garageLinkButton", "GarageTop"), ("gachaLinkButton", "GachaTop"),
+				("workLinkButton", "AreaRouteSelect"), ("pvpLinkButton", "PvP_top"), ("shopLinkButton", "ItemShop"), ("menuLinkButton", "Menu"),
+				(((Button)HomeField(page, "summonGirlButton")).name, "SummonGirlMain"), ("battleButton", null) };
+			foreach (var (name, target) in targets)
+			{
+				GameObject go = page.transform.Find(name)?.gameObject ?? Part(page, name);
+				Button button = Own(go, target == null ? page.OnClickBattleButton : (UnityAction)null);
+				if (target != null)
+					Link(go, target);
+				var controller = go.AddComponent<game.common.button.ButtonController>();
+				HomeSetField(controller, "button_", button);
+				links.Add(controller);
+			}
 			// The flick gesture on the 3D view hands each flick's direction to the view.
 			var view = (Mypage3D)HomeField(Object.FindObjectOfType<Mypage>(), "mypage3d");
 			view.gameObject.AddComponent<FlickGesture>().Flicked += (sender, flick) => view.flickDirection = flick.Direction;

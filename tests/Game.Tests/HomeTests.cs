@@ -227,4 +227,18 @@ public class HomeTests
 			Assert.True(Math.Abs((DateTime.Now - at).TotalMinutes) < 1);
 		}
 	}
+
+	[Fact]
+	public void MyPage_LinksWaitForThePage_ThenTheBattleButtonOpensBattleStatus()
+	{
+		using (var h = new GameHarness("MyPage"))
+		{
+			h.Frames(2);
+			h.Do("tap battleButton");
+			Assert.Contains(h.Logs, l => l.Contains("battleButton is not interactable"));
+			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable));
+			h.Do("tap battleButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded BattleStatus")));
+		}
+	}
 }
