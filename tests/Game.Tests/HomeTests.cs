@@ -231,6 +231,8 @@ public class HomeTests
 	[Fact]
 	public void MyPage_LinksWaitForThePage_ThenTheBattleButtonOpensBattleStatus()
 	{
+		// As in a new run, no finished game's schedule is queued (an earlier test's BattleStatus may have left one).
+		game.common.delivery.Depot.instance().get("BattleSchedule");
 		using (var h = new GameHarness("MyPage"))
 		{
 			h.Frames(2);
