@@ -214,7 +214,8 @@ public class Runner
 		return go.GetComponents<Component>().OfType<T>().FirstOrDefault();
 	}
 
-	static IEnumerable<GameObject> InTreeOrder(IEnumerable<GameObject> objects)
+	// Objects and their descendants, depth first, in the order dump lists them.
+	public static IEnumerable<GameObject> InTreeOrder(IEnumerable<GameObject> objects)
 	{
 		foreach (GameObject go in objects)
 		{

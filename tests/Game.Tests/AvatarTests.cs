@@ -9,6 +9,7 @@ using game.common.selectItemWindow;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class AvatarTests
 {
@@ -54,31 +55,6 @@ public class AvatarTests
 		T found = null;
 		Assert.True(h.Until(() => (found = h.Find<T>()) != null));
 		return found;
-	}
-
-	// The game from its start as play runs it (Splash stores the asset bundle list; tap -> MyPage), then scene loaded
-	// as the Debug scene's selector does.
-	static GameHarness FromStart(string scene)
-	{
-		var h = new GameHarness("Splash");
-		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-		h.Do("tap tapScreenButton");
-		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
-		h.Frames(30);
-		h.Do("scene " + scene);
-		return h;
-	}
-
-	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
-	static string Named(Component c)
-	{
-		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
-		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
-	}
-
-	static IEnumerable<GameObject> Tree(GameObject go)
-	{
-		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
 	}
 
 	// Save, then the confirmation's save.

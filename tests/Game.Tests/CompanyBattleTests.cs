@@ -174,16 +174,22 @@ public class CompanyBattleTests
 		}
 	}
 
+	// CompanyData for the player's own company (id -1), as the battle status's company room opens it.
+	static GameObject OpenOwnCompany(GameHarness h)
+	{
+		var parcels = new Parcels();
+		parcels.add(Parcel.create<int>("companyID", -1));
+		ISingleton<Depot>.instance().add("Company", parcels);
+		h.Do("scene CompanyData");
+		return Root(h, "companyData");
+	}
+
 	[Fact]
 	public void CompanyData_OwnCompanyOpensStaffAndRankingWithTheRealId()
 	{
 		using (var h = new GameHarness())
 		{
-			var parcels = new Parcels();
-			parcels.add(Parcel.create<int>("companyID", -1));
-			ISingleton<Depot>.instance().add("Company", parcels);
-			h.Do("scene CompanyData");
-			GameObject root = Root(h, "companyData");
+			GameObject root = OpenOwnCompany(h);
 
 			Assert.True(h.WaitSent("getCompanyData"));
 			Assert.Contains("\"companyId\":-1", h.Sent("getCompanyData")[0]);
@@ -400,11 +406,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness())
 		{
-			var parcels = new Parcels();
-			parcels.add(Parcel.create<int>("companyID", -1));
-			ISingleton<Depot>.instance().add("Company", parcels);
-			h.Do("scene CompanyData");
-			GameObject root = Root(h, "companyData");
+			GameObject root = OpenOwnCompany(h);
 			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠運送"));
 
 			h.Do("tap companyTrendButton");

@@ -9,6 +9,7 @@ using game.common.delivery;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class GarageTests
 {
@@ -20,18 +21,6 @@ public class GarageTests
 	static string Text(object target, string field)
 	{
 		return Field<Text>(target, field).text;
-	}
-
-	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
-	static string Named(Component c)
-	{
-		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
-		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
-	}
-
-	static IEnumerable<GameObject> Tree(GameObject go)
-	{
-		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
 	}
 
 	// The garage from its top, on the sub slots of the core parts.

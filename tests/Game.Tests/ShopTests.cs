@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class ShopTests
 {
@@ -36,18 +37,6 @@ public class ShopTests
 		return true;
 	}
 
-	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
-	static string Named(Component c)
-	{
-		List<GameObject> same = EngineHost.RootObjects().SelectMany(Tree).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
-		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
-	}
-
-	static IEnumerable<GameObject> Tree(GameObject go)
-	{
-		return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(t => Tree(t.gameObject)));
-	}
-
 	// A card's single or multiple draw button, tapped.
 	static void Draw(GameHarness h, GachaItem card, string button)
 	{
@@ -66,19 +55,6 @@ public class ShopTests
 	static T Child<T>(Component c, string name) where T : Component
 	{
 		return c.transform.Find(name).GetComponent<T>();
-	}
-
-	// The game from its start as play runs it (Splash stores the asset bundle list; tap -> MyPage), then scene loaded
-	// as the Debug scene's selector does.
-	static GameHarness FromStart(string scene)
-	{
-		var h = new GameHarness("Splash");
-		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
-		h.Do("tap tapScreenButton");
-		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
-		h.Frames(30);
-		h.Do("scene " + scene);
-		return h;
 	}
 
 	static bool Loaded(GameHarness h, string scene)

@@ -79,6 +79,26 @@ public sealed class GameHarness : IDisposable
 		return Runner.Find(name, false);
 	}
 
+	// The game from its start as play runs it (Splash stores the asset bundle list; tap -> MyPage), then scene loaded
+	// as the Debug scene's selector does.
+	public static GameHarness FromStart(string scene)
+	{
+		var h = new GameHarness("Splash");
+		Xunit.Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+		h.Do("tap tapScreenButton");
+		Xunit.Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
+		h.Frames(30);
+		h.Do("scene " + scene);
+		return h;
+	}
+
+	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
+	public static string Named(Component c)
+	{
+		List<GameObject> same = Runner.InTreeOrder(EngineHost.RootObjects()).Where(go => go.name == c.name && go.activeInHierarchy).ToList();
+		return c.name + "#" + (same.IndexOf(c.gameObject) + 1);
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Log -= OnLog;
