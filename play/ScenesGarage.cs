@@ -125,14 +125,8 @@ public static partial class Scenes
 			var main = GarageField<SelectTabController>(list, "mainCategoryTab");
 			main.name = "MainCategoryTab";
 			GarageTabs(main, "all", "core", "top", "under", "box", "material", "girl");
-			var sub = GarageField<SelectTabController>(list, "subCategoryTab");
-			GameObject all = GarageField<GameObject>(list, "subCategoryAllTab");
-			all.name = "all";
-			all.transform.SetParent(sub.transform, false);
-			WireTab(sub, all);
-			List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
-			GarageField<Text>(list, "subCategoryTabText1").transform.SetParent(shared[0].transform, false);
-			GarageField<Text>(list, "subCategoryTabText2").transform.SetParent(shared[1].transform, false);
+			GarageSubTabs(GarageField<SelectTabController>(list, "subCategoryTab"), GarageField<GameObject>(list, "subCategoryAllTab"),
+				GarageField<Text>(list, "subCategoryTabText1"), GarageField<Text>(list, "subCategoryTabText2"));
 			// A row of the list holds four part cells.
 			var view = GarageField<PartsItemView>(list, "partsItemView");
 			GarageListRow(GarageField<GameObject>(view, "partsItemRowNodePrefab"));
@@ -292,14 +286,8 @@ public static partial class Scenes
 		main.name = "MainCategory";
 		main.transform.SetParent(holder.transform, false);
 		GarageTabs(main, tabs);
-		var sub = GarageField<SelectTabController>(view, "subCategoryTab");
-		GameObject all = GarageField<GameObject>(view, "subCategoryAll");
-		all.name = "all";
-		all.transform.SetParent(sub.transform, false);
-		WireTab(sub, all);
-		List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
-		GarageField<Text>(view, "subCategoryTabText1").transform.SetParent(shared[0].transform, false);
-		GarageField<Text>(view, "subCategoryTabText2").transform.SetParent(shared[1].transform, false);
+		GarageSubTabs(GarageField<SelectTabController>(view, "subCategoryTab"), GarageField<GameObject>(view, "subCategoryAll"),
+			GarageField<Text>(view, "subCategoryTabText1"), GarageField<Text>(view, "subCategoryTabText2"));
 		GarageListRow(GarageField<GameObject>(GarageField<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab"));
 	}
 
@@ -339,6 +327,17 @@ public static partial class Scenes
 		var entry = new EventTrigger.Entry { eventID = type };
 		entry.callback.AddPersistentListener(call);
 		trigger.triggers.Add(entry);
+	}
+
+	// A parts list's sub tabs: "all", then two shared buttons ("sub1", "sub2") each labelled by its Text child.
+	static void GarageSubTabs(SelectTabController sub, GameObject all, Text label1, Text label2)
+	{
+		all.name = "all";
+		all.transform.SetParent(sub.transform, false);
+		WireTab(sub, all);
+		List<GameObject> shared = GarageTabs(sub, "sub1", "sub2");
+		label1.transform.SetParent(shared[0].transform, false);
+		label2.transform.SetParent(shared[1].transform, false);
 	}
 
 	// A tab button handing itself to its tab controller.

@@ -70,9 +70,7 @@ public static partial class Scenes
 				Own(GarageField<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
 			}
 			Own(ShopButton(top, "autoSellConfigButton"), top.OnAutoSellConfig);
-			var config = GarageField<GameObject>(top, "autoSellConfigWindowPrefab").GetComponent<GachaAutoSellConfigWindow>();
-			Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
-			Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+			AutoSellConfigButtons(GarageField<GameObject>(top, "autoSellConfigWindowPrefab"));
 		}
 		if (scene == "GachaResult")
 		{
@@ -82,9 +80,7 @@ public static partial class Scenes
 			Own(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
 			Own(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
 			Own(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
-			var config = GarageField<GameObject>(result, "autoSellConfigWindowPrefab").GetComponent<GachaAutoSellConfigWindow>();
-			Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
-			Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+			AutoSellConfigButtons(GarageField<GameObject>(result, "autoSellConfigWindowPrefab"));
 			GameObject part = GarageField<GameObject>(result, "getPartsPrefab");
 			part.AddComponent<Image>();
 			GarageField<Button.ButtonClickedEvent>(part.AddComponent<game.common.LongPressComponent>(), "callback")
@@ -215,6 +211,14 @@ public static partial class Scenes
 		Own(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
 		Own(GarageObject(window, "cancelButton"), window.onClickCancelButton);
 		Own(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton);
+	}
+
+	// The auto-sell settings window's decide and cancel buttons (the gacha top's and the result screen's window).
+	static void AutoSellConfigButtons(GameObject prefab)
+	{
+		var config = prefab.GetComponent<GachaAutoSellConfigWindow>();
+		Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
+		Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
 	}
 
 	// The Button of a script's ButtonController field.

@@ -9,6 +9,7 @@ using game.common.delivery;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class CompanyBattleTests
 {
@@ -22,11 +23,6 @@ public class CompanyBattleTests
 	static string TextOf(GameObject root, string path)
 	{
 		return root.transform.Find(path).GetComponent<Text>().text;
-	}
-
-	static string Data(string method)
-	{
-		return System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", method + ".json"));
 	}
 
 	static GameObject BattleStatus(GameHarness h)
@@ -61,7 +57,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness())
 		{
-			string body = Data("getBattleSchedule");
+			string body = Shipped("getBattleSchedule");
 			// Row 1 finished and won, row 2 counted (6), plus a day without a battle (4) and no league at all.
 			body = body.Replace("\"game_status\": 1,", "\"game_status\": 6,").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
 				.Replace("\"schedule_info\": [", "\"schedule_info\": [{\"game_status\": 4, \"message\": \"本日はバトルがありません\", \"schedule_id\": 9000, "
@@ -121,7 +117,7 @@ public class CompanyBattleTests
 		using (var h = new GameHarness("BattleStatus"))
 		{
 			// The log holds 30 lines, three pages of ten.
-			h.Server.SetBody("getBattleLog", Data("getBattleLog").Replace("\"maxLines\": 2", "\"maxLines\": 30"));
+			h.Server.SetBody("getBattleLog", Shipped("getBattleLog").Replace("\"maxLines\": 2", "\"maxLines\": 30"));
 			BattleStatus(h);
 			h.Do("tap historyButton");
 			Assert.True(h.WaitSent("getBattleLog"));
@@ -306,7 +302,7 @@ public class CompanyBattleTests
 			Assert.Equal("×500\n×1", first.transform.Find("count").GetComponent<Text>().text);
 
 			// A league whose prizes are being given out shows the receive button in place of the prize list.
-			h.Server.SetBody("getBattleSchedule", Data("getBattleSchedule").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
+			h.Server.SetBody("getBattleSchedule", Shipped("getBattleSchedule").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
 				.Replace("\"rewardLeagueId\": -1", "\"rewardLeagueId\": 11").Replace("\"isEnableReward\": false", "\"isEnableReward\": true"));
 			h.Do("scene BattleStatus");
 			Assert.True(h.Until(() => h.Obj("myPrizeReceiveButton")?.activeInHierarchy == true));

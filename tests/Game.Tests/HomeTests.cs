@@ -7,6 +7,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class HomeTests
 {
@@ -23,8 +24,7 @@ public class HomeTests
 	// The Nth answer (from 0) of a shipped data file that lists a method's answers in turn.
 	static string ShippedAnswer(string method, int n)
 	{
-		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "data", method + ".json");
-		return System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(file))[n].ToJsonString();
+		return System.Text.Json.Nodes.JsonNode.Parse(Shipped(method))[n].ToJsonString();
 	}
 	[Fact]
 	public void MyPage_LoadsStatus_ShowsRanking_ThenLoginBonus_ThenRefreshesBadges()
@@ -121,7 +121,7 @@ public class HomeTests
 		// From the splash screen, which fetches the truck's parts that the flick turns.
 		using (var h = new GameHarness("Splash"))
 		{
-			h.Server.SetBody("getMypage", System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "data", "getMypage.json"))
+			h.Server.SetBody("getMypage", Shipped("getMypage")
 				.Replace("{base}", h.Server.BaseUrl).Replace("\"percentageSuccess\": 30", "\"percentageSuccess\": 100"));
 			Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
 			h.Do("tap tapScreenButton");

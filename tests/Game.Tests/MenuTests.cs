@@ -8,6 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class MenuTests
 {
@@ -115,7 +116,7 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			var mypage = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getMypage.json"))
+			var mypage = System.Text.Json.Nodes.JsonNode.Parse(Shipped("getMypage")
 				.Replace("{base}", h.Server.BaseUrl));
 			mypage["eventBanner"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"imageUrlBack\":\"\",\"imageUrlMiddle\":\"\",\"imageUrlFront\":\"\",\"type\":\"scene\",\"nextSceneName\":\"Menu#get_migration\",\"url\":\"\"}]");
 			h.Server.SetBody("getMypage", mypage.ToJsonString());

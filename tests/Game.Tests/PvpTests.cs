@@ -7,6 +7,7 @@ using game.common.delivery;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class PvpTests
 {
@@ -23,7 +24,7 @@ public class PvpTests
 	// A data file's body with some of its values replaced (pairs of old, new).
 	static string DataWith(GameHarness h, string method, params string[] pairs)
 	{
-		string body = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", method + ".json")).Replace("{base}", h.Server.BaseUrl);
+		string body = Shipped(method).Replace("{base}", h.Server.BaseUrl);
 		for (int i = 0; i < pairs.Length; i += 2)
 			body = body.Replace(pairs[i], pairs[i + 1]);
 		return body;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameHarness;
 
 public class WorkTests
 {
@@ -89,7 +90,7 @@ public class WorkTests
 		using (var h = new GameHarness("Work"))
 		{
 			// A delivery that levels the player up shows the level-up popup.
-			h.Server.SetBody("executeWorkItem", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "executeWorkItem.json"))
+			h.Server.SetBody("executeWorkItem", Shipped("executeWorkItem")
 				.Replace("\"levelUpFlag\": false", "\"levelUpFlag\": true").Replace("\"lvupPresent\": null", "\"lvupPresent\": {\"equipPoint\": 2, \"message\": \"装備ポイント獲得\"}"));
 			Loaded<Work>(h);
 			Assert.True(h.Until(() => h.Obj("EnemyTruck_w-0001") != null));
@@ -169,7 +170,7 @@ public class WorkTests
 		// At most nine madonnas are placed in the stock; from nine on the count reads "MAX".
 		using (var h = new GameHarness())
 		{
-			string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+			string list = Shipped("getWorkItemList");
 			string madonnas = string.Join(",", Enumerable.Range(1, 10).Select(i => "{\"workId\":\"m-" + i + "\",\"workType\":6,\"success\":1,\"name\":\"花子\",\"level\":1,\"exp\":1,\"dm\":1}"));
 			int start = list.IndexOf("\"madonnaList\"");
 			int end = list.IndexOf("]", start) + 1;
@@ -210,7 +211,7 @@ public class WorkTests
 		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
 		h.Frames(30);
-		string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+		string list = Shipped("getWorkItemList");
 		h.Server.SetBody("getWorkItemList", list.Replace("\"bossInfo\": null", "\"bossInfo\": {\"bossId\": 7, \"bossLevel\": 10, \"bossName\": \"番長\", \"bossSerif\": \"来い\", "
 			+ "\"bossImageUrl\": \"boss/boss_1.png\", \"areaId\": 1, \"routeId\": 1, \"success\": 1, \"firstMeeting\": true}"));
 		h.Server.SetBody("executeWorkBoss", fightAnswer);
@@ -291,7 +292,7 @@ public class WorkTests
 		// The neko button asks for item 12; use is allowed only when the player owns at least one.
 		using (var h = new GameHarness())
 		{
-			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemInfo.json"));
+			string info = Shipped("getWorkItemInfo");
 			h.Server.SetBody("getWorkItemInfo", info.Replace("\"count\": 2", "\"count\": 0"));
 			h.Do("scene Work");
 			Loaded<Work>(h);
@@ -341,7 +342,7 @@ public class WorkTests
 		using (var h = new GameHarness("SideBiz"))
 		{
 			// The job started here is answered as already finished, so its result button shows.
-			string started = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "startSideBiz.json"));
+			string started = Shipped("startSideBiz");
 			h.Server.SetBody("startSideBiz", started.Replace("\"sideBizComplete\": false", "\"sideBizComplete\": true"));
 			Assert.True(WaitSent(h, "getSideBizStatus"));
 			h.Frames(5);
@@ -394,7 +395,7 @@ public class WorkTests
 		// there is one), then the ranks around the player.
 		using (var h = new GameHarness())
 		{
-			string top = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getGoldEventRankListUserTop.json"));
+			string top = Shipped("getGoldEventRankListUserTop");
 			h.Server.SetBody("getGoldEventRankListUserTop", top.Replace("\"nextPage\": false", "\"nextPage\": true"));
 			h.Do("scene AreaRouteSelect");
 			Assert.True(h.Until(() => h.Obj("workGoldEventButton") != null && h.Find<WorkEventGoldBanner>().EventAvailable));
@@ -419,9 +420,9 @@ public class WorkTests
 		// Area 1001 is the gold event: the work scene polls its event info, and a relief already sent cannot be sent again.
 		using (var h = new GameHarness())
 		{
-			string list = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getWorkItemList.json"));
+			string list = Shipped("getWorkItemList");
 			h.Server.SetBody("getWorkItemList", list.Replace("\"areaId\": 1,\n\t\t\"routeId\": 1\n\t}", "\"areaId\": 1001,\n\t\t\"routeId\": 1\n\t}"));
-			string info = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getGoldEventWorkInfo.json"));
+			string info = Shipped("getGoldEventWorkInfo");
 			h.Server.SetBody("getGoldEventWorkInfo", info.Replace("\"isAlreadyRelief\": false", "\"isAlreadyRelief\": true"));
 			h.Do("scene Work");
 			Loaded<Work>(h);
@@ -439,7 +440,7 @@ public class WorkTests
 		using (var h = new GameHarness())
 		{
 			// The shipped second answer: the scrap-dragon event runs, the gold event's closed banner beside it.
-			string areas = System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "getAreaList.json"));
+			string areas = Shipped("getAreaList");
 			h.Server.SetBody("getAreaList", System.Text.Json.Nodes.JsonNode.Parse(areas)[1].ToJsonString());
 			h.Do("scene AreaRouteSelect");
 			Loaded<SelectRouteController>(h);

@@ -92,6 +92,12 @@ public sealed class GameHarness : IDisposable
 		return h;
 	}
 
+	// The shipped server data's answer to a method (data/<method>.json as the server reads it, "{base}" left as is).
+	public static string Shipped(string method)
+	{
+		return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", method + ".json"));
+	}
+
 	// The name play's commands give this object: "name#n", the n-th active object of its name in the order dump lists them.
 	public static string Named(Component c)
 	{
