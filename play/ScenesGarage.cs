@@ -172,6 +172,7 @@ public static partial class Scenes
 				GarageTrigger(button.gameObject, EventTriggerType.PointerDown, up ? (UnityAction)handler.StartPushUp : handler.StartPushDown);
 				GarageTrigger(button.gameObject, EventTriggerType.PointerUp, up ? (UnityAction)handler.StopPushUp : handler.StopPushDown);
 			}
+			GarageBack(points);
 		}
 		else if (scene == "SummonGirlReinforcement")
 		{
@@ -185,6 +186,25 @@ public static partial class Scenes
 			GarageTrigger(hold, EventTriggerType.PointerDown, screen.OnBiginTap);
 			GarageTrigger(hold, EventTriggerType.PointerUp, screen.OnEndTap);
 			GarageTrigger(hold, EventTriggerType.PointerExit, screen.OnExitButton);
+			// The item carousel: its arrows, its moves (left or right, then back to rest, where the next item is shown), the
+			// side stacks, and the screen's enhance button, which a move holds off.
+			var items = GarageField<SummonGirlReinforcementItemView>(screen, "itemView");
+			GarageSetField(items, "reinforcementButton", hold.GetComponent<Button>());
+			Own(GarageField<GameObject>(items, "leftButton"), items.onLeftButton);
+			Own(GarageField<GameObject>(items, "rightButton"), items.onRightButton);
+			EngineHost.TriggerStates["SummonGirlReinforcement/isMove"] = isOn => isOn("isLeft") ? "Left" : "Right";
+			EngineHost.TriggerStates["SummonGirlReinforcement/isReturn"] = isOn => "None";
+			foreach (string side in new[] { "leftSideObjectList", "rightSideObjectList" })
+				GarageSetField(items, side, GarageCells<Image>(items.gameObject, side, 3));
+			// The girl arrows; the change button puts the garage on its girls and opens it (a link back here).
+			Own(GarageField<Image>(screen, "leftArrow").gameObject, screen.onLeftGirl);
+			Own(GarageField<Image>(screen, "rightArrow").gameObject, screen.onRightGirl);
+			GameObject change = GarageObject(screen, "changeButton");
+			Own(change, screen.OnChangeButton);
+			LinkButton link = change.AddComponent<LinkButton>();
+			link.SceneName = "Garage";
+			link.BackSceneName = "SummonGirlReinforcement";
+			GarageBack(screen);
 		}
 		else if (scene == "SoulChange")
 		{
@@ -198,9 +218,20 @@ public static partial class Scenes
 			Object.DestroyImmediate(GarageField<Button>(controller, "button_").gameObject);
 			GarageSetField(controller, "button_", Own(GarageField<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
 			Own(GarageObject(soul, "backButton"), soul.onBackButtonPressed);
-			// The skills a soul teaches show their panel's sprite.
+			Own(GarageObject(selected, "closeButton"), selected.onCloseButtonPressed);
+			// The skills a soul teaches show their panel's sprite and are tapped for their details.
 			foreach (LearningPossibleSkillPanel skills in Object.FindObjectsOfType<LearningPossibleSkillPanel>())
-				GarageSetField(GarageField<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>(), "panelImages", SkillPanelSprites());
+			{
+				SkillPanel skill = GarageField<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>();
+				GarageSetField(skill, "panelImages", SkillPanelSprites());
+				Own(skill.gameObject, skill.OnClickButton);
+			}
+			// The details window: the skill's panel sprite, and its close button, whose trigger plays the window's close clip
+			// (at its end the window is destroyed).
+			SkillDetailWindow detail = GarageField<GameObject>(soul, "skillDetailWindowPrefab").GetComponent<SkillDetailWindow>();
+			GarageSetField(GarageField<GameObject>(detail, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
+			Own(GarageObject(detail, "closeButton"), detail.onCloseButtonPressed);
+			EngineHost.TriggerStates["SoulChange/OnClose"] = isOn => "SkillDetailWindowUIAnim_Close";
 			// Each soul tree shows its lineage icon, one sprite per lineage type (1 to 3).
 			foreach (SoulTreePanel panel in Object.FindObjectsOfType<SoulTreePanel>())
 			{
@@ -212,17 +243,58 @@ public static partial class Scenes
 				// A soul of the tree is tapped to choose it.
 				foreach (SoulNode soulNode in node.GetComponentsInChildren<SoulNode>(true))
 					Own(soulNode.gameObject, soulNode.onPressed);
+				// The trees are pages of a scroll (one a lineage), turned by the arrows, which follow the scroll's position.
+				ScrollRectSnap snap = GarageField<ScrollRectSnap>(panel, "scrollRectSnap");
+				snap.horizontalPages = GarageField<int>(panel, "soulLineageCountMax");
+				snap.GetComponent<ScrollRect>().onValueChanged.AddPersistentListener((UnityAction<Vector2>)panel.onValueChanged);
+				Own(GarageField<GameObject>(panel, "rightArrow"), panel.onRightButtonPressed);
+				Own(GarageField<GameObject>(panel, "leftArrow"), panel.onLeftButtonPressed).gameObject.SetActive(false);
 			}
 			selected.gameObject.SetActive(false);
 		}
 		else if (scene == "SummonGirlMain")
 		{
-			// The girls' pictures, an entry per girl (one here); a girl without an entry shows the first.
-			var entry = new summonGirl.summonGirlSpriteInfo();
-			GarageSetField(entry, "id", 1);
-			foreach (string picture in new[] { "icon", "image", "halfImage" })
-				GarageSetField(entry, picture, new Sprite { name = "summonGirl1_" + picture });
-			GarageSetField(Object.FindObjectOfType<summonGirl>(), "summonGirlSpriteList", new List<summonGirl.summonGirlSpriteInfo> { entry });
+			// The girls' pictures, an entry per girl (by her id); a girl without an entry shows the first.
+			summonGirl girls = Object.FindObjectOfType<summonGirl>();
+			var sprites = new List<summonGirl.summonGirlSpriteInfo>();
+			foreach (int id in new[] { 5005, 5006 })
+			{
+				var entry = new summonGirl.summonGirlSpriteInfo();
+				GarageSetField(entry, "id", id);
+				foreach (string picture in new[] { "icon", "image", "halfImage" })
+					GarageSetField(entry, picture, new Sprite { name = "summonGirl" + id + "_" + picture });
+				sprites.Add(entry);
+			}
+			GarageSetField(girls, "summonGirlSpriteList", sprites);
+			// Two sub slots. Each slot shows its girl, with her enhance, change and remove buttons (a sub slot's panel is of
+			// the sub type), or the empty slot's add button; the empty main slot has no number.
+			GarageSetField(girls, "subNoMax", 2);
+			var main = GarageField<equipedSummonGirl>(girls, "mainEquipedSummonGirl");
+			var sub = GarageField<GameObject>(girls, "equipedSummonGirlPrefab").GetComponent<equipedSummonGirl>();
+			FieldInfo type = typeof(equipedSummonGirl).GetField("type", BindingFlags.Instance | BindingFlags.NonPublic);
+			type.SetValue(sub, System.Enum.Parse(type.FieldType, "sub"));
+			foreach (equipedSummonGirl panel in new[] { main, sub })
+			{
+				Own(GarageObject(panel, "enhanceButton"), panel.onEnhanceButton);
+				Own(GarageObject(panel, "changeButton"), panel.onChangeButton);
+				Own(GarageObject(panel, "removeButton"), panel.onRemoveButton);
+			}
+			var mainEmpty = GarageField<EmptyPanelSummonGirl>(girls, "mainEmptyPanel");
+			Object.DestroyImmediate(GarageField<Text>(mainEmpty, "headerText").gameObject);
+			GarageSetField(mainEmpty, "headerText", null);
+			foreach (EmptyPanelSummonGirl empty in new[] { mainEmpty, GarageField<GameObject>(girls, "emptyPanelSummonGirlPrefab").GetComponent<EmptyPanelSummonGirl>() })
+				Own(GarageObject(empty, "addButton"), empty.onAddButton);
+			// The girl shown is tapped to see her in full (closed by its button); the screen's change button opens the
+			// garage's girls; its enhance button the reinforcement screen, on every girl.
+			allViewSummonGirl all = GarageField<allViewSummonGirl>(girls, "allViewSummonGirl");
+			Own(GarageObject(all, "closeButton"), all.onCloseButtonPressed);
+			all.gameObject.SetActive(false);
+			Own(GarageField<Image>(girls, "mainSummonGirl").gameObject, girls.openAllView);
+			Own(GarageObject(girls, "changeButton"), girls.openSelectPage);
+			LinkButton enhance = Own(GarageObject(girls, "reinforcementButton"), null).gameObject.AddComponent<LinkButton>();
+			enhance.SceneName = "SummonGirlReinforcement";
+			enhance.BackSceneName = "SummonGirlMain";
+			GarageBack(girls);
 		}
 		else if (scene == "SkillSetting")
 		{
@@ -259,7 +331,21 @@ public static partial class Scenes
 			GarageSetField(GarageField<GameObject>(window, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
 			Own(GarageField<Button>(window, "decideButton").gameObject, window.OnDesideButton);
 			Own(GarageObject(window, "cancelButton"), window.OnCancelButton);
+			GarageBack(setting);
 		}
+		else if (scene == "PvP_top")
+		{
+			// The duel's skills window (the PvP top's skill button shows it) has its close button.
+			var skills = GarageField<GameObject>(Object.FindObjectOfType<pvp_top>(), "skillConfirmationWindowPrefab").GetComponent<SkillConfirmationWindow>();
+			Own(GarageObject(skills, "closeButton"), skills.onCloseButtonPressed);
+		}
+	}
+
+	// The screen's back button (the common header's), to the scene it came from.
+	static void GarageBack(Component screen)
+	{
+		GameObject back = GarageObject(screen, "backButton");
+		Own(back, back.AddComponent<BackButton>().OnBack);
 	}
 
 	// Tab buttons under a tab controller, each handing itself to the controller when pressed.

@@ -2,6 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using static garageApi;
 using System.Collections.Generic;
+using game.common;
+using game.common.delivery;
 
 public class summonGirl : MonoBehaviour
 {
@@ -81,14 +83,155 @@ public class summonGirl : MonoBehaviour
 	[SerializeField]
 	List<summonGirlApi.summonGirlInfo> summonGirlList;
 
+	/// <summary>
+	/// The main slot's two panels (a girl, or the empty slot); the sub slots are made from the prefabs under
+	/// subPanelParent, subNoMax of them.
+	/// </summary>
+	[SerializeField]
+	equipedSummonGirl mainEquipedSummonGirl;
+	[SerializeField]
+	EmptyPanelSummonGirl mainEmptyPanel;
+	[SerializeField]
+	GameObject equipedSummonGirlPrefab;
+	[SerializeField]
+	GameObject emptyPanelSummonGirlPrefab;
+	[SerializeField]
+	Transform subPanelParent;
+	[SerializeField]
+	allViewSummonGirl allViewSummonGirl;
+
 	int exp;
 	int nextFullExp;
 	float gaugeSizeMax;
+	int currentId;
+
+	// The owned parts (of getGaragePartsList); the girls among them fill the slots by their equipNumber.
+	List<garagePartsData> partsList = new List<garagePartsData>();
+	List<GameObject> subPanels = new List<GameObject>();
 
     void Start()
     {
 		getSummonGirlList ();
+		getEquipedSummonGirlList ();
     }
+
+	void getEquipedSummonGirlList()
+	{
+		garageApi.getGaragePartsList (this, null, (error, res) => {
+			if (error != null) {
+				Debug.LogError ("error = " + error.message);
+			} else if (res != null) {
+				partsList = res.result.body.partsData ?? new List<garagePartsData> ();
+				setupEquipedSummonGirls ();
+			}
+		});
+	}
+
+	void setupEquipedSummonGirls()
+	{
+		var main = findEquipedSummonGirl (EquipMainNumber);
+		mainEquipedSummonGirl.gameObject.SetActive (main != null);
+		mainEmptyPanel.gameObject.SetActive (main == null);
+		if (main != null) {
+			setupEquipedPanel (mainEquipedSummonGirl, main, EquipMainNumber);
+		} else {
+			setupEmptyPanel (mainEmptyPanel, EquipMainNumber);
+		}
+
+		foreach (var panel in subPanels) {
+			Destroy (panel);
+		}
+		subPanels.Clear ();
+		for (int equipNumber = EquipSubStartNumber; equipNumber < EquipSubStartNumber + subNoMax; equipNumber++) {
+			var girl = findEquipedSummonGirl (equipNumber);
+			var panel = GameObjectInstantiater.create (girl != null ? equipedSummonGirlPrefab : emptyPanelSummonGirlPrefab, subPanelParent);
+			if (girl != null) {
+				setupEquipedPanel (panel.GetComponent<equipedSummonGirl> (), girl, equipNumber);
+			} else {
+				setupEmptyPanel (panel.GetComponent<EmptyPanelSummonGirl> (), equipNumber);
+			}
+			subPanels.Add (panel);
+		}
+	}
+
+	garagePartsData findEquipedSummonGirl(int equipNumber)
+	{
+		return partsList.Find (p => p.category == "girl" && p.equipNumber == equipNumber);
+	}
+
+	void setupEquipedPanel(equipedSummonGirl panel, garagePartsData girl, int equipNumber)
+	{
+		panel.setStatus (girl, findSpriteInfo (girl.id).Icon, equipNumber);
+		// Handlers are set again on each redraw of the main panel, so they are taken off first.
+		panel.enhanceEvent -= onEnhance;
+		panel.changeEvent -= onChange;
+		panel.removeEvent -= onRemove;
+		panel.enhanceEvent += onEnhance;
+		panel.changeEvent += onChange;
+		panel.removeEvent += onRemove;
+	}
+
+	void setupEmptyPanel(EmptyPanelSummonGirl panel, int equipNumber)
+	{
+		panel.setStatus (equipNumber);
+		panel.addEvent -= onChange;
+		panel.addEvent += onChange;
+	}
+
+	summonGirlSpriteInfo findSpriteInfo(int id)
+	{
+		return summonGirlSpriteList.Find (sgsi => sgsi.Id == id) ?? summonGirlSpriteList [0];
+	}
+
+	// Enhance: the reinforcement screen for this girl.
+	void onEnhance(GameObject obj)
+	{
+		var girl = obj.GetComponent<equipedSummonGirl> ().summonGirl;
+		ISingleton<Depot>.instance ().add ("SummonGirl", Parcel.create<int> ("primaryId", girl.id));
+		SceneUtils.Instance.LoadScene ("SummonGirlReinforcement", SceneUtils.SceneEffectType.fade, "SummonGirlMain");
+	}
+
+	// Change (or add, on an empty slot): the garage's girls, on the main or sub slots as the slot is.
+	void onChange(GameObject obj)
+	{
+		var equiped = obj.GetComponent<equipedSummonGirl> ();
+		int equipNumber = equiped != null ? equiped.equipNumber : obj.GetComponent<EmptyPanelSummonGirl> ().equipNumber;
+		Parcels parcels = new Parcels ();
+		parcels.add (Parcel.create ("mainCategory", "summonGirl"));
+		parcels.add (Parcel.create ("equipType", equipNumber == EquipMainNumber ? "main" : "sub"));
+		ISingleton<Depot>.instance ().add ("Garage", parcels);
+		openSelectPage ();
+	}
+
+	// Remove: the girl leaves her slot (equip number 0), which then shows as empty.
+	void onRemove(GameObject obj)
+	{
+		var girl = obj.GetComponent<equipedSummonGirl> ().summonGirl;
+		var equip = new equipParts ();
+		equip.id = girl.id;
+		equip.mainCategory = "summonGirl";
+		equip.subCategory = girl.category;
+		equip.equipNumber = 0;
+		summonGirlApi.setSummonGirl (new List<equipParts> { equip }, this, (error, res) => {
+			if (error != null) {
+				Debug.LogError ("error = " + error.message);
+			} else if (res != null && res.result.body.status) {
+				girl.equipNumber = 0;
+				setupEquipedSummonGirls ();
+			}
+		});
+	}
+
+	/// <summary>
+	/// The girl shown on the screen, in full.
+	/// </summary>
+	public void openAllView()
+	{
+		var girl = partsList.Find (p => p.id == currentId);
+		if (girl != null) {
+			allViewSummonGirl.setStatus (girl, findSpriteInfo (girl.id).Image);
+		}
+	}
 
 	public void getSummonGirlList()
 	{
@@ -143,6 +286,7 @@ public class summonGirl : MonoBehaviour
 		}
 
 		mainSummonGirl.sprite = spriteInfo.HalfImage;
+		this.currentId = currentId;
 
         nameLabel.text = info.name;
         levelLabel.text = info.secretsLevel.ToString();

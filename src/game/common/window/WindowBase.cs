@@ -60,6 +60,12 @@ public class WindowBase : MonoBehaviour {
 		}
 	}
 
+	// A window hidden while it closes stops its close animation with it (the engine stops its coroutines), so it counts
+	// as closed and a later close() runs again.
+	void OnDisable() {
+		isClosing = false;
+	}
+
 	private IEnumerator closeAnimation() {
 		for (int i = 0; i < CloseAnimationFrames; i++) {
 			yield return null;
