@@ -362,6 +362,10 @@ public class GarageTests
 			Assert.True(h.WaitSent("setEquipPoint"));
 			Assert.Contains("{\"category\":\"coreParts\",\"equipPoint\":103}", h.Sent("setEquipPoint")[0]);
 			Assert.Contains("{\"category\":\"topParts\",\"equipPoint\":62}", h.Sent("setEquipPoint")[0]);
+			// The screen comes back with the points as saved, none left.
+			Assert.True(h.WaitSent("getEquipPoint", 2));
+			Assert.True(h.Until(() => h.Obj("pointsCellPrefab(Clone)") != null && EquipmentPoints.availablePoints == 0));
+			Assert.Equal("103", Text(h.Obj("pointsCellPrefab(Clone)").GetComponent<PointsCell>(), "pointAfterText"));
 		}
 	}
 
