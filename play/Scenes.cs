@@ -96,7 +96,7 @@ public static partial class Scenes
 
 		// Company battle, company
 		Add("BattleStatus", typeof(BattleStatusManager));
-		Add("Battle", typeof(BattlePlayer));
+		Add("Battle", typeof(Canvas), typeof(BattleManager));
 		Add("KunitoriStatus", typeof(BattleStatusController));
 		Add("LeagueRanking", typeof(LeagueRankingManager));
 		Add("LegendRanking", typeof(LegendRanking));
@@ -165,6 +165,7 @@ public static partial class Scenes
 		ArrangeGarage(scene);
 		ArrangeWork(scene);
 		ArrangePvp(scene);
+		ArrangeBattle(scene);
 		ArrangePhoto(scene);
 		ArrangeDebug(scene);
 	}
@@ -221,6 +222,7 @@ public static partial class Scenes
 	{
 		ArrangeHomePrefab(prefab);
 		ArrangeTutorialPrefab(prefab);
+		ArrangeBattlePrefab(prefab);
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.

@@ -1,0 +1,63 @@
+// Scene arrangements of the company battle (Battle) and its windows (guts recovery, rookie cheer), and of the personal
+// chat on the license card: what Unity's scene and prefab files held there beyond the engine stand-in's wiring rules,
+// where the code relies on it, including the buttons' On Click entries (see Scenes.Arrange).
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	static void ArrangeBattle(string scene)
+	{
+		if (scene == "Battle")
+		{
+			// The attack buttons (a normal and a skill attack) and the document's button.
+			BattleManager battle = Object.FindObjectOfType<BattleManager>();
+			for (int exType = 0; exType < 2; exType++)
+				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "skillAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
+			WorkClick(((Button)HomeField(battle, "secretsButton")).gameObject, (UnityAction)battle.onSecretsButton);
+		}
+		else if (scene == "License")
+		{
+			// The personal chat on the card: its field, the send button, and the check window (hidden until the post is
+			// answered) whose OK button closes it.
+			License card = Object.FindObjectOfType<License>();
+			var chat = Part(card, "personalChat").AddComponent<PostPersonalChatController>();
+			var check = (GameObject)HomeField(chat, "checkWindow");
+			check.SetActive(false);
+			WorkClick(WorkPart(chat.gameObject, "postButton"), (UnityAction)chat.postPersonalChat);
+			GameObject ok = WorkPart(check, "okButton");
+			WorkClick(ok, (UnityAction)chat.onCheckWindowOKButtonPressed);
+			WorkClick(ok, (UnityAction<bool>)check.SetActive, false);
+		}
+	}
+
+	static void ArrangeBattlePrefab(GameObject prefab)
+	{
+		foreach (GutsRecoveryManager window in prefab.GetComponents<GutsRecoveryManager>())
+		{
+			// The buttons the server may enable, and those always there: work, side business, close.
+			foreach (var (field, handler) in new (string, UnityAction)[] { ("salaryButton", window.onSalaryButtonPressed),
+				("rookieCheerButton", window.onRookieCheerButtonPressed), ("chatButton", window.onChatButtonPressed), ("crystalbutton", window.onCrystalButtonPressed) })
+				WorkClick(((Component)HomeField(HomeField(window, field), "button_")).gameObject, handler);
+			UiButton(prefab.transform, "workButton", "仕事").onClick.AddPersistentListener((UnityAction)window.onWorkButtonPressed);
+			UiButton(prefab.transform, "sideBizButton", "副業").onClick.AddPersistentListener((UnityAction)window.onSideBizButtonPressed);
+			UiButton(prefab.transform, "closeButton", "閉じる").onClick.AddPersistentListener((UnityAction)window.onCloseButtonPressed);
+		}
+		foreach (NewComerCheerWindow window in prefab.GetComponents<NewComerCheerWindow>())
+		{
+			// The field tells the window of each change; the send button stays off until a message is typed. The close
+			// button is held off by the window's button manager until the newcomer has arrived.
+			((InputField)HomeField(window, "inputField")).onValueChanged.AddPersistentListener((UnityAction<string>)window.onValueChanged);
+			var send = (Button)HomeField(window, "sendButton");
+			send.interactable = false;
+			WorkClick(send.gameObject, (UnityAction)window.OnSendButton);
+			Button close = UiButton(prefab.transform, "closeButton", "閉じる");
+			close.onClick.AddPersistentListener((UnityAction)window.OnCloseButton);
+			var controller = close.gameObject.AddComponent<game.common.button.ButtonController>();
+			Object.DestroyImmediate(((Component)HomeField(controller, "button_")).gameObject);
+			HomeSetField(controller, "button_", close);
+			((System.Collections.Generic.List<game.common.button.ButtonController>)HomeField(HomeField(window, "buttonManager"), "initializeConnectedDisableButtons_")).Add(controller);
+		}
+	}
+}
