@@ -433,7 +433,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("Battle"))
 		{
-			BattlePlayer truck = Root(h, "BattlePlayer").GetComponent<BattlePlayer>();
+			BattlePlayer truck = Root(h, "BattleManager").transform.Find("allyPlayers8").GetComponent<BattlePlayer>();   // a slot the match leaves empty
 			truck.InitPlayerInfo(new battleInfoApi.regularInfo { nickname = "ドライバー太郎", taikyu = 100, taikyu_max = 100 });
 			Assert.True(truck.isActiveTruck);
 			System.Func<string, int> count = name => truck.GetComponentsInChildren<Transform>(true).Count(t => t.name == name + "(Clone)");
