@@ -102,7 +102,7 @@ public static partial class Scenes
 		Add("LegendRanking", typeof(LegendRanking));
 		Add("CompanyData", typeof(companyData));
 		Add("CompanyChat", typeof(CompanyChat));
-		Add("CompanyRecruit", typeof(game.pages.companyRecruit.CompanySearchPanel));
+		Add("CompanyRecruit", typeof(game.pages.companyRecruit.CompanySearchPanel), typeof(game.pages.companyRecruit.CompanySearchResultList));
 
 		// PvP
 		Add("PvP_top", typeof(pvp_top));
@@ -221,6 +221,7 @@ public static partial class Scenes
 	{
 		ArrangeHomePrefab(prefab);
 		ArrangeTutorialPrefab(prefab);
+		ArrangeCompanyPrefab(prefab);
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.

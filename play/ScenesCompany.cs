@@ -1,5 +1,6 @@
 // Scene arrangements of the company battle, territory, ranking and company scenes: what Unity's scene files held there
 // beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -26,6 +27,15 @@ public static partial class Scenes
 			// The input field tells the chat of each change; the send button's On Click entry.
 			chat.inputFiled.onValueChanged.AddPersistentListener((UnityAction<string>)chat.onValueChangeInInputField);
 			WorkClick(((Component)CompanyField(CompanyField(chat, "sendMessageButton"), "button_")).gameObject, (UnityAction)chat.OnPostButtonDown);
+			// The stamp button, and the button of the sub panel (the preset texts' window).
+			WorkClick(WorkPart(panel.gameObject, "stampButton"), (UnityAction<int>)chat.onStampButtonDown, 1);
+			WorkClick(WorkPart(panel.gameObject, "subPanelButton"), (UnityAction)chat.onShowSubPanel);
+			// The balloons and the preset texts' window are prefabs (see ArrangeCompanyPrefab).
+			foreach (string field in new[] { "chatMyBalloonItem", "chatOtherBalloonItem", "staticTextWindow" })
+			{
+				Object.DestroyImmediate((GameObject)CompanyField(chat, field));
+				CompanySetField(chat, field, Resources.Load<GameObject>(field == "staticTextWindow" ? "StaticTextWindow" : "ChatBalloonItemPanel"));
+			}
 		}
 		// The screens are drawn on a canvas at the controller's root; windows open under it.
 		foreach (System.Type type in new[] { typeof(BattleStatusManager), typeof(LeagueRankingManager), typeof(companyData), typeof(CompanyChat) })
@@ -86,13 +96,41 @@ public static partial class Scenes
 			var league = ((GameObject)CompanyField(manager, "leagueInfoObj")).GetComponent<LeagueInfo>();
 			WorkClick((GameObject)CompanyField(league, "prizeListButton"), (UnityAction)league.OnClickRankingPrizeButton);
 			WorkClick((GameObject)CompanyField(league, "myPrizeReceiveButton"), (UnityAction)league.OnClickMyPrizeReceiveButton);
+			// The league guide (its rules page), and the finished league's ranking button, a link to the league ranking.
+			WorkClick((GameObject)CompanyField(league, "guidButton"), (UnityAction)league.onRuleButton);
+			CompanyLink((GameObject)CompanyField(league, "rankingButton"), "LeagueRanking", "BattleStatus");
+			// The event battle's rules button.
+			var vendetta = (VendettaInfo)CompanyField(manager, "vendettaInfo");
+			WorkClick(WorkPart(vendetta.gameObject, "eventRuleButton"), (UnityAction)vendetta.onShowEventRule);
+			// The windows' close buttons: the prize list, the own prize, the battle results; the note window's.
+			var prizeList = ((GameObject)CompanyField(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
+			WorkClick(WorkPart(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
+			WorkClick(WorkPart(prizes.gameObject, "closeButton"), (UnityAction)prizes.onCloseButtonPressed);
+			foreach (string field in new[] { "resultBoxPrefab", "resultTraningBoxPrefab" })
+			{
+				var result = ((GameObject)CompanyField(manager, field)).GetComponent<BattleResultWindow>();
+				WorkClick(WorkPart(result.gameObject, "closeButton"), (UnityAction)result.onCloseButtonPressed);
+			}
+			var note = ((GameObject)CompanyField(manager, "companyNoteBoxPrefab")).GetComponent<BattleNoteWindow>();
+			WorkClick(WorkPart(note.gameObject, "closeButton"), (UnityAction)note.onCloseButtonPressed);
+			// A member's note is a button: it closes the window and opens that member's license card.
+			var member = ((GameObject)CompanyField(note, "NotePrefab")).GetComponent<NoteData>();
+			WorkClick(member.gameObject, (UnityAction)member.onNode);
+			CompanyLink(member.gameObject, "License", "BattleStatus");
+			// The rival company's staff list window (a row without notes opens it).
+			var staffWindow = (GameObject)CompanyField(manager, "companyStaffWindowPrefab");
+			staffWindow.AddComponent<CompanyStaffList>();
+			CompanyStaffWindow(staffWindow);
 		}
 		else if (scene == "KunitoriStatus")
 		{
 			// Each route of the map is a model whose first child holds the "Grid" mesh that takes the route's material;
 			// the three gauge materials are assets of the scene.
-			// The map has five routes for each of its areas (mapTargets).
+			// The map has five routes for each of its areas (mapTargets: 関東, 中部, 関西).
 			BattleStatusController controller = Object.FindObjectOfType<BattleStatusController>();
+			for (int i = 3; i < controller.mapTargets.Length; i++)
+				Object.DestroyImmediate(controller.mapTargets[i]);
+			controller.mapTargets = controller.mapTargets.Take(3).ToArray();
 			foreach (GameObject blank in controller.routes)
 				Object.Destroy(blank);
 			controller.routes = new GameObject[controller.mapTargets.Length * 5];
@@ -130,34 +168,33 @@ public static partial class Scenes
 				view.SetParent(manager.transform, false);
 				list.SetParent(view, false);
 			}
+			// Each tab's On Click entries: the group's choice and the list it shows; the previous top 10's tab is the one
+			// the manager hides when there is no previous ranking.
 			var tabs = new GameObject("tabGrp");
 			tabs.transform.SetParent(manager.transform, false);
-			foreach (string name in new[] { "common_btn_tab_topTen", "common_btn_tab_nearly", "common_btn_tab_beforeTopten" })
-			{
-				var tab = new GameObject(name);
-				tab.transform.SetParent(tabs.transform, false);
-				tab.AddComponent<Image>();
-				tab.AddComponent<Button>();
-			}
-			tabs.AddComponent<game.common.selectTab.SelectTabController>();
-			// A row's company button.
+			var select = tabs.AddComponent<game.common.selectTab.SelectTabController>();
+			string[] names = { "common_btn_tab_topTen", "common_btn_tab_nearly", "common_btn_tab_beforeTopten" };
+			UnityAction[] shows = { manager.OnClickToptenListTab, manager.OnClickNearlyListTab, manager.OnClickBeforeToptenListTab };
+			for (int i = 0; i < names.Length; i++)
+				CompanyTab(tabs, names[i], select, shows[i]);
+			Object.DestroyImmediate((GameObject)CompanyField(manager, "beforeTopTenRankingTab"));
+			CompanySetField(manager, "beforeTopTenRankingTab", tabs.transform.Find("common_btn_tab_beforeTopten").gameObject);
+			// A row's company button; the prize list's button and its window's close.
 			var row = ((GameObject)CompanyField(manager, "rankingListItemPrefab")).GetComponent<RankingListItem>();
 			WorkClick(WorkPart(row.gameObject, "companyButton"), (UnityAction)row.OnClickCompanyButton);
+			WorkClick(WorkPart(manager.gameObject, "rankingPrizeButton"), (UnityAction)manager.ViewRankingPrizeWindow);
+			var prizeList = ((GameObject)CompanyField(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
+			WorkClick(WorkPart(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
 		}
 		else if (scene == "LegendRanking")
 		{
-			// The tab group with its two tabs, found by name.
-			var tabs = new GameObject("TabGrp");
-			tabs.transform.SetParent(Object.FindObjectOfType<LegendRanking>().transform, false);
-			foreach (string name in new[] { "tab_yesterday", "tab_total" })
-			{
-				var tab = new GameObject(name);
-				tab.transform.SetParent(tabs.transform, false);
-				tab.AddComponent<Image>();
-				tab.AddComponent<Button>();
-			}
-			tabs.AddComponent<game.common.selectTab.SelectTabController>();
+			// The tab group with its two tabs, found by name; each tab's On Click entries: the group's choice and the list.
 			LegendRanking legend = Object.FindObjectOfType<LegendRanking>();
+			var tabs = new GameObject("TabGrp");
+			tabs.transform.SetParent(legend.transform, false);
+			var select = tabs.AddComponent<game.common.selectTab.SelectTabController>();
+			CompanyTab(tabs, "tab_yesterday", select, legend.OnClickYesterdayTab);
+			CompanyTab(tabs, "tab_total", select, legend.OnClickTotalTab);
 			WorkClick((GameObject)CompanyField(legend, "yesterdayRankingReloadButton"), (UnityAction)legend.OnClickYesterdayRankingReloadButton);
 			WorkClick((GameObject)CompanyField(legend, "totalRankingReloadButton"), (UnityAction)legend.OnClickTotalRankingReloadButton);
 		}
@@ -171,13 +208,53 @@ public static partial class Scenes
 			WorkClick(WorkPart(company.gameObject, "recruiteInfoButton"), (UnityAction)company.onRecruiteInfoButtonPressed);
 			// The windows' buttons: a staff row's expel button, the ranking's tabs (one per CompanyUserRankingWindow.Tab)
 			// and the recruit state's button.
-			var staff = ((GameObject)CompanyField(((GameObject)CompanyField(company, "companyStaffListWindowPrefab")).GetComponent<CompanyStaffList>(), "staffItemPrefab")).GetComponent<CompanyStaffListItem>();
-			WorkClick((GameObject)CompanyField(staff, "expelButton"), (UnityAction)staff.onExpelButtonPressed);
+			CompanyStaffWindow((GameObject)CompanyField(company, "companyStaffListWindowPrefab"));
 			var ranking = ((GameObject)CompanyField(company, "companyRankingWindowPrefab")).GetComponent<CompanyUserRankingWindow>();
 			foreach (CompanyUserRankingWindow.Tab tab in System.Enum.GetValues(typeof(CompanyUserRankingWindow.Tab)))
 				WorkClick(WorkPart(ranking.gameObject, "tab" + tab), (UnityAction<int>)ranking.OnClickTab, (int)tab);
+			WorkClick(WorkPart(ranking.gameObject, "closeButton"), (UnityAction)ranking.onCloseButtonPressed);
+			// The history's more and close buttons.
+			var history = ((GameObject)CompanyField(company, "companyHistoryViewPanelPrefab")).GetComponent<companyHistoryViewPanel>();
+			WorkClick((GameObject)CompanyField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
+			WorkClick(WorkPart(history.gameObject, "closeButton"), (UnityAction)history.onCloseButtonPressed);
+			// The recruit window: an officer's edit panel holds the name and comment fields with their save buttons and
+			// the recruit state's button; the apply and close buttons.
 			var recruit = ((GameObject)CompanyField(company, "recruiteInfoPanelPrefab")).GetComponent<recruiteInfoPanel>();
-			WorkClick(WorkPart(recruit.gameObject, "recruitStateButton"), (UnityAction)recruit.onRecruitStateButtonPressed);
+			GameObject edit = (GameObject)CompanyField(recruit, "editPanel");
+			foreach (string field in new[] { "companyNameInput", "commentInput" })
+				((Component)CompanyField(recruit, field)).transform.SetParent(edit.transform, false);
+			WorkClick(WorkPart(edit, "companyNameSaveButton"), (UnityAction)recruit.onCompanyNameSaveButtonPressed);
+			WorkClick(WorkPart(edit, "commentSaveButton"), (UnityAction)recruit.onCommentSaveButtonPressed);
+			WorkClick(WorkPart(edit, "recruitStateButton"), (UnityAction)recruit.onRecruitStateButtonPressed);
+			WorkClick((GameObject)CompanyField(recruit, "applyButton"), (UnityAction)recruit.onApplyButtonPressed);
+			WorkClick(WorkPart(recruit.gameObject, "closeButton"), (UnityAction)recruit.onCloseButtonPressed);
+			// The back button, and the company chat's button (a link to the chat, shown for the own company).
+			BackButton back = (BackButton)CompanyField(company, "backButton");
+			WorkClick(back.gameObject, (UnityAction)back.OnBack);
+			CompanyLink((GameObject)CompanyField(company, "companyChatButtonObject"), "CompanyChat", "CompanyData");
+		}
+	}
+
+	// The company screens' prefabs made from their scripts' names.
+	static void ArrangeCompanyPrefab(GameObject prefab)
+	{
+		// The preset texts' window: one button a phrase, showing it, and the close button.
+		foreach (StaticTextWindow phrases in prefab.GetComponents<StaticTextWindow>())
+		{
+			foreach (Button blank in (Button[])CompanyField(phrases, "textButtons"))
+				if (blank != null)
+					Object.DestroyImmediate(blank.gameObject);
+			string[] texts = { "よろしく！", "おつかれさまです！", "バトル行くぞ！" };
+			CompanySetField(phrases, "textButtons", texts.Select((text, i) => UiButton(prefab.transform, "textButton" + (i + 1), text)).ToArray());
+			if ((Button)CompanyField(phrases, "closeButton") == null)
+				CompanySetField(phrases, "closeButton", UiButton(prefab.transform, "closeButton", ""));
+		}
+		// A chat balloon's avatar icon opens that member's license card.
+		foreach (ChatBalloonItemPanel balloon in prefab.GetComponents<ChatBalloonItemPanel>())
+		{
+			var icon = ((Image)CompanyField(balloon, "avatarImage")).gameObject;
+			WorkClick(icon, (UnityAction)balloon.OnClickPanelIcon);
+			CompanyLink(icon, "License", "CompanyChat");
 		}
 	}
 
@@ -195,6 +272,43 @@ public static partial class Scenes
 			CompanySetField(picker, "parentTransform", null);
 		}
 		WorkClick(((Component)CompanyField(CompanyField(panel, "searchButtonController"), "button_")).gameObject, (UnityAction)panel.OnClickSearchButton);
+		// The result list shows the panel's searches; a row is the button of its company, the more button fetches the
+		// next page.
+		var results = Object.FindObjectOfType<game.pages.companyRecruit.CompanySearchResultList>();
+		Object.DestroyImmediate(((Component)CompanyField(results, "searchPanel")).gameObject);
+		CompanySetField(results, "searchPanel", panel);
+		var row = ((GameObject)CompanyField(results, "companyItemPrefab")).GetComponent<game.pages.companyRecruit.CompanySearchResultItem>();
+		WorkClick(row.gameObject, (UnityAction)row.OnClickCompanyButton);
+		WorkClick((GameObject)CompanyField(results, "moreButton"), (UnityAction)results.onMoreButtonPressed);
+	}
+
+	// A tab of a tab group, found by name: its On Click entries tell the group and show the tab's list.
+	static void CompanyTab(GameObject group, string name, game.common.selectTab.SelectTabController select, UnityAction show)
+	{
+		var tab = new GameObject(name);
+		tab.transform.SetParent(group.transform, false);
+		tab.AddComponent<Image>();
+		WorkClick(tab, (UnityAction<GameObject>)select.OnClick, tab);
+		WorkClick(tab, show);
+	}
+
+	// A company staff list window's buttons: a row's expel button, the more and close buttons.
+	static void CompanyStaffWindow(GameObject window)
+	{
+		var list = window.GetComponent<CompanyStaffList>();
+		var row = ((GameObject)CompanyField(list, "staffItemPrefab")).GetComponent<CompanyStaffListItem>();
+		WorkClick((GameObject)CompanyField(row, "expelButton"), (UnityAction)row.onExpelButtonPressed);
+		WorkClick((GameObject)CompanyField(list, "moreButton"), (UnityAction)list.onMoreButtonPressed);
+		WorkClick(WorkPart(window, "closeButton"), (UnityAction)list.onCloseButtonPressed);
+	}
+
+	// A button linking to a scene, which goes back to the given one.
+	static void CompanyLink(GameObject button, string scene, string back)
+	{
+		Own(button, null);
+		var link = button.AddComponent<LinkButton>();
+		link.SceneName = scene;
+		link.BackSceneName = back;
 	}
 
 	static object CompanyField(object target, string name)

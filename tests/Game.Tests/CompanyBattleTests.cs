@@ -47,6 +47,10 @@ public class CompanyBattleTests
 			// Only the finished game (status 3) is queued for the battle scene.
 			Assert.Equal(9001, ISingleton<Depot>.instance().get("BattleSchedule", false).get("scheduleID").obtain<int>());
 
+			// The league guide opens the league's rules page.
+			h.Do("tap guidButton");
+			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url == "league/rule");
+
 			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Battle")));
 		}
@@ -167,6 +171,16 @@ public class CompanyBattleTests
 			h.Do("tap yesterdayRankingReloadButton");
 			Assert.True(h.Until(() => list.childCount == 12));
 			Assert.False(root.transform.Find("yesterdayRankingReloadButton").gameObject.activeSelf);
+
+			// The total tab asks for its own list once, and is remembered.
+			h.Do("tap tab_total");
+			Assert.True(h.WaitSent("getRankingInfo", 2));
+			Assert.Contains("\"type\":\"total\"", h.Sent("getRankingInfo")[1]);
+			Assert.True(root.transform.Find("totalRanking").gameObject.activeSelf);
+			Assert.False(root.transform.Find("yesterdayRanking").gameObject.activeSelf);
+			h.Do("tap tab_yesterday");
+			Assert.Equal(2, h.Sent("getRankingInfo").Count);
+			Assert.Equal("yesterday", PlayerPrefs.GetString(Constants.PlayerPrefsKeys.TabLegendRanking));
 		}
 	}
 
@@ -199,11 +213,21 @@ public class CompanyBattleTests
 			Assert.Contains("\"companyId\":501", h.Sent("getCompanyStaffList")[0]);
 			CompanyStaffListItem hanako = null;
 			Assert.True(h.Until(() => (hanako = Object.FindObjectsOfType<CompanyStaffListItem>().FirstOrDefault(i => i.transform.Find("userNameText").GetComponent<Text>().text == "荷台の花子")) != null));
+			// 24 staff in pages of 20: the more button adds the rest from offset 20, then hides.
+			Assert.True(h.Until(() => Object.FindObjectsOfType<CompanyStaffListItem>().Length == 20));
+			h.Do("tap moreButton");
+			Assert.True(h.WaitSent("getCompanyStaffList", 2));
+			Assert.Contains("\"offset\":20", h.Sent("getCompanyStaffList")[1]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<CompanyStaffListItem>().Length == 24));
+			Assert.False(Object.FindObjectOfType<CompanyStaffList>().transform.Find("moreButton").gameObject.activeSelf);
 			// Only a member the server lets go has the expel button.
 			Assert.True(hanako.transform.Find("expelButton").gameObject.activeSelf);
 			h.Do("tap expelButton");
 			Assert.True(h.WaitSent("expelCompanyStaff"));
 			Assert.Contains("\"userId\":\"100002\"", h.Sent("expelCompanyStaff")[0]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<CompanyStaffListItem>().Length == 23));
+			h.Do("tap companyStaffListWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<CompanyStaffList>() == null));
 
 			h.Do("tap companyRankingButton");
 			Assert.True(h.WaitSent("getCompanyRankingData"));
@@ -216,31 +240,32 @@ public class CompanyBattleTests
 			h.Frames(2);
 			Assert.Single(ranking.GetComponentsInChildren<CompanyUserRankingItem>());
 			Assert.Single(h.Sent("getCompanyRankingData"));
+			h.Do("tap companyRankingWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<CompanyUserRankingWindow>() == null));
 		}
 	}
 
 	[Fact]
 	public void CompanySearch_FiltersAreSentAsIds_NoneIsZero_AndTheButtonRestartsAtPageOne()
 	{
+		// A new device: no search remembered from an earlier run.
+		game.pages.companyRecruit.CompanySearchPanel.clearLastSearchParameter();
 		using (var h = new GameHarness("CompanyRecruit"))
 		{
-			GameObject root = Root(h, "CompanySearchPanel");
-			var panel = root.GetComponent<game.pages.companyRecruit.CompanySearchPanel>();
-			var pages = new List<int>();
-			panel.onSearchEvent += (infos, offset, limit, maxLines) => pages.Add(offset);
+			Transform list = Root(h, "CompanySearchResultList").transform.Find("listRoot");
 			Assert.True(h.WaitSent("getSearchItem"));
 			// The first search runs at once from the labels (all blank here: no filter, 0).
 			Assert.True(h.WaitSent("getCompanyList"));
 			Assert.Contains("\"recruitCorporateCulture\":0", h.Sent("getCompanyList")[0]);
 			Assert.Contains("\"perPage\":5", h.Sent("getCompanyList")[0]);
 			Assert.Contains("\"offset\":0", h.Sent("getCompanyList")[0]);
-			Assert.True(h.Until(() => pages.Count == 1));
+			Assert.True(h.Until(() => list.childCount == 5));
 
 			// The next page continues from offset 5.
-			panel.excuteSearch();
+			h.Do("tap moreButton");
 			Assert.True(h.WaitSent("getCompanyList", 2));
 			Assert.Contains("\"offset\":5", h.Sent("getCompanyList")[1]);
-			Assert.True(h.Until(() => pages.Count == 2));
+			Assert.True(h.Until(() => list.childCount == 6));
 
 			// The player's choices in the pickers: a culture by name, and "なし" (none) for the chat, which is sent as 0.
 			foreach (var (button, choice) in new[] { ("cultureSelectButton", "ガチ勢"), ("chatSelectButton", "なし"), ("carrierSelectButton", "経験者") })
@@ -257,7 +282,9 @@ public class CompanyBattleTests
 			Assert.Contains("\"recruitCareer\":2", sent);
 			Assert.Contains("\"recruitChat\":0", sent);
 			Assert.Contains("\"offset\":0", sent);
-			Assert.True(h.Until(() => pages.Count == 3));
+			// A new search replaces the list: the culture's three companies, on one page.
+			Assert.True(h.Until(() => list.childCount == 3 && list.Cast<Transform>().All(row => row.Find("cultureText").GetComponent<Text>().text == "ガチ勢")));
+			Assert.False(list.parent.Find("moreButton").gameObject.activeSelf);
 			// The successful search is remembered for the next visit.
 			var last = ISingleton<Depot>.instance().get("LastSearchParameter", false).get("searchParameter").obtain<game.pages.companyRecruit.SearchParameter>();
 			Assert.Equal(2, last.recruitCorporateCulture);
@@ -265,12 +292,46 @@ public class CompanyBattleTests
 	}
 
 	[Fact]
-	public void BattleNote_OwnRowAsksByScheduleId_EnemyByVsScheduleId()
+	public void CompanySearch_ListsTheFoundCompaniesOverTwoPages_ARowOpensItsCompany_BackReturnsToTheSearch()
+	{
+		// A new device: no search remembered from an earlier run.
+		game.pages.companyRecruit.CompanySearchPanel.clearLastSearchParameter();
+		using (var h = new GameHarness("CompanyRecruit"))
+		{
+			Transform list = Root(h, "CompanySearchResultList").transform.Find("listRoot");
+			Assert.True(h.Until(() => list.childCount == 5));
+			Assert.Equal("湾岸急便", list.GetChild(0).Find("companyNameText").GetComponent<Text>().text);
+			Assert.Equal("2勝 2敗", list.GetChild(0).Find("recordText").GetComponent<Text>().text);
+			h.Do("tap moreButton");
+			Assert.True(h.Until(() => list.childCount == 6));
+			Assert.Equal("峰越え運輸", list.GetChild(5).Find("companyNameText").GetComponent<Text>().text);
+			Assert.False(list.parent.Find("moreButton").gameObject.activeSelf);
+
+			// 北国トランス's page, with the back button; it recruits above the player's level, so an application is refused.
+			h.Do("tap companyItemPrefab(Clone)#2");
+			Assert.True(h.Until(() => h.Obj("companyData/companyNameText")?.GetComponent<Text>().text == "北国トランス"));
+			Assert.Contains("\"companyId\":503", h.Sent("getCompanyData").Last());
+			Assert.True(h.Obj("backButton").activeSelf);
+			Assert.Equal("転職する", h.Obj("recruitText").GetComponent<Text>().text);
+			h.Do("tap recruiteInfoButton");
+			Assert.True(h.Until(() => h.Obj("recruiteInfoPanelPrefab(Clone)/companyNameText")?.GetComponent<Text>().text == "北国トランス"));
+			h.Do("tap applyButton");
+			Assert.True(h.WaitSent("applyCompany"));
+			Assert.True(h.Until(() => h.Obj("messageText").GetComponent<Text>().text == "入社を申請できませんでした"));
+			Assert.True(h.Obj("applyButton").activeSelf);
+			h.Do("tap recruiteInfoPanelPrefab(Clone)/closeButton");
+
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded CompanyRecruit") == 2));
+		}
+	}
+
+	[Fact]
+	public void BattleNote_OwnRowAsksByScheduleId_EnemyByVsScheduleId_ARowWithoutNotesListsTheRivalsStaff()
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			GameObject root = BattleStatus(h);
-			Transform rows = root.transform.Find("scheduleListLeague/battleSchedule");
+			BattleStatus(h);
 			h.Do("tap noteButtonOn");
 			Assert.True(h.WaitSent("getBattleNote"));
 			Assert.Contains("\"scheduleId\":9001", h.Sent("getBattleNote")[0]);
@@ -278,14 +339,34 @@ public class CompanyBattleTests
 			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("guts").GetComponent<Text>().text == "45/100")));
 
 			// The opponent of a row with notes: its note, by the opponent's schedule id.
+			h.Do("tap companyNoteBoxPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<BattleNoteWindow>() == null));
 			h.Do("tap enemyCompanyButton");
 			Assert.True(h.WaitSent("getBattleNote", 2));
 			Assert.Contains("\"scheduleId\":9101", h.Sent("getBattleNote")[1]);
+			h.Do("tap companyNoteBoxPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<BattleNoteWindow>() == null));
+
+			// A row without notes: the rival's staff list (北国トランス).
+			h.Do("tap enemyCompanyButton#2");
+			Assert.True(h.WaitSent("getCompanyStaffList"));
+			Assert.Contains("\"companyId\":503", h.Sent("getCompanyStaffList")[0]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<CompanyStaffListItem>().Any(i => i.transform.Find("userNameText").GetComponent<Text>().text == "雪原の狼")));
+			h.Do("tap companyStaffWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<CompanyStaffList>() == null));
+
+			// A member of the own note opens that member's license card.
+			h.Do("tap noteButtonOn");
+			Assert.True(h.Until(() => h.Obj("NotePrefab(Clone)#2") != null));
+			h.Do("tap NotePrefab(Clone)#2");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded License")));
+			Assert.True(h.WaitSent("getLicenseInfo"));
+			Assert.Contains("\"userId\":\"100002\"", h.Sent("getLicenseInfo").Last());
 		}
 	}
 
 	[Fact]
-	public void LeaguePrizes_ListEveryRank_ReceivingOwnPrizeRefetchesTheScheduleAfterTheMessage()
+	public void LeaguePrizes_ListEveryRank_AndTheWindowCloses()
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
@@ -301,11 +382,26 @@ public class CompanyBattleTests
 			Assert.Equal("ゴールド\nガチャチケット", first.transform.Find("prize").GetComponent<Text>().text);
 			Assert.Equal("×500\n×1", first.transform.Find("count").GetComponent<Text>().text);
 
-			// A league whose prizes are being given out shows the receive button in place of the prize list.
-			h.Server.SetBody("getBattleSchedule", Shipped("getBattleSchedule").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1")
-				.Replace("\"rewardLeagueId\": -1", "\"rewardLeagueId\": 11").Replace("\"isEnableReward\": false", "\"isEnableReward\": true"));
-			h.Do("scene BattleStatus");
-			Assert.True(h.Until(() => h.Obj("myPrizeReceiveButton")?.activeInHierarchy == true));
+			h.Do("tap rankingPrizeBoxPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<RankingPrizeWindow>() == null));
+		}
+	}
+
+	[Fact]
+	public void FinishedLeague_ResultWindowFirst_OwnPrizeReceivedOnce_RankingButtonOpensTheLeagueRanking()
+	{
+		using (var h = new GameHarness("BattleStatus", "leagueend"))
+		{
+			// The first schedule after the league brings the last match's result window, with the league's final table.
+			BattleStatus(h);
+			BattleResultWindow result = null;
+			Assert.True(h.Until(() => (result = Object.FindObjectOfType<BattleResultWindow>()) != null));
+			Assert.Equal(4, result.GetComponentsInChildren<RankingListItem>().Length);
+			h.Do("tap resultBoxPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<BattleResultWindow>() == null));
+
+			// League 11's prizes are being given out: the receive button in place of the prize list.
+			Assert.True(h.Obj("myPrizeReceiveButtonFrame").activeSelf);
 			Assert.False(h.Obj("prizeListButton").activeSelf);
 			h.Do("tap myPrizeReceiveButton");
 			Assert.True(h.WaitSent("getLeagueMyPrizeList"));
@@ -318,7 +414,17 @@ public class CompanyBattleTests
 			Assert.Equal(schedules, h.Sent("getBattleSchedule").Count);
 			h.Do("tap positive1Button");
 			Assert.True(h.WaitSent("getBattleSchedule", schedules + 1));
+			Assert.True(h.Until(() => Object.FindObjectOfType<RankingMyPrizeWindow>() == null && !h.Obj("myPrizeReceiveButtonFrame").activeSelf));
+			// Received: the window now shows it so, and closes.
+			h.Do("tap myPrizeReceiveButton");
+			Assert.True(h.Until(() => (window = Object.FindObjectOfType<RankingMyPrizeWindow>()) != null && window.GetComponentInChildren<MyPrizeItem>() != null));
+			Assert.False(window.transform.Find("receiveButton").gameObject.activeSelf);
+			Assert.True(window.transform.Find("alreadyReceivedButton").gameObject.activeSelf);
+			h.Do("tap myPrizeBoxPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => Object.FindObjectOfType<RankingMyPrizeWindow>() == null));
+
+			h.Do("tap rankingButton");
+			Assert.True(h.Until(() => h.Obj("leagueName")?.GetComponent<Text>().text == "第11期 Bリーグ　終了"));
 		}
 	}
 
@@ -339,21 +445,23 @@ public class CompanyBattleTests
 			Assert.Equal(2, PlayerPrefs.GetInt(Constants.PlayerPrefsKeys.CurrentRouteIdKey));
 			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
 
-			// Choosing an area: its answer is used as-is (area 1, stage 1), both changed since the last visit, so the
-			// later of the two clear scenes asked for, the route's, follows.
 			// A match row's tap opens its popup on the scene's canvas.
 			h.Do("tap itemPrefab(Clone)#2");
 			Assert.Equal(1, GameObject.Find("Canvas").transform.childCount);
-			h.Do("tap areaButton1");
+			// Choosing an area: its answer is used as-is (中部, ids from 0), area and stage changed since the last visit,
+			// so the later of the two clear scenes asked for, the route's, follows.
+			h.Do("tap areaButton2");
 			Assert.True(h.WaitSent("setStartArea"));
-			Assert.Contains("\"areaId\":1", h.Sent("setStartArea")[0]);
+			Assert.Contains("\"areaId\":2", h.Sent("setStartArea")[0]);
+			Assert.True(h.Until(() => TextOf(root, "currentRoute") == "【中部】現在の侵攻国道：国道6号"));
+			Assert.Equal("国道6号 : 走行中♪", TextOf(root, "routeStatus0"));
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded RouteClearFlash")));
 			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
 		}
 	}
 
 	[Fact]
-	public void LeagueRanking_FillsListsAfterTheWindowOpens_AndRestoresTheSavedNearbyTab()
+	public void LeagueRanking_FillsListsAfterTheWindowOpens_RestoresTheSavedNearbyTab_TabsAndRowsByTap()
 	{
 		using (var h = new GameHarness())
 		{
@@ -369,14 +477,27 @@ public class CompanyBattleTests
 			// The own company (second of three) is scrolled to: 1 - 1/3.
 			Assert.Equal(1f - 1f / 3f, root.transform.Find("scrollRectNearly").GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
 
-			// A row opens that company's profile.
-			h.Do("tap scrollRectNearly/nearlyRankingList/rankingListItemPrefab(Clone)");
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded CompanyData")));
+			// The tabs show their lists and are remembered; the prizes' window lists every rank.
+			h.Do("tap common_btn_tab_beforeTopten");
+			Assert.True(root.transform.Find("beforeTopTenRankingView").gameObject.activeSelf);
+			Assert.False(root.transform.Find("scrollRectNearly").gameObject.activeSelf);
+			Assert.Equal("BeforeTopten", PlayerPrefs.GetString(Constants.PlayerPrefsKeys.TabLeagueRankingCategory));
+			h.Do("tap rankingPrizeButton");
+			Assert.True(h.WaitSent("getLeaguePrizeList"));
+			Assert.True(h.Until(() => Object.FindObjectsOfType<PrizeItem>().Length == 2));
+			h.Do("tap rankingPrizeBoxPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<RankingPrizeWindow>() == null));
+
+			// A row opens that company's profile: that company's.
+			h.Do("tap common_btn_tab_nearly");
+			h.Do("tap rankingListItemPrefab(Clone)#3");
+			Assert.True(h.Until(() => h.Obj("companyData/companyNameText")?.GetComponent<Text>().text == "湾岸急便"));
+			Assert.Contains("\"companyId\":502", h.Sent("getCompanyData").Last());
 		}
 	}
 
 	[Fact]
-	public void CompanyChat_PostsTypedText_ThenFetchesAtOnce_EmptyTextIsNotSent()
+	public void CompanyChat_PostsTypedText_ThenFetchesAtOnce_EmptyTextIsNotSent_PresetTextsAndTheStamp()
 	{
 		using (var h = new GameHarness("CompanyChat"))
 		{
@@ -394,11 +515,29 @@ public class CompanyBattleTests
 			Assert.Contains("\"message\":\"こんにちは\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("postCompanyChatMessage")[0]));
 			Assert.Equal("", h.Obj("inputFiled").GetComponent<InputField>().text);
 			Assert.True(h.WaitSent("getCompanyChatList", fetches + 1));
+
+			// A preset text is added to what was typed.
+			h.Do("type inputFiled また");
+			h.Do("tap subPanelButton");
+			Assert.True(h.Until(() => h.Obj("textButton2") != null));
+			h.Frames(1);
+			h.Do("tap textButton2");
+			Assert.Equal("またおつかれさまです！", h.Obj("inputFiled").GetComponent<InputField>().text);
+			// The stamp posts at once; the list then holds it, the player's own balloon.
+			h.Do("tap stampButton");
+			Assert.True(h.WaitSent("postCompanyChatMessage", 2));
+			Assert.Contains("\"message\":\"オラオラ\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("postCompanyChatMessage")[1]));
+			Assert.True(h.Until(() => chat.GetComponentsInChildren<ChatBalloonItemPanel>().Any(b => b.transform.Find("messageText").GetComponent<Text>().text == "オラオラ")));
+			// A member's icon opens that member's license card.
+			h.Do("tap avatarImage");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded License")));
+			Assert.True(h.WaitSent("getLicenseInfo"));
+			Assert.Contains("\"userId\":\"100002\"", h.Sent("getLicenseInfo").Last());
 		}
 	}
 
 	[Fact]
-	public void CompanyWindows_HistoryMarksTodayAndBattles_RecruitStateFlipsWhenAccepted()
+	public void CompanyWindows_HistoryMarksTodayAndBattlesPageByPage_AnOfficerRenamesTheCompany()
 	{
 		using (var h = new GameHarness())
 		{
@@ -411,10 +550,17 @@ public class CompanyBattleTests
 			companyHistoryViewPanel history = null;
 			Assert.True(h.Until(() => (history = Object.FindObjectOfType<companyHistoryViewPanel>()) != null
 				&& history.transform.Find("historyText").GetComponent<Text>().text != ""));
-			// Today's entries bold, battle entries red; all entries shown, so no "more" button.
-			Assert.Equal("<b>12:30</b> <color=red>湾岸急便に勝利しました</color>\n昨日 20:10 荷台の花子さんが入社しました",
-				history.transform.Find("historyText").GetComponent<Text>().text);
+			// Today's entries bold, battle entries red; 12 entries in pages of 10, the more button adds the last two.
+			Text text = history.transform.Find("historyText").GetComponent<Text>();
+			Assert.StartsWith("<b>12:30</b> <color=red>湾岸急便に勝利しました</color>\n昨日 20:10 荷台の花子さんが入社しました\n", text.text);
+			Assert.Equal(10, text.text.Split('\n').Length);
+			h.Do("tap moreButton");
+			Assert.True(h.WaitSent("getCompanyHistory", 2));
+			Assert.Contains("\"startNumber\":10", h.Sent("getCompanyHistory")[1]);
+			Assert.True(h.Until(() => text.text.Split('\n').Length == 12));
 			Assert.False(history.transform.Find("moreButton").gameObject.activeSelf);
+			h.Do("tap companyHistoryViewPanelPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<companyHistoryViewPanel>() == null));
 
 			h.Do("tap recruiteInfoButton");
 			Assert.True(h.WaitSent("getCompanyRecruitInfo"));
@@ -425,6 +571,19 @@ public class CompanyBattleTests
 			h.Do("tap recruitStateButton");
 			Assert.True(h.WaitSent("setRecruitState"));
 			Assert.True(h.Until(() => recruit.transform.Find("recruitStateText").GetComponent<Text>().text != before));
+
+			// A blank name is not sent; a new one is, and the profile follows once accepted.
+			h.Do("type companyNameInput  ");
+			h.Do("tap companyNameSaveButton");
+			Assert.Equal("会社名を入力してください", recruit.transform.Find("messageText").GetComponent<Text>().text);
+			Assert.Empty(h.Sent("setCompanyName"));
+			h.Do("type companyNameInput 峠急行");
+			h.Do("tap companyNameSaveButton");
+			Assert.True(h.WaitSent("setCompanyName"));
+			Assert.Contains("\"companyName\":\"峠急行\"", System.Text.RegularExpressions.Regex.Unescape(h.Sent("setCompanyName")[0]));
+			Assert.True(h.Until(() => TextOf(root, "companyNameText") == "峠急行"));
+			h.Do("tap recruiteInfoPanelPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<recruiteInfoPanel>() == null));
 		}
 	}
 
