@@ -12,6 +12,16 @@ public static partial class Scenes
 	{
 		if (scene == "CompanyRecruit")
 			ArrangeCompanyRecruit();
+		if (scene == "MyPage")
+		{
+			// The league window's controllers: its start and end triggers lead to the start and end effects, a ranking row's
+			// "my" to the own company's effect; these play once and stay on their last frame.
+			EngineHost.TriggerStates["MyPage/start"] = isOn => "LeagueStartEffect";
+			EngineHost.TriggerStates["MyPage/end"] = isOn => "LeagueEndEffect";
+			EngineHost.TriggerStates["MyPage/my"] = isOn => "myCompany";
+			foreach (string state in new[] { "LeagueStartEffect", "LeagueEndEffect", "myCompany" })
+				EngineHost.HeldStates.Add("MyPage/" + state);
+		}
 		if (scene == "CompanyChat")
 		{
 			// CompanyChat sits on the list of balloons, which it clears before each rebuild; the balloon templates, the
@@ -30,6 +40,7 @@ public static partial class Scenes
 			// The stamp button, and the button of the sub panel (the preset texts' window).
 			WorkClick(WorkPart(panel.gameObject, "stampButton"), (UnityAction<int>)chat.onStampButtonDown, 1);
 			WorkClick(WorkPart(panel.gameObject, "subPanelButton"), (UnityAction)chat.onShowSubPanel);
+			CompanyBackButton(panel.gameObject);
 			// The balloons and the preset texts' window are prefabs (see ArrangeCompanyPrefab).
 			foreach (string field in new[] { "chatMyBalloonItem", "chatOtherBalloonItem", "staticTextWindow" })
 			{
@@ -47,6 +58,11 @@ public static partial class Scenes
 		if (scene == "BattleStatus")
 		{
 			BattleStatusManager manager = Object.FindObjectOfType<BattleStatusManager>();
+			// The result window's controller: its win and lose triggers lead to the result effects, which play once.
+			EngineHost.TriggerStates["BattleStatus/win"] = isOn => "ResultWin";
+			EngineHost.TriggerStates["BattleStatus/lose"] = isOn => "ResultLose";
+			EngineHost.HeldStates.Add("BattleStatus/ResultWin");
+			EngineHost.HeldStates.Add("BattleStatus/ResultLose");
 			// Each schedule row holds one label per match of the day, "match 1" to "match 5" (game_count_display 1..5).
 			foreach (string field in new[] { "scheduleListNormal", "scheduleListLeague", "scheduleListVendetta" })
 			{
@@ -113,6 +129,11 @@ public static partial class Scenes
 			}
 			var note = ((GameObject)CompanyField(manager, "companyNoteBoxPrefab")).GetComponent<BattleNoteWindow>();
 			WorkClick(WorkPart(note.gameObject, "closeButton"), (UnityAction)note.onCloseButtonPressed);
+			// The notes are the content of the window's scroll view, which tells the window where it was scrolled.
+			var view = (RectTransform)CompanyField(note, "scrollView");
+			((RectTransform)CompanyField(note, "content")).SetParent(view, false);
+			((Transform)CompanyField(note, "noteList")).SetParent((RectTransform)CompanyField(note, "content"), false);
+			view.gameObject.AddComponent<ScrollRect>().onValueChanged.AddPersistentListener((UnityAction<Vector2>)note.onValueChange);
 			// A member's note is a button: it closes the window and opens that member's license card.
 			var member = ((GameObject)CompanyField(note, "NotePrefab")).GetComponent<NoteData>();
 			WorkClick(member.gameObject, (UnityAction)member.onNode);
@@ -183,6 +204,7 @@ public static partial class Scenes
 			var row = ((GameObject)CompanyField(manager, "rankingListItemPrefab")).GetComponent<RankingListItem>();
 			WorkClick(WorkPart(row.gameObject, "companyButton"), (UnityAction)row.OnClickCompanyButton);
 			WorkClick(WorkPart(manager.gameObject, "rankingPrizeButton"), (UnityAction)manager.ViewRankingPrizeWindow);
+			CompanyBackButton(manager.gameObject);
 			var prizeList = ((GameObject)CompanyField(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
 			WorkClick(WorkPart(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
 		}
@@ -249,6 +271,22 @@ public static partial class Scenes
 			if ((Button)CompanyField(phrases, "closeButton") == null)
 				CompanySetField(phrases, "closeButton", UiButton(prefab.transform, "closeButton", ""));
 		}
+		// MyPage's league window: the digit sprites of the days left, five ranking rows for a running league and five for
+		// an ended one, and the close buttons (one each) that the window enables once the own row has played.
+		foreach (LeagueEffect league in prefab.GetComponents<LeagueEffect>())
+		{
+			CompanySetField(league, "numberImageList", CompanyDigits());
+			foreach (string field in new[] { "rankingPanelAnimes", "endRankingPanelAnimes" })
+				CompanySetField(league, field, Enumerable.Range(1, 5).Select(i => WorkPart(prefab, field + i).AddComponent<LeagueEffectRankingItem>()).ToList());
+			foreach (string field in new[] { "closeButton", "closeButtonEnd" })
+				WorkClick(((Component)CompanyField(CompanyField(league, field), "button_")).gameObject, (UnityAction)league.OnCloseButton);
+		}
+		// MyPage's event battle window: the digit sprites and the close button.
+		foreach (VendettaEventEffect vendetta in prefab.GetComponents<VendettaEventEffect>())
+		{
+			CompanySetField(vendetta, "numberImageList", CompanyDigits());
+			WorkClick(WorkPart(prefab, "closeButton"), (UnityAction)vendetta.OnCloseButton);
+		}
 		// A chat balloon's avatar icon opens that member's license card.
 		foreach (ChatBalloonItemPanel balloon in prefab.GetComponents<ChatBalloonItemPanel>())
 		{
@@ -280,6 +318,19 @@ public static partial class Scenes
 		var row = ((GameObject)CompanyField(results, "companyItemPrefab")).GetComponent<game.pages.companyRecruit.CompanySearchResultItem>();
 		WorkClick(row.gameObject, (UnityAction)row.OnClickCompanyButton);
 		WorkClick((GameObject)CompanyField(results, "moreButton"), (UnityAction)results.onMoreButtonPressed);
+	}
+
+	// The digits 0 to 9 (blank art).
+	static System.Collections.Generic.List<Sprite> CompanyDigits()
+	{
+		return Enumerable.Range(0, 10).Select(i => new Sprite { name = "number" + i }).ToList();
+	}
+
+	// The screen's back button (the scenes opened by a link go back to where it was followed).
+	static void CompanyBackButton(GameObject screen)
+	{
+		var back = WorkPart(screen, "backButton").AddComponent<BackButton>();
+		WorkClick(back.gameObject, (UnityAction)back.OnBack);
 	}
 
 	// A tab of a tab group, found by name: its On Click entries tell the group and show the tab's list.

@@ -428,6 +428,53 @@ public class CompanyBattleTests
 		}
 	}
 
+	// The game from the start (the splash's tap) on a data variant, until MyPage has loaded.
+	static GameHarness MyPageOn(string variant)
+	{
+		var h = new GameHarness("Splash", variant);
+		Assert.True(h.Until(() => h.Obj("tapScreenButton")?.activeInHierarchy == true));
+		h.Do("tap tapScreenButton");
+		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		return h;
+	}
+
+	[Fact]
+	public void FinishedLeague_MyPageShowsTheEndedLeaguesTableAroundTheOwnCompany_ClosableOnceTheOwnRowHasPlayed()
+	{
+		using (var h = MyPageOn("leagueend"))
+		{
+			LeagueEffect league = null;
+			Assert.True(h.Until(() => (league = Object.FindObjectOfType<LeagueEffect>()) != null));
+			Button close = league.transform.Find("closeButtonEnd/button_").GetComponent<Button>();
+			Assert.False(close.interactable);
+			// Six companies: the five around the own (2nd) are ranks 1 to 5, on the ended league's rows.
+			Assert.True(h.Until(() => close.interactable));
+			Assert.Equal("山道ロジ", league.transform.Find("endRankingPanelAnimes5/companyNameText").GetComponent<Text>().text);
+			Assert.Equal("", league.transform.Find("rankingPanelAnimes1/companyNameText").GetComponent<Text>().text);
+			h.Do("tap closeButtonEnd");
+			Assert.True(h.Until(() => Object.FindObjectOfType<LeagueEffect>() == null));
+		}
+	}
+
+	[Fact]
+	public void EventBattle_MyPagesWindowCloses_BattleStatusShowsTheEventsScheduleAndRules()
+	{
+		using (var h = MyPageOn("eventbattle"))
+		{
+			Assert.True(h.Until(() => h.Obj("vendettaEventEffectPrefab(Clone)/ruleDescriptionText")?.GetComponent<Text>().text == "期間中のバトルはデコPが2倍"));
+			h.Do("tap vendettaEventEffectPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => Object.FindObjectOfType<VendettaEventEffect>() == null));
+
+			h.Do("scene BattleStatus");
+			GameObject root = BattleStatus(h);
+			Assert.True(root.transform.Find("scheduleListVendetta").gameObject.activeSelf);
+			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
+			Assert.Equal("総力戦：デコP2倍", TextOf(root, "vendettaInfo/ruleTitleText"));
+			h.Do("tap eventRuleButton");
+			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url.EndsWith("/web/event/3"));
+		}
+	}
+
 	[Fact]
 	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaAndRouteLoadTheRouteClearScene()
 	{

@@ -95,6 +95,8 @@ namespace UnityEngine
 		public static readonly System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>>();
 		// ... and, keyed "scene/state", the animation event at the end of that state's clip (given the Animator's object).
 		public static readonly System.Collections.Generic.Dictionary<string, Action<GameObject>> StateEndEvents = new System.Collections.Generic.Dictionary<string, Action<GameObject>>();
+		// ... and, keyed "scene/state", the states whose clip does not loop: they stay on their last frame.
+		public static readonly System.Collections.Generic.HashSet<string> HeldStates = new System.Collections.Generic.HashSet<string>();
 		// ... and the default state of one Animator's controller (a prefab's, say), where the scene's does not fit it.
 		public static void SetIntroState(Animator animator, string state) { animator.SetIntroState(state); }
 		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").

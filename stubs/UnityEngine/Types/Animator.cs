@@ -5,7 +5,8 @@
 // Before any Play the state is the default one: "Entry", or the intro state registered for the scene being built
 // (EngineHost.IntroStates) or given to this Animator (EngineHost.SetIntroState); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
 // active) restarts at "Entry". An animation event that the scene's clip holds at a state's end (EngineHost.StateEndEvents)
-// runs once when that state has played through.
+// runs once when that state has played through. A state the scene's controller does not loop (EngineHost.HeldStates)
+// stays on its last frame.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -183,6 +184,8 @@ namespace UnityEngine
 			stateTime = normalizedTime;
 			stopped = false;
 			endEvent = null;
+			if (m_GameObject != null && EngineHost.HeldStates.Contains(gameObject.scene.name + "/" + shortName))
+				holdAtEnd = true;
 			if (m_GameObject != null && EngineHost.StateEndEvents.TryGetValue(gameObject.scene.name + "/" + shortName, out endEvent) && !s_Ending.Contains(this))
 				s_Ending.Add(this);
 		}
