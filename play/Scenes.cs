@@ -57,7 +57,7 @@ public static partial class Scenes
 		Add("PartsList", typeof(PartsList));
 		Add("EvolutionPartsList", typeof(PartsList));
 		Add("CompositionTopScene", typeof(CompositionTopScene));
-		Add("gousei_animatic_0", T("CompositionProduction"));
+		Add("gousei_animatic_0", typeof(CompositionProduction));
 		Add("EvolutionTop", typeof(EvolutionTop));
 		Add("EvolutionProduction", typeof(EvolutionProduction));
 		Add("PartsArchive", typeof(PartsArchive));

@@ -24,6 +24,9 @@ public static partial class Scenes
 			Own(GarageObject(top, "partsListButton"), top.onPartsListButtonPressed);
 			Own(GarageObject(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
 			Own(GarageObject(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
+			// The limit-over (evolution) screen and the parts archive, reached by their links.
+			Link(GarageObject(top, "evolutionButton"), "EvolutionTop");
+			Link(GarageObject(top, "partsArchiveButton"), "PartsArchive");
 		}
 		else if (scene == "Garage")
 		{
@@ -48,7 +51,21 @@ public static partial class Scenes
 				LinkButton link = change.AddComponent<LinkButton>();
 				link.SceneName = "GarageParts";
 				link.BackSceneName = "Garage";
+				// A long press on the slot's image shows the part's details; a girl's slot has her enhance button, which
+				// hands her on to the summon girl's enhancement.
+				GaragePartsNode slotNode = node.GetComponent<GaragePartsNode>();
+				GarageLongPress(GarageField<Component>(slotNode, "urlToImage").gameObject, slotNode.onImageLongPressed);
+				if (slot.StartsWith("summonGirl"))
+				{
+					GameObject enhance = GarageObject(node.transform, "reinforcementButton");
+					Own(enhance, slotNode.onReinforcementPressed);
+					link = enhance.AddComponent<LinkButton>();
+					link.SceneName = "SummonGirlReinforcement";
+					link.BackSceneName = "Garage";
+				}
 			}
+			GaragePartsDetail(GarageField<GameObject>(garage, "garagePartsDetailWindowPrefab"));
+			GarageGirlDetail(GarageField<GameObject>(garage, "summonGirlDetailWindowPrefab"));
 			// The auto-equip picker's patterns.
 			GarageSetField(GarageField<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
 		}
@@ -76,11 +93,10 @@ public static partial class Scenes
 			List<GameObject> cells = GarageCells<PartsArchiveNode>(row, "partsArchiveNode", 4);
 			GarageSetField(row.GetComponent<PartsArchiveRowNode>(), "nodes", cells);
 			foreach (GameObject cell in cells)
-			{
-				cell.AddComponent<Image>();
-				GarageField<Button.ButtonClickedEvent>(cell.AddComponent<game.common.LongPressComponent>(), "callback")
-					.AddPersistentListener((UnityAction)cell.GetComponent<PartsArchiveNode>().onLongPressed);
-			}
+				GarageLongPress(cell, cell.GetComponent<PartsArchiveNode>().onLongPressed);
+			// The details windows show only their close button.
+			GaragePartsDetail(GarageField<GameObject>(archive, "partsDetailWindowPrefab"));
+			GarageGirlDetail(GarageField<GameObject>(archive, "girlDetailWindowPrefab"));
 		}
 		else if (scene == "EvolutionTop")
 		{
@@ -101,8 +117,14 @@ public static partial class Scenes
 			List<GameObject> cells = GarageCells<GaragePartsItemNode>(row, "partsItemNode", 4);
 			GarageSetField(rowNode, "nodes", cells);
 			foreach (GameObject cell in cells)
-				Own(cell, cell.GetComponent<GaragePartsItemNode>().onPressed);
+			{
+				GaragePartsItemNode cellNode = cell.GetComponent<GaragePartsItemNode>();
+				Own(cell, cellNode.onPressed);
+				GarageLongPress(GarageField<Component>(cellNode, "urlToImage").gameObject, cellNode.onImageLongPressed);
+			}
 			Own(GarageField<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
+			GaragePartsDetail(GarageField<GameObject>(view, "garagePartsDetailWindowPrefab"));
+			GarageGirlDetail(GarageField<GameObject>(view, "summonGirlDetailWindowPrefab"));
 			// The two sub tabs sit in the tab controller (shown with its holder for a sub slot), each labelled by its name
 			// text; the OK button.
 			GarageParts parts = Object.FindObjectOfType<GarageParts>();
@@ -116,6 +138,12 @@ public static partial class Scenes
 				GarageField<Text>(parts, "subCategoryTab" + i + "Name").transform.SetParent(tab.transform, false);
 			}
 			Own(GarageField<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
+			// The back button hands the garage its tabs and returns there; the button shown when the points run short
+			// leads to the equipment points.
+			GameObject back = GarageObject(parts, "backButton");
+			Own(back, parts.onBackButtonPressed);
+			back.AddComponent<LinkButton>().SceneName = "Garage";
+			Link(GarageField<GameObject>(parts, "equipmentPointButton"), "EquipmentPointMain");
 		}
 		else if (scene == "PartsList" || scene == "EvolutionPartsList")
 		{
@@ -130,6 +158,16 @@ public static partial class Scenes
 			// A row of the list holds four part cells.
 			var view = GarageField<PartsItemView>(list, "partsItemView");
 			GarageListRow(GarageField<GameObject>(view, "partsItemRowNodePrefab"));
+			// The sell button (shown with its holder outside evolution) and the release button.
+			GarageField<ButtonController>(list, "sellButton").transform.SetParent(GarageField<GameObject>(list, "sellButtonObj").transform, false);
+			GarageControl(list, "sellButton", list.onSelledButtonPressed);
+			GarageControl(list, "releaseButton", list.onReleaseButtonPressed);
+			GaragePartsDetail(GarageField<GameObject>(list, "detailWindowPrefab"));
+			GarageGirlDetail(GarageField<GameObject>(list, "girlDetailWindowPrefab"));
+			// The evolution's confirmation: evolve and close.
+			ConfEvolutionWindow evolution = GarageField<GameObject>(list, "confEvolutionWindowPrefab").GetComponent<ConfEvolutionWindow>();
+			Own(GarageField<Button>(evolution, "evolutionButton").gameObject, evolution.onEvolutionButton);
+			Own(GarageObject(evolution, "closeButton"), evolution.onCloseButton);
 		}
 		else if (scene == "CompositionTopScene")
 		{
@@ -142,8 +180,39 @@ public static partial class Scenes
 				GarageField<CompositionBaseSelectView>(top, "baseSelect"), "all", "core", "top", "under", "box", "girl");
 			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionMaterialSelectViewObject"), "CompositionMaterialSelect",
 				GarageField<CompositionMaterialSelectView>(top, "materialSelect"), "all", "core", "top", "under", "box", "girl", "material");
+			// The base view's decide and reset buttons; the material view's merge (its button and the glow over it), clear,
+			// and the base part's change button and long press.
+			CompositionBaseSelectView baseView = GarageField<CompositionBaseSelectView>(top, "baseSelect");
+			GarageControl(baseView, "decideButton", baseView.onDecideButton);
+			GarageControl(baseView, "resetButton", baseView.onResetButton);
+			CompositionMaterialSelectView material = GarageField<CompositionMaterialSelectView>(top, "materialSelect");
+			GarageControl(material, "compositionButton", material.onExecuteComposition);
+			Own(GarageField<GameObject>(material, "compositionEffectButton"), material.onExecuteComposition);
+			GarageControl(material, "removeButton", material.onRemoveMaterialSelect);
+			CompositionBasePartsView basePart = GarageField<CompositionBasePartsView>(material, "basePartsView");
+			Own(GarageObject(basePart, "changeButton"), basePart.onChangeButton);
+			GarageLongPress(GarageField<Image>(basePart, "image").gameObject, basePart.onLongPressed);
+			GaragePartsDetail(GarageField<GameObject>(top, "partsDetailWindowPrefab"));
+			GarageGirlDetail(GarageField<GameObject>(top, "summonGirlPartsDetailWindowPrefab"));
+			// The confirmation window: merge and close.
+			CompositionConfWindow conf = GarageField<GameObject>(top, "confCompositionWindowPrefab").GetComponent<CompositionConfWindow>();
+			GarageControl(conf, "compositionButton", conf.onExecuteCompositionButton);
+			Own(GarageObject(conf, "closeButton"), conf.onCloseButton);
 			// The material view starts hidden; it is shown (and started) once a base part is chosen.
 			GarageField<GameObject>(top, "compositionMaterialSelectViewObject").SetActive(false);
+		}
+		else if (scene == "gousei_animatic_0")
+		{
+			// The merge's result window closes through its button.
+			CompositionResultWindow result = GarageField<GameObject>(Object.FindObjectOfType<CompositionProduction>(), "compositionResultWindowPrefab")
+				.GetComponent<CompositionResultWindow>();
+			Own(GarageObject(result, "closeButton"), result.OnCloseButton);
+		}
+		else if (scene == "EvolutionProduction")
+		{
+			// A tap anywhere on the result goes on.
+			EvolutionProduction production = Object.FindObjectOfType<EvolutionProduction>();
+			Own(GarageObject(production, "screenButton"), production.onScreenButtonPressed);
 		}
 		else if (scene == "EquipmentPointMain")
 		{
@@ -297,7 +366,49 @@ public static partial class Scenes
 		List<GameObject> cells = GarageCells<PartsItemNode>(row, "partsItemNode", 4);
 		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", cells);
 		foreach (GameObject cell in cells)
+		{
 			Own(cell, cell.GetComponent<PartsItemNode>().onButtonPressed);
+			GarageLongPress(cell, cell.GetComponent<PartsItemNode>().onButtonLongPressed);
+		}
+	}
+
+	// A long press on the object (its LongPressComponent's callback).
+	static void GarageLongPress(GameObject go, UnityAction call)
+	{
+		if (go.GetComponents<Image>().Length == 0)
+			go.AddComponent<Image>();
+		GarageField<Button.ButtonClickedEvent>(go.AddComponent<game.common.LongPressComponent>(), "callback").AddPersistentListener(call);
+	}
+
+	// The Button of a ButtonController field, calling the handler.
+	static void GarageControl(object owner, string field, UnityAction call)
+	{
+		Own(GarageField<Button>(GarageField<ButtonController>(owner, field), "button_").gameObject, call);
+	}
+
+	// A part's details window (prefab): sell, enhance and a close button in the three-button view, a close button alone in
+	// the one-button view.
+	static void GarageDetailWindow(Component window, UnityAction close, UnityAction sell, UnityAction enhance)
+	{
+		GameObject three = GarageField<GameObject>(window, "threeButtonViewParent");
+		GarageField<ButtonController>(window, "saleButton").transform.SetParent(three.transform, false);
+		GarageControl(window, "saleButton", sell);
+		GarageField<ButtonController>(window, "enhanceButton").transform.SetParent(three.transform, false);
+		GarageControl(window, "enhanceButton", enhance);
+		Own(GarageObject(three.transform, "closeButton"), close);
+		Own(GarageObject(GarageField<GameObject>(window, "oneButtonViewParent").transform, "closeButton"), close);
+	}
+
+	static void GaragePartsDetail(GameObject prefab)
+	{
+		GaragePartsDetailWindow window = prefab.GetComponent<GaragePartsDetailWindow>();
+		GarageDetailWindow(window, window.onCloseButtonPressed, window.onSaleButtonPressed, window.onReinforcementButtonPressed);
+	}
+
+	static void GarageGirlDetail(GameObject prefab)
+	{
+		SummonGirlDetailWindow window = prefab.GetComponent<SummonGirlDetailWindow>();
+		GarageDetailWindow(window, window.onCloseButtonPressed, window.onSaleButtonPressed, window.onReinforcementButtonPressed);
 	}
 
 	// The cells of a list row (a prefab): count children carrying the cell script.

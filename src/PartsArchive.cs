@@ -172,8 +172,9 @@ public class PartsArchive : MonoBehaviour
                     break;
                 case "material":
                     // Material has only one sub-category ("katamari"), so the sub-tab row is
-                    // hidden.
+                    // hidden; the default tab still reports it below.
                     subCategoryTab.gameObject.SetActive(false);
+                    subCategoryTabText1.transform.parent.gameObject.name = "katamari";
                     break;
             }
 
