@@ -51,13 +51,13 @@ public static partial class Scenes
 				LinkButton link = change.AddComponent<LinkButton>();
 				link.SceneName = "GarageParts";
 				link.BackSceneName = "Garage";
-				// A long press on the slot's image shows the part's details; a girl's slot has her enhance button, which
-				// hands her on to the summon girl's enhancement.
+				// A long press on the slot's image shows the part's details; a girl's slot has her enhance button (shown with
+				// her), which hands her on to the summon girl's enhancement.
 				GaragePartsNode slotNode = node.GetComponent<GaragePartsNode>();
 				GarageLongPress(GarageField<Component>(slotNode, "urlToImage").gameObject, slotNode.onImageLongPressed);
 				if (slot.StartsWith("summonGirl"))
 				{
-					GameObject enhance = GarageObject(node.transform, "reinforcementButton");
+					GameObject enhance = GarageObject(GarageField<GameObject>(slotNode, "equipParent").transform, "reinforcementButton");
 					Own(enhance, slotNode.onReinforcementPressed);
 					link = enhance.AddComponent<LinkButton>();
 					link.SceneName = "SummonGirlReinforcement";

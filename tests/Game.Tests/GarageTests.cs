@@ -111,6 +111,45 @@ public class GarageTests
 			Assert.Contains("{\"id\":5003,\"mainCategory\":\"coreParts\",\"subCategory\":\"cabin\",\"equipNumber\":0}", sent);
 			Assert.Contains("{\"id\":5004,\"mainCategory\":\"coreParts\",\"subCategory\":\"chassis\",\"equipNumber\":2}", sent);
 			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Garage") == 2));
+			// The garage comes back on the sub slots, with the list the server now holds.
+			Assert.True(h.Until(() => h.Obj("garagePartsSubNodePrefab(Clone)") != null
+				&& Text(h.Find<GaragePartsNode>(), "partsName") == "Heavy Chassis"));
+		}
+	}
+
+	[Fact]
+	public void GarageParts_Back_ReturnsToGarageOnTheSameTab()
+	{
+		using (var h = GarageSubSlots())
+		{
+			h.Do("tap changeButton");
+			Assert.True(h.Until(() => h.Find<GaragePartsItemNode>()?.data != null));
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Garage") == 2));
+			Assert.True(h.Until(() => h.Obj("garagePartsSubNodePrefab(Clone)") != null));
+			Assert.Empty(h.Sent("setGarageEquip"));
+		}
+	}
+
+	[Fact]
+	public void Garage_SlotLongPress_DetailsEnhanceOpensCompositionOnThatPart()
+	{
+		using (var h = new GameHarness("Garage"))
+		{
+			Assert.True(h.Until(() => h.Obj("garagePartsMainNodePrefab(Clone)") != null && h.Find<GaragePartsNode>() != null
+				&& Text(h.Find<GaragePartsNode>(), "partsName") == "Standard Cabin"));
+			h.Frames(2);
+			h.Do("press 0 0 urlToImage");
+			Assert.True(h.Until(() => h.Obj("garagePartsDetailWindowPrefab(Clone)") != null));
+			h.Do("release");
+			var window = h.Find<GaragePartsDetailWindow>();
+			Assert.Equal("Standard Cabin", Text(window, "partsName"));
+			// An equipped part is not for sale.
+			Assert.False(h.Obj("saleButton").GetComponentInChildren<Button>().interactable);
+			h.Do("tap enhanceButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded CompositionTopScene")));
+			Assert.True(h.Until(() => h.Find<CompositionBasePartsView>() != null && h.Find<CompositionBasePartsView>().isActiveAndEnabled
+				&& Text(h.Find<CompositionBasePartsView>(), "atkText") == "120"));
 		}
 	}
 
@@ -149,7 +188,7 @@ public class GarageTests
 	static PartsItemNode ListCell(int id)
 	{
 		return EngineHost.AllObjects().Select(go => Runner.Has<PartsItemNode>(go))
-			.First(n => n != null && n.gameObject.activeInHierarchy && Field<PartsItemData>(n, "data")?.id == id);
+			.FirstOrDefault(n => n != null && n.gameObject.activeInHierarchy && Field<PartsItemData>(n, "data")?.id == id);
 	}
 
 	[Fact]
@@ -179,6 +218,51 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void PartsList_SellButton_WarnsThenSellsTheSelection()
+	{
+		using (var h = new GameHarness("PartsList"))
+		{
+			Assert.True(h.Until(() => h.Find<PartsList>() != null && Field<List<PartsItemData>>(h.Find<PartsList>(), "partsItemDatas") != null));
+			h.Frames(3);
+			h.Do("tap " + Named(ListCell(5006)));
+			h.Do("tap " + Named(ListCell(5010)));
+			h.Do("tap releaseButton");
+			Assert.Equal("0", Text(h.Find<PartsList>(), "sellDmText"));
+			Assert.False(h.Obj("sellButton").GetComponentInChildren<Button>().interactable);
+			// Wide Visor is enhanced: the warning comes first, then the price.
+			h.Do("tap " + Named(ListCell(5006)));
+			h.Do("tap " + Named(ListCell(5010)));
+			h.Do("tap sellButton");
+			h.Do("tap positive2Button");
+			h.Frames(2);
+			h.Do("tap positive1Button");
+			Assert.True(h.WaitSent("execPartsSell"));
+			Assert.Contains("5006", h.Sent("execPartsSell")[0]);
+			Assert.Contains("5010", h.Sent("execPartsSell")[0]);
+			Assert.True(h.Until(() => Text(h.Find<PartsList>(), "haveDmText") == "125,450"));
+		}
+	}
+
+	[Fact]
+	public void PartsList_SavedSortOrder_IsTheOrderShownNextTime()
+	{
+		using (var h = new GameHarness("PartsList"))
+		{
+			Assert.True(h.WaitSent("getUserParts"));
+			h.Frames(5);
+			h.Do("tap sortButton");
+			h.Do("tap 古い順");
+			h.Do("tap okButton");
+			Assert.True(h.WaitSent("setPartsSortOrder"));
+			h.Do("scene PartsList");
+			Assert.True(h.WaitSent("getUserParts", 2));
+			Assert.True(h.Until(() => h.Obj("sortButton")?.GetComponentInChildren<Text>().text == "古い順"));
+			// Oldest first: the first cell holds the lowest id.
+			Assert.True(h.Until(() => ListCell(5001) != null && Named(ListCell(5001)) == "partsItemNode0#1"));
+		}
+	}
+
+	[Fact]
 	public void Composition_MaterialLimitAndCost()
 	{
 		using (var h = new GameHarness())
@@ -193,6 +277,107 @@ public class GarageTests
 			h.Do("tap " + Named(ListCell(5007)));
 			// 2 x (BaseTotal 280 x 0.4) x ((3 + 1) / 50) + 160 x 0.005 + lump atk 100 x 0.005 = 17.92 + 1.3 -> 19
 			Assert.Equal("19", Text(view, "needDmText"));
+		}
+	}
+
+	[Fact]
+	public void Composition_Merge_EndsOnTheResultAndItsCloseReturnsOnTheSameBase()
+	{
+		using (var h = new GameHarness("GarageTop"))
+		{
+			Assert.True(h.Until(() => h.Obj("compositionButton") != null));
+			h.Do("tap compositionButton");
+			Assert.True(h.Until(() => ListCell(5004) != null));
+			h.Frames(3);
+			// Heavy Chassis as the base, the two lumps as materials (no warning), then the confirmation's merge.
+			h.Do("tap " + Named(ListCell(5004)));
+			h.Do("tap decideButton");
+			Assert.True(h.Until(() => ListCell(5012) != null));
+			h.Do("tap " + Named(ListCell(5012)));
+			h.Do("tap " + Named(ListCell(5007)));
+			h.Do("tap compositionButton");
+			Assert.True(h.Until(() => h.Find<CompositionConfWindow>() != null && Text(h.Find<CompositionConfWindow>(), "afterAtkText") == "65"));
+			Assert.Contains("\"basePartsId\":5004", h.Sent("confComposition")[0]);
+			h.Do("tap confCompositionWindowPrefab(Clone)/compositionButton");
+			Assert.True(h.WaitSent("executeComposition"));
+			Assert.Contains("\"base_parts\":[{\"id\":5004}]", h.Sent("executeComposition")[0]);
+			CompositionResultWindow result = null;
+			Assert.True(h.Until(() => (result = h.Find<CompositionResultWindow>()) != null));
+			Assert.Equal(new[] { "Heavy Chassis", "60", "65", "0", "2/5" },
+				new[] { "nameText", "beforeAtk", "afterAtk", "beforeEnhance", "afterEnhance" }.Select(f => Text(result, f)));
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded CompositionTopScene") == 2));
+			Assert.True(h.Until(() => h.Find<CompositionBasePartsView>() != null && h.Find<CompositionBasePartsView>().isActiveAndEnabled
+				&& Text(h.Find<CompositionBasePartsView>(), "defText") == "70"));
+		}
+	}
+
+	[Fact]
+	public void Composition_ResetCount_OnlyWhenTheMoneyCoversIt()
+	{
+		using (var h = new GameHarness("CompositionTopScene"))
+		{
+			Assert.True(h.Until(() => ListCell(5011) != null));
+			h.Frames(3);
+			// Gold Cabin's reset costs 300,000 DM of the 125,000 held: only a close is offered.
+			h.Do("tap " + Named(ListCell(5011)));
+			h.Do("tap resetButton");
+			h.Frames(2);
+			Assert.Null(Runner.Find("positive1Button", true));
+			h.Do("tap negativeButton");
+			h.Do("tap " + Named(ListCell(5010)));
+			h.Do("tap resetButton");
+			h.Do("tap positive1Button");
+			Assert.True(h.WaitSent("resetCountComposition"));
+			Assert.Single(h.Sent("resetCountComposition"));
+			Assert.Contains("5010", h.Sent("resetCountComposition")[0]);
+		}
+	}
+
+	[Fact]
+	public void Evolution_LimitOver_EvolvesTheChosenPartAndShowsItsNewCaps()
+	{
+		using (var h = new GameHarness("GarageTop"))
+		{
+			Assert.True(h.Until(() => h.Obj("evolutionButton") != null));
+			h.Do("tap evolutionButton");
+			Assert.True(h.Until(() => Runner.Find("buttonObject", true) != null));
+			h.Frames(3);
+			h.Do("tap buttonObject");
+			Assert.True(h.Until(() => ListCell(5013) != null));
+			h.Frames(3);
+			h.Do("tap " + Named(ListCell(5013)));
+			Assert.True(h.WaitSent("checkEvolutionParts"));
+			Assert.True(h.Until(() => Text(h.Find<ConfEvolutionWindow>(), "needMoneyText") == "800"));
+			h.Do("tap evolutionButton");
+			Assert.True(h.WaitSent("executeEvolution"));
+			Assert.Contains("\"userPartsId\":5013", h.Sent("executeEvolution")[0]);
+			Assert.True(h.Until(() => h.Find<EvolutionProduction>() != null && Text(h.Find<EvolutionProduction>(), "PartsNameText") == "Iron Bumper"));
+			Assert.Equal("84", Text(h.Find<EvolutionProduction>(), "atkMaxAfterText"));
+			// One lump held: nothing to go on with, the screen goes back to the lumps.
+			h.Do("tap screenButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded EvolutionTop") == 2));
+		}
+	}
+
+	[Fact]
+	public void Evolution_CostAboveMoney_LeavesTheEvolveButtonOff()
+	{
+		using (var h = new GameHarness("EvolutionTop"))
+		{
+			Assert.True(h.Until(() => Runner.Find("buttonObject", true) != null));
+			h.Frames(3);
+			h.Do("tap buttonObject#2");
+			Assert.True(h.Until(() => ListCell(5009) != null));
+			h.Frames(3);
+			h.Do("tap " + Named(ListCell(5009)));
+			Assert.True(h.WaitSent("checkEvolutionParts"));
+			Assert.True(h.Until(() => Text(h.Find<ConfEvolutionWindow>(), "needMoneyText") == "150,000"));
+			Assert.NotNull(Runner.Find("cautionTextObj", true));
+			Assert.False(h.Obj("evolutionButton").GetComponent<Button>().interactable);
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Obj("confEvolutionWindowPrefab(Clone)") == null));
+			Assert.Empty(h.Sent("executeEvolution"));
 		}
 	}
 
@@ -255,6 +440,41 @@ public class GarageTests
 			h.Do("release");
 			Assert.Contains("girl_001", h.Sent("getArchiveDetail")[0]);
 			Assert.True(h.Until(() => h.Obj("girlDetailWindowPrefab(Clone)") != null));
+		}
+	}
+
+	[Fact]
+	public void PartsArchive_MaterialTab_ListsTheLumps()
+	{
+		using (var h = new GameHarness("PartsArchive"))
+		{
+			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			h.Frames(5);
+			h.Do("tap material");
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 1));
+			h.Do("press 0 0 partsArchiveNode0");
+			Assert.True(h.Until(() => h.Sent("getArchiveDetail").Count == 1));
+			h.Do("release");
+			Assert.Contains("katamari_001", h.Sent("getArchiveDetail")[0]);
+			Assert.True(h.Until(() => h.Find<GaragePartsDetailWindow>() != null && Text(h.Find<GaragePartsDetailWindow>(), "partsName") == "Iron Lump"));
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Obj("partsDetailWindowPrefab(Clone)") == null));
+		}
+	}
+
+	[Fact]
+	public void PartsArchive_LockedEntry_ShowsNoDetails()
+	{
+		using (var h = new GameHarness("PartsArchive"))
+		{
+			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			h.Frames(5);
+			h.Do("tap chassis");
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
+			h.Do("press 0 0 partsArchiveNode1");
+			h.Frames(90);
+			h.Do("release");
+			Assert.Empty(h.Sent("getArchiveDetail"));
 		}
 	}
 
