@@ -1,5 +1,4 @@
 using UnityEngine;
-using game.common;
 using game.common.delivery;
 using game.common.window;
 
