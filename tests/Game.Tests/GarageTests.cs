@@ -248,8 +248,8 @@ public class GarageTests
 	{
 		using (var h = new GameHarness("PartsList"))
 		{
-			Assert.True(h.WaitSent("getUserParts"));
-			h.Frames(5);
+			Assert.True(h.Until(() => h.Find<PartsList>() != null && Field<List<PartsItemData>>(h.Find<PartsList>(), "partsItemDatas") != null));
+			h.Frames(3);
 			h.Do("tap sortButton");
 			h.Do("tap 古い順");
 			h.Do("tap okButton");
@@ -432,6 +432,8 @@ public class GarageTests
 			h.Do("tap okButton");
 			h.Do("tap girl");
 			Assert.True(h.WaitSent("hideNewMarkOfArchive", 2));
+			// The girls are drawn once the server confirms the marks cleared.
+			Assert.True(h.Until(() => Field<PartsArchiveData>(h.Obj("partsArchiveNode0").GetComponent<PartsArchiveNode>(), "data")?.id == "girl_001"));
 			h.Frames(3);
 			h.Do("press 10 10 partsArchiveNode0");
 			h.Frames(5);
@@ -470,7 +472,7 @@ public class GarageTests
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
 			h.Frames(5);
 			h.Do("tap chassis");
-			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
+			Assert.True(h.Until(() => Field<PartsArchiveData>(h.Obj("partsArchiveNode1").GetComponent<PartsArchiveNode>(), "data")?.id == "chassis_009"));
 			h.Do("press 0 0 partsArchiveNode1");
 			h.Frames(90);
 			h.Do("release");
