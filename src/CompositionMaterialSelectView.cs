@@ -263,7 +263,7 @@ public class CompositionMaterialSelectView : MonoBehaviour
 			data.setSelectIndex(-1);
 		}
 		
-		int selectIndex = 1;
+		int selectIndex = 0;
 		// 一旦更新前の選択したパーツリストを保存
 		List<PartsItemData> selectedDataTempList = new List<PartsItemData>(selectedDatas);
 		// 選択しているパーツリストを空にする
@@ -558,7 +558,7 @@ public class CompositionMaterialSelectView : MonoBehaviour
 					return d.id == data.id;
 				});
 				if(con != null) {
-					con.setSelectIndex(selectedDatas.Count);
+					con.setSelectIndex(selectedDatas.Count - 1);
 				}
 			}
 		}
