@@ -221,6 +221,7 @@ public static partial class Scenes
 	{
 		ArrangeHomePrefab(prefab);
 		ArrangeTutorialPrefab(prefab);
+		ArrangePvpPrefab(prefab);
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.

@@ -33,11 +33,29 @@ public static partial class Scenes
 			var window = ((GameObject)HomeField(list, "pvpConfirmationWindowPrefab")).GetComponent<PvpUserConfirmationWindow>();
 			WorkClick((GameObject)HomeField(window, "pvpBattleButton"), (UnityAction)window.onPvpBattleButtonPressed);
 			WorkClick((GameObject)HomeField(window, "shopButton"), (UnityAction)window.onShopButtonPressed);
+			PvpWindowButtons(window);
+			// The list's update button.
+			WorkClick(WorkPart(list.gameObject, "updateButton"), (UnityAction)list.onUpdateButtonPressed);
 		}
 		else if (scene == "PvP_top")
 		{
+			// The duel button; during an event the event's entry button leads the same way.
 			pvp_top top = Object.FindObjectOfType<pvp_top>();
 			WorkClick((GameObject)HomeField(top, "pvpButton"), (UnityAction)top.onPvpButton);
+			WorkClick((GameObject)HomeField(top, "pvpEventButton"), (UnityAction)top.onPvpButton);
+			// The battle power window is a prefab, as the other windows.
+			Object.DestroyImmediate((GameObject)HomeField(top, "pvpBattlePowerWindow"));
+			HomeSetField(top, "pvpBattlePowerWindow", Resources.Load<GameObject>("PvpBattlePowerWindow"));
+			// The lobby's buttons: titles, rewards, battle power, skills and the rules page; on the event panel the
+			// event's ranking and rules.
+			WorkClick(WorkPart(top.gameObject, "titleButton"), (UnityAction)top.onTitleShowButton);
+			WorkClick(WorkPart(top.gameObject, "rewardListButton"), (UnityAction)top.onRewardListButton);
+			WorkClick(WorkPart(top.gameObject, "battlePowerButton"), (UnityAction)top.onBattlePowerButton);
+			WorkClick(WorkPart(top.gameObject, "skillConfirmationButton"), (UnityAction)top.onSkillConfirmationButton);
+			WorkClick(WorkPart(top.gameObject, "ruleButton"), (UnityAction<string>)top.onRuleButton, "pvp/rule");
+			var eventPanel = (GameObject)HomeField(top, "eventRankingInfo");
+			WorkClick(WorkPart(eventPanel, "eventRankingButton"), (UnityAction)top.OnClickPvpEventRankingButton);
+			WorkClick(WorkPart(eventPanel, "eventRuleButton"), (UnityAction)top.OnClickEventRuleButton);
 		}
 		else if (scene == "PvP_battle")
 		{
@@ -46,6 +64,8 @@ public static partial class Scenes
 			for (int exType = 0; exType < 2; exType++)
 				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
 			WorkClick((GameObject)HomeField(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
+			// The guts shortage window.
+			PvpWindowButtons(((GameObject)HomeField(battle, "transitionWindowPrefab")).GetComponent<PvpTransitionWindow>());
 			// The rival's truck runs as the enemy truck; only the user's is the player's own.
 			((TruckController)HomeField(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
 		}
@@ -67,12 +87,47 @@ public static partial class Scenes
 			const BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
 			typeof(NumericTextCountAnimation).GetField("target_", field).SetValue(count, result.transform.Find("totalTaimanExpText").GetComponent<Text>());
 			((UnityEvent)typeof(NumericTextCountAnimation).GetField("onEndCount_", field).GetValue(count)).AddListener(result.OnEndTotalTaimanPointCountAnimation);
-			// The event result window stays hidden until the result animation's end opens it.
-			result.transform.Find("pvpEventResultWindow").gameObject.SetActive(false);
+			// The event result window stays hidden until the result animation's end opens it; its close button.
+			var eventResult = result.transform.Find("pvpEventResultWindow").gameObject;
+			eventResult.SetActive(false);
+			WorkClick(WorkPart(eventResult, "closeButton"), (UnityAction)eventResult.GetComponent<PvpEventResultWindow>().onCloseButtonPressed);
+			// A new result's links to the list and the lobby; the back button (to the list's history tab), the friend
+			// request, and a tap on the result panel that skips the count-up.
+			Link((GameObject)HomeField(result, "pvpListButton"), "PvP_list");
+			Link((GameObject)HomeField(result, "pvpTopButton"), "PvP_top");
+			var back = WorkPart(result.gameObject, "historyBackButton");
+			WorkClick(back, (UnityAction)result.onHistoryBackButton);
+			back.AddComponent<LinkButton>().SceneName = "PvP_list";
+			WorkClick(((Button)HomeField(result, "friendButton")).gameObject, (UnityAction)result.onFriendRequestButtonPressed);
+			WorkClick((GameObject)HomeField(result, "resultPanel"), (UnityAction)result.SkipTotalTaimanPointCountAnimation);
 			// The history button and the history window's "more" button.
 			WorkClick((GameObject)HomeField(result, "pvpHistoryButton"), (UnityAction)result.onHistoryButtonPressed);
 			var history = ((GameObject)HomeField(result, "historyWindowPrefab")).GetComponent<PvpHistoryWindow>();
 			WorkClick((GameObject)HomeField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
+			PvpWindowButtons(history);
+			PvpWindowButtons(((GameObject)HomeField(result, "promotionWindowPrefab")).GetComponent<PvpTitleChangeProductionWindow>());
+		}
+	}
+
+	// The lobby's window prefabs (those carrying their scripts): each one's close button.
+	static void ArrangePvpPrefab(GameObject prefab)
+	{
+		foreach (MonoBehaviour window in prefab.GetComponents<MonoBehaviour>())
+			if (window is TitleListWindow || window is PvpRewardListWindow || window is PvpBattlePowerWindow || window is SkillConfirmationWindow
+				|| window is PvpTitleChangeProductionWindow)
+				PvpWindowButtons(window);
+	}
+
+	// A duel window's close button, and the guts shortage window's ways out (its salary button is a button controller's).
+	static void PvpWindowButtons(MonoBehaviour window)
+	{
+		WorkClick(WorkPart(window.gameObject, "closeButton"), System.Delegate.CreateDelegate(typeof(UnityAction), window, "onCloseButtonPressed"));
+		if (window is PvpTransitionWindow transition)
+		{
+			WorkClick(((Button)HomeField(HomeField(transition, "salaryButton"), "button_")).gameObject, (UnityAction)transition.onSalaryButtonPressed);
+			WorkClick(WorkPart(window.gameObject, "workButton"), (UnityAction)transition.onWorkButtonPressed);
+			WorkClick(WorkPart(window.gameObject, "sideBizButton"), (UnityAction)transition.onSideBizButtonPressed);
+			WorkClick(WorkPart(window.gameObject, "chatButton"), (UnityAction)transition.onChatButtonPressed);
 		}
 	}
 }

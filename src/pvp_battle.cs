@@ -114,6 +114,8 @@ public class pvp_battle : MonoBehaviour
 				isEnableChat = body.isEnableChat;
 				userTruckController.initialize(body.user.partsInfoList, null);
 				rivalTruckController.initializeEnemyFromAssetBundle(TruckManager.TruckType.EnemyTruck, body.rival.partsInfoList);
+				// The manager hands a truck out hidden; the rival's is shown once its controller has placed it.
+				TruckManager.Instance.GetTruckObject(TruckManager.TruckType.EnemyTruck, truck => truck.SetActive(true));
 				buttonManager.enableInitializeConnectedDisableButtons();
 			}
 		}, null);

@@ -69,12 +69,18 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) { Lifecycle.Destroy(obj, 0f, true); }
 
-		// The object's whole tree moves to the scene that Single loads keep.
+		// A root object's whole tree moves to the scene that Single loads keep; as in Unity, a child is kept by nothing
+		// (a warning, and it stays in its scene).
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (!IsAlive(go)) return;
-			go.transform.root.gameObject.m_Scene = Scenes.DontDestroy;
+			if (go.transform.parent != null)
+			{
+				Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+				return;
+			}
+			go.m_Scene = Scenes.DontDestroy;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
