@@ -64,8 +64,12 @@ public static partial class Scenes
 			for (int exType = 0; exType < 2; exType++)
 				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
 			WorkClick((GameObject)HomeField(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
-			// The guts shortage window.
+			// The guts shortage window, and the salary window its salary button opens (its close button, unless the home
+			// windows' arrangement gave it one).
 			PvpWindowButtons(((GameObject)HomeField(battle, "transitionWindowPrefab")).GetComponent<PvpTransitionWindow>());
+			var salary = ((GameObject)HomeField(battle, "salaryWindowPrefab")).GetComponent<SalaryWindow>();
+			if (salary.transform.Find("closeButton") == null)
+				PvpWindowButtons(salary);
 			// The rival's truck runs as the enemy truck; only the user's is the player's own.
 			((TruckController)HomeField(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
 		}

@@ -45,7 +45,7 @@ public class PvpTests
 			GameObject top = GameObject.Find("/pvp_top");
 			Assert.True(h.Until(() => TextOf(top, "winLoseCount") == "7勝3敗"));
 			// Free duels take priority on screen over the ticket count.
-			Assert.Equal("無料タイマン<color=red>あと2回</color>", TextOf(top, "userTicketText"));
+			Assert.Equal("無料タイマン<color=red>あと1回</color>", TextOf(top, "userTicketText"));
 			Assert.True(top.transform.Find("normalPvpFrame").gameObject.activeSelf);
 			Assert.Equal(-1, ISingleton<Depot>.instance().get("PvpResult", false).get("appearID").obtain<int>());
 
@@ -69,7 +69,7 @@ public class PvpTests
 	{
 		using (var h = new GameHarness())
 		{
-			h.Server.SetBody("getPvpTopInfo", DataWith(h, "getPvpTopInfo", "\"freePvp\": 2", "\"freePvp\": 0", "\"isExistPvp\": false", "\"isExistPvp\": true", "\"vsUserName\": \"\"", "\"vsUserName\": \"峠の龍\"", "\"appearId\": 0", "\"appearId\": 77"));
+			h.Server.SetBody("getPvpTopInfo", DataWith(h, "getPvpTopInfo", "\"freePvp\": 1", "\"freePvp\": 0", "\"pvpTicket\": 0", "\"pvpTicket\": 3", "\"isExistPvp\": false", "\"isExistPvp\": true", "\"vsUserName\": \"\"", "\"vsUserName\": \"峠の龍\"", "\"appearId\": 0", "\"appearId\": 77"));
 			h.Do("scene PvP_top");
 			Assert.True(h.WaitSent("getPvpTopInfo"));
 			GameObject top = GameObject.Find("/pvp_top");
@@ -86,6 +86,68 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void Top_DuelStartedAfterTheGuide_IsResumedOnTheNextVisit()
+	{
+		// The first visit, from MyPage's link, plays the guide (the lobby's avatar is placed under the lobby meanwhile).
+		using (var h = new GameHarness("Splash"))
+		{
+			Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
+			h.Do("tap tapScreenButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded Splash") && h.Obj("pvpLinkButton")?.GetComponent<Button>().interactable == true));
+			h.Frames(60);
+			h.Do("tap pvpLinkButton");
+			Assert.True(Loaded(h, "PvP_top"));
+			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<Text>().text.Contains("一対一") == true));
+			h.Do("tap guidanceA");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));
+			h.Do("tap pvpButton");
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
+			h.Frames(10);
+			h.Do("tap nodePrefab(Clone)#2");
+			h.Do("tap pvpBattleButton");
+			Assert.True(Loaded(h, "PvP_battle") && h.WaitSent("getPvpBattleInfo"));
+
+			// Back in the lobby, the one lobby there is shows the duel with the rival challenged and resumes it.
+			h.Do("scene PvP_top");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded PvP_top") == 2 && h.Obj("existPvpText")?.GetComponent<Text>().text != ""));
+			Assert.Single(Object.FindObjectsOfType<pvp_top>());
+			Assert.Equal("夜霧とタイマン中！", h.Obj("existPvpText").GetComponent<Text>().text);
+			h.Do("tap pvpButton");
+			Assert.True(h.WaitSent("confPvpBattle"));
+			Assert.Contains("\"appearId\":502", h.Sent("confPvpBattle")[0]);
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded PvP_battle") == 2) && h.WaitSent("getPvpBattleInfo", 2));
+			Assert.True(h.Until(() => h.Obj("rivalNameText")?.GetComponent<Text>().text == "夜霧"));
+			Assert.Single(h.Sent("addPvpBattle"));
+		}
+	}
+
+	[Fact]
+	public void Top_TitleWindowAndRules_OpenOverTheLobbyWithItsViewPaused()
+	{
+		using (var h = new GameHarness("PvP_top"))
+		{
+			Assert.True(h.WaitSent("getPvpTopInfo"));
+			Camera view = (Camera)typeof(pvp_top).GetField("camera3d", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Object.FindObjectOfType<pvp_top>());
+			h.Do("tap titleButton");
+			Assert.True(h.WaitSent("getPvpTitleList"));
+			TitleListWindow window = null;
+			Assert.True(h.Until(() => (window = Object.FindObjectOfType<TitleListWindow>()) != null && TextOf(window.gameObject, "titleListText") == "初段\n二段\n三段"));
+			Assert.False(view.enabled);
+			h.Do("tap closeButton");
+			Assert.True(view.enabled);
+			Assert.True(h.Until(() => Object.FindObjectOfType<TitleListWindow>() == null));
+
+			// The rules page is the web address's rules path, in a view over the lobby.
+			h.Do("tap ruleButton");
+			WebView page = Object.FindObjectOfType<WebView>();
+			Assert.Equal(h.Server.WebUrl + "pvp/rule", page.url);
+			Assert.False(view.enabled);
+			h.Do("tap closeButton");
+			Assert.True(view.enabled);
+		}
+	}
+
+	[Fact]
 	public void List_ChallengeWithFreeDuel_CostsNoTicketAndStartsTheDuel()
 	{
 		using (var h = new GameHarness("PvP_list"))
@@ -94,38 +156,71 @@ public class PvpTests
 			// The second rival of the list.
 			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
 			h.Frames(10);
+			h.Do("tap updateButton");
+			Assert.True(h.WaitSent("getPvpList", 2));
+			h.Frames(10);
 			h.Do("tap nodePrefab(Clone)#2");
 			var window = h.Obj("pvpConfirmationWindowPrefab(Clone)");
 			Assert.Equal("夜霧にタイマンを仕掛けますか？", TextOf(window, "message"));
 			// Free duels are used before tickets.
 			Assert.Equal("タイマンチケット0枚消費", TextOf(window, "costPvpTicketText"));
+			// Closed, it challenges nobody; asked again, the duel starts.
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Obj("pvpConfirmationWindowPrefab(Clone)") == null));
+			h.Do("tap nodePrefab(Clone)#2");
 
 			h.Do("tap pvpBattleButton");
 			Assert.True(Loaded(h, "PvP_battle"));
 			Assert.True(h.WaitSent("getPvpBattleInfo"));
+			Assert.Single(h.Sent("preAddPvpBattle"));
 			Assert.Contains("\"userId\":\"200002\"", h.Sent("preAddPvpBattle")[0]);
 			Assert.Contains("\"userId\":\"200002\"", h.Sent("addPvpBattle")[0]);
+			// The duel is the rival's: the challenger's line, the name and the rival's own endurance.
+			GameObject battle = GameObject.Find("/pvp_battle");
+			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "950/950"));
+			Assert.Equal("夜霧", TextOf(battle, "rivalNameText"));
+			Assert.Equal("霧の中から勝負だ！", TextOf(battle, "challengerSerifText"));
 		}
 	}
 
 	[Fact]
-	public void List_NoTicketLeft_OffersOnlyTheShop()
+	public void Result_AfterASurrender_IsTheRivals_ThenTheUsedFreeDuelLeavesOnlyTheShop()
 	{
-		using (var h = new GameHarness())
+		using (var h = new GameHarness("PvP_list"))
 		{
-			h.Server.SetBody("getPvpList", DataWith(h, "getPvpList", "\"pvpTicket\": 3", "\"pvpTicket\": 0", "\"freePvp\": 2", "\"freePvp\": 0"));
-			h.Do("scene PvP_list");
-			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
+			h.Frames(10);
+			h.Do("tap nodePrefab(Clone)#2");
+			h.Do("tap pvpBattleButton");
+			Assert.True(Loaded(h, "PvP_battle") && h.WaitSent("getPvpBattleInfo"));
+			h.Frames(5);
+			h.Do("tap attackButton");
+			Assert.True(h.Until(() => h.Obj("surrenderButton")?.activeInHierarchy == true));
+			h.Do("tap surrenderButton");
+			Assert.True(Loaded(h, "PvP_result") && h.WaitSent("getPvpResult"));
+			GameObject result = GameObject.Find("/pvp_result");
+			Assert.True(h.Until(() => TextOf(result, "userNameOpponentText") == "夜霧"));
+			Assert.Equal("+10獲得", TextOf(result, "taimanExpText"));
+
+			// A friend request goes to that rival once confirmed.
+			h.Do("tap friendButton");
+			h.Do("tap positive1Button");
+			Assert.True(h.WaitSent("execOffer"));
+			Assert.Contains("\"userId\":\"200002\"", h.Sent("execOffer")[0]);
+			Assert.True(h.Until(() => h.Obj("messageText")?.GetComponent<Text>().text == "申請が完了しました。"));
+			h.Do("tap positive1Button");
+
+			// The free duel is spent and no ticket is held: a challenge offers only the shop.
+			h.Do("tap pvpListButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded PvP_list") == 2 && h.Obj("nodePrefab(Clone)") != null));
 			h.Frames(10);
 			h.Do("tap nodePrefab(Clone)");
 			var window = Object.FindObjectsOfType<PvpUserConfirmationWindow>().Single(w => w.name != "pvpConfirmationWindowPrefab");
 			Assert.Equal("タイマンチケット不足", TextOf(window.gameObject, "titleText"));
 			Assert.False(window.transform.Find("pvpBattleButton").gameObject.activeSelf);
-			Assert.True(window.transform.Find("shopButton").gameObject.activeSelf);
-
 			h.Do("tap shopButton");
 			Assert.True(Loaded(h, "ItemShop"));
-			Assert.Empty(h.Sent("addPvpBattle"));
+			Assert.Single(h.Sent("addPvpBattle"));
 		}
 	}
 
@@ -169,8 +264,9 @@ public class PvpTests
 			Transform user = null, rival = null;
 			Assert.True(h.Until(() => (user = GameObject.Find("/pvp_battle/userTruckController/root3d")?.transform.Find("UserTruck")) != null
 				&& (rival = GameObject.Find("/pvp_battle/rivalTruckController/root3d")?.transform.Find("EnemyTruck_rivalTruckController")) != null, 30));
-			// The rival's truck is built from the rival's parts, as an enemy truck of its own.
+			// The rival's truck is built from the rival's parts, as an enemy truck of its own, and shown.
 			Assert.NotNull(rival.Find("accel_pivot"));
+			Assert.True(h.Until(() => rival.gameObject.activeSelf));
 			h.Frames(10);
 			Assert.Equal("root3d", user.parent.name);
 			Assert.Equal("userTruckController", user.parent.parent.name);
@@ -190,6 +286,11 @@ public class PvpTests
 			h.Frames(5);
 			Assert.Empty(h.Sent("executePvpAttack"));
 			Assert.Contains(Object.FindObjectsOfType<PvpTransitionWindow>(), w => w.name != "transitionWindowPrefab");
+			// Its work button leaves for the route selection once the window is closed.
+			h.Do("tap workButton");
+			Assert.True(Loaded(h, "AreaRouteSelect") && h.Until(() => h.Logs.Contains("[scene] unloaded PvP_battle")));
+			Assert.Empty(Object.FindObjectsOfType<PvpTransitionWindow>().Where(w => w.name != "transitionWindowPrefab"));
+			h.Frames(30);
 
 			// A challenge the server refuses shows its reason and fetches no battle.
 			h.Server.SetBody("addPvpBattle", "{\"status\":false,\"appearId\":0,\"msg\":\"ガッツが足りません\"}");
@@ -223,6 +324,7 @@ public class PvpTests
 			Assert.Contains("\"appearId\":501", h.Sent("getPvpResult")[0]);
 			GameObject result = GameObject.Find("/pvp_result");
 			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350"));
+			Assert.Equal("流星", TextOf(result, "userNameOpponentText"));
 			Assert.True(result.transform.Find("winImage").gameObject.activeSelf);
 			Assert.False(result.transform.Find("loseImage").gameObject.activeSelf);
 
@@ -239,6 +341,13 @@ public class PvpTests
 			Assert.True(h.WaitSent("getPvpBattleLog", 2));
 			Assert.Contains("\"perPage\":20", h.Sent("getPvpBattleLog")[1]);
 			Assert.Contains("\"offsetId\":0", h.Sent("getPvpBattleLog")[1]);
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => window == null));
+
+			// Back to the list, on its history tab.
+			h.Do("tap historyBackButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded PvP_list") == 2 && h.Find<PvpUserPanelNode>() != null));
+			Assert.True(h.Until(() => TextOf(h.Find<PvpUserPanelNode>().gameObject, "userNameText") == "流星"));
 		}
 	}
 
@@ -257,23 +366,50 @@ public class PvpTests
 			// Total 350 with 50 gained starts the count-up at 300; a hidden opponent total shows masked.
 			Assert.Equal("300", TextOf(result, "totalTaimanExpText"));
 			Assert.Equal("????", TextOf(result, "totalPowerOpponentText"));
-			// After the win/loss animation the total counts up to the new value.
-			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") == "350", 5));
+			// After the win/loss animation the total counts up to the new value; a tap on the result skips to it.
+			Assert.True(h.Until(() => TextOf(result, "totalTaimanExpText") != "300", 5));
+			h.Do("tap resultPanel");
+			Assert.Equal("350", TextOf(result, "totalTaimanExpText"));
 			// Then, in the lose state, a changed title (2 -> 3) opens the title window; the end of the result animation
-			// opens the event result.
-			Assert.True(h.Until(() => EngineHost.AllObjects().Any(o => o.name.EndsWith("(Clone)") && Runner.Has<PvpTitleChangeProductionWindow>(o) != null)));
+			// opens the event result. Each closes.
+			Assert.True(h.Until(() => h.Obj("promotionWindowPrefab(Clone)") != null));
+			h.Do("tap promotionWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Obj("promotionWindowPrefab(Clone)") == null));
 			Assert.True(h.Until(() => h.Obj("pvpEventResultWindow").activeInHierarchy));
+			h.Do("tap pvpEventResultWindow/closeButton");
+			Assert.False(result.transform.Find("pvpEventResultWindow").gameObject.activeSelf);
 		}
 	}
 
 	[Fact]
-	public void EventRanking_ListsTopAndNearby_AndOpensALicense()
+	public void EventRanking_FromTheEventLobby_ListsTopPagesAndNearby_AndOpensALicense()
 	{
-		using (var h = new GameHarness("Pvp_event_ranking"))
+		using (var h = new GameHarness("PvP_top", "pvpevent"))
 		{
+			// An event running: its panel with both ranks (42 after 45: up; 12 after 10: down) and its entry button.
+			Assert.True(h.WaitSent("getPvpTopInfo"));
+			GameObject top = GameObject.Find("/pvp_top");
+			Assert.True(h.Until(() => TextOf(top, "userRank") == "42位"));
+			Assert.True(top.transform.Find("eventPvpFrame").gameObject.activeSelf);
+			Assert.False(top.transform.Find("normalPvpFrame").gameObject.activeSelf);
+			Assert.True(top.transform.Find("rankCorsorUp").gameObject.activeSelf);
+			Assert.Equal("12位", TextOf(top, "dailyUserRank"));
+			Assert.True(top.transform.Find("dailyRankCorsorDown").gameObject.activeSelf);
+			Assert.False(top.transform.Find("dailyRankCorsorUp").gameObject.activeSelf);
+			Assert.True(top.transform.Find("pvpEventButton").gameObject.activeSelf);
+			Assert.False(top.transform.Find("pvpButton").gameObject.activeSelf);
+
+			h.Do("tap eventRankingButton");
+			Assert.True(Loaded(h, "Pvp_event_ranking"));
 			Assert.True(h.WaitSent("getPvpEventRankListUserTop"));
 			Assert.Contains("\"pageNo\":1", h.Sent("getPvpEventRankListUserTop")[0]);
-			Assert.True(h.Until(() => GameObject.Find("/PvPEventRanking").transform.Find("topRankingContainer").childCount == 2));
+			Transform ranking = null;
+			Assert.True(h.Until(() => (ranking = GameObject.Find("/PvPEventRanking")?.transform.Find("topRankingContainer")) != null && ranking.childCount == 2));
+			// The next page is added below.
+			h.Do("tap readMoreButton");
+			Assert.True(h.Until(() => ranking.childCount == 3));
+			Assert.Contains("\"pageNo\":2", h.Sent("getPvpEventRankListUserTop")[1]);
+			Assert.False(GameObject.Find("/PvPEventRanking").transform.Find("readMoreButton").gameObject.activeSelf);
 
 			h.Do("tap userTab");
 			Assert.True(h.WaitSent("getPvpEventRankListUser"));
