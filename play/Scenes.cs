@@ -224,6 +224,7 @@ public static partial class Scenes
 		ArrangeTutorialPrefab(prefab);
 		ArrangeBattlePrefab(prefab);
 		ArrangeCompanyPrefab(prefab);
+		ArrangePvpPrefab(prefab);
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.
