@@ -402,12 +402,6 @@ public static partial class Scenes
 			Own(GarageObject(window, "cancelButton"), window.OnCancelButton);
 			GarageBack(setting);
 		}
-		else if (scene == "PvP_top")
-		{
-			// The duel's skills window (the PvP top's skill button shows it) has its close button.
-			var skills = GarageField<GameObject>(Object.FindObjectOfType<pvp_top>(), "skillConfirmationWindowPrefab").GetComponent<SkillConfirmationWindow>();
-			Own(GarageObject(skills, "closeButton"), skills.onCloseButtonPressed);
-		}
 	}
 
 	// The screen's back button (the common header's), to the scene it came from.

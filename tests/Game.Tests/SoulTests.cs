@@ -104,7 +104,7 @@ public class SoulTests
 		using (var h = new GameHarness("PvP_top"))
 		{
 			Assert.True(h.Until(() => h.Obj("pvpButton") != null));
-			h.Do("call pvp_top pvp_top onSkillConfirmationButton");
+			h.Do("tap skillConfirmationButton");
 			Assert.True(h.Until(() => Text(h, "supportSkillListText")?.Length > 0));
 			h.Do("tap skillConfirmationWindowPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => !Shown("skillConfirmationWindowPrefab(Clone)")));
