@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using game.common;
 
 /// <summary>
@@ -60,9 +59,9 @@ public class ScenarioModeController : MonoBehaviour
 
 	/// <summary>
 	/// Set by Splash after asking whether the user exists: true for a new user, whose first
-	/// tutorial then plays once Splash has opened MyPage (the tutorial's downloads need the asset
-	/// bundle list Splash fetches on the tap). A later call replaces an earlier one, so returning
-	/// to Splash from the tutorial starts it over.
+	/// tutorial Splash then plays over the title (ExecuteFirstTutorial) once its tap has fetched the
+	/// asset bundle list the tutorial's downloads need. A run left behind when the title comes back
+	/// (its agreement closed, another device's data restored) ends here, so it starts over.
 	/// </summary>
 	public void SetExecuteTutorial(bool execute)
 	{
@@ -71,21 +70,22 @@ public class ScenarioModeController : MonoBehaviour
 		{
 			StopCoroutine(firstTutorialCoroutine);
 			firstTutorialCoroutine = null;
-			SetFirstTutorialMode(false);
+			setScenarioExecuting(false);
 		}
-		if (executeTutorial)
-		{
-			firstTutorialCoroutine = StartCoroutine(ExecuteFirstTutorial());
-		}
+		SetFirstTutorialMode(false);
 	}
 
-	IEnumerator ExecuteFirstTutorial()
+	/// <summary>
+	/// Run by Splash before it opens MyPage: a new user's first tutorial, played over the title. It
+	/// ends once the scenario has run through; an aborted one (its agreement closed) does not count
+	/// as completed and never ends, as the title is opened again.
+	/// </summary>
+	public IEnumerator ExecuteFirstTutorial()
 	{
-		while (string.IsNullOrEmpty(SceneManager.GetSceneByName("MyPage").name))
+		if (!executeTutorial)
 		{
-			yield return null;
+			yield break;
 		}
-
 		var interScenarioModeController = InterScenarioModeController.GetScenarioModeController();
 		if (interScenarioModeController == null)
 		{
@@ -94,20 +94,27 @@ public class ScenarioModeController : MonoBehaviour
 		}
 
 		SetFirstTutorialMode(true);
-		bool completed = false;
-		yield return interScenarioModeController.StartScenarioMode(() => GetScenarioData(FirstTutorialScenarioName), false, () => {
-			completed = true;
-		});
+		bool ended = false;
+		ScenarioModeScene scenarioScene = null;
+		firstTutorialCoroutine = StartCoroutine(interScenarioModeController.StartScenarioMode(() => GetScenarioData(FirstTutorialScenarioName), false, () => {
+			ended = true;
+		}));
+		while (!ended)
+		{
+			// The scenario's scene, kept to ask at the end whether it was aborted.
+			if ((object)scenarioScene == null)
+			{
+				scenarioScene = FindObjectOfType<ScenarioModeScene>();
+			}
+			yield return null;
+		}
+		firstTutorialCoroutine = null;
+		while ((object)scenarioScene != null && scenarioScene.ScenarioAborted)
+		{
+			yield return null;
+		}
 		SetFirstTutorialMode(false);
 		executeTutorial = false;
-		firstTutorialCoroutine = null;
-
-		// MyPage is opened again now that the user is registered, so it starts with the
-		// after-tutorial scenarios.
-		if (completed)
-		{
-			SceneUtils.Instance.LoadScene("MyPage", SceneUtils.SceneEffectType.fade);
-		}
 	}
 
 	void SetFirstTutorialMode(bool mode)

@@ -209,6 +209,8 @@ public class Splash : MonoBehaviour {
 		while (!complete) {
 			yield return null;
 		}
+		// A new user's first tutorial plays over the title before MyPage opens.
+		yield return StartCoroutine (ScenarioModeController.GetScenarioModeController ().ExecuteFirstTutorial ());
 		
 		blackCanvas.SetActive (true);	    
 		var BlackPanel = GameObject.Find ("BlackCanvas/BlackPanel");
