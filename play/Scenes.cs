@@ -152,6 +152,12 @@ public static partial class Scenes
 			button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(maintenance.OnClickUpdateButton);
 			maintenance.buttonLabel.transform.SetParent(button.transform, false);
 		}
+		else if (scene == "WebViewScene")
+		{
+			// The page's close button also goes back to the screen the page was opened from.
+			GameObject close = ((Component)HomeField(UnityEngine.Object.FindObjectOfType<WebViewScene>().webView, "closeButton")).gameObject;
+			close.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener((UnityAction)close.AddComponent<BackButton>().OnBack);
+		}
 		else if (scene == "Debug")
 		{
 			// The domain buttons find the API address field by its name.
@@ -193,6 +199,10 @@ public static partial class Scenes
 		UiButton(panel.transform, "killButton", "").onClick.AddPersistentListener((UnityAction)panel.onKillMyself);
 		UiButton(panel.transform, "copyDomainButton", "").onClick.AddPersistentListener((UnityAction)panel.onCopyDomainFromAPI);
 		UiButton(panel.transform, "clearImageCacheButton", "").onClick.AddPersistentListener((UnityAction)panel.onClearImageCacheFiles);
+		// The CDN, image server and web address fields hand each edit to their setters.
+		panel.CDNUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetCDNUrl);
+		panel.UsrImgSvrUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetImgSvrUrl);
+		panel.WebUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetWebUrl);
 		var areas = (Toggle[])HomeField(panel, "bossDebugAreaId");
 		for (int i = 0; i < areas.Length; i++)
 			areas[i].GetComponentInChildren<Text>().text = (i + 1).ToString();

@@ -58,7 +58,8 @@ public static partial class Scenes
 			HomeButton(menu, "buttonDecofriend", menu.OnDecofriendButtonPressed);
 			HomeButton(menu, "missonButton", menu.onMissonButtonClicked);
 			// The scene's links to the main screens (the summon girl's button is the page's own field) and the battle
-			// button; the page's button manager holds them disabled until the page is ready.
+			// button; the page's button manager holds them disabled until the page is ready (but the summon girl's, which
+			// the page enables itself for a player with a summon girl).
 			var page = Object.FindObjectOfType<Mypage>();
 			var links = (List<game.common.button.ButtonController>)HomeField(HomeField(page, "buttonManager_"), "initializeConnectedDisableButtons_");
 			var targets = new (string name, string scene)[] { ("garageLinkButton", "GarageTop"), ("gachaLinkButton", "GachaTop"),
@@ -70,6 +71,8 @@ public static partial class Scenes
 				Button button = Own(go, target == null ? page.OnClickBattleButton : (UnityAction)null);
 				if (target != null)
 					Link(go, target);
+				if (name == ((Button)HomeField(page, "summonGirlButton")).name)
+					continue;
 				var controller = go.AddComponent<game.common.button.ButtonController>();
 				HomeSetField(controller, "button_", button);
 				links.Add(controller);
@@ -83,12 +86,24 @@ public static partial class Scenes
 		}
 		if (scene == "Setting")
 		{
+			// The list scrolls once the screen's opening animation has played (its clip's end event); the save button.
+			var setting = Object.FindObjectOfType<Setting>();
+			setting.scrollRect.vertical = false;
+			EngineHost.StateEndEvents["Setting/SettingUIAnim"] = go => go.GetComponent<Setting>().OnAnimationComplete();
+			EngineHost.SetIntroState(setting.gameObject.AddComponent<Animator>(), "SettingUIAnim");
+			UiButton(setting.transform, "saveButton", "").onClick.AddPersistentListener((UnityAction)setting.OnSave);
 			// Each row's on and off buttons switch it.
 			foreach (SettingToggleCell cell in Object.FindObjectsOfType<SettingToggleCell>())
 			{
 				cell.onButton.onClick.AddPersistentListener((UnityAction<bool>)cell.OnToggle, true);
 				cell.offButton.onClick.AddPersistentListener((UnityAction<bool>)cell.OnToggle, false);
 			}
+		}
+		if (scene == "License")
+		{
+			// The own card's comment is typed into its field and saved with the edit button.
+			var card = Object.FindObjectOfType<License>();
+			HomeButton(card, "commentEditButton", card.OnUpdateComment);
 		}
 		if (scene == "MyPage" || scene == "FriendsTop")
 		{
@@ -119,6 +134,14 @@ public static partial class Scenes
 					FriendsTab(friends, "pendingFriendsTab", (GameObject)HomeField(friends, "pendingFriendsList"), friends.OnPendingFriendsTab);
 					FriendsTab(friends, "waitingFriendsTab", ((Component)HomeField(friends, "waitingFriends")).gameObject, friends.OnWaitingFriendsTab);
 					FriendsTab(friends, "searchFriendsTab", ((Component)HomeField(friends, "searchFriends")).gameObject, friends.OnSearchFriendsTab);
+					UiButton(friends.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)friends.OnCloseButton);
+				}
+			// In the FriendsTop scene the close button also goes back to the screen that opened it.
+			if (scene == "FriendsTop")
+				foreach (Friends top in Object.FindObjectsOfType<Friends>())
+				{
+					GameObject close = top.transform.Find("closeButton").gameObject;
+					close.GetComponent<Button>().onClick.AddPersistentListener((UnityAction)close.AddComponent<BackButton>().OnBack);
 				}
 		}
 	}
@@ -170,7 +193,10 @@ public static partial class Scenes
 		UiButton(getPanel.transform, "copyButton", "").onClick.AddPersistentListener((UnityAction)get.OnCopyMigrationCode);
 		UiButton(getPanel.transform, "changeButton", "").onClick.AddPersistentListener((UnityAction)get.OnChangeMigrationID);
 		// The panel restoring another device's data; a "get_migration" banner command opens it instead of the menu panel.
-		MigrationPanel(null, menuPanel.gameObject);
+		// Each panel's close button brings the menu panel back (the close script reloads the menu).
+		var close = MigrationPanel(null, menuPanel.gameObject).transform.parent.GetComponent<MigrateCloseButton>();
+		foreach (GameObject panel in new[] { setPanel, getPanel })
+			UiButton(panel.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)close.OnClose);
 	}
 
 	// The panel that restores another device's data (ExecDataMigration: code and password fields, its run button), hidden
@@ -234,19 +260,37 @@ public static partial class Scenes
 			Own(prefab, window.OnWindowPressed);
 			((GameObject)HomeField(window, "skipButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)window.OnSkipButtonPressed);
 			UiButton(((GameObject)HomeField(window, "buttonField")).transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)window.OnCloseButtonPressed);
+			// The navigator's window (once today's bonus is received): a tap on it shows the next line, its skip button
+			// ends it.
+			var navi = ((GameObject)HomeField(window, "naviWindowPrefab")).AddComponent<LoginBonusNavigationWindow>();
+			Own(navi.gameObject, navi.OnWindowPressed);
+			UiButton(navi.transform, "skipButton", "").onClick.AddPersistentListener((UnityAction)navi.OnSkipButtonPressed);
 		}
 		foreach (PresentWindow present in prefab.GetComponents<PresentWindow>())
 		{
 			// The present box's receive-all and close buttons.
 			((GameObject)HomeField(present, "receiveAllButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)present.onReceiveAllButtonPressed);
 			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)present.onCloseButtonPressed);
+			// A gift row's open button receives that gift.
+			var row = ((GameObject)HomeField(present, "itemNodePrefab")).AddComponent<PresentItemNode>();
+			HomeButton(row, "openButton", row.onOpenButtonPressed);
 		}
+		foreach (SalaryWindow salary in prefab.GetComponents<SalaryWindow>())
+		{
+			// The salary window's close button, and the next page of its descriptions.
+			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)salary.onCloseButtonPressed);
+			var pages = (SalaryNavigationSystem)HomeField(salary, "navigationSystem");
+			UiButton(pages.transform, "nextButton", "").onClick.AddPersistentListener((UnityAction)pages.onNextDescriptionButtonPressed);
+		}
+		foreach (MissionWindow missions in prefab.GetComponents<MissionWindow>())
+			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)missions.onCloseButtonPressed);
 		foreach (MissionDetailWindow detail in prefab.GetComponents<MissionDetailWindow>())
 		{
 			// The challenge button carries the link to the mission's scene.
 			var link = (LinkButton)HomeField(detail, "charengeMissionLinkButton");
 			Object.DestroyImmediate(link.gameObject);
 			HomeSetField(detail, "charengeMissionLinkButton", ((Button)HomeField(detail, "charengeMissionButton")).gameObject.AddComponent<LinkButton>());
+			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)detail.onCloseButtonPressed);
 		}
 	}
 

@@ -43,6 +43,12 @@ public static partial class Scenes
 			// The shown truck is put under the scene's "3D" object (hidden with the 3D view).
 			new GameObject("3D");
 		}
+		else if (scene == "TruckPhotoStudio")
+		{
+			// The studio's button saving the shot to a file.
+			TruckPhotoStudio studio = Object.FindObjectOfType<TruckPhotoStudio>();
+			UiButton(studio.transform, "saveButton", "").onClick.AddPersistentListener((UnityAction)studio.onSaveToLocal);
+		}
 		else if (scene == "ScreenshotTest")
 		{
 			new GameObject("unity_base_truck_4_baked");   // the studio's stage the truck is put on

@@ -44,6 +44,10 @@ public static partial class Scenes
 			Own(guidance.gameObject, guidance.OnNextSerif);
 			guidance.gameObject.SetActive(false);
 		}
+		// The area story is hidden until its command; a tap on it shows its line at once.
+		var story = (AreaScenario)GetTutorialField(mode, "areaScenario");
+		Own(story.gameObject, story.onTap);
+		story.gameObject.SetActive(false);
 		var characters = (ScenarioModeCharacters)GetTutorialField(mode, "characters");
 		characters.gameObject.SetActive(false);
 		foreach (string field in new[] { "serifAbove", "serifBottom" })
@@ -95,9 +99,9 @@ public static partial class Scenes
 		}
 	}
 
-	// The screens' buttons and their On Click entries: the agreement's checkbox, start and data migration, the sex and
-	// truck-type choices, the first battle's attack, the gacha, garage and equip buttons, the profile's commit and the
-	// finish.
+	// The screens' buttons and their On Click entries: the agreement's checkbox, start, terms, close and data migration,
+	// the opening's tap, the sex and truck-type choices, the first battle's attack, the gacha, garage and equip buttons,
+	// the profile's commit and the finish.
 	static void TutorialButtons(FirstTutorial tutorial)
 	{
 		var agreement = tutorial.GetComponentInChildren<TutorialAgreement>(true);
@@ -110,6 +114,14 @@ public static partial class Scenes
 		((Image)GetTutorialField(agreement, "startButtonBackground")).gameObject.SetActive(false);
 		GameObject migration = MigrationPanel(agreement.transform, null);
 		((Button)GetTutorialField(agreement, "migrationButton")).onClick.AddPersistentListener((UnityAction<bool>)migration.SetActive, true);
+		// The terms' button (the page under the web address) and the close button.
+		SetTutorialField(agreement, "eulaUrl", "/Eula/");
+		UiButton(agreement.transform, "eulaButton", "利用規約").onClick.AddPersistentListener((UnityAction)agreement.onViewEula);
+		UiButton(agreement.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)agreement.OnClose);
+		// The opening's story lines fade in from clear; a tap on the story shows its line at once.
+		var opening = tutorial.GetComponentInChildren<TutorialOpening>(true);
+		((GameObject)GetTutorialField(opening, "textPrefab")).AddComponent<Text>().color = new Color(1f, 1f, 1f, 0f);
+		Own(opening.gameObject, opening.onTap);
 
 		var sex = tutorial.GetComponentInChildren<TutorialChooseSex>(true);
 		Own(((Image)GetTutorialField(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
@@ -127,6 +139,14 @@ public static partial class Scenes
 			types[i].onClick.AddPersistentListener(choose[i]);
 		}
 		SetTutorialField(type, "typeButtons", new[] { types[0], types[1], types[2] });
+		// Each button's recommended label, hidden until the player's preferred type shows its own.
+		for (int i = 0; i < 3; i++)
+		{
+			var label = (Text)GetTutorialField(type, "prefferType" + (i + 1));
+			label.text = "おすすめ";
+			label.transform.SetParent(types[i].transform, false);
+			label.gameObject.SetActive(false);
+		}
 
 		var battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
 		((Button)GetTutorialField(battle1, "attackButton")).onClick.AddPersistentListener((UnityAction)battle1.OnClickAttackButton);

@@ -27,12 +27,15 @@ public static partial class Scenes
 		}
 		else if (scene == "SideBiz")
 		{
-			// One start button per side job of the list (types 0 to 2); the status's result button.
+			// One start button per side job of the list (types 0 to 2); the status's result button; the result's close.
 			var sideBiz = Object.FindObjectOfType<SideBiz>();
 			for (int type = 0; type < 3; type++)
 				WorkClick(WorkPart(WorkField<GameObject>(sideBiz, "sideBizListPanel"), "sideBizButton" + type), (UnityAction<int>)sideBiz.OnStartSideBiz, type);
 			SideBizStatus status = WorkField<SideBizStatus>(sideBiz, "sideBizStatus");
 			WorkClick(WorkField<Button>(status, "resultButton").gameObject, (UnityAction)status.OnShowSideBisResult);
+			// The result window's close button.
+			var result = WorkField<GameObject>(sideBiz, "sideBizResultPrefab").GetComponent<SideBizResult>();
+			UiButton(result.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)result.OnClose);
 		}
 		if (scene != "Work" && scene != "GhostWork")
 			return;
