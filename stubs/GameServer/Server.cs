@@ -2,8 +2,8 @@
 // calls (POST /api) with the body read from data/<method>.json, serves CDN files from data/cdn/, keeps
 // uploaded images (/img/) and answers any web page (/web/) with a small html page.
 // data/<method>.<field>=<value>.json (and .then.json), if present, answers (follows) the calls whose request body
-// has that field value (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6),
-// unless SetBody or a .then set the method's own answers.
+// has that field value (getLicenseInfo.userId=.json: the player's own card; getWorkItemInfo.itemId=6.json: item 6; a
+// list by its JSON: execReceivePresent.receiveIdList=[11].json), unless SetBody or a .then set the method's own answers.
 // A data file holding an array gives the method's answers in turn, the last one repeating.
 // data/<method>.header.json (an object of header fields) is merged into that method's answer headers.
 // After a call to <method>, data/<method>.then.json (an object of method -> body, and "<method>.header" ->
@@ -238,17 +238,19 @@ namespace GameServer
 		}
 
 		// "<method>.<field>=<value>" when a body field's value has answers (suffix ".json") or a then (".then.json") of
-		// its own, else the method.
+		// its own, else the method (always once the method's own answers were set).
 		string AnswerKey(string method, JsonObject body, string suffix)
 		{
 			lock (bodies)
 			{
-				if (suffix == ".json" && set.Contains(method))
+				if (set.Contains(method))
 					return method;
 			}
 			foreach (var pair in body ?? new JsonObject())
 			{
-				if (!(pair.Value is JsonValue value))
+				// A value, or a list of values by its JSON ("receiveIdList=[11]").
+				string value = pair.Value is JsonValue one ? one.ToString() : pair.Value is JsonArray list ? list.ToJsonString() : null;
+				if (value == null)
 					continue;
 				string key = method + "." + pair.Key + "=" + value;
 				bool known;
