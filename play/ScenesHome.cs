@@ -125,6 +125,9 @@ public static partial class Scenes
 					SearchButton(search, "userIdSerchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsByUserId);
 					SearchButton(search, "serchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsButton);
 					((GameObject)HomeField(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
+					// The "no result" panels are hidden until a search finds nobody.
+					foreach (string panel in new[] { "noFriendsSearched", "noFriendsSearchedByUserId" })
+						((GameObject)HomeField(search, panel)).SetActive(false);
 				}
 			// Each list sits on its tab's page, which the tab's button shows.
 			foreach (Component c in lists)

@@ -136,6 +136,10 @@ public class BootTests
 		Assert.True(h.Until(() => Loads(h, "WebViewScene") == 1));
 		h.Server.SetHeader("redirectUrl", null);
 		Assert.True(h.Until(() => h.Find<WebViewScene>()?.webView.url == url));
+		// The page's close button goes back to the screen it was opened from.
+		h.Frames(2);
+		h.Do("tap closeButton");
+		Assert.True(h.Until(() => Loads(h, "Splash") == 2));
 	}
 
 	[Fact]

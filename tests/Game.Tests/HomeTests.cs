@@ -77,7 +77,8 @@ public class HomeTests
 	[Fact]
 	public void LoginBonus_ReceivedTodayInTwoCampaigns_ShowsTheirWindowsInTurn_CloseContinuesChain()
 	{
-		// The first answer of a run: today's bonus received in two campaigns, one window each, in turn.
+		// The first answer of a run: today's bonus received in two campaigns, one window each, in turn. A tap on a window
+		// brings its navigator, whose lines go on with each tap (or end with its skip button), then the next window.
 		using (var h = new GameHarness("MyPage"))
 		{
 			// The menu's own fetches (at its start and after the mission badge) come first; the chain's waits for the close.
@@ -85,11 +86,17 @@ public class HomeTests
 			h.Frames(30);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
 			Assert.Equal("残り5日", Text(h, "nokoriText"));
-			h.Do("tap skipButton");
+			h.Do("tap DailyBonusWindow");
+			Assert.Equal("今日もおつかれさま！", Text(h, "naviWindowPrefab(Clone)/messageText"));
+			h.Do("tap naviWindowPrefab(Clone)");
+			Assert.Equal("明日はゴールドだよ。", Text(h, "naviWindowPrefab(Clone)/messageText"));
+			h.Do("tap naviWindowPrefab(Clone)");
 			Assert.True(h.Until(() => h.Obj("nokoriText") != null && Text(h, "nokoriText") == "残り12日"));
 			h.Frames(5);
 			Assert.Equal(2, h.Sent("getNewArrived").Count);
-			h.Do("tap skipButton");
+			h.Do("tap EventLoginBonusWindow");
+			Assert.Equal("キャンペーン初日のプレゼントだ！", Text(h, "naviWindowPrefab(Clone)/messageText"));
+			h.Do("tap naviWindowPrefab(Clone)/skipButton");
 			Assert.True(h.Until(() => h.Sent("getNewArrived").Count == 3));
 		}
 	}
@@ -140,24 +147,38 @@ public class HomeTests
 			h.Do("release");
 			Assert.True(h.WaitSent("applyFlickInsentive"));
 			Assert.Contains("\"id\":1", h.Sent("applyFlickInsentive")[0]);
+			// The server's OK is what the view compares with: nothing else is logged.
+			h.Frames(30);
+			Assert.DoesNotContain(h.Logs, l => l.StartsWith("applyInsentive"));
 		}
 	}
 
+	// A gift row's open button receives that gift and leaves the other; the badge follows once the box closes; the box
+	// opened again lists the one left, which "receive all" takes.
 	[Fact]
-	public void HomeMenu_PresentBox_ReceivesAll_ThenRefreshesBadges()
+	public void HomeMenu_PresentBox_ReceivesOne_ThenAll_BadgeFollows()
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
 			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count >= 1));
 			h.Do("tap buttonPresent");
-			Assert.True(h.Until(() => h.Sent("getPresentList").Count == 1 && h.Find<PresentWindow>() != null));
+			Assert.True(h.Until(() => h.Sent("getPresentList").Count == 1 && h.Find<PresentItemNode>() != null));
 			h.Frames(5);
+			h.Do("tap openButton");
+			Assert.True(h.Until(() => h.Sent("execReceivePresent").Count == 1 && UnityEngine.Object.FindObjectsOfType<PresentItemNode>().Length == 1));
+			Assert.Contains("\"receiveIdList\":[11]", h.Sent("execReceivePresent")[0]);
+			Assert.Equal("ガチャコイン", Text(h, "itemName"));
+			h.Do("tap presentWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<PresentWindow>() == null && Text(h, "/Mypage/newArrivedMenu/countBadgePresent/countText") == "1"));
+
+			h.Do("tap buttonPresent");
+			Assert.True(h.Until(() => h.Sent("getPresentList").Count == 2 && UnityEngine.Object.FindObjectsOfType<PresentItemNode>().Length == 1));
 			h.Do("tap receiveAllButton");
-			Assert.True(h.Until(() => h.Sent("execReceivePresent").Count == 1));
-			Assert.Contains("\"receiveIdList\":[11,12]", h.Sent("execReceivePresent")[0]);
-			int before = h.Sent("getNewArrived").Count;
-			h.Do("tap " + h.Find<PresentWindow>().name + "/closeButton");
-			Assert.True(h.Until(() => h.Sent("getNewArrived").Count > before));
+			Assert.True(h.Until(() => h.Sent("execReceivePresent").Count == 2 && Runner.Find("noPresentObject", true) != null));
+			Assert.Contains("\"receiveIdList\":[12]", h.Sent("execReceivePresent")[1]);
+			GameObject badge = h.Obj("/Mypage/newArrivedMenu/countBadgePresent");
+			h.Do("tap presentWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => !badge.activeSelf));
 		}
 	}
 
@@ -178,7 +199,10 @@ public class HomeTests
 			int before = h.Sent("getMissionInfo").Count;
 			Assert.True(h.Until(() => h.Obj("positive1Button") != null && h.Obj("positive1Button").activeInHierarchy));
 			h.Do("tap positive1Button");
-			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count > before));
+			// The list is fetched again and shows the mission claimed (its stamp); the window then closes.
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count > before && Runner.Find("missionTitle", true) != null && Runner.Find("rewardExpiredDate", true) == null));
+			h.Do("tap missionWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<MissionWindow>() == null));
 		}
 	}
 
@@ -194,6 +218,10 @@ public class HomeTests
 			h.Do("tap NormalButton");
 			Assert.True(h.Until(() => h.Find<MissionItem>() != null && Text(h, "missionTitle") == "ガチャを1回引く"));
 			Assert.Equal("通常ミッション", Text(h, "title"));
+			h.Do("tap viewMissionDetailButton");
+			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
+			h.Do("tap missionDetailWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() == null));
 			h.Do("tap viewMissionDetailButton");
 			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
 			h.Do("tap charengeMissionButton");
@@ -225,6 +253,14 @@ public class HomeTests
 			Assert.Single(h.Sent("getSalary"));
 			var at = DateTime.FromBinary(long.Parse(PlayerPrefs.GetString(Constants.PlayerPrefsKeys.SalaryDateKey)));
 			Assert.True(Math.Abs((DateTime.Now - at).TotalMinutes) < 1);
+			// Its pages go forward to the last item and stay there; the close button closes it with the question.
+			Assert.True(h.Until(() => Text(h, "salaryItemRewardName") == "ゴールド×500"));
+			h.Do("tap nextButton");
+			h.Do("tap nextButton");
+			Assert.Equal("ガチャコイン×1", Text(h, "salaryItemRewardName"));
+			int before = h.Sent("getNewArrived").Count;
+			h.Do("tap salaryWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count > before && h.Find<SalaryWindow>() == null && Runner.Find("messageBoxPrefab(Clone)", true) == null));
 		}
 	}
 
@@ -239,8 +275,36 @@ public class HomeTests
 			h.Do("tap battleButton");
 			Assert.Contains(h.Logs, l => l.Contains("battleButton is not interactable"));
 			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable));
+			// The summon girls' button stays off for a player without one.
+			Assert.False(h.Obj("summonGirlButton").GetComponent<Button>().interactable);
 			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded BattleStatus")));
+		}
+	}
+
+	// The side business chosen runs (the status says so on the next visit), then is complete: its result window shows
+	// what it earned, and closed, the list of side jobs comes back.
+	[Fact]
+	public void SideBiz_ChosenJobRuns_ThenItsResultIsCollected()
+	{
+		using (var h = new GameHarness("SideBiz"))
+		{
+			Assert.True(h.WaitSent("getSideBizStatus"));
+			h.Frames(5);
+			h.Do("tap sideBizButton2");
+			Assert.True(h.WaitSent("startSideBiz"));
+			Assert.Contains("\"sideBizType\":2", h.Sent("startSideBiz")[0]);
+			Assert.True(h.Until(() => Runner.Find("sideBizStatus/needTime", true)?.GetComponent<Text>().text == "１時間"));
+			foreach (bool complete in new[] { false, true })
+			{
+				h.Do("scene SideBiz");
+				Assert.True(h.Until(() => Runner.Find(complete ? "completeText" : "notCompleteText", true) != null && h.Obj("goldText").GetComponent<Text>().text == "1400"));
+			}
+			h.Do("tap resultButton");
+			Assert.True(h.Until(() => Runner.Find("sideBizResultPrefab(Clone)", true) != null));
+			Assert.Equal("150", Text(h, "earnedDm"));
+			h.Do("tap sideBizResultPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<SideBizResult>() == null && Runner.Find("sideBizListPanel", true) != null));
 		}
 	}
 }

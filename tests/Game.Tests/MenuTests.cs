@@ -74,6 +74,10 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("Setting"))
 		{
+			// The list scrolls once the screen's opening animation has played.
+			Assert.True(h.Until(() => h.Find<Setting>() != null));
+			Assert.False(h.Find<Setting>().scrollRect.vertical);
+			Assert.True(h.Until(() => h.Find<Setting>().scrollRect.vertical));
 			Assert.True(h.Until(() => h.Find<Setting>()?.noticeBattleBeforeCell?.enabled == true));   // the server's values are shown
 			h.Frames(5);
 			Assert.Empty(Sent(h, "setSettings"));   // showing the server's values uploads nothing
@@ -106,6 +110,10 @@ public class MenuTests
 			Assert.True(h.Until(() => get.migrationCode.text == "TRK100001"));
 			Assert.Contains("road2024", Sent(h, "setMigrationPass")[0]);
 			Assert.Equal("road2024", get.password.text);
+			// The panel's close brings the menu panel back, now offering the registered code.
+			h.Do("tap getMigrationPanel/closeButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Menu") == 2 && Runner.Find("MigrationMenuPanel", true) != null));
+			Assert.True(h.Until(() => Field<Text>(h.Find<MigrationMenuPanel>(), "buttonText").text != "ID/パスワード登録"));
 		}
 	}
 
@@ -116,13 +124,8 @@ public class MenuTests
 	{
 		using (var h = new GameHarness("MyPage"))
 		{
-			var mypage = System.Text.Json.Nodes.JsonNode.Parse(Shipped("getMypage")
-				.Replace("{base}", h.Server.BaseUrl));
-			mypage["eventBanner"] = System.Text.Json.Nodes.JsonNode.Parse("[{\"imageUrlBack\":\"\",\"imageUrlMiddle\":\"\",\"imageUrlFront\":\"\",\"type\":\"scene\",\"nextSceneName\":\"Menu#get_migration\",\"url\":\"\"}]");
-			h.Server.SetBody("getMypage", mypage.ToJsonString());
-			h.Server.SetBody("execDataMigration", "{\"status\":false,\"message\":\"IDまたはパスワードが違います\"}");
-			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
-			h.Do("tap nodePrefab(Clone)");
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
+			h.Do("tap nodePrefab(Clone)#2");
 			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) != null));
 			Assert.False(h.Obj("MigrationMenuPanel").activeSelf);
 			h.Do("type migrationId WRONG");
@@ -173,6 +176,10 @@ public class MenuTests
 			Assert.Contains("\"targetId\":\"100003\"", Sent(h, "acceptFriend")[0]);
 			Assert.True(h.Until(() => Sent(h, "getFriendList").Count == 2));   // Dirty: the lists are fetched again
 			h.Do("tap messageBoxPrefab(Clone)/positive1Button");   // the accepted message closes
+			// The lists follow: the accepted player is a friend now, the other request still waits.
+			Assert.True(h.Until(() => Names(Field<GameObject>(friends, "myFriendsList")).Contains("新人ドライバー")));
+			Assert.Equal(new[] { "相棒", "峠の女王", "新人ドライバー" }, Names(Field<GameObject>(friends, "myFriendsList")));
+			Assert.Equal(new[] { "山道の虎" }, Names(Field<GameObject>(waiting, "friendsList")));
 
 			h.Do("tap searchFriendsTabButton");
 			h.Do("type userIdInput 100004");
@@ -183,6 +190,46 @@ public class MenuTests
 			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Sent(h, "execOffer").Count == 1));
 			Assert.Contains("100004", Sent(h, "execOffer")[0]);
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
+			h.Do("tap " + friends.name + "/closeButton");
+			h.Frames(2);
+			Assert.Null(h.Find<Friends>());
+		}
+	}
+
+	static string[] Names(GameObject list)
+	{
+		return list.GetComponentsInChildren<Friend>(true).Select(f => Field<Text>(f, "friendNameText").text).ToArray();
+	}
+
+	// An ID nobody has finds nobody (the search's "no result" panel); the close button goes back to the menu. A search by
+	// name finds that player, whose avatar opens their own card.
+	[Fact]
+	public void FriendsTop_UnknownIdFindsNobody_SearchByNameOpensThatPlayersCard()
+	{
+		SearchFriends.clearLastFriendSearchParameter();   // as in a new run, no search is remembered
+		using (var h = new GameHarness("Menu"))
+		{
+			h.Frames(2);
+			h.Do("tap friendButton");
+			Assert.True(h.Until(() => Runner.Find("userIdSerchButton", true) != null));
+			h.Do("type userIdInput 999999");
+			h.Do("tap userIdSerchButton");
+			Assert.True(h.Until(() => Runner.Find("noFriendsSearchedByUserId", true) != null));
+			h.Do("tap closeButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Menu") == 2 && Runner.Find("friendButton", true) != null));
+
+			h.Frames(2);
+			h.Do("tap friendButton");
+			Assert.True(h.Until(() => Runner.Find("serchButton", true) != null));
+			h.Do("type userIdInput ");
+			h.Do("type userNameInput 白い稲妻");
+			h.Do("tap serchButton");
+			Assert.True(h.Until(() => Names(Field<GameObject>(h.Find<SearchFriends>(), "friendsList")).SequenceEqual(new[] { "白い稲妻" })));
+			Assert.Contains("\"name\":\"白い稲妻\"", Sent(h, "searchFriend")[1]);
+			h.Do("tap searchFriends/friendsList/Friend(Clone)/avatarImage");
+			Assert.True(h.Until(() => h.Find<License>() != null && Field<Text>(h.Find<License>(), "userNameText").text == "白い稲妻"));
+			Assert.Contains("\"userId\":\"100010\"", Sent(h, "getLicenseInfo")[0]);
 		}
 	}
 
@@ -234,10 +281,15 @@ public class MenuTests
 			Transform pending = Field<GameObject>(friends, "pendingFriendsList").transform;
 			Assert.True(h.Until(() => pending.childCount == 2));
 			h.Do("tap pendingFriendsTabButton");
+			int fetched = Sent(h, "getFriendList").Count;
 			h.Do("tap cancelOfferButton");
 			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Sent(h, "cancelFriendOffer").Count == 1 && pending.childCount == 1));
 			Assert.Contains("100006", Sent(h, "cancelFriendOffer")[0]);
+			// The lists fetched again keep it gone.
+			Assert.True(h.Until(() => Sent(h, "getFriendList").Count > fetched));
+			h.Frames(5);
+			Assert.Equal(new[] { "港の鉄" }, Names(pending.gameObject));
 		}
 	}
 
@@ -270,8 +322,9 @@ public class MenuTests
 			Assert.Contains("\"userId\":\"\"", Sent(h, "getLicenseInfo")[0]);
 			var card = h.Find<License>();
 			Assert.True(h.Until(() => Field<Text>(card, "userNameText").text == "トラッカー"));
-			Field<InputField>(card, "commentInput").text = "安全運転で行きます";
-			card.OnUpdateComment();
+			Assert.Equal("2/30", Field<Text>(card, "friendCountText").text);   // the friends list's two
+			h.Do("type commentInput 安全運転で行きます");
+			h.Do("tap commentEditButton");
 			Assert.True(h.Until(() => Field<Text>(card, "commentText").text == "安全運転で行きます"));
 			Assert.Contains("安全運転で行きます", Sent(h, "updateLicenseMyComment")[0]);
 		}

@@ -102,6 +102,19 @@ public class PhotoTests
 		Assert.True(ScreenshotManager.GetTruckrScreenshotSendState("angle1"));
 	}
 
+	// The truck photo studio saves the shot of its angle to a file and says where.
+	[Fact]
+	public void TruckPhotoStudio_SavesTheShotToAFile()
+	{
+		using var h = new GameHarness("TruckPhotoStudio");
+		string file = System.IO.Path.Combine(Application.temporaryCachePath, "truck_angle1.png");
+		Assert.True(h.Until(() => Runner.Find("UserTruck", true) != null));
+		h.Do("tap saveButton");
+		Assert.True(h.Until(() => Runner.Find("DebugErrorDialog", true) != null));
+		Assert.True(System.IO.File.Exists(file));
+		Assert.StartsWith(file, h.Obj("DebugErrorDialog/bodyText").GetComponent<UnityEngine.UI.Text>().text);
+	}
+
 	// The Debug scene's screenshot test: an angle's shot, taken and sent, is filed under that angle and checked as sent.
 	[Fact]
 	public void ScreenshotTest_SendsTheShotUnderItsAngle()

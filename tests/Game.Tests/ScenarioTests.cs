@@ -81,9 +81,11 @@ public class ScenarioTests
 		}
 	}
 
-	// A new user's Splash: the tap opens MyPage and the first tutorial plays over it, holding on the agreement.
+	// A new user's Splash: after the tap's downloads the first tutorial plays over the title, holding on the agreement.
 	static GameHarness NewUser()
 	{
+		// As in a new run, no scenario of an earlier test is still playing.
+		ScenarioModeController.setScenarioExecuting(false);
 		var h = new GameHarness("Splash", "newuser");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
 		h.Do("tap tapScreenButton");
@@ -162,16 +164,23 @@ public class ScenarioTests
 	{
 		using (var h = NewUser())
 		{
-			Assert.True(Loaded(h, "MyPage"));
+			// It plays over the title, before MyPage opens.
+			Assert.False(Loaded(h, "MyPage"));
+			Assert.Equal("Splash", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.True(WaitSent(h, "getTutorialProgress"));
 			// The agreement holds the scenario until the start button.
 			h.Frames(30);
 			Assert.Empty(Sent(h, "sendTutorialProgress"));
 			Agree(h);
 
-			// The opening story plays while the tutorial files download, then waits for a tap on the screen.
+			// The opening story plays while the tutorial files download (a tap shows a line at once), then waits for a
+			// tap on the screen.
 			var story = Tutorial(h, "tutorialOpening/textArea");
-			Assert.True(h.Until(() => story.transform.childCount == 2, 30));
+			Assert.True(h.Until(() => story.transform.childCount == 1, 30));
+			h.Do("tap tutorialOpening");
+			h.Frames(2);
+			Assert.Equal(2, story.transform.childCount);
+			Assert.Equal(1f, story.transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().color.a);
 			Assert.Contains("一人の新人", story.transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
 			Assert.True(h.Until(() => h.Obj("tapScreen").activeInHierarchy, 30));
 			Tap(h);
@@ -186,6 +195,9 @@ public class ScenarioTests
 			h.Do("tap maleImage");
 			h.Do("tap /FirstTutorial/tutorialChooseSex/uiCanvas/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Tutorial(h, "tutorialChooseTruckType").activeInHierarchy));
+			// Only the type recommended for the player (balance) shows its label.
+			Assert.Equal(new[] { false, false, true }, new[] { "speedButton/prefferType1", "smartButton/prefferType2", "balanceButton/prefferType3" }
+				.Select(label => Tutorial(h, "tutorialChooseTruckType/" + label).activeSelf).ToArray());
 			h.Do("tap speedButton");
 
 			// The first scripted battle: three log taps around one attack.
@@ -246,10 +258,10 @@ public class ScenarioTests
 			Assert.Equal(13, (int)registered["prefecture"]);
 			Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7 }, Sent(h, "sendTutorialProgress").Select(p => int.Parse(System.Text.RegularExpressions.Regex.Match(p, "\"step\":(\\d+)").Groups[1].Value)));
 
-			// The boss greets the player by the new name; then the game returns to MyPage.
+			// The boss greets the player by the new name; then the title goes on to MyPage.
 			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/characters/serifBottom/currentSerif/characterSerif")?.GetComponent<UnityEngine.UI.Text>().text.Contains("新人野郎、よく走った") == true));
 			h.Do("tap serifBottom");
-			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage", 2), 30));
+			Assert.True(h.Until(() => Unloaded(h, "ScenarioModeScene") && Loaded(h, "MyPage") && Unloaded(h, "Splash"), 30));
 			// The tutorial's garage rebuilt the user's truck; the user's avatar drives it again.
 			Transform seat = null;
 			Assert.True(h.Until(() => TruckManager.GetBuildStatus(TruckManager.TruckType.UserTruck) == TruckManager.TruckBuildStatus.Ready
@@ -289,6 +301,46 @@ public class ScenarioTests
 		}
 	}
 
+	// The agreement sits over the title: its terms open their page, and the restore panel, closed, leaves the agreement,
+	// from which the tutorial goes on.
+	[Fact]
+	public void FirstTutorial_AgreementOverTheTitle_TermsAndRestorePanelCloseBackToIt()
+	{
+		using (var h = NewUser())
+		{
+			Assert.Equal("Splash", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			h.Do("tap eulaButton");
+			Assert.EndsWith("/Eula/", h.Find<WebView>().url);
+			h.Do("tap migrationButton");
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) != null));
+			h.Do("tap ExecMigrationPanel/closeButton");
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) == null));
+			h.Frames(10);
+			Assert.False(Loaded(h, "Menu"));
+			Assert.True(h.Obj("tutorialAgreement").activeInHierarchy);
+			Agree(h);
+			Assert.True(h.Until(() => Tutorial(h, "tutorialOpening").activeInHierarchy));
+		}
+	}
+
+	// Closing the agreement aborts the tutorial, which does not count as completed: the title comes back (not MyPage), and
+	// its tap plays the tutorial again.
+	[Fact]
+	public void FirstTutorial_AgreementClosed_TitleComesBack_TutorialStartsOver()
+	{
+		using (var h = NewUser())
+		{
+			h.Do("tap tutorialAgreement/closeButton");
+			Assert.True(h.Until(() => Loaded(h, "Splash", 2) && Runner.Find("tapScreenButton", true) != null, 30));
+			h.Frames(30);
+			Assert.False(Loaded(h, "MyPage"));
+			Assert.DoesNotContain(h.Logs, l => l.Contains("ignored, a scene change is running"));
+			h.Do("tap tapScreenButton");
+			Assert.True(h.Until(() => Loaded(h, "ScenarioModeScene", 2) && Runner.Find("tutorialAgreement", true) != null, 60));
+			Assert.False(Loaded(h, "MyPage"));
+		}
+	}
+
 	// The agreement's migration button opens the panel restoring another device's data; a restore turns the first
 	// tutorial off and, once its message is closed, starts again from the title.
 	[Fact]
@@ -298,16 +350,28 @@ public class ScenarioTests
 		{
 			h.Do("tap migrationButton");
 			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel", true) != null));
+			h.Frames(2);
+			// A wrong password is refused with the server's message, and the player stays on the panel.
 			h.Do("type migrationId TRK100001");
+			h.Do("type migrationPass nope");
+			h.Do("tap execButton");
+			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel/messageBoxPrefab(Clone)", true)?.transform.Find("messageText").GetComponent<UnityEngine.UI.Text>().text == "IDまたはパスワードが違います"));
+			h.Do("tap ExecMigrationPanel/messageBoxPrefab(Clone)/positive1Button");
+			h.Frames(5);
 			h.Do("type migrationPass road2024");
 			h.Do("tap execButton");
-			Assert.True(WaitSent(h, "execDataMigration"));
-			Assert.Contains("TRK100001", Sent(h, "execDataMigration")[0]);
-			Assert.Contains("road2024", Sent(h, "execDataMigration")[0]);
+			Assert.True(WaitSent(h, "execDataMigration", 2));
+			Assert.Contains("TRK100001", Sent(h, "execDataMigration")[1]);
+			Assert.Contains("road2024", Sent(h, "execDataMigration")[1]);
 			Assert.True(h.Until(() => Runner.Find("ExecMigrationPanel/messageBoxPrefab(Clone)/positive1Button", true) != null));
 			Assert.True(h.Obj("navigationBar").activeSelf);   // the first tutorial's mode is off
 			h.Do("tap ExecMigrationPanel/messageBoxPrefab(Clone)/positive1Button");
 			Assert.True(h.Until(() => Loaded(h, "Splash", 2), 30));
+			// The restored user exists: the title's tap goes to MyPage, with no tutorial.
+			Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null, 30));
+			h.Do("tap tapScreenButton");
+			Assert.True(h.Until(() => Loaded(h, "MyPage") && Unloaded(h, "Splash"), 30));
+			Assert.False(Loaded(h, "ScenarioModeScene", 2));
 		}
 	}
 }
