@@ -44,10 +44,14 @@ public static partial class Scenes
 			Own(guidance.gameObject, guidance.OnNextSerif);
 			guidance.gameObject.SetActive(false);
 		}
-		// The area story is hidden until its command; a tap on it shows its line at once.
+		// The area story and the guidance icons are hidden until their commands; a tap on the story shows its line at once,
+		// one on the icons lets the scenario end.
 		var story = (AreaScenario)GetTutorialField(mode, "areaScenario");
 		Own(story.gameObject, story.onTap);
 		story.gameObject.SetActive(false);
+		var icons = (ScenarioModeShowGuidanceIcon)GetTutorialField(mode, "showGuidanceIcon");
+		Own(icons.gameObject, icons.onTap);
+		icons.gameObject.SetActive(false);
 		var characters = (ScenarioModeCharacters)GetTutorialField(mode, "characters");
 		characters.gameObject.SetActive(false);
 		foreach (string field in new[] { "serifAbove", "serifBottom" })
@@ -68,6 +72,13 @@ public static partial class Scenes
 	// The tutorial's component prefab (loaded by the scenario when it starts; the engine keeps one prefab per path).
 	static void ArrangeTutorialPrefab(GameObject prefab)
 	{
+		// The after-tutorial scenario's work button, shown by its command, lets the scenario go on.
+		foreach (AfterTutorial after in prefab.GetComponents<AfterTutorial>())
+		{
+			var work = (Button)GetTutorialField(after, "workButton");
+			work.onClick.AddPersistentListener((UnityAction)after.OnWorkButtonClick);
+			work.gameObject.SetActive(false);
+		}
 		foreach (FirstTutorial tutorial in prefab.GetComponents<FirstTutorial>())
 		{
 			// Each screen is hidden until its command shows it.
