@@ -87,16 +87,17 @@ public class ScenarioModeController : MonoBehaviour
 			yield break;
 		}
 		var interScenarioModeController = InterScenarioModeController.GetScenarioModeController();
-		if (interScenarioModeController == null)
+		ScenarioData scenarioData = GetScenarioData(FirstTutorialScenarioName);
+		if (interScenarioModeController == null || scenarioData == null)
 		{
-			Debug.LogError("no InterScenarioModeController to play " + FirstTutorialScenarioName);
+			Debug.LogError("no InterScenarioModeController or scenario to play " + FirstTutorialScenarioName);
 			yield break;
 		}
 
 		SetFirstTutorialMode(true);
 		bool ended = false;
 		ScenarioModeScene scenarioScene = null;
-		firstTutorialCoroutine = StartCoroutine(interScenarioModeController.StartScenarioMode(() => GetScenarioData(FirstTutorialScenarioName), false, () => {
+		firstTutorialCoroutine = StartCoroutine(interScenarioModeController.StartScenarioMode(() => scenarioData, false, () => {
 			ended = true;
 		}));
 		while (!ended)
