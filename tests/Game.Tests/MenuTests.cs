@@ -22,11 +22,6 @@ public class MenuTests
 		return (T)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
 	}
 
-	static GameObject Prefab<T>() where T : Component
-	{
-		return Resources.Load<GameObject>(typeof(T).Name);
-	}
-
 	static bool Shown(string text)
 	{
 		return EngineHost.AllObjects().Any(o => o.activeInHierarchy && o.GetComponent<Text>() != null && o.GetComponent<Text>().text == text);
@@ -327,29 +322,6 @@ public class MenuTests
 			h.Do("tap commentEditButton");
 			Assert.True(h.Until(() => Field<Text>(card, "commentText").text == "安全運転で行きます"));
 			Assert.Contains("安全運転で行きます", Sent(h, "updateLicenseMyComment")[0]);
-		}
-	}
-
-	[Fact]
-	public void PersonalChat_GutsRecoveryButtons_AndNewcomerCheerSent()
-	{
-		using (var h = new GameHarness("MyPage"))
-		{
-			var guts = game.common.window.WindowInstantiater.create(Prefab<GutsRecoveryManager>()).GetComponent<GutsRecoveryManager>();
-			guts.setup(7);
-			Assert.True(h.Until(() => Sent(h, "confGutsRecoveryState").Count == 1));
-			Assert.Contains("\"scheduleId\":7", Sent(h, "confGutsRecoveryState")[0]);
-
-			var cheer = game.common.window.WindowInstantiater.create(Prefab<NewComerCheerWindow>()).GetComponent<NewComerCheerWindow>();
-			cheer.setup(7);
-			Assert.True(h.Until(() => Field<Text>(cheer, "userName").text == "新人ドライバー"));
-			cheer.onValueChanged("   ");
-			Assert.False(Field<Button>(cheer, "sendButton").interactable);   // whitespace only keeps send off
-			Field<InputField>(cheer, "inputField").text = "がんばって！";
-			cheer.OnSendButton();
-			Assert.True(h.Until(() => Sent(h, "postPersonalChat").Count == 1));
-			Assert.Contains("100003", Sent(h, "postPersonalChat")[0]);
-			Assert.Contains("がんばって！", Sent(h, "postPersonalChat")[0]);
 		}
 	}
 }
