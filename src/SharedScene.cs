@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using game.common.delivery;
 
 /// <summary>
 /// The UI that stays over every scene, on /PersistentObjects/UICanvas: the navigation bar, the
@@ -187,6 +188,10 @@ public class SharedScene : MonoBehaviour {
 			}
 			navigationBarApi._getNavigationBarInfoResponseBody body = res.result.body;
 			navigationBar.setup(body);
+			// MyPage's battle button goes where the bar's remaining time leads (Mypage.OnClickBattleButton).
+			if (!string.IsNullOrEmpty(body.remainButtonSceneName)) {
+				Depot.instance().add("BattleSchedule", Parcel.create("remainButtonSceneName", body.remainButtonSceneName));
+			}
 			if (isFirstTutorialMode) {
 				navigationBar.gameObject.SetActive(false);
 			}

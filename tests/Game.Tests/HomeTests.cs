@@ -267,14 +267,16 @@ public class HomeTests
 	[Fact]
 	public void MyPage_LinksWaitForThePage_ThenTheBattleButtonOpensBattleStatus()
 	{
-		// As in a new run, no finished game's schedule is queued (an earlier test's BattleStatus may have left one).
+		// A finished game's schedule queued by an earlier visit of BattleStatus leaves the button's way to the bar's answer.
 		game.common.delivery.Depot.instance().get("BattleSchedule");
+		game.common.delivery.Depot.instance().add("BattleSchedule", game.common.delivery.Parcel.create("scheduleID", 9001));
 		using (var h = new GameHarness("MyPage"))
 		{
 			h.Frames(2);
 			h.Do("tap battleButton");
 			Assert.Contains(h.Logs, l => l.Contains("battleButton is not interactable"));
-			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable));
+			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable && h.WaitSent("getNavigationBarInfo")));
+			h.Frames(5);
 			// The summon girls' button stays off for a player without one.
 			Assert.False(h.Obj("summonGirlButton").GetComponent<Button>().interactable);
 			h.Do("tap battleButton");
