@@ -74,12 +74,14 @@ public static partial class Scenes
 		Add("AvatarReinforcementPartsList", typeof(AvatarPartsList));
 		Add("AvatarReinforcement", typeof(AvatarReinforcementTop));
 		Add("AvatarShop", typeof(AvatarShopMenu));
+		Add("AvatarShopCorner", typeof(AvatarShopCorner));
 
 		// Gacha & shops
 		Add("GachaTop", typeof(GachaData), typeof(GachaTopManager));
 		Add("GachaAnim", typeof(GachaSceneManager));
 		Add("Gacha", typeof(GachaSceneManager));
 		Add("GachaResult", typeof(GachaResultManager));
+		Add("GachaResultSpawn", typeof(GachaData), typeof(GachaResultSpawn));
 		Add("ItemShop", typeof(ItemShopLists), typeof(ItemShopManager));
 		Add("ExchangeBadge", typeof(ExchangeShop));
 		Add("ExchangeMedal", typeof(ExchangeShop));

@@ -2,6 +2,7 @@
 // where the code relies on it.
 using System.Collections.Generic;
 using System.Reflection;
+using game.common;
 using game.common.button;
 using game.common.selectTab;
 using UnityEngine;
@@ -30,7 +31,10 @@ public static partial class Scenes
 			var genders = GarageField<SelectTabController>(list, "partsListTab");
 			genders.name = "AvatarPartsListTab";
 			GarageTabs(genders, "all", "mens", "ledies");
-			Own(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton);
+			// The sell button waits for a part to be picked (the list turns it on). The category bar scrolls sideways, its
+			// arrows following.
+			Own(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton).interactable = false;
+			Scrolled(categories.gameObject, list.onSubCategoryValueChanged);
 			// Each list view (the parts held, the parts to enhance) holds its content, hidden with it.
 			var view = GarageField<AvatarPartsView>(list, "partsView");
 			foreach (string root in new[] { "partsListView", "selectReinforcementPartsView" })
@@ -38,7 +42,10 @@ public static partial class Scenes
 			var panel = GarageField<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
 			Own(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
 			Own(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
+			LongPress(GarageField<Image>(panel, "partsImage").gameObject, panel.onLongPressed);
+			DetailWindowClose(GarageField<GameObject>(panel, "windowPrefab"));
 			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
+			Back(list.transform);
 		}
 		if (scene == "ExchangeBadge" || scene == "ExchangeMedal")
 		{
@@ -57,20 +64,46 @@ public static partial class Scenes
 			var window = GarageField<GameObject>(shop, "exchangeWindowPrefab").GetComponent<ExchangeWindow>();
 			Own(GarageObject(window, "decideButton"), window.onClickDecideButton);
 			Own(GarageObject(window, "cancelButton"), window.onCancelButton);
+			Back(shop.transform);
 		}
 		if (scene == "GachaTop")
 		{
-			// The cards' own intro state (GachaTop's is the screen's), their draw buttons; the auto-sell settings button.
+			// The rare and normal tabs, each showing its view: the rare cards and the news in the rare view (shown first),
+			// the copper cards and the bronze news in the normal view.
 			GachaTopManager top = Object.FindObjectOfType<GachaTopManager>();
+			foreach (var (view, container, news) in new[] { ("rareGachaView", "rareGachaContainer", "gachaNews"), ("nomalGachaView", "nomalGachaContainer", "gachaNewsBronze") })
+			{
+				Transform parent = GarageField<GameObject>(top, view).transform;
+				GarageField<GameObject>(top, container).transform.SetParent(parent, false);
+				GarageField<GachaNewsView>(top, news).transform.SetParent(parent, false);
+				// A news row opens that player's license card.
+				GameObject row = GarageField<GameObject>(GarageField<GachaNewsView>(top, news), "gachaNewsItemPrefab");
+				Link(Own(row, row.GetComponent<GachaNewsItem>().onNode).gameObject, "License");
+			}
+			Own(GarageField<Button>(top, "rareGachaButton").gameObject, top.onRareGachaActive);
+			Own(GarageField<Button>(top, "normalGachaButton").gameObject, top.onNormalGachaActive);
+			// The cards' own intro state (GachaTop's is the screen's), their draw buttons, the odds page's link, the buttons to
+			// the shop (to buy gold for one or more draws), and on the step and lucky-bag cards the details page's button (a
+			// web view); the auto-sell settings button.
 			foreach (string prefab in new[] { "gachaItemPrefab", "partsGachaItemPrefab", "step4GachaItemPrefab", "step10GachaItemPrefab", "gachaItemGoldSinglePrefab", "luckyBagGachaItemPrefab" })
 			{
 				GachaItem card = GarageField<GameObject>(top, prefab).GetComponent<GachaItem>();
 				EngineHost.SetIntroState(GarageField<EffectAnimation>(card, "animation").GetComponent<Animator>(), "GachaItemUIAnim");
 				Own(GarageField<Button>(card, "singleGachaButton").gameObject, card.onSingleGachaClicked);
 				Own(GarageField<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
+				card.gameObject.AddComponent<WebLinkButton>();
+				Own(UiButton(card.transform, "probButton", "").gameObject, card.onShowProbList);
+				Own(UiButton(card.transform, "purchaseSingleButton", "").gameObject, card.onPurchaseSingleGacha);
+				Own(UiButton(card.transform, "purchaseMultipleButton", "").gameObject, card.onPurchaseMultipleGacha);
+				if (prefab.StartsWith("step") || prefab.StartsWith("luckyBag"))
+				{
+					Own(UiButton(card.transform, "stepDetailsButton", "").gameObject, card.onShowStepDetails);
+					GarageField<GameObject>(card, "webViewBigBannerPrefab").AddComponent<WebView>();
+				}
 			}
 			Own(ShopButton(top, "autoSellConfigButton"), top.OnAutoSellConfig);
 			AutoSellConfigButtons(GarageField<GameObject>(top, "autoSellConfigWindowPrefab"));
+			Back(top.transform);
 		}
 		if (scene == "GachaResult")
 		{
@@ -82,9 +115,7 @@ public static partial class Scenes
 			Own(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
 			AutoSellConfigButtons(GarageField<GameObject>(result, "autoSellConfigWindowPrefab"));
 			GameObject part = GarageField<GameObject>(result, "getPartsPrefab");
-			part.AddComponent<Image>();
-			GarageField<Button.ButtonClickedEvent>(part.AddComponent<game.common.LongPressComponent>(), "callback")
-				.AddPersistentListener((UnityAction)part.GetComponent<GachaGetParts>().OnLongPressed);
+			LongPress(part, part.GetComponent<GachaGetParts>().OnLongPressed);
 		}
 		if (scene == "ItemShop")
 		{
@@ -94,18 +125,28 @@ public static partial class Scenes
 			ItemShopManager shop = Object.FindObjectOfType<ItemShopManager>();
 			GameObject[] tabs = GarageField<GameObject[]>(shop, "tabs");
 			string[] names = { "GoldTab", "WorkTab", "GachaTab", "SideBizTab", "LimitedTab" };
+			var tabController = GarageField<SelectTabController>(shop, "selectTabController");
 			for (int i = 0; i < names.Length; i++)
 			{
 				tabs[i].name = names[i];
 				Own(tabs[i], null).onClick.AddPersistentListener((UnityAction<int>)shop.SlectListTabButton, i);
-				WireTab(GarageField<SelectTabController>(shop, "selectTabController"), tabs[i]);
+				WireTab(tabController, tabs[i]);
 			}
+			// The work tab is the one marked at first, as its list is the one shown (see ItemShopLists).
+			Object.DestroyImmediate(GarageField<GameObject>(tabController, "selectedButton"));
+			GarageSetField(tabController, "selectedButton", tabs[1]);
+			// The shop host (the navigator) plays one of its tap motions when tapped.
+			Own(GarageField<GameObject>(shop, "emoteObject"), shop.onTapNavigator);
+			GarageField<List<ItemShopManager.motionData>>(shop, "tapMotionDatas").AddRange(new[] {
+				new ItemShopManager.motionData { motionName = "タップ1", voiceName = "shop_tap_01" },
+				new ItemShopManager.motionData { motionName = "タップ2", voiceName = "shop_tap_02" } });
 			shopItem item = GarageField<GameObject>(shop, "itemPrefab").GetComponent<shopItem>();
 			Own(item.gameObject, item.OnShopItemClicked);
 			Own(GarageObject(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
 			var window = GarageField<GameObject>(shop, "itemDetailWindowPrefab").GetComponent<ExchangeShopItem>();
 			GarageObject(GarageField<Button>(window, "exchangeAmountButtonPrefab").transform, "Text").AddComponent<Text>();
 			Own(GarageObject(window, "closeButton"), window.OnClose);
+			Back(shop.transform);
 		}
 		if (scene == "AvatarReinforcement")
 		{
@@ -136,13 +177,68 @@ public static partial class Scenes
 				Own(button, choice == "equipButton" ? (UnityAction)receive.OnEquipButton : receive.OnNotEquipButton);
 			}
 			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
+			// The gold and ticket shop buttons open the item shop on their tab; the back button.
+			Link(Own(UiButton(top.transform, "goldShopButton", "").gameObject, top.onGoldShopButtonPressed).gameObject, "ItemShop");
+			Link(Own(UiButton(top.transform, "ticketShopButton", "").gameObject, top.onTicketShopButtonPressed).gameObject, "ItemShop");
+			Back(top.transform);
+		}
+		if (scene == "AvatarTop")
+		{
+			// The avatar top (no script of its own): links to dress-up, the parts list, part enhancement and the shop; back.
+			var top = new GameObject("AvatarTop");
+			foreach (var (name, target) in new[] { ("dressUpButton", "AvatarDressUp"), ("partsListButton", "AvatarPartsList"),
+				("reinforcementButton", "AvatarReinforcement"), ("shopButton", "AvatarShop") })
+				Link(UiButton(top.transform, name, "").gameObject, target);
+			Back(top.transform);
 		}
 		if (scene == "AvatarShop")
 		{
-			// The two corner buttons.
+			// The two corner buttons, each opening the corner; the back button.
 			AvatarShopMenu menu = Object.FindObjectOfType<AvatarShopMenu>();
-			Own(GarageObject(menu, "maleButton"), menu.onMaleButtonPressed);
-			Own(GarageObject(menu, "femaleButton"), menu.onFemaleButtonPressed);
+			Link(Own(GarageObject(menu, "maleButton"), menu.onMaleButtonPressed).gameObject, "AvatarShopCorner");
+			Link(Own(GarageObject(menu, "femaleButton"), menu.onFemaleButtonPressed).gameObject, "AvatarShopCorner");
+			Back(menu.transform);
+		}
+		if (scene == "AvatarShopCorner")
+		{
+			// The category bar: under each category's object its button and the fitting tag shown while a part of that
+			// category is tried on. The parts' rows and cells (as the dress-up's), the goods panel's frame, the details'
+			// close; the back button.
+			AvatarShopCorner corner = Object.FindObjectOfType<AvatarShopCorner>();
+			var bar = GarageField<AvatarPartsCategoryBar>(corner, "categoryBar");
+			var tags = new List<GameObject>();
+			foreach (string category in AvatarCategories)
+			{
+				GameObject button = UiButton(GarageObject(bar, category).transform, "button", "").gameObject;
+				button.GetComponent<Button>().onClick.AddPersistentListener((UnityAction<GameObject>)bar.OnClick, button);
+				tags.Add(GarageObject(button.transform, "fittingTag"));
+				tags[tags.Count - 1].SetActive(false);
+			}
+			GarageSetField(bar, "fittingTags", tags);
+			AvatarCell(GarageField<GameObject>(GarageField<AvatarShopPartsItemView>(corner, "partsItemView"), "partsItemRowNodePrefab"));
+			var goods = GarageField<AvatarShopGoodsPanel>(corner, "goodsPanel");
+			Own(goods.gameObject, goods.onFrameButtonPressed);
+			DetailWindowClose(GarageField<GameObject>(corner, "detailWindowPrefab"));
+			Back(corner.transform);
+		}
+		if (scene == "GachaResultSpawn")
+		{
+			// The draw-result test tool: its sample draw answer (a copper draw of one part) and its button.
+			GachaResultSpawn spawn = Object.FindObjectOfType<GachaResultSpawn>();
+			GarageSetField(spawn, "gachaDataObject", Object.FindObjectOfType<GachaData>().gameObject);
+			GarageSetField(spawn, "dummyExecuteGachaResponse", "{\"result\":{\"body\":{\"type\":1,\"roomForParts\":24,"
+				+ "\"myInfo\":{\"gold\":5000,\"dmAfter\":12000,\"dmSell\":0,\"holdsParts\":76,\"maxHoldsParts\":100},\"gachaRewards\":[],"
+				+ "\"gachaGift\":[{\"id\":90001,\"name\":\"ノーマルバンパー\",\"cost\":3,\"baseAtk\":120,\"baseDef\":80,\"rarity\":3,"
+				+ "\"price\":300,\"imgPath\":\"\",\"isNew\":true}],\"nextGachaInfo\":{\"type\":1,\"coinNum\":949,\"coinId\":1,\"gc\":true,"
+				+ "\"gc10\":true,\"maxNum\":10,\"error\":\"\",\"error10\":\"\"}}}}");
+			Own(UiButton(spawn.transform, "spawnButton", "").gameObject, spawn.onSpawnGachaResult);
+		}
+		if (scene == "AvatarPhotoStudio")
+		{
+			// The avatar photo studio's save button and its 15-second animation shoot.
+			AvatarPhotoStudio studio = Object.FindObjectOfType<AvatarPhotoStudio>();
+			Own(UiButton(studio.transform, "saveButton", "").gameObject, studio.onSaveToLocal);
+			Own(UiButton(studio.transform, "takeAnimationButton", "").gameObject, studio.onTakeAnimation);
 		}
 		if (scene == "GachaAnim" || scene == "Gacha")
 		{
@@ -164,7 +260,8 @@ public static partial class Scenes
 	static readonly string[] AvatarLooks = { "hair", "faceLook", "faceLine" };
 
 	// The dress-up screen: the coordination and makeover tabs, each group of sub tabs starting at its first (the serialized
-	// start tab); the remove cell, which takes the cursor; a part cell's icon button; save, and the confirmation's buttons.
+	// start tab); the remove cell, which takes the cursor; a part cell; the details' close; save, and the confirmation's
+	// buttons.
 	static void ArrangeDressUp(AvatarDressUp dress)
 	{
 		GarageTabs(GarageField<SelectTabController>(dress, "mainCategoryTab"), "coordination", "makeover");
@@ -185,8 +282,12 @@ public static partial class Scenes
 		cursorPlace.SetParent(remove.transform, false);
 		Own(remove, null).onClick.AddPersistentListener((UnityAction<Transform>)view.onRemoveButtonPressed, cursorPlace);
 		GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
-		AvatarPartsItemNode cell = GarageField<GameObject>(row.GetComponent<AvatarPartsItemRowNode>(), "prefab").GetComponent<AvatarPartsItemNode>();
-		Own(GarageField<Button>(cell, "iconButton").gameObject, cell.onPressed);
+		AvatarCell(row);
+		DetailWindowClose(GarageField<GameObject>(dress, "detailWindowPrefab"));
+		// The coordination tabs scroll sideways, their arrows following; the back and zoom buttons.
+		Scrolled(GarageField<GameObject>(dress, "subCategoryCoordination"), dress.onSubCategoryValueChanged);
+		Own(UiButton(dress.transform, "backButton", "").gameObject, dress.onBackButtonPressed);
+		Own(UiButton(dress.transform, "zoomButton", "").gameObject, dress.onAvatarZoomButtonPressed);
 		Own(GarageField<Button>(dress, "saveButton").gameObject, dress.onSaveButtonPressed);
 		var confirm = GarageField<GameObject>(dress, "confirmationWindowPrefab").GetComponent<DressUpConfirmationWindow>();
 		foreach (string name in new[] { "saveButton", "cancelButton" })
@@ -197,8 +298,37 @@ public static partial class Scenes
 		}
 	}
 
+	// A part cell of the dress-up's and the shop corner's rows: its icon button, and a long press on its image.
+	static void AvatarCell(GameObject row)
+	{
+		AvatarPartsItemNode cell = GarageField<GameObject>(row.GetComponent<AvatarPartsItemRowNode>(), "prefab").GetComponent<AvatarPartsItemNode>();
+		Own(GarageField<Button>(cell, "iconButton").gameObject, cell.onPressed);
+		LongPress(GarageField<UrlToImage>(cell, "urlToImage").gameObject, cell.onImageLongPressed);
+	}
+
+	// An avatar part's details window: its close button.
+	static void DetailWindowClose(GameObject prefab)
+	{
+		var window = prefab.GetComponent<AvatarPartsDetailWindow>();
+		Own(GarageObject(window, "closeButton"), window.onCloseButtonPressed);
+	}
+
+	// A long press on the object (its LongPressComponent's callback).
+	static void LongPress(GameObject go, UnityAction call)
+	{
+		if (go.GetComponent<Image>() == null)
+			go.AddComponent<Image>();
+		GarageField<Button.ButtonClickedEvent>(go.AddComponent<game.common.LongPressComponent>(), "callback").AddPersistentListener(call);
+	}
+
+	// A scroll view on the object, reporting its position to the handler.
+	static void Scrolled(GameObject go, UnityAction<Vector2> call)
+	{
+		(go.GetComponent<ScrollRect>() ?? go.AddComponent<ScrollRect>()).onValueChanged.AddPersistentListener(call);
+	}
+
 	// The enhancement ticket window: a ticket is tapped to choose it (its node's name is the ticket kind sent); decide, cancel
-	// and the ticket shop button.
+	// and the ticket shop button (to the item shop).
 	static void ArrangeTicketWindow(GameObject prefab)
 	{
 		SelectTicketWindow window = prefab.GetComponent<SelectTicketWindow>();
@@ -210,7 +340,14 @@ public static partial class Scenes
 		}
 		Own(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
 		Own(GarageObject(window, "cancelButton"), window.onClickCancelButton);
-		Own(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton);
+		Link(Own(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton).gameObject, "ItemShop");
+	}
+
+	// A back button (BackButton: to the scene this one was opened from).
+	static void Back(Transform parent)
+	{
+		Button button = UiButton(parent, "backButton", "");
+		button.onClick.AddPersistentListener((UnityAction)button.gameObject.AddComponent<BackButton>().OnBack);
 	}
 
 	// The auto-sell settings window's decide and cancel buttons (the gacha top's and the result screen's window).
@@ -227,16 +364,31 @@ public static partial class Scenes
 		return GarageField<Button>(GarageField<ButtonController>(owner, controller), "button_").gameObject;
 	}
 
-	// The ItemShop scene's item lists each held their content object as first child before any script woke
-	// (ItemShopManager.Awake reads it); a root of the scene placed before the manager, so it wakes first.
+	// The ItemShop scene's five tabs and item lists (gold, work, gacha, side business, limited), each list a scroll view
+	// reporting to its handler and holding its content object as first child before any script woke (ItemShopManager.Awake
+	// reads it); only the work tab's list shown at first. A root of the scene placed before the manager, so it wakes first.
 	public sealed class ItemShopLists : MonoBehaviour
 	{
 		void Awake()
 		{
 			ItemShopManager shop = FindObjectOfType<ItemShopManager>();
-			var lists = (GameObject[])typeof(ItemShopManager).GetField("listGrp", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(shop);
-			foreach (GameObject list in lists)
-				new GameObject("Content").transform.SetParent(list.transform, false);
+			UnityAction<Vector2>[] scrolled = { shop.onGoldScrollValueChanged, shop.onWorkScrollValueChanged,
+				shop.onGachaScrollValueChanged, shop.onAvatarScrollValueChanged, shop.onLimitedScrollValueChanged };
+			foreach (string field in new[] { "listGrp", "tabs" })
+			{
+				var all = GarageField<GameObject[]>(shop, field);
+				for (int i = scrolled.Length; i < all.Length; i++)
+					DestroyImmediate(all[i]);
+				System.Array.Resize(ref all, scrolled.Length);
+				GarageSetField(shop, field, all);
+			}
+			var lists = GarageField<GameObject[]>(shop, "listGrp");
+			for (int i = 0; i < lists.Length; i++)
+			{
+				new GameObject("Content").transform.SetParent(lists[i].transform, false);
+				Scrolled(lists[i], scrolled[i]);
+				lists[i].SetActive(i == 1);
+			}
 		}
 	}
 }

@@ -37,9 +37,11 @@ public class ShopTests
 		return true;
 	}
 
-	// A card's single or multiple draw button, tapped.
+	// A card's single or multiple draw button, tapped (on the normal tab for a copper card, the rare tab being shown first).
 	static void Draw(GameHarness h, GachaItem card, string button)
 	{
+		if (!card.gameObject.activeInHierarchy)
+			h.Do("tap normalGachaButton");
 		h.Do("tap " + Named(card.transform.Find(button)));
 	}
 

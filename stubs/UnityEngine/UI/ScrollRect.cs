@@ -1,11 +1,12 @@
-// Stand-in for Unity's UnityEngine.UI.ScrollRect: holds the scroll position (0..1 per axis) and fires onValueChanged in LateUpdate after it moved.
+// Stand-in for Unity's UnityEngine.UI.ScrollRect: holds the scroll position (0..1 per axis), which a drag on it moves, and
+// fires onValueChanged in LateUpdate after it moved.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler
 	{
 		[Serializable]
 		public class ScrollRectEvent : UnityEvent<Vector2> { }
@@ -32,6 +33,23 @@ namespace UnityEngine.UI
 		{
 			get { return m_Position.y; }
 			set { m_Position = new Vector2(m_Position.x, Math.Clamp(value, 0f, 1f)); }
+		}
+
+		// There is no content to measure: a drag moves the position by the pointer's distance over the view's size (its rect,
+		// 100 pixels unless the scene gives its size), the other way (dragged left, it shows more of the right).
+		private Vector2 m_DragStart;
+
+		public virtual void OnBeginDrag(PointerEventData eventData)
+		{
+			m_DragStart = m_Position;
+		}
+
+		public virtual void OnDrag(PointerEventData eventData)
+		{
+			Rect rect = ((RectTransform)transform).rect;
+			Vector2 moved = eventData.position - eventData.pressPosition;
+			normalizedPosition = new Vector2(m_DragStart.x - (rect.width > 0f ? moved.x / rect.width : 0f),
+				m_Vertical ? m_DragStart.y - (rect.height > 0f ? moved.y / rect.height : 0f) : m_DragStart.y);
 		}
 
 		// As in Unity, a moved position is reported once per frame, after the updates.
