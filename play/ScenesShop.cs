@@ -225,7 +225,7 @@ public static partial class Scenes
 		{
 			// The draw-result test tool: its sample draw answer (a copper draw of one part) and its button.
 			GachaResultSpawn spawn = Object.FindObjectOfType<GachaResultSpawn>();
-			GarageSetField(spawn, "gachaDataObject", Object.FindObjectOfType<GachaData>().gameObject);
+			GarageSetField(spawn, "gachaDataObject", System.Array.Find(spawn.gameObject.scene.GetRootGameObjects(), go => go.GetComponent<GachaData>() != null));
 			GarageSetField(spawn, "dummyExecuteGachaResponse", "{\"result\":{\"body\":{\"type\":1,\"roomForParts\":24,"
 				+ "\"myInfo\":{\"gold\":5000,\"dmAfter\":12000,\"dmSell\":0,\"holdsParts\":76,\"maxHoldsParts\":100},\"gachaRewards\":[],"
 				+ "\"gachaGift\":[{\"id\":90001,\"name\":\"ノーマルバンパー\",\"cost\":3,\"baseAtk\":120,\"baseDef\":80,\"rarity\":3,"

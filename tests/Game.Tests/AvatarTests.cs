@@ -108,6 +108,26 @@ public class AvatarTests
 	}
 
 	[Fact]
+	public void DressUp_LongPressShowsDetails_BackWithoutChangesGoesToAvatarTop()
+	{
+		using (var h = FromStart("AvatarDressUp"))
+		{
+			DressUp(h);
+			// Held for a second, the jacket's image shows its details.
+			h.Do("press 0 0 " + Named(Field<UrlToImage>(Tile(102), "urlToImage")));
+			var detail = Made<AvatarPartsDetailWindow>(h);
+			h.Do("release");
+			Assert.Equal("革ジャン", Text(detail, "partsName"));
+			Assert.Equal("2 / 5", Text(detail, "reinforcementText"));
+			h.Do("tap " + Named(detail.transform.Find("closeButton")));
+			Assert.True(h.Until(() => detail == null));
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AvatarTop")));
+			Assert.Empty(h.Sent("equipAvatarParts"));
+		}
+	}
+
+	[Fact]
 	public void DressUp_SaveDuringPvp_IsRefused()
 	{
 		// The PvP state is checked first; the equip call is sent only when no duel is running.
@@ -159,7 +179,9 @@ public class AvatarTests
 		using (var h = new GameHarness())
 		{
 			var list = PartsList(h);
-			// Picking a worn part for sale is ignored; the jacket (1,200 DM) is picked.
+			// Nothing picked, nothing to sell; picking a worn part for sale is ignored; the jacket (1,200 DM) is picked.
+			h.Do("tap sellButton");
+			Assert.Contains(h.Logs, l => l.Contains("sellButton is not interactable"));
 			h.Do("tap " + Named(Field<Image>(Listed("白Tシャツ"), "partsImage")));
 			Assert.Equal("0", Text(list, "totalSellPriceText"));
 			h.Do("tap " + Named(Field<Image>(Listed("革ジャン"), "partsImage")));
@@ -189,6 +211,16 @@ public class AvatarTests
 		using (var h = new GameHarness())
 		{
 			var list = PartsList(h);
+			// A long press on a part shows its details.
+			h.Do("press 0 0 " + Named(Field<Image>(Listed("革ジャン"), "partsImage")));
+			Assert.Equal("革ジャン", Text(Made<AvatarPartsDetailWindow>(h), "partsName"));
+			h.Do("release");
+			// The category bar dragged sideways shows the arrow back.
+			h.Do("press 0 0 tops");
+			h.Do("move -50 0");
+			h.Do("release");
+			h.Frames(1);
+			Assert.True(Field<GameObject>(list, "subCategoryLeftArrow").activeSelf);
 			h.Do("tap bottoms");
 			Assert.NotNull(Listed("デニム"));
 			Assert.Null(Listed("革ジャン"));
@@ -210,6 +242,111 @@ public class AvatarTests
 			Assert.Equal("いらっしゃい！新作アパレル入荷中！", Text(shop, "naviMessageText"));
 			h.Do("tap femaleButton");
 			Assert.Equal("アパレルコーナー(女)", ISingleton<Depot>.instance().get("AvatarShop", false).get("Name").obtain<string>(""));
+		}
+	}
+
+	// The avatar shop's corner (the top's male or female button), once its parts are listed.
+	static AvatarShopCorner Corner(GameHarness h, string button)
+	{
+		Loaded<AvatarShopMenu>(h);
+		h.Frames(30);
+		h.Do("tap " + button);
+		var corner = Loaded<AvatarShopCorner>(h);
+		Assert.True(h.Until(() => h.Obj("iconButton") != null));
+		h.Frames(30);
+		return corner;
+	}
+
+	// The shown cell of the shop part sold as avatarId.
+	static AvatarPartsItemNode ShopCell(string avatarId)
+	{
+		return EngineHost.AllObjects().Select(go => Runner.Has<AvatarPartsItemNode>(go))
+			.First(n => n != null && n.gameObject.activeInHierarchy && n.shopData != null && n.shopData.partsId == avatarId);
+	}
+
+	// A part tried on, its goods panel tapped, the confirmation's button pressed (positive1: DM, positive2: gold).
+	static void Buy(GameHarness h, string avatarId, string currency)
+	{
+		h.Do("tap " + Named(Field<Button>(ShopCell(avatarId), "iconButton")));
+		h.Do("tap goodsPanel");
+		MessageBox box = null;
+		Assert.True(h.Until(() => (box = Box("を購入しますか")) != null));
+		h.Do("tap " + Named(box.transform.Find(currency)));
+	}
+
+	// The open message box saying part, closed.
+	static void Close(GameHarness h, string part)
+	{
+		MessageBox box = null;
+		Assert.True(h.Until(() => (box = Box(part)) != null));
+		h.Do("tap " + Named(box.transform.Find("positive1Button")));
+		h.Frames(2);
+	}
+
+	[Fact]
+	public void ShopCorner_MensCorner_BuysTwoPartsAndRefusesOneTooDear()
+	{
+		using (var h = new GameHarness("AvatarShop"))
+		{
+			var corner = Corner(h, "maleButton");
+			Assert.Equal("アパレルコーナー(男)", Text(corner, "cornerNameText"));
+			Assert.Equal("15,000", Text(corner, "userDMText"));
+			var status = Field<AvatarShopStatusPanel>(corner, "statusPanel");
+			// Worn: T-shirt 10 + jeans 6 attack. Trying the sukajan (30) on shows its change, its prices and its tag.
+			Assert.Equal("16", Text(status, "atkText"));
+			h.Do("tap " + Named(Field<Button>(ShopCell("m_tops_010"), "iconButton")));
+			Assert.Equal("+20", Text(status, "atkChangeText"));
+			Assert.Equal("12,000", Text(Field<AvatarShopGoodsPanel>(corner, "goodsPanel"), "moneyText"));
+			Assert.True(h.Obj("tops/button/fittingTag").activeSelf);
+
+			// Bought with DM (its only price) and worn; its cell shows it owned.
+			Buy(h, "m_tops_010", "positive1Button");
+			Assert.True(h.WaitSent("buyAvatarParts"));
+			Assert.Contains("\"partsId\":\"m_tops_010\",\"isEquip\":true,\"isUseGold\":false", h.Sent("buyAvatarParts")[0]);
+			Close(h, "スカジャンを購入して装備しました");
+			Assert.Equal("3,000", Text(corner, "userDMText"));
+			Assert.Equal("36", Text(status, "atkText"));
+			Assert.False(Field<Button>(ShopCell("m_tops_010"), "iconButton").interactable);
+
+			// The cargo pants with gold.
+			h.Do("tap bottoms");
+			Buy(h, "m_bottoms_010", "positive2Button");
+			Assert.True(h.WaitSent("buyAvatarParts", 2));
+			Assert.Contains("\"isUseGold\":true", h.Sent("buyAvatarParts")[1]);
+			Close(h, "カーゴパンツを購入して装備しました");
+			Assert.Equal("1,400", Text(corner, "userGoldText"));
+
+			// The tokkofuku costs more than is held: refused, nothing changes.
+			h.Do("tap tops");
+			Buy(h, "m_tops_011", "positive1Button");
+			Assert.True(h.WaitSent("buyAvatarParts", 3));
+			Close(h, "購入できませんでした");
+			Assert.Equal("3,000", Text(corner, "userDMText"));
+			Assert.True(Field<Button>(ShopCell("m_tops_011"), "iconButton").interactable);
+		}
+	}
+
+	[Fact]
+	public void ShopCorner_LadiesCorner_ListsItsOwnParts_AboveLevelNotTaken_BoughtWithoutWearing()
+	{
+		using (var h = new GameHarness("AvatarShop"))
+		{
+			var corner = Corner(h, "femaleButton");
+			var status = Field<AvatarShopStatusPanel>(corner, "statusPanel");
+			Assert.Throws<System.InvalidOperationException>(() => ShopCell("m_tops_010"));
+			// The tiara needs level 20 (the player is 10): not tried on.
+			h.Do("tap hat");
+			h.Do("tap " + Named(Field<Button>(ShopCell("f_hat_010"), "iconButton")));
+			Assert.False(Field<AvatarShopGoodsPanel>(corner, "goodsPanel").gameObject.activeSelf);
+			// A ladies' part for this male player: no stat change, bought without wearing it.
+			h.Do("tap tops");
+			Buy(h, "f_tops_010", "positive1Button");
+			Assert.Equal("", Text(status, "atkChangeText"));
+			Assert.True(h.WaitSent("buyAvatarParts"));
+			Assert.Contains("\"isEquip\":false", h.Sent("buyAvatarParts")[0]);
+			Close(h, "セーラー服を購入しました");
+			Assert.Equal("7,000", Text(corner, "userDMText"));
+			Assert.Equal("16", Text(status, "atkText"));
 		}
 	}
 
@@ -286,6 +423,18 @@ public class AvatarTests
 			Assert.Contains("\"primaryId\":102,\"isEquip\":true", h.Sent("execReceiveReinforcementAvatar")[0]);
 			Assert.True(h.Until(() => Box("受け取りました") != null));
 			Assert.True(Field<GameObject>(top, "reinforcementEmptyField").activeSelf);
+		}
+	}
+
+	[Fact]
+	public void Reinforcement_TicketShopButton_OpensItemShopOnTheTicketTab()
+	{
+		using (var h = new GameHarness("AvatarReinforcement"))
+		{
+			ReinforcementTop(h);
+			h.Do("tap ticketShopButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ItemShop")));
+			Assert.True(h.Until(() => h.Obj("listGrp3") != null && h.Obj("listGrp3").activeSelf && !h.Obj("listGrp1").activeSelf, 30));
 		}
 	}
 

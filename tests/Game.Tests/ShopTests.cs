@@ -168,13 +168,59 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void Gacha_GoldTenDraw_GivesTenParts_DrawAgainAsksForGold()
+	{
+		using (var h = GachaTop())
+		{
+			Draw(h, Card(h, "金ガチャ"), "multipleGachaButton");
+			Assert.True(Press(h, "所持ゴールド：5,000 → 2,000"));
+			Assert.True(Loaded(h, "GachaAnim"));
+			Assert.True(h.Until(() => h.Obj("slider") != null));
+			h.Frames(1);
+			h.Do("press 0 0 slider");
+			h.Do("move 120 0");
+			h.Do("release");
+			Assert.True(h.Until(() => h.Obj("resultButton") != null && h.Obj("resultButton").activeSelf, 40));
+			h.Do("tap resultButton");
+			Assert.True(Loaded(h, "GachaResult"));
+			Assert.Contains("\"coinId\":5", h.Sent("executeGacha").Single());
+			Assert.True(h.Until(() => h.Find<GachaResultManager>() != null && h.Find<GachaResultManager>().GetComponentsInChildren<GachaGetParts>().Length == 10));
+			// 2,000 gold left of 5,000: the next ten (3,000) are not affordable.
+			h.Do("tap continueGachaButton");
+			Assert.NotNull(Box("ゴールドが不足しています。\n（所持ゴールド：2,000）"));
+		}
+	}
+
+	[Fact]
+	public void Gacha_CardButtons_OpenOddsShopAndLuckyBagDetails()
+	{
+		using (var h = GachaTop())
+		{
+			GachaItem bag = Card(h, "福袋ガチャ");
+			h.Do("tap " + Named(bag.transform.Find("stepDetailsButton")));
+			Assert.Contains(h.Logs, l => l.EndsWith("web/gacha/luckybag") && l.StartsWith("WebView: "));
+			// Sold out today: the server's reason.
+			Draw(h, bag, "singleGachaButton");
+			Assert.NotNull(Box("本日の福袋は売り切れました。"));
+			GachaItem gold = Card(h, "金ガチャ");
+			h.Do("tap " + Named(gold.transform.Find("probButton")));
+			Assert.Contains(h.Logs, l => l.StartsWith("OpenBrowser: ") && l.EndsWith("web/gacha/prob/4"));
+			h.Do("tap " + Named(gold.transform.Find("purchaseSingleButton")));
+			Assert.True(Loaded(h, "ItemShop"));
+		}
+	}
+
+	[Fact]
 	public void Gacha_CardsIntroEnds_ShowsNewsThenAutoSellConfigSaves()
 	{
 		using (var h = GachaTop())
 		{
-			// Once a card's intro has played, the news is shown and the auto-sell settings button is enabled.
+			// Once a card's intro has played, the news is shown (the player who drew, the part drawn) and the auto-sell
+			// settings button is enabled.
 			Card(h, "銅ガチャ");
 			Assert.True(h.Until(() => h.Obj("gachaNewsItemPrefab(Clone)") != null));
+			Assert.Equal("テスト運送|ゴールドバンパー", string.Join("|", h.Obj("gachaNewsItemPrefab(Clone)/userName").GetComponent<Text>().text,
+				h.Obj("gachaNewsItemPrefab(Clone)/partsName").GetComponent<Text>().text));
 			h.Do("tap autoSellConfigButton");
 			var window = Made<GachaAutoSellConfigWindow>(h);
 			h.Do("tap rareToggle");
@@ -182,6 +228,10 @@ public class ShopTests
 			Assert.True(h.Until(() => h.Sent("setAutoSellSetting").Count == 1));
 			Assert.Contains("\"rare\":true", h.Sent("setAutoSellSetting")[0]);
 			Assert.True(h.Until(() => GameObject.Find("GachaDataObject").GetComponent<GachaData>().autoSellSetting.rare));
+			// A news row opens that player's license card.
+			h.Do("tap gachaNewsItemPrefab(Clone)");
+			Assert.True(Loaded(h, "License"));
+			Assert.Equal("100002", game.common.ISingleton<game.common.delivery.Depot>.instance().get("License", false).get("userID").obtain<string>(""));
 		}
 	}
 
@@ -226,9 +276,17 @@ public class ShopTests
 	{
 		using (var h = FromStart("ItemShop"))
 		{
+			// The work tab's list is the one shown at first. The stadon costs more than the 5,000 gold held: no amount
+			// can be bought.
 			shopItem neko = ShopItem(h, "ネコ缶");
-			Assert.NotNull(neko);
-			h.Do("tap WorkTab");
+			Assert.True(neko.gameObject.activeInHierarchy);
+			Assert.False(ShopItem(h, "ゴールド100").gameObject.activeInHierarchy);
+			h.Do("tap " + Named(ShopItem(h, "スタドン")));
+			ExchangeShopItem window = Made<ExchangeShopItem>(h);
+			h.Do("tap 1個");
+			Assert.Contains(h.Logs, l => l.Contains("1個 is not interactable"));
+			h.Do("tap " + Named(window.transform.Find("closeButton")));
+			Assert.True(h.Until(() => window == null));
 			h.Do("tap " + Named(neko));
 			Made<ExchangeShopItem>(h);
 			h.Do("tap 2個");
@@ -238,6 +296,7 @@ public class ShopTests
 			Assert.Contains("\"amount\":2", h.Sent("execItemExchange")[0]);
 			Assert.True(Press(h, "ネコ缶×2個を\n240ゴールドで購入しました"));
 			Assert.True(h.Until(() => h.Sent("getItemShop").Count == 2));
+			Assert.True(h.Until(() => h.Obj("goldText").GetComponent<Text>().text == "4,760"));
 		}
 	}
 
@@ -259,6 +318,29 @@ public class ShopTests
 			Assert.True(h.Until(() => h.Sent("execPurchase").Count == 1));
 			Assert.Contains("gold_100", h.Sent("execPurchase")[0]);
 			Assert.True(h.Until(() => h.Sent("getItemShop").Count == 2));
+		}
+	}
+
+	[Fact]
+	public void ExchangeShop_BadgeItemTwo_ConfirmsTheCountChosen()
+	{
+		using (var h = FromStart("ExchangeBadge"))
+		{
+			Assert.True(h.Until(() => EngineHost.AllObjects().Any(go => go.name == "exchangeItemPrefab(Clone)")));
+			h.Frames(2);
+			h.Do("tap Item");
+			h.Do("tap selectButton");
+			Assert.True(h.Until(() => h.Obj("2個") != null));
+			h.Do("tap 2個");
+			h.Do("tap okButton");
+			h.Do("tap exchangeButton");
+			ExchangeWindow window = Made<ExchangeWindow>(h);
+			Assert.True(h.Until(() => h.Sent("confBadgeExchangeParts").Count == 1));
+			Assert.Contains("\"excNum\":2", h.Sent("confBadgeExchangeParts")[0]);
+			Assert.True(h.Until(() => Texts(window.gameObject).Contains("所持バッジ：120 → 20")));
+			Assert.Contains("2個交換する", Texts(window.gameObject));
+			h.Do("tap decideButton");
+			Assert.True(h.Until(() => Box("所持バッジ：120→20") != null));
 		}
 	}
 
