@@ -107,9 +107,10 @@ public static partial class Scenes
 		}
 		if (scene == "GachaResult")
 		{
-			// The result screen's sell-and-draw and draw-again buttons, its auto-sell settings button and window; a long press
-			// on a drawn part shows its details.
+			// The result screen's sell-and-draw and draw-again buttons, its auto-sell settings button and window, its link back
+			// to the gacha top; a long press on a drawn part shows its details.
 			GachaResultManager result = Object.FindObjectOfType<GachaResultManager>();
+			Link(UiButton(result.transform, "gachaTopButton", "").gameObject, "GachaTop");
 			Own(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
 			Own(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
 			Own(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
