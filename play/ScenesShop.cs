@@ -1,7 +1,6 @@
 // Scene arrangements for the avatar, gacha and shop scenes: what Unity's scene files held beyond the engine's rules,
 // where the code relies on it.
 using System.Collections.Generic;
-using System.Reflection;
 using game.common;
 using game.common.button;
 using game.common.selectTab;
