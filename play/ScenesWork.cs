@@ -160,6 +160,22 @@ public static partial class Scenes
 		AreaButton[] areas = WorkField<AreaButton[]>(select.selectAareaPanel, "areaButtons");
 		for (int i = 0; i < areas.Length; i++)
 			WorkClick(WorkField<Button>(areas[i], "button").gameObject, (UnityAction<int>)select.onSelectArea, i + 1);
+		// An area button stays locked (not pressable, its label grey) until the area list opens its area.
+		foreach (AreaButton area in areas)
+		{
+			WorkField<Button>(area, "button").enabled = false;
+			WorkField<Text>(area, "buttonLabel").color = Color.gray;
+		}
+		// The event buttons are part of the work choice: they hide with it.
+		GameObject top = WorkField<GameObject>(select, "topSelectObject");
+		foreach (string name in new[] { "workGoldEventButton", "scrapDragonEventButton" })
+			WorkField<WorkEventButton>(select, name).transform.SetParent(top.transform, false);
+		// The map can be dragged: its touch starts and ends the drag's parallax and bounce, its scrolling moves the layers.
+		var areaMap = WorkField<AreaMapController>(select, "areaMapController");
+		ScrollRect mapView = WorkField<ScrollRect>(areaMap, "mapScrollView");
+		GarageTrigger(mapView.gameObject, EventTriggerType.PointerDown, areaMap.OnPointerDownOnMap);
+		GarageTrigger(mapView.gameObject, EventTriggerType.PointerUp, areaMap.OnPointerUpOnMap);
+		mapView.onValueChanged.AddPersistentListener((UnityAction<Vector2>)areaMap.OnMapScrolled);
 		AreaRoutes[] routes = WorkField<AreaRoutes[]>(select, "areaRouteList");
 		for (int i = 0; i < routes.Length; i++)
 		{
@@ -168,14 +184,49 @@ public static partial class Scenes
 				WorkClick(WorkField<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
 		}
 
+		// Each event's map lies in its panel, hidden until the event is entered; the panel's back button returns to the work
+		// choice.
 		var gold = WorkField<WorkEventGoldRouteMap>(select, "workEventRouteMap");
+		var dragon = WorkField<ScrapDragonEventRouteMap>(select, "scrapDragonEventRouteMap");
+		foreach (var (panel, eventMap) in new[] { ("eventRouteMap", (Component)gold), ("scrapDragonRouteMap", dragon) })
+		{
+			GameObject holder = WorkField<GameObject>(select, panel);
+			eventMap.transform.SetParent(holder.transform, false);
+			WorkClick(WorkPart(holder, "backButton"), (UnityAction)select.OnCancelEventSelect);
+			holder.SetActive(false);
+		}
+		WorkClick(WorkPart(gold.gameObject, "helpButton"), (UnityAction)gold.onViewEventHelp);
+		WorkClick(WorkPart(gold.gameObject, "rewardButton"), (UnityAction)gold.onViewRewords);
 		WorkClick(WorkPart(gold.gameObject, "rankingButton"), (UnityAction)gold.onViewRanking);
 		WorkClick(WorkPart(gold.gameObject, "workButton"), (UnityAction)gold.onGotoGoldenWork);
-		var dragon = WorkField<ScrapDragonEventRouteMap>(select, "scrapDragonEventRouteMap");
+		WorkClick(WorkPart(dragon.gameObject, "helpButton"), (UnityAction)dragon.onViewEventHelp);
+		WorkClick(WorkPart(dragon.gameObject, "rewardButton"), (UnityAction)dragon.onViewRewords);
+		WorkClick(WorkPart(dragon.gameObject, "itemShopButton"), (UnityAction)dragon.onGotoItemShop);
 		WorkClick(WorkPart(dragon.gameObject, "rankingButton"), (UnityAction)dragon.onViewRanking);
 		WorkClick(WorkPart(dragon.gameObject, "workButton"), (UnityAction)dragon.onGotoGhostWork);
 		WorkClick(WorkField<GameObject>(dragon, "bossBattleButton"), (UnityAction)dragon.onGotoBossBattle);
-		foreach (Component map in new Component[] { gold, dragon })
+
+		// The reward windows: their tabs (team or boss-beat rewards first, then personal ones), the close button, and the
+		// shade around the window that closes it at once.
+		var goldRewards = WorkField<GameObject>(gold, "rewardWindowPrefab").GetComponent<WorkEventGoldRewardWindow>();
+		GarageTabs(WorkField<SelectTabController>(goldRewards, "tabs"), "TeamRewardsButton", "PersonalRewardsButton");
+		WorkWindowCloses(goldRewards, goldRewards.onCloseButtonPressed, goldRewards.onClose);
+		var dragonRewards = WorkField<GameObject>(dragon, "rewardWindowPrefab").GetComponent<WorkEventGhostRewardWindow>();
+		GarageTabs(WorkField<SelectTabController>(dragonRewards, "tabs"), "CrushingRewardsButton", "PersonalRewardsButton");
+		WorkWindowCloses(dragonRewards, dragonRewards.onCloseButtonPressed, dragonRewards.onClose);
+
+		// The closed event's banner opens its results page; its buttons open the gold event's presents and final ranking.
+		var closed = WorkField<WorkEventGoldBannerClosed>(select, "workEventBannerClosed");
+		WorkClick(closed.gameObject, (UnityAction)closed.onViewEventResult);
+		WorkClick(WorkField<Button>(closed, "buttonPresents").gameObject, (UnityAction<string>)closed.onShowPresents, "gold");
+		WorkClick(WorkField<Button>(closed, "buttonRankingResult").gameObject, (UnityAction<string>)closed.onViewRankingResult, "gold");
+		var goldPresents = WorkField<GameObject>(closed, "presentsWindowPrefab").GetComponent<WorkEventGoldPresentsWindow>();
+		WorkClick(WorkField<Button>(goldPresents, "recieveButton").gameObject, (UnityAction)goldPresents.onRecievePresents);
+		WorkClick(WorkPart(goldPresents.gameObject, "closeButton"), (UnityAction)goldPresents.onCloseButtonPressed);
+		var dragonPresents = WorkField<GameObject>(closed, "dragonPresentsWindowPrefab").GetComponent<WorkEventGhostPresentsWindow>();
+		WorkClick(WorkField<Button>(dragonPresents, "recieveButton").gameObject, (UnityAction)dragonPresents.onRecievePresents);
+		WorkClick(WorkPart(dragonPresents.gameObject, "closeButton"), (UnityAction)dragonPresents.onCloseButtonPressed);
+		foreach (Component map in new Component[] { gold, dragon, closed })
 		{
 			// The ranking window opens on its top-100 tab, whose list is the paged top list; its two tabs, found by name. A
 			// list's read-more button is the one its button controller turns off.
@@ -188,6 +239,9 @@ public static partial class Scenes
 				Object.DestroyImmediate(WorkField<Button>(readMore, "button_").gameObject);
 				SetWorkField(readMore, "button_", WorkField<Button>(list, "readMoreButton"));
 			}
+			WorkClick(WorkField<Button>(WorkField<WorkEventGoldRankingList>(window, "top100Ranking"), "readMoreButton").gameObject,
+				(UnityAction)WorkField<WorkEventGoldRankingList>(window, "top100Ranking").onReadMore);
+			WorkWindowCloses(window, window.onCloseButtonPressed, window.onClose);
 			var tabs = WorkField<SelectTabController>(window, "tabs");
 			foreach (string name in new[] { "Top100Button", "MyNeighborsButton" })
 			{
@@ -196,6 +250,15 @@ public static partial class Scenes
 				WorkClick(tab, (UnityAction<GameObject>)tabs.OnClick, tab);
 			}
 		}
+	}
+
+	// A window's close button (its closing animation, then the window goes) and the shade around it, which removes it at once.
+	static void WorkWindowCloses(Component window, UnityAction close, UnityAction closeAtOnce)
+	{
+		WorkClick(WorkPart(window.gameObject, "closeButton"), close);
+		GameObject shade = WorkPart(window.gameObject, "shade");
+		shade.transform.SetAsFirstSibling();
+		WorkClick(shade, closeAtOnce);
 	}
 
 	// A button's On Click entry: the method of a scene or prefab object, with the arguments the entry gives.
