@@ -117,12 +117,20 @@ public static partial class Scenes
 				}
 			}
 
+		// The madonna stock's effect: a card flying to the stock, whose Animator switches itself off when the flight ends.
+		GameObject stockEffect = Resources.Load<GameObject>("madonnaStockEffect");
+		stockEffect.GetComponent<Animator>();
+		SetWorkField(stockEffect.GetComponent<EffectAnimation>(), "isDisableAnimatorOnAfterAnim", true);
+		SetWorkField(work, "madonnaStockPrefab", stockEffect);
+
 		// The On Click entries of the run's buttons: the items, the madonna stock, the route change, the boss's attack
 		// button and the item window's use button.
 		WorkClick(WorkField<Button>(work, "nekoButton").gameObject, (UnityAction)work.OnNekoClicked);
 		WorkClick(WorkField<Button>(work, "stadonButton").gameObject, (UnityAction)work.OnStadonClicked);
 		WorkClick(work.madonnaStockButton.gameObject, (UnityAction)work.OnMaddonaClicked);
 		WorkClick(work.areaSelectButton.gameObject, (UnityAction)work.OnSelectAreaRoute);
+		// A madonna's handle tapped (not swiped) delivers her at once.
+		WorkClick(work.maddonaSwiperPrefab, (UnityAction)work.maddonaSwiperPrefab.GetComponent<MaddonaSwiper>().OnClick);
 		GameObject attack = WorkField<GameObject>(work, "bossAttackPrefab");
 		WorkClick(attack, (UnityAction)attack.GetComponent<WorkBossAttackButton>().onAttack);
 		WorkItemUseWindow window = WorkField<GameObject>(work, "useItemPanelPrefab").GetComponent<WorkItemUseWindow>();
