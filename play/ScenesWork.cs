@@ -24,6 +24,11 @@ public static partial class Scenes
 				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.ExecuteAttack, exType);
 			StarAttackGauge gauge = WorkField<StarAttackGauge>(battle, "starAttackGauge");
 			WorkClick(WorkPart(gauge.gameObject, "starAttackButton"), (UnityAction)gauge.OnClickAttackButton);
+			// The relief request and surrender buttons.
+			var dragonRelief = WorkField<DragonReliefButton>(battle, "reliefButton");
+			WorkClick(dragonRelief.gameObject, (UnityAction)dragonRelief.OnClickReliefButton);
+			var retire = WorkField<DragonRetireButton>(battle, "retireButton");
+			WorkClick(retire.gameObject, (UnityAction)retire.OnClickRetireButton);
 		}
 		else if (scene == "SideBiz")
 		{
@@ -93,11 +98,17 @@ public static partial class Scenes
 		WorkPart(weapon, "prop").AddComponent<SkinnedMeshRenderer>();
 		WorkField<AvatarManager.AvatarParts>(work3d, "enemyAvatarParts").rightWeapon = weapon;
 
-		// Only the dragon's scene (GhostWork) holds the scrap-dragon event.
-		if (scene == "Work")
+		// Only the dragon's scene (GhostWork) holds the scrap-dragon event: its root panel is the one the run drives. The
+		// boss's battle button is the panel's join button; the boss-beat result takes a tap anywhere.
+		Object.DestroyImmediate(WorkField<WorkEventScrapDragon>(work, "workEventScrapDragon").gameObject);
+		WorkEventScrapDragon dragonPanel = scene == "GhostWork" ? Object.FindObjectOfType<WorkEventScrapDragon>() : null;
+		SetWorkField(work, "workEventScrapDragon", dragonPanel);
+		if (dragonPanel != null)
 		{
-			Object.DestroyImmediate(WorkField<WorkEventScrapDragon>(work, "workEventScrapDragon").gameObject);
-			SetWorkField(work, "workEventScrapDragon", null);
+			Object.DestroyImmediate(WorkField<Button>(dragonPanel, "gotoBossBattleButton").gameObject);
+			SetWorkField(dragonPanel, "gotoBossBattleButton", WorkField<Button>(WorkField<WorkScrapDragonBoss>(dragonPanel, "scrapDragonBoss"), "battleButton"));
+			var beat = WorkField<GameObject>(dragonPanel, "bossResultPrefab").GetComponent<WorkEventGoldBossResult>();
+			WorkClick(beat.gameObject, (UnityAction)beat.onTap);
 		}
 
 		// The enemy truck prefabs (the run's and the madonna stock's cards) hold no madonna swipe handle: the run gives
@@ -135,6 +146,21 @@ public static partial class Scenes
 		WorkClick(attack, (UnityAction)attack.GetComponent<WorkBossAttackButton>().onAttack);
 		WorkItemUseWindow window = WorkField<GameObject>(work, "useItemPanelPrefab").GetComponent<WorkItemUseWindow>();
 		WorkClick(WorkField<Button>(WorkField<ButtonController>(window, "useItemButton"), "button_").gameObject, (UnityAction)window.onUseItem);
+		// The item window's close button, and its banner leading to the item shop.
+		WorkClick(WorkPart(window.gameObject, "closeButton"), (UnityAction)window.OnClose);
+		WorkClick(WorkField<GameObject>(window, "banner"), (UnityAction)window.onBannerImagePressed);
+
+		// The gold event's relief: the send button, and the received requests' window with its receive and close buttons.
+		var relief = WorkField<WorkEventReriefButton>(work, "eventReriefButton");
+		WorkClick(WorkField<Button>(relief, "reriefButotn").gameObject, (UnityAction)relief.onSendReliefButtonClicked);
+		var reliefWindow = WorkField<GameObject>(WorkField<WorkEventGoldStatus>(work, "eventGoldStatus"), "reliefWindowPrefab").GetComponent<WorkEventReriefWindow>();
+		WorkClick(WorkPart(reliefWindow.gameObject, "recieveButton"), (UnityAction)reliefWindow.onRecieveRelief);
+		WorkClick(WorkPart(reliefWindow.gameObject, "closeButton"), (UnityAction)reliefWindow.onCloseRecieveReliefWindow);
+		// The event boss's attack result takes a tap anywhere; the reward window it opens has a close button.
+		var bossResult = WorkField<GameObject>(work, "eventBossAttackPrefab").GetComponent<WorkEventGoldBossResult>();
+		WorkClick(bossResult.gameObject, (UnityAction)bossResult.onTap);
+		var getItem = WorkField<GameObject>(bossResult, "rewardWindowPrefab").GetComponent<WorkEventGoldGetItemWindow>();
+		WorkClick(WorkPart(getItem.gameObject, "closeButton"), (UnityAction)getItem.onCloseButtonPressed);
 
 		// The bonus chance's swipe ends on its end area: the pointer coming over it, or leaving it, tells the swipe.
 		WorkBonusSwipe swipe = WorkField<WorkBonusSwipe>(WorkField<GameObject>(work, "bonusChancePrefab").GetComponent<BonusChance>(), "workBonusSwipe");
