@@ -30,6 +30,16 @@ public static partial class Scenes
 			var retire = WorkField<DragonRetireButton>(battle, "retireButton");
 			WorkClick(retire.gameObject, (UnityAction)retire.OnClickRetireButton);
 		}
+		else if (scene == "ScrapDragonResult")
+		{
+			// The participation reward's player row: the player's name in its label.
+			var result = Object.FindObjectOfType<ScrapDragonResult>();
+			var participation = WorkField<GameObject>(result, "participationRewardItemPrefab").GetComponent<ScrapDragonReward2>();
+			WorkField<Text>(participation, "rewardTitleText").text = "参加報酬";
+			WorkPart(WorkField<GameObject>(participation, "playerPrefab"), "userName").AddComponent<Text>();
+			// The screen's back button returns to the route selection.
+			Link(WorkPart(result.gameObject, "backButton"), "AreaRouteSelect");
+		}
 		else if (scene == "SideBiz")
 		{
 			// One start button per side job of the list (types 0 to 2); the status's result button.
