@@ -209,6 +209,10 @@ public static partial class Scenes
 		WorkClick(WorkField<WorkEventButton>(select, "workGoldEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "eventGold");
 		WorkClick(WorkField<WorkEventButton>(select, "scrapDragonEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "scrapDragon");
 		WorkClick(WorkField<Button>(select, "backButton").gameObject, (UnityAction)select.OnCancelSelect);
+		// The footer's route selection button opens the area panel with its scale-up.
+		var footer = WorkPart(select.gameObject, "routeSelectButton").AddComponent<onRouteSelect>();
+		footer.selectRoutePanel = select.selectAareaPanel.gameObject;
+		WorkClick(footer.gameObject, (UnityAction)footer.onRouteSelectButtonDown);
 		AreaButton[] areas = WorkField<AreaButton[]>(select.selectAareaPanel, "areaButtons");
 		for (int i = 0; i < areas.Length; i++)
 			WorkClick(WorkField<Button>(areas[i], "button").gameObject, (UnityAction<int>)select.onSelectArea, i + 1);
