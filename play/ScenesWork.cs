@@ -125,8 +125,7 @@ public static partial class Scenes
 		{
 			Object.DestroyImmediate(WorkField<Button>(dragonPanel, "gotoBossBattleButton").gameObject);
 			SetWorkField(dragonPanel, "gotoBossBattleButton", WorkField<Button>(WorkField<WorkScrapDragonBoss>(dragonPanel, "scrapDragonBoss"), "battleButton"));
-			var beat = WorkField<GameObject>(dragonPanel, "bossResultPrefab").GetComponent<WorkEventGoldBossResult>();
-			WorkClick(beat.gameObject, (UnityAction)beat.onTap);
+			WorkBossResult(WorkField<GameObject>(dragonPanel, "bossResultPrefab"));
 		}
 
 		// The enemy truck prefabs (the run's and the madonna stock's cards) hold no madonna swipe handle: the run gives
@@ -168,15 +167,19 @@ public static partial class Scenes
 		WorkClick(WorkPart(window.gameObject, "closeButton"), (UnityAction)window.OnClose);
 		WorkClick(WorkField<GameObject>(window, "banner"), (UnityAction)window.onBannerImagePressed);
 
-		// The gold event's relief: the send button, and the received requests' window with its receive and close buttons.
+		// The gold event's relief: the send button, the received requests' button (shown once there are some) and their
+		// window with its receive and close buttons.
 		var relief = WorkField<WorkEventReriefButton>(work, "eventReriefButton");
 		WorkClick(WorkField<Button>(relief, "reriefButotn").gameObject, (UnityAction)relief.onSendReliefButtonClicked);
-		var reliefWindow = WorkField<GameObject>(WorkField<WorkEventGoldStatus>(work, "eventGoldStatus"), "reliefWindowPrefab").GetComponent<WorkEventReriefWindow>();
+		var goldStatus = WorkField<WorkEventGoldStatus>(work, "eventGoldStatus");
+		GameObject receive = WorkField<GameObject>(goldStatus, "reliefRecieve");
+		Own(receive, null);
+		receive.SetActive(false);
+		var reliefWindow = WorkField<GameObject>(goldStatus, "reliefWindowPrefab").GetComponent<WorkEventReriefWindow>();
 		WorkClick(WorkPart(reliefWindow.gameObject, "recieveButton"), (UnityAction)reliefWindow.onRecieveRelief);
 		WorkClick(WorkPart(reliefWindow.gameObject, "closeButton"), (UnityAction)reliefWindow.onCloseRecieveReliefWindow);
 		// The event boss's attack result takes a tap anywhere; the reward window it opens has a close button.
-		var bossResult = WorkField<GameObject>(work, "eventBossAttackPrefab").GetComponent<WorkEventGoldBossResult>();
-		WorkClick(bossResult.gameObject, (UnityAction)bossResult.onTap);
+		var bossResult = WorkBossResult(WorkField<GameObject>(work, "eventBossAttackPrefab"));
 		var getItem = WorkField<GameObject>(bossResult, "rewardWindowPrefab").GetComponent<WorkEventGoldGetItemWindow>();
 		WorkClick(WorkPart(getItem.gameObject, "closeButton"), (UnityAction)getItem.onCloseButtonPressed);
 
@@ -306,6 +309,19 @@ public static partial class Scenes
 				WorkClick(tab, (UnityAction<GameObject>)tabs.OnClick, tab);
 			}
 		}
+	}
+
+	// An event boss's attack result: its animation plays on its own Animator, whose end the effect watches; a tap anywhere on
+	// it goes on.
+	static WorkEventGoldBossResult WorkBossResult(GameObject prefab)
+	{
+		var result = prefab.GetComponent<WorkEventGoldBossResult>();
+		foreach (string name in new[] { "animator", "effectAnimation" })
+			Object.DestroyImmediate(WorkField<Component>(result, name).gameObject);
+		SetWorkField(result, "animator", prefab.GetComponent<Animator>());
+		SetWorkField(result, "effectAnimation", prefab.GetComponent<EffectAnimation>());
+		WorkClick(prefab, (UnityAction)result.onTap);
+		return result;
 	}
 
 	// A window's close button (its closing animation, then the window goes) and the shade around it, which removes it at once.

@@ -40,6 +40,29 @@ public class WorkTests
 		return h.Until(() => Sent(h, method).Count >= count);
 	}
 
+	static bool Shown(GameHarness h, string name)
+	{
+		GameObject go = h.Obj(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	static string TextOf(GameHarness h, string name)
+	{
+		GameObject go = h.Obj(name);
+		return go == null ? null : go.GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	// A truck delivered by a drag on it, once the run's 3D trucks stand ready to race and the lanes have settled.
+	static void Deliver(GameHarness h, string workId)
+	{
+		bool State(string name) => (bool)typeof(Work).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(h.Find<Work>());
+		Assert.True(h.Until(() => Shown(h, "EnemyTruck_" + workId) && h.Obj("EnemyTruck_" + workId).GetComponent<EnemyTruck>().IsTransportable
+			&& State("truckBuildCompleted") && !State("enemyHolderAnimating") && !State("workSceneUpdating")));
+		h.Do("press 100 100 EnemyTruck_" + workId);
+		h.Do("move 100 300");
+		h.Do("release");
+	}
+
 	// The route selection's normal work, then an area's button (the second area here) once the area list has arrived.
 	static void SelectSecondArea(GameHarness h)
 	{
@@ -50,7 +73,7 @@ public class WorkTests
 		h.Do("tap areaButtons1");
 		Assert.True(WaitSent(h, "getRouteList"));
 		Assert.Contains("\"areaId\":2", Sent(h, "getRouteList")[0]);
-		Assert.True(h.Until(() => h.Obj("areaRouteList1/selectRouteButtons1/selectRouteLabel").GetComponent<UnityEngine.UI.Text>().text != ""));
+		Assert.True(h.Until(() => TextOf(h, "areaRouteList1/selectRouteButtons0/selectRouteLabel") == "港湾道路"));
 	}
 
 	[Fact]
@@ -58,13 +81,45 @@ public class WorkTests
 	{
 		using (var h = new GameHarness("AreaRouteSelect"))
 		{
+			// An area the list doesn't name is locked: a tap on it asks for nothing. The event buttons hide with the work
+			// choice.
+			Loaded<SelectRouteController>(h);
+			Assert.True(h.Until(() => Shown(h, "workGoldEventButton")));
+			h.Do("tap normalWorkButton");
+			Assert.False(Shown(h, "workGoldEventButton"));
+			h.Do("tap areaButtons2");
+			Assert.Contains("[error] tap areaButtons2: InvalidOperationException: button is not interactable", h.Logs);
+			h.Do("tap backButton");
 			SelectSecondArea(h);
-			// The area's second route: its area is the one the route list belongs to.
+			Assert.Single(Sent(h, "getRouteList"));
+			// Area 2's own boss and routes; its locked second route can't be chosen, its first route runs as itself.
+			Assert.Equal("船長", TextOf(h, "bossName"));
 			h.Do("tap areaRouteList1/selectRouteButtons1");
+			Assert.Empty(Sent(h, "setArea"));
+			h.Do("tap areaRouteList1/selectRouteButtons0");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Work")));
 			Assert.Contains("\"areaId\":2", Sent(h, "setArea")[0]);
 			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
+			Assert.Contains("\"routeId\":1", Sent(h, "setRoute")[0]);
+			Assert.True(h.Until(() => TextOf(h, "currentRouteName") == "港湾道路" && Shown(h, "EnemyTruck_p-0001")));
+		}
+	}
+
+	[Fact]
+	public void RouteSelect_SecondRouteRunsAsItself()
+	{
+		// Area 1's second route is the 商店街: the run names it and goes on from its start.
+		using (var h = new GameHarness("AreaRouteSelect"))
+		{
+			Loaded<SelectRouteController>(h);
+			Assert.True(h.Until(() => Shown(h, "normalWorkButton") && h.Find<WorkEventGoldBanner>().EventAvailable));
+			h.Do("tap normalWorkButton");
+			h.Do("tap areaButtons0");
+			Assert.True(h.Until(() => TextOf(h, "areaRouteList0/selectRouteButtons1/selectRouteLabel") == "商店街"));
+			h.Do("tap areaRouteList0/selectRouteButtons1");
+			Assert.True(h.Until(() => TextOf(h, "currentRouteName") == "商店街"));
 			Assert.Contains("\"routeId\":2", Sent(h, "setRoute")[0]);
+			Assert.Equal("0%", TextOf(h, "currentRouteAcheveExp"));
 		}
 	}
 
@@ -76,7 +131,7 @@ public class WorkTests
 		{
 			h.Server.SetBody("setArea", "{\"status\":false}");
 			SelectSecondArea(h);
-			h.Do("tap areaRouteList1/selectRouteButtons1");
+			h.Do("tap areaRouteList1/selectRouteButtons0");
 			Assert.True(WaitSent(h, "setArea"));
 			h.Frames(30);
 			Assert.Empty(Sent(h, "setRoute"));
@@ -161,6 +216,26 @@ public class WorkTests
 			h.Do("release");
 			Assert.True(WaitSent(h, "executeWorkItemMadonna"));
 			Assert.Contains("\"workId\":\"w-0002\"", Sent(h, "executeWorkItemMadonna")[0]);
+			Assert.Contains("\"direct\":false", Sent(h, "executeWorkItemMadonna")[0]);
+			// The stock's effect plays to its end, then she stands in the stock, the third there; the run is the scene's one.
+			Assert.True(h.Until(() => h.Find<Work>().NumOfMadonnaText.text == "3"));
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<EnemyTruck>(), t => t.IsStockedMadonna && t.workItem.workId == "w-0002");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Work>());
+			Assert.DoesNotContain(h.Logs, l => l.StartsWith("Exception:"));
+		}
+	}
+
+	[Fact]
+	public void WorkRun_MadonnaTappedIsDeliveredAtOnce()
+	{
+		// A tap on her handle (no swipe) delivers her directly.
+		using (var h = new GameHarness("Work"))
+		{
+			Loaded<Work>(h);
+			Assert.True(h.Until(() => h.Obj("maddonaSwiperPrefab(Clone)") != null));
+			h.Do("tap maddonaSwiperPrefab(Clone)");
+			Assert.True(WaitSent(h, "executeWorkItemMadonna"));
+			Assert.Contains("\"direct\":true", Sent(h, "executeWorkItemMadonna")[0]);
 		}
 	}
 
@@ -187,34 +262,40 @@ public class WorkTests
 	[Fact]
 	public void WorkRun_StadonButtonOpensTheItemWindowAndUsesIt()
 	{
-		// The item button asks for the item's info, the window built from it sends the use with the item's id.
+		// The item button asks for the item's info, the window built from it sends the use with the item's id; the stadon
+		// runs, and one fewer is held.
 		using (var h = new GameHarness("Work"))
 		{
 			Loaded<Work>(h);
 			TapItemButton(h, "stadonButton");
 			WorkItemUseWindow window = null;
-			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null));
+			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && ItemCount(window) == "所持数：3個"));
 			Assert.Contains("\"itemId\":6", Sent(h, "getWorkItemInfo").Last());
 			Assert.True(UseButton(window).interactable);
 			h.Do("tap useItemButton");
 			Assert.True(WaitSent(h, "useWorkItem"));
 			Assert.Contains("\"itemId\":6", Sent(h, "useWorkItem")[0]);
+			Assert.True(h.Until(() => Shown(h, "stadonInUse") && h.Obj("nekoButton").GetComponent<UnityEngine.UI.Button>().enabled));
+			// The item window's close button closes it.
+			h.Do("tap nekoButton");
+			Assert.True(h.Until(() => h.Find<WorkItemUseWindow>() != null));
+			h.Do("tap useItemPanelPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<WorkItemUseWindow>() == null));
 		}
 	}
 
 	// From the start as play runs it (Splash stores the asset bundle list the trucks are built from; tap -> MyPage), the
-	// work queue answer naming area 1's boss (met for the first time) and the fight's answer, then scene Work.
-	static GameHarness BossRun(string fightAnswer)
+	// work queue answer naming a boss met for the first time (and the fight's answer, if given), then scene Work.
+	static GameHarness BossRun(string list, string fightAnswer = null)
 	{
 		var h = new GameHarness("Splash");
 		Assert.True(h.Until(() => h.Obj("tapScreenButton") != null && h.Obj("tapScreenButton").activeInHierarchy));
 		h.Do("tap tapScreenButton");
 		Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage") && h.Logs.Contains("[scene] unloaded Splash")));
 		h.Frames(30);
-		string list = Shipped("getWorkItemList");
-		h.Server.SetBody("getWorkItemList", list.Replace("\"bossInfo\": null", "\"bossInfo\": {\"bossId\": 7, \"bossLevel\": 10, \"bossName\": \"番長\", \"bossSerif\": \"来い\", "
-			+ "\"bossImageUrl\": \"boss/boss_1.png\", \"areaId\": 1, \"routeId\": 1, \"success\": 1, \"firstMeeting\": true}"));
-		h.Server.SetBody("executeWorkBoss", fightAnswer);
+		h.Server.SetBody("getWorkItemList", list);
+		if (fightAnswer != null)
+			h.Server.SetBody("executeWorkBoss", fightAnswer);
 		h.Do("scene Work");
 		// The attack button comes once the boss's entrance ends; it opens the area's boss scenario, whose fight button sends the fight.
 		Assert.True(h.Until(() => h.Obj("bossAttackPrefab") != null));
@@ -222,19 +303,23 @@ public class WorkTests
 		Assert.True(h.Until(() => h.Obj("fightButton") != null));
 		h.Do("tap fightButton");
 		Assert.True(WaitSent(h, "executeWorkBoss"));
-		Assert.Contains("\"bossId\":7", Sent(h, "executeWorkBoss")[0]);
 		return h;
 	}
 
 	[Fact]
 	public void WorkRun_AreaBossWonWithAreaClear_SetsNextRouteAndOpensRouteSelect()
 	{
-		using (var h = BossRun("{\"bossStatus\":true,\"areaClearFlag\":true,\"routeClearFlag\":true,\"nextAreaId\":2,\"nextRouteId\":1}"))
+		// The shipped run's state after route 2's last truck: its boss stands there, and beating it clears the area.
+		using (var h = BossRun(System.Text.Json.Nodes.JsonNode.Parse(Shipped("executeWorkItem.workId=w-0010.then"))["getWorkItemList"].ToJsonString()))
 		{
+			Assert.Contains("\"bossId\":8", Sent(h, "executeWorkBoss")[0]);
+			Assert.Contains("\"routeId\":2", Sent(h, "executeWorkBoss")[0]);
 			Assert.True(WaitSent(h, "setRoute"));
 			Assert.Contains("\"areaId\":2", Sent(h, "setRoute")[0]);
+			Assert.True(h.Until(() => h.Logs.Contains("area 1 cleared, next area 2 route 1")));
 			// The route selection opens straight on the next area's routes (and so takes the stored jump once).
-			Assert.True(h.Until(() => Sent(h, "getRouteList").Any(p => p.Contains("\"areaId\":2"))));
+			Assert.True(h.Until(() => TextOf(h, "areaRouteList1/selectRouteButtons0/selectRouteLabel") == "港湾道路"));
+			Assert.Single(Sent(h, "getRouteList"), p => p.Contains("\"areaId\":2"));
 		}
 	}
 
@@ -242,8 +327,11 @@ public class WorkTests
 	public void WorkRun_AreaBossLost_ReloadsTheRunAndPlaysTheDefeatScenario()
 	{
 		// A loss reloads the work screen and plays the defeat scenario; the route is not changed.
-		using (var h = BossRun("{\"bossStatus\":false,\"areaClearFlag\":false,\"routeClearFlag\":false,\"nextAreaId\":1,\"nextRouteId\":1}"))
+		string boss = Shipped("getWorkItemList").Replace("\"bossInfo\": null", "\"bossInfo\": {\"bossId\": 7, \"bossLevel\": 10, \"bossName\": \"番長\", "
+			+ "\"bossSerif\": \"来い\", \"bossImageUrl\": \"boss/boss_1.png\", \"areaId\": 1, \"routeId\": 1, \"success\": 1, \"firstMeeting\": true}");
+		using (var h = BossRun(boss, "{\"bossStatus\":false,\"areaClearFlag\":false,\"routeClearFlag\":false,\"nextAreaId\":1,\"nextRouteId\":1}"))
 		{
+			Assert.Contains("\"bossId\":7", Sent(h, "executeWorkBoss")[0]);
 			// The reloaded queue holds one truck: it alone stands in the holders, the earlier three are gone.
 			string lane(string id) => "{\"workId\":\"" + id + "\",\"workType\":" + (id == "" ? 0 : 1) + ",\"name\":\"\",\"level\":1,\"exp\":1,\"dm\":1,\"color\":1,\"success\":1}";
 			h.Server.SetBody("getWorkItemList", "{\"workItemList\":{\"left\":" + lane("x-1") + ",\"center\":" + lane("") + ",\"right\":" + lane("")
@@ -286,21 +374,33 @@ public class WorkTests
 		return window.transform.Find("useItemButton/button_").GetComponent<UnityEngine.UI.Button>();
 	}
 
-	[Fact]
-	public void WorkRun_NekoNoneOwned_WindowRefusesUse()
+	static string ItemCount(WorkItemUseWindow window)
 	{
-		// The neko button asks for item 12; use is allowed only when the player owns at least one.
-		using (var h = new GameHarness())
+		return window.transform.Find("count").GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	[Fact]
+	public void WorkRun_NekoUsedUp_WindowRefusesUseAndBannerLeadsToTheShop()
+	{
+		// The neko button asks for item 12; its use leaves the stadon off. Use is allowed only while the player owns one:
+		// the last one used, the window refuses. Its banner leads to the item shop's work tab.
+		using (var h = new GameHarness("Work"))
 		{
-			string info = Shipped("getWorkItemInfo");
-			h.Server.SetBody("getWorkItemInfo", info.Replace("\"count\": 2", "\"count\": 0"));
-			h.Do("scene Work");
 			Loaded<Work>(h);
 			TapItemButton(h, "nekoButton");
 			WorkItemUseWindow window = null;
 			Assert.Contains("\"itemId\":12", Sent(h, "getWorkItemInfo").Last());
-			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && window.transform.Find("count").GetComponent<UnityEngine.UI.Text>().text == "所持数：0個"));
+			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && ItemCount(window) == "所持数：1個"));
+			h.Do("tap useItemButton");
+			Assert.True(WaitSent(h, "useWorkItem"));
+			Assert.True(h.Until(() => h.Obj("nekoButton").GetComponent<UnityEngine.UI.Button>().enabled));
+			Assert.False(Shown(h, "stadonInUse"));
+			h.Do("tap nekoButton");
+			Assert.True(h.Until(() => (window = h.Find<WorkItemUseWindow>()) != null && ItemCount(window) == "所持数：0個"));
 			Assert.False(UseButton(window).interactable);
+			h.Frames(5);
+			h.Do("tap banner");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ItemShop")));
 		}
 	}
 
@@ -370,14 +470,23 @@ public class WorkTests
 		}
 	}
 
+	// The route selection on the shipped area list's answer of that index (0: the gold event, 1: the scrap-dragon event beside
+	// the gold event's closed banner), from the start as play runs it or straight.
+	static GameHarness EventSelect(int answer, bool fromStart = false)
+	{
+		var h = fromStart ? FromStart("Debug") : new GameHarness();
+		h.Server.SetBody("getAreaList", System.Text.Json.Nodes.JsonNode.Parse(Shipped("getAreaList"))[answer].ToJsonString());
+		h.Do("scene AreaRouteSelect");
+		Loaded<SelectRouteController>(h);
+		Assert.True(h.Until(() => Sent(h, "getAreaList").Count > 0 && h.Find<WorkEventGoldBanner>().EventAvailable));
+		return h;
+	}
+
 	[Fact]
 	public void GoldEvent_EntryCallsTheNamedStartMethodThenRouteList()
 	{
-		using (var h = new GameHarness("AreaRouteSelect"))
+		using (var h = EventSelect(0))
 		{
-			Loaded<SelectRouteController>(h);
-			Assert.True(WaitSent(h, "getAreaList"));
-			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("tap workGoldEventButton");
 			Assert.True(WaitSent(h, "getGoldRouteList"));
 			lock (h.Server.Calls)
@@ -385,6 +494,23 @@ public class WorkTests
 				var methods = h.Server.Calls.Select(c => c.method).ToList();
 				Assert.True(methods.IndexOf("setGoldEventInit") >= 0 && methods.IndexOf("setGoldEventInit") < methods.IndexOf("getGoldRouteList"));
 			}
+			// The map's help opens the event's page; its rewards window opens on the team rewards, then the personal ones.
+			Assert.True(h.Until(() => Shown(h, "workEventRouteMap/helpButton")));
+			Assert.False(Shown(h, "normalWorkButton"));
+			h.Do("tap workEventRouteMap/helpButton");
+			Assert.True(h.Until(() => h.Find<WebView>()?.url?.EndsWith("web/event/gold/about") == true));
+			h.Do("tap webViewPrefab(Clone)/closeButton");
+			h.Do("tap workEventRouteMap/rewardButton");
+			Assert.True(h.Until(() => TextOf(h, "teamRewards/beatBossLevelText") == "2"));
+			h.Do("tap PersonalRewardsButton");
+			Assert.True(h.Until(() => Shown(h, "personalRewards") && !Shown(h, "teamRewards")));
+			h.Do("tap rewardWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<WorkEventGoldRewardWindow>() == null));
+			// The map's back button returns to the work choice.
+			h.Do("tap eventRouteMap/backButton");
+			Assert.True(Shown(h, "normalWorkButton") && Shown(h, "workGoldEventButton"));
+			Assert.False(Shown(h, "workEventRouteMap"));
+			Assert.DoesNotContain(h.Logs, l => l.StartsWith("[error]"));
 		}
 	}
 
@@ -393,14 +519,12 @@ public class WorkTests
 	{
 		// Each tab asks for its list the first time it opens: the top 100 from page 1 (read-more asks for the next page while
 		// there is one), then the ranks around the player.
-		using (var h = new GameHarness())
+		using (var h = EventSelect(0))
 		{
 			string top = Shipped("getGoldEventRankListUserTop");
 			h.Server.SetBody("getGoldEventRankListUserTop", top.Replace("\"nextPage\": false", "\"nextPage\": true"));
-			h.Do("scene AreaRouteSelect");
-			Assert.True(h.Until(() => h.Obj("workGoldEventButton") != null && h.Find<WorkEventGoldBanner>().EventAvailable));
 			h.Do("tap workGoldEventButton");
-			Assert.True(WaitSent(h, "getGoldRouteList"));
+			Assert.True(h.Until(() => Shown(h, "workEventRouteMap/rankingButton")));
 			h.Do("tap workEventRouteMap/rankingButton");
 			Assert.True(WaitSent(h, "getGoldEventRankListUserTop"));
 			Assert.Contains("\"pageNo\":1", Sent(h, "getGoldEventRankListUserTop")[0]);
@@ -411,48 +535,101 @@ public class WorkTests
 			Assert.Empty(Sent(h, "getGoldEventRankListUser"));
 			h.Do("tap MyNeighborsButton");
 			Assert.True(WaitSent(h, "getGoldEventRankListUser"));
+			h.Do("tap rankingWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<WorkEventGoldRankingWindow>() == null));
 		}
 	}
 
 	[Fact]
-	public void GoldEvent_WorkPollsEventInfoAndLocksASentRelief()
+	public void GoldEvent_RouteLeadsToTheBossFightThenRelief()
 	{
-		// Area 1001 is the gold event: the work scene polls its event info, and a relief already sent cannot be sent again.
-		using (var h = new GameHarness())
+		// The event's route: a relief request received first, then three trucks bring the player's deliveries to the boss's
+		// limit, so its attack button comes; after the fight the emptied route offers the relief request, which stays sent.
+		using (var h = EventSelect(0, fromStart: true))
 		{
-			string list = Shipped("getWorkItemList");
-			h.Server.SetBody("getWorkItemList", list.Replace("\"areaId\": 1,\n\t\t\"routeId\": 1\n\t}", "\"areaId\": 1001,\n\t\t\"routeId\": 1\n\t}"));
-			string info = Shipped("getGoldEventWorkInfo");
-			h.Server.SetBody("getGoldEventWorkInfo", info.Replace("\"isAlreadyRelief\": false", "\"isAlreadyRelief\": true"));
-			h.Do("scene Work");
-			Loaded<Work>(h);
-			Assert.True(WaitSent(h, "getGoldEventWorkInfo"));
-			var relief = h.Find<WorkEventReriefButton>();
-			var button = relief.transform.Find("reriefButotn").GetComponent<UnityEngine.UI.Button>();
-			Assert.True(h.Until(() => !button.enabled));
-			Assert.True(relief.transform.Find("sentText").gameObject.activeSelf);
+			h.Do("tap workGoldEventButton");
+			Assert.True(h.Until(() => Shown(h, "workEventRouteMap/workButton")));
+			h.Do("tap workEventRouteMap/workButton");
+			Assert.True(h.Until(() => TextOf(h, "currentRouteName") == "黄金ルート" && Shown(h, "reliefRecieve")));
+			h.Do("tap reliefRecieve");
+			Assert.True(h.Until(() => Shown(h, "reliefWindowPrefab(Clone)/recieveButton")));
+			h.Do("tap reliefWindowPrefab(Clone)/recieveButton");
+			Assert.True(WaitSent(h, "executeGoldEventRecieve"));
+			Assert.Contains("\"recieveUserId\":\"100002\"", Sent(h, "executeGoldEventRecieve")[0]);
+			Assert.True(h.Until(() => TextOf(h, "messageBoxPrefab(Clone)/messageText") == "救援要請を受けました。"));
+			h.Do("tap positive1Button");
+			Assert.True(h.Until(() => !Shown(h, "reliefRecieve")));
+
+			Assert.False(Shown(h, "bossAttackPrefab"));
+			// Each delivered, the lanes close up: the next truck comes to the left one.
+			foreach (string truck in new[] { "g-0001", "g-0002", "g-0003" })
+			{
+				Assert.True(h.Until(() => h.Obj("EnemyTruck_" + truck)?.transform.parent.name == "enemyHolder0"));
+				Deliver(h, truck);
+				Assert.True(h.Until(() => Sent(h, "executeWorkItem").Any(p => p.Contains(truck)) && h.Obj("EnemyTruck_" + truck) == null));
+			}
+			Assert.True(h.Until(() => Shown(h, "bossAttackPrefab")));
+			h.Do("tap bossAttackPrefab");
+			Assert.True(WaitSent(h, "executeGoldEventBoss"));
+			// The attack's result takes a tap once its animation has ended.
+			Assert.True(h.Until(() => TextOf(h, "eventBossAttackPrefab(Clone)/damagePointText") == "150"));
+			Assert.True(h.Until(() => { h.Do("tap eventBossAttackPrefab(Clone)"); return h.Obj("eventBossAttackPrefab(Clone)") == null; }));
+
+			Assert.True(h.Until(() => Shown(h, "reriefButotn")));
+			h.Do("tap reriefButotn");
+			h.Do("tap positive1Button");
+			Assert.True(WaitSent(h, "executeGoldEventRelief"));
+			Assert.True(h.Until(() => Shown(h, "eventReriefButton/sentText")));
+			Assert.False(h.Obj("reriefButotn").GetComponent<UnityEngine.UI.Button>().enabled);
 		}
 	}
 
 	[Fact]
-	public void ScrapDragon_JoinFromTheEventMapThenAttack()
+	public void ClosedEvent_BannerOpensResultsPresentsAndRanking()
 	{
-		using (var h = new GameHarness())
+		using (var h = EventSelect(1))
 		{
-			// The shipped second answer: the scrap-dragon event runs, the gold event's closed banner beside it.
-			string areas = Shipped("getAreaList");
-			h.Server.SetBody("getAreaList", System.Text.Json.Nodes.JsonNode.Parse(areas)[1].ToJsonString());
-			h.Do("scene AreaRouteSelect");
-			Loaded<SelectRouteController>(h);
-			Assert.True(WaitSent(h, "getAreaList"));
-			Assert.True(h.Until(() => h.Find<WorkEventGoldBanner>().EventAvailable));
+			// The banner itself opens the results page; its presents button the gold event's presents, claimed once.
+			Assert.True(h.Until(() => Shown(h, "buttonPresents")));
+			h.Do("tap workEventBannerClosed");
+			Assert.True(h.Until(() => h.Find<WebView>()?.url?.EndsWith("web/event/gold/result") == true));
+			h.Do("tap webViewPrefab(Clone)/closeButton");
+			h.Do("tap buttonPresents");
+			Assert.True(h.Until(() => h.Find<WorkEventGoldPresentItem>() != null));
+			h.Do("tap presentsWindowPrefab(Clone)/recieveButton");
+			Assert.True(WaitSent(h, "recieveGoldEventPresents"));
+			Assert.True(h.Until(() => TextOf(h, "messageBoxPrefab(Clone)/titleText") == "報酬受け取り完了"));
+			h.Do("tap positive1Button");
+			h.Do("tap presentsWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<WorkEventGoldPresentsWindow>() == null));
+			h.Do("tap buttonPresents");
+			Assert.True(WaitSent(h, "getGoldEventPresents", 2));
+			Assert.True(h.Until(() => h.Find<WorkEventGoldPresentItem>() != null));
+			Assert.False(h.Obj("presentsWindowPrefab(Clone)/recieveButton").GetComponent<UnityEngine.UI.Button>().interactable);
+			h.Do("tap presentsWindowPrefab(Clone)/closeButton");
+			// The ranking result opens the gold event's ranking.
+			h.Do("tap buttonRankingResult");
+			Assert.True(WaitSent(h, "getGoldEventRankListUserTop"));
+			Assert.DoesNotContain(h.Logs, l => l.StartsWith("[error]"));
+		}
+	}
+
+	[Fact]
+	public void ScrapDragon_JoinFromTheEventMapThenAttackUntilTheResult()
+	{
+		using (var h = EventSelect(1))
+		{
 			h.Do("tap scrapDragonEventButton");
 			Assert.True(WaitSent(h, "getDragonRouteList"));
 			Assert.Contains("setDragonEventInit", h.Server.Calls.Select(c => c.method));
-			h.Frames(5);
-			// The event's ranking window opens on the top list.
+			// The event's ranking window opens on the top list; its rewards window on the boss-beat rewards.
+			Assert.True(h.Until(() => Shown(h, "scrapDragonEventRouteMap/rankingButton")));
 			h.Do("tap scrapDragonEventRouteMap/rankingButton");
 			Assert.True(WaitSent(h, "getDragonEventRankListUserTop"));
+			h.Do("tap rankingWindowPrefab(Clone)/closeButton");
+			h.Do("tap scrapDragonEventRouteMap/rewardButton");
+			Assert.True(h.Until(() => h.Find<WorkEventGhostBossBeatRewardElement>() != null));
+			h.Do("tap rewardWindowPrefab(Clone)/closeButton");
 
 			// Not yet joined: the player is registered for the fight first, and the battle loads on the reply.
 			h.Do("tap bossBattleButton");
@@ -474,6 +651,59 @@ public class WorkTests
 			h.Do("tap starAttackButton");
 			h.Frames(10);
 			Assert.Single(Sent(h, "executeDragonAttack"));
+			h.Do("tap positive1Button");
+
+			// A relief request is sent for this dragon once confirmed.
+			h.Do("tap reliefButton");
+			h.Do("tap positive1Button");
+			Assert.True(WaitSent(h, "executeDragonEventRelief"));
+			Assert.Contains("\"appearId\":7", Sent(h, "executeDragonEventRelief")[0]);
+			h.Do("tap positive1Button");
+
+			// The dragon answers the first attack (the next is refused until its attack has played); the second ends the
+			// battle, and the result lists the participants.
+			Assert.True(h.Until(() => { h.Do("tap attackButton"); return Sent(h, "executeDragonAttack").Count == 2; }, 30));
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded ScrapDragonResult")));
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.name == "userName").Select(t => t.text)
+				.OrderBy(n => n).SequenceEqual(new[] { "トラッカー", "先輩" })));
+			h.Do("tap ScrapDragonResult/backButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaRouteSelect")));
+		}
+	}
+
+	[Fact]
+	public void ScrapDragon_GhostWorkRunsTheEventRoute()
+	{
+		// The event's route runs in GhostWork: its trucks and name, the dragon on its panel, whose battle button joins the fight.
+		using (var h = EventSelect(1, fromStart: true))
+		{
+			h.Do("tap scrapDragonEventButton");
+			Assert.True(h.Until(() => Shown(h, "scrapDragonEventRouteMap/workButton")));
+			h.Do("tap scrapDragonEventRouteMap/workButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostWork")));
+			Assert.True(h.Until(() => TextOf(h, "currentRouteName") == "スクラップ街道" && Shown(h, "EnemyTruck_d-0001")));
+			Assert.True(h.Until(() => TextOf(h, "scrapDragonBoss/bossName") == "ガンばせ"));
+			Deliver(h, "d-0001");
+			Assert.True(h.Until(() => TextOf(h, "scrapDragonWorkStatus/eventGuts") == "4/10"));
+			h.Do("tap battleButton");
+			Assert.True(WaitSent(h, "setUserToDragonBattle"));
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostBattle")));
+		}
+	}
+
+	[Fact]
+	public void BattleNote_MemberRowOpensTheirLicense()
+	{
+		// A member row of a battle's note window hands that member to the license card, which opens on them.
+		using (var h = new GameHarness("BattleStatus"))
+		{
+			Assert.True(h.Until(() => Shown(h, "noteButtonOn")));
+			h.Do("tap noteButtonOn");
+			NoteData row = null;
+			Assert.True(h.Until(() => (row = UnityEngine.Object.FindObjectsOfType<NoteData>().FirstOrDefault(n => n.noteInfo?.user_id == "100002")) != null));
+			h.Do("tap " + Named(row));
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded License")));
+			Assert.True(h.Until(() => Sent(h, "getLicenseInfo").Any(p => p.Contains("\"userId\":\"100002\""))));
 		}
 	}
 }
