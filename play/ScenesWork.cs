@@ -156,6 +156,15 @@ public static partial class Scenes
 		WorkClick(WorkField<Button>(work, "nekoButton").gameObject, (UnityAction)work.OnNekoClicked);
 		WorkClick(WorkField<Button>(work, "stadonButton").gameObject, (UnityAction)work.OnStadonClicked);
 		WorkClick(work.madonnaStockButton.gameObject, (UnityAction)work.OnMaddonaClicked);
+		// The madonna stock is closed until its button opens it, over the persistent canvas's system UI; its close button.
+		MadonnaStock stock = WorkField<MadonnaStock>(work, "madonnaStock");
+		stock.gameObject.SetActive(false);
+		Transform canvas = GameObject.Find("/PersistentObjects/UICanvas").transform;
+		if (canvas.Find("SystemUI") == null)
+			WorkPart(canvas.gameObject, "SystemUI");
+		WorkClick(WorkField<Button>(WorkField<ButtonController>(stock, "closeButton"), "button_").gameObject, (UnityAction)stock.ToggleMadonnaStock);
+		// Its controller's close trigger plays the closing state, whose end hides the stock.
+		EngineHost.TriggerStates["DontDestroyOnLoad/onClose"] = isOn => "MadonnaStockUIAnim_Close";
 		WorkClick(work.areaSelectButton.gameObject, (UnityAction)work.OnSelectAreaRoute);
 		// A madonna's handle tapped (not swiped) delivers her at once.
 		WorkClick(work.maddonaSwiperPrefab, (UnityAction)work.maddonaSwiperPrefab.GetComponent<MaddonaSwiper>().OnClick);

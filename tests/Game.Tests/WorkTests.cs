@@ -219,9 +219,22 @@ public class WorkTests
 			Assert.Contains("\"direct\":false", Sent(h, "executeWorkItemMadonna")[0]);
 			// The stock's effect plays to its end, then she stands in the stock, the third there; the run is the scene's one.
 			Assert.True(h.Until(() => h.Find<Work>().NumOfMadonnaText.text == "3"));
-			Assert.Contains(UnityEngine.Object.FindObjectsOfType<EnemyTruck>(), t => t.IsStockedMadonna && t.workItem.workId == "w-0002");
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Work>());
 			Assert.DoesNotContain(h.Logs, l => l.StartsWith("Exception:"));
+			// The stock's button opens it over the system UI and its close button closes it; reopened, one of its cards dragged
+			// is delivered from there, and the stock closes.
+			h.Do("tap madonnaStockButton");
+			Assert.True(h.Until(() => Shown(h, "SystemUI/madonnaStock")));
+			h.Do("tap madonnaStock/closeButton");
+			Assert.True(h.Until(() => !Shown(h, "SystemUI/madonnaStock")));
+			h.Do("tap madonnaStockButton");
+			Assert.True(h.Until(() => Shown(h, "madonnaStock/madonnaHolder2/EnemyTruck_w-0002")));
+			h.Do("press 100 100 EnemyTruck_w-0002");
+			h.Do("move 100 300");
+			h.Do("release");
+			Assert.True(WaitSent(h, "executeMadonna"));
+			Assert.Contains("\"workId\":\"w-0002\"", Sent(h, "executeMadonna")[0]);
+			Assert.True(h.Until(() => !Shown(h, "SystemUI/madonnaStock")));
 		}
 	}
 
@@ -253,7 +266,8 @@ public class WorkTests
 			h.Do("scene Work");
 			var work = Loaded<Work>(h);
 			Assert.True(h.Until(() => work.NumOfMadonnaText.text == "MAX"));
-			Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Count(t => t.IsStockedMadonna));
+			h.Do("tap madonnaStockButton");
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<EnemyTruck>().Count(t => t.IsStockedMadonna) == 9));
 			// A stocked card has no swipe handle.
 			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<EnemyTruck>(), t => t.IsStockedMadonna && t.hasMaddonaSwiper());
 		}
