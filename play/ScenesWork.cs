@@ -145,7 +145,8 @@ public static partial class Scenes
 				}
 			}
 
-		// The madonna stock's effect: a card flying to the stock, whose Animator switches itself off when the flight ends.
+		// The madonna stock's effect: a card flying to the stock, whose Animator switches itself off when the flight ends (the
+		// blank asset takes the components asked of it).
 		GameObject stockEffect = Resources.Load<GameObject>("madonnaStockEffect");
 		stockEffect.GetComponent<Animator>();
 		SetWorkField(stockEffect.GetComponent<EffectAnimation>(), "isDisableAnimatorOnAfterAnim", true);
