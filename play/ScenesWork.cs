@@ -40,14 +40,6 @@ public static partial class Scenes
 			// The screen's back button returns to the route selection.
 			Link(WorkPart(result.gameObject, "backButton"), "AreaRouteSelect");
 		}
-		else if (scene == "BattleStatus")
-		{
-			// The battle note window's member row: pressed, it hands the member to the license card and opens it.
-			var note = WorkField<GameObject>(Object.FindObjectOfType<BattleStatusManager>(), "companyNoteBoxPrefab").GetComponent<BattleNoteWindow>();
-			GameObject row = WorkField<GameObject>(note, "NotePrefab");
-			WorkClick(row, (UnityAction)row.GetComponent<NoteData>().onNode);
-			Link(row, "License");
-		}
 		else if (scene == "SideBiz")
 		{
 			// One start button per side job of the list (types 0 to 2); the status's result button; the result's close.

@@ -704,20 +704,4 @@ public class WorkTests
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded GhostBattle")));
 		}
 	}
-
-	[Fact]
-	public void BattleNote_MemberRowOpensTheirLicense()
-	{
-		// A member row of a battle's note window hands that member to the license card, which opens on them.
-		using (var h = new GameHarness("BattleStatus"))
-		{
-			Assert.True(h.Until(() => Shown(h, "noteButtonOn")));
-			h.Do("tap noteButtonOn");
-			NoteData row = null;
-			Assert.True(h.Until(() => (row = UnityEngine.Object.FindObjectsOfType<NoteData>().FirstOrDefault(n => n.noteInfo?.user_id == "100002")) != null));
-			h.Do("tap " + Named(row));
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded License")));
-			Assert.True(h.Until(() => Sent(h, "getLicenseInfo").Any(p => p.Contains("\"userId\":\"100002\""))));
-		}
-	}
 }
