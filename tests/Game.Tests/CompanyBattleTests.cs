@@ -248,8 +248,6 @@ public class CompanyBattleTests
 	[Fact]
 	public void CompanySearch_FiltersAreSentAsIds_NoneIsZero_AndTheButtonRestartsAtPageOne()
 	{
-		// A new device: no search remembered from an earlier run.
-		game.pages.companyRecruit.CompanySearchPanel.clearLastSearchParameter();
 		using (var h = new GameHarness("CompanyRecruit"))
 		{
 			Transform list = Root(h, "CompanySearchResultList").transform.Find("listRoot");
@@ -294,8 +292,6 @@ public class CompanyBattleTests
 	[Fact]
 	public void CompanySearch_ListsTheFoundCompaniesOverTwoPages_ARowOpensItsCompany_BackReturnsToTheSearch()
 	{
-		// A new device: no search remembered from an earlier run.
-		game.pages.companyRecruit.CompanySearchPanel.clearLastSearchParameter();
 		using (var h = new GameHarness("CompanyRecruit"))
 		{
 			Transform list = Root(h, "CompanySearchResultList").transform.Find("listRoot");

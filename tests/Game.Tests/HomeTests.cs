@@ -267,11 +267,10 @@ public class HomeTests
 	[Fact]
 	public void MyPage_LinksWaitForThePage_ThenTheBattleButtonOpensBattleStatus()
 	{
-		// A finished game's schedule queued by an earlier visit of BattleStatus leaves the button's way to the bar's answer.
-		game.common.delivery.Depot.instance().get("BattleSchedule");
-		game.common.delivery.Depot.instance().add("BattleSchedule", game.common.delivery.Parcel.create("scheduleID", 9001));
 		using (var h = new GameHarness("MyPage"))
 		{
+			// A finished game's schedule queued by an earlier visit of BattleStatus leaves the button's way to the bar's answer.
+			game.common.delivery.Depot.instance().add("BattleSchedule", game.common.delivery.Parcel.create("scheduleID", 9001));
 			h.Frames(2);
 			h.Do("tap battleButton");
 			Assert.Contains(h.Logs, l => l.Contains("battleButton is not interactable"));

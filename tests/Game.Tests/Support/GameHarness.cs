@@ -20,6 +20,8 @@ public sealed class GameHarness : IDisposable
 	// variants: the server's data variants read first (play's --data), e.g. "newuser".
 	public GameHarness(string scene = null, params string[] variants)
 	{
+		// A new run's Depot holds nothing: parcels an earlier test left would steer the scenes.
+		typeof(game.common.ISingleton<game.common.delivery.Depot>).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Server = new Server(null, 0, variants);
 		Server.Start();
 		EngineHost.Quiet = true;
