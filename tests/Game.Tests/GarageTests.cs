@@ -421,7 +421,7 @@ public class GarageTests
 		using (var h = new GameHarness("PartsArchive"))
 		{
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
-			h.Frames(5);
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
 			// Of the two cabins only the SR one (rare 5) passes the SR filter.
 			h.Do("tap raritySelectButton");
 			h.Do("tap SR");
