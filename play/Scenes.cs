@@ -157,7 +157,7 @@ public static partial class Scenes
 		else if (scene == "WebViewScene")
 		{
 			// The page's close button also goes back to the screen the page was opened from.
-			GameObject close = ((Component)HomeField(UnityEngine.Object.FindObjectOfType<WebViewScene>().webView, "closeButton")).gameObject;
+			GameObject close = ((Component)Field(UnityEngine.Object.FindObjectOfType<WebViewScene>().webView, "closeButton")).gameObject;
 			close.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener((UnityAction)close.AddComponent<BackButton>().OnBack);
 		}
 		else if (scene == "Debug")
@@ -206,7 +206,7 @@ public static partial class Scenes
 		panel.CDNUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetCDNUrl);
 		panel.UsrImgSvrUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetImgSvrUrl);
 		panel.WebUrl.onEndEdit.AddPersistentListener((UnityAction<string>)panel.onSetWebUrl);
-		var areas = (Toggle[])HomeField(panel, "bossDebugAreaId");
+		var areas = (Toggle[])Field(panel, "bossDebugAreaId");
 		for (int i = 0; i < areas.Length; i++)
 			areas[i].GetComponentInChildren<Text>().text = (i + 1).ToString();
 	}
@@ -240,22 +240,51 @@ public static partial class Scenes
 		foreach (SelectItemWindow window in prefab.GetComponents<SelectItemWindow>())
 		{
 			// A list entry is a button itself (SelectItemNode's Button is its own), showing the entry's name.
-			GameObject node = (GameObject)HomeField(window, "nodePrefab");
+			GameObject node = (GameObject)Field(window, "nodePrefab");
 			if (node == null)
 				continue;   // deeper than the engine's placeholders go
 			UnityEngine.UI.Button own = node.AddComponent<UnityEngine.UI.Button>();
 			SelectItemNode entry = node.AddComponent<SelectItemNode>();
-			UnityEngine.Object.DestroyImmediate(((Component)HomeField(entry, "buttonComponent")).gameObject);
-			HomeSetField(entry, "buttonComponent", own);
+			UnityEngine.Object.DestroyImmediate(((Component)Field(entry, "buttonComponent")).gameObject);
+			SetField(entry, "buttonComponent", own);
 			// The OK and cancel buttons, their labels and On Click entries.
 			foreach (string name in new[] { "okButton", "cancelButton" })
 			{
 				GameObject button = Part(prefab, name);
 				button.AddComponent<UnityEngine.UI.Image>();
 				button.AddComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(name == "okButton" ? (UnityAction)window.OnOkButton : window.OnCancelButton);
-				((Component)HomeField(window, name + "Text")).transform.SetParent(button.transform, false);
+				((Component)Field(window, name + "Text")).transform.SetParent(button.transform, false);
 			}
 		}
+	}
+
+	// A field of a scene's or prefab's script (public, private, or a base class's private one), as the scene file set it.
+	static System.Reflection.FieldInfo FieldOf(object target, string name)
+	{
+		const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+			| System.Reflection.BindingFlags.NonPublic;
+		for (Type t = target.GetType(); t != null; t = t.BaseType)
+		{
+			System.Reflection.FieldInfo field = t.GetField(name, flags);
+			if (field != null)
+				return field;
+		}
+		throw new MissingFieldException(target.GetType().Name, name);
+	}
+
+	static object Field(object target, string name)
+	{
+		return FieldOf(target, name).GetValue(target);
+	}
+
+	static T Field<T>(object target, string name)
+	{
+		return (T)Field(target, name);
+	}
+
+	static void SetField(object target, string name, object value)
+	{
+		FieldOf(target, name).SetValue(target, value);
 	}
 
 	static void Add(string scene, params Type[] components)

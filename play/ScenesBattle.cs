@@ -14,8 +14,8 @@ public static partial class Scenes
 			// The attack buttons (a normal and a skill attack) and the document's button.
 			BattleManager battle = Object.FindObjectOfType<BattleManager>();
 			for (int exType = 0; exType < 2; exType++)
-				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "skillAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
-			WorkClick(((Button)HomeField(battle, "secretsButton")).gameObject, (UnityAction)battle.onSecretsButton);
+				WorkClick(Part(battle.gameObject, exType == 0 ? "attackButton" : "skillAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
+			WorkClick(((Button)Field(battle, "secretsButton")).gameObject, (UnityAction)battle.onSecretsButton);
 		}
 		else if (scene == "License")
 		{
@@ -23,10 +23,10 @@ public static partial class Scenes
 			// answered) whose OK button closes it.
 			License card = Object.FindObjectOfType<License>();
 			var chat = Part(card, "personalChat").AddComponent<PostPersonalChatController>();
-			var check = (GameObject)HomeField(chat, "checkWindow");
+			var check = (GameObject)Field(chat, "checkWindow");
 			check.SetActive(false);
-			WorkClick(WorkPart(chat.gameObject, "postButton"), (UnityAction)chat.postPersonalChat);
-			GameObject ok = WorkPart(check, "okButton");
+			WorkClick(Part(chat.gameObject, "postButton"), (UnityAction)chat.postPersonalChat);
+			GameObject ok = Part(check, "okButton");
 			WorkClick(ok, (UnityAction)chat.onCheckWindowOKButtonPressed);
 			WorkClick(ok, (UnityAction<bool>)check.SetActive, false);
 		}
@@ -39,7 +39,7 @@ public static partial class Scenes
 			// The buttons the server may enable, and those always there: work, side business, close.
 			foreach (var (field, handler) in new (string, UnityAction)[] { ("salaryButton", window.onSalaryButtonPressed),
 				("rookieCheerButton", window.onRookieCheerButtonPressed), ("chatButton", window.onChatButtonPressed), ("crystalbutton", window.onCrystalButtonPressed) })
-				WorkClick(((Component)HomeField(HomeField(window, field), "button_")).gameObject, handler);
+				WorkClick(((Component)Field(Field(window, field), "button_")).gameObject, handler);
 			UiButton(prefab.transform, "workButton", "仕事").onClick.AddPersistentListener((UnityAction)window.onWorkButtonPressed);
 			UiButton(prefab.transform, "sideBizButton", "副業").onClick.AddPersistentListener((UnityAction)window.onSideBizButtonPressed);
 			UiButton(prefab.transform, "closeButton", "閉じる").onClick.AddPersistentListener((UnityAction)window.onCloseButtonPressed);
@@ -48,16 +48,16 @@ public static partial class Scenes
 		{
 			// The field tells the window of each change; the send button stays off until a message is typed. The close
 			// button is held off by the window's button manager until the newcomer has arrived.
-			((InputField)HomeField(window, "inputField")).onValueChanged.AddPersistentListener((UnityAction<string>)window.onValueChanged);
-			var send = (Button)HomeField(window, "sendButton");
+			((InputField)Field(window, "inputField")).onValueChanged.AddPersistentListener((UnityAction<string>)window.onValueChanged);
+			var send = (Button)Field(window, "sendButton");
 			send.interactable = false;
 			WorkClick(send.gameObject, (UnityAction)window.OnSendButton);
 			Button close = UiButton(prefab.transform, "closeButton", "閉じる");
 			close.onClick.AddPersistentListener((UnityAction)window.OnCloseButton);
 			var controller = close.gameObject.AddComponent<game.common.button.ButtonController>();
-			Object.DestroyImmediate(((Component)HomeField(controller, "button_")).gameObject);
-			HomeSetField(controller, "button_", close);
-			((System.Collections.Generic.List<game.common.button.ButtonController>)HomeField(HomeField(window, "buttonManager"), "initializeConnectedDisableButtons_")).Add(controller);
+			Object.DestroyImmediate(((Component)Field(controller, "button_")).gameObject);
+			SetField(controller, "button_", close);
+			((System.Collections.Generic.List<game.common.button.ButtonController>)Field(Field(window, "buttonManager"), "initializeConnectedDisableButtons_")).Add(controller);
 		}
 	}
 }

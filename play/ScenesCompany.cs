@@ -1,7 +1,6 @@
 // Scene arrangements of the company battle, territory, ranking and company scenes: what Unity's scene files held there
 // beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -36,16 +35,16 @@ public static partial class Scenes
 			chat.transform.SetParent(panel, false);
 			// The input field tells the chat of each change; the send button's On Click entry.
 			chat.inputFiled.onValueChanged.AddPersistentListener((UnityAction<string>)chat.onValueChangeInInputField);
-			WorkClick(((Component)CompanyField(CompanyField(chat, "sendMessageButton"), "button_")).gameObject, (UnityAction)chat.OnPostButtonDown);
+			WorkClick(((Component)Field(Field(chat, "sendMessageButton"), "button_")).gameObject, (UnityAction)chat.OnPostButtonDown);
 			// The stamp button, and the button of the sub panel (the preset texts' window).
-			WorkClick(WorkPart(panel.gameObject, "stampButton"), (UnityAction<int>)chat.onStampButtonDown, 1);
-			WorkClick(WorkPart(panel.gameObject, "subPanelButton"), (UnityAction)chat.onShowSubPanel);
-			CompanyBackButton(panel.gameObject);
+			WorkClick(Part(panel.gameObject, "stampButton"), (UnityAction<int>)chat.onStampButtonDown, 1);
+			WorkClick(Part(panel.gameObject, "subPanelButton"), (UnityAction)chat.onShowSubPanel);
+			Back(panel.transform);
 			// The balloons and the preset texts' window are prefabs (see ArrangeCompanyPrefab).
 			foreach (string field in new[] { "chatMyBalloonItem", "chatOtherBalloonItem", "staticTextWindow" })
 			{
-				Object.DestroyImmediate((GameObject)CompanyField(chat, field));
-				CompanySetField(chat, field, Resources.Load<GameObject>(field == "staticTextWindow" ? "StaticTextWindow" : "ChatBalloonItemPanel"));
+				Object.DestroyImmediate((GameObject)Field(chat, field));
+				SetField(chat, field, Resources.Load<GameObject>(field == "staticTextWindow" ? "StaticTextWindow" : "ChatBalloonItemPanel"));
 			}
 		}
 		// The screens are drawn on a canvas at the controller's root; windows open under it.
@@ -66,80 +65,80 @@ public static partial class Scenes
 			// Each schedule row holds one label per match of the day, "match 1" to "match 5" (game_count_display 1..5).
 			foreach (string field in new[] { "scheduleListNormal", "scheduleListLeague", "scheduleListVendetta" })
 			{
-				var list = ((GameObject)CompanyField(manager, field)).GetComponent<ScheduleList>();
-				var row = ((GameObject)CompanyField(list, "schedulePrefab")).GetComponent<Schedule>();
+				var list = ((GameObject)Field(manager, field)).GetComponent<ScheduleList>();
+				var row = ((GameObject)Field(list, "schedulePrefab")).GetComponent<Schedule>();
 				var labels = new GameObject[5];
 				for (int i = 0; i < labels.Length; i++)
 				{
 					labels[i] = new GameObject("match" + (i + 1));
 					labels[i].transform.SetParent(row.transform, false);
 				}
-				CompanySetField(row, "battleTextMatch", labels);
+				SetField(row, "battleTextMatch", labels);
 				// The row's note, opponent, battle log and details buttons.
-				WorkClick((GameObject)CompanyField(row, "noteButtonOn"), (UnityAction)row.OnClickNoteButton);
-				WorkClick(WorkPart(row.gameObject, "enemyCompanyButton"), (UnityAction)row.OnclickEnemyCompanyButton);
-				WorkClick((GameObject)CompanyField(row, "historyButton"), (UnityAction)row.OnClickLogButton);
-				WorkClick((GameObject)CompanyField(row, "accordionButton"), (UnityAction)row.OnClickAccordionButton);
+				WorkClick((GameObject)Field(row, "noteButtonOn"), (UnityAction)row.OnClickNoteButton);
+				WorkClick(Part(row.gameObject, "enemyCompanyButton"), (UnityAction)row.OnclickEnemyCompanyButton);
+				WorkClick((GameObject)Field(row, "historyButton"), (UnityAction)row.OnClickLogButton);
+				WorkClick((GameObject)Field(row, "accordionButton"), (UnityAction)row.OnClickAccordionButton);
 			}
 			// The absentee window holds one slot per battle of the day (two, at 12:00 and 21:00).
-			var window = ((GameObject)CompanyField(manager, "missConfBoxPrefab")).GetComponent<BattleSettingManager>();
-			var slots = (GameObject[])CompanyField(window, "ketsujo");
+			var window = ((GameObject)Field(manager, "missConfBoxPrefab")).GetComponent<BattleSettingManager>();
+			var slots = (GameObject[])Field(window, "ketsujo");
 			for (int i = 2; i < slots.Length; i++)
 				Object.DestroyImmediate(slots[i]);
-			CompanySetField(window, "ketsujo", new[] { slots[0], slots[1] });
+			SetField(window, "ketsujo", new[] { slots[0], slots[1] });
 			// Each slot's "do" and "don't" buttons (the lit one of each pair is only a mark), the window's close button.
 			foreach (GameObject slot in new[] { slots[0], slots[1] })
 			{
 				var setting = slot.GetComponent<BattleSetting>();
-				WorkClick((GameObject)CompanyField(setting, "doButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, true);
-				WorkClick((GameObject)CompanyField(setting, "dontButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, false);
+				WorkClick((GameObject)Field(setting, "doButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, true);
+				WorkClick((GameObject)Field(setting, "dontButtonOff"), (UnityAction<bool>)setting.OnClickKetsujoButton, false);
 			}
-			WorkClick(WorkPart(window.gameObject, "closeButton"), (UnityAction)window.OnClickCloseButton);
+			WorkClick(Part(window.gameObject, "closeButton"), (UnityAction)window.OnClickCloseButton);
 			// The battle log window's close button (its page buttons are the paging's own).
-			var log = ((GameObject)CompanyField(manager, "battleLogWindowPrefab")).GetComponent<BattleLogManager>();
-			WorkClick(WorkPart(log.gameObject, "closeButton"), (UnityAction)log.onCloseButtonPressed);
-			var prizes = ((GameObject)CompanyField(manager, "myPrizeBoxPrefab")).GetComponent<RankingMyPrizeWindow>();
-			WorkClick((GameObject)CompanyField(prizes, "receiveButton"), (UnityAction)prizes.OnClickReceiveButton);
+			var log = ((GameObject)Field(manager, "battleLogWindowPrefab")).GetComponent<BattleLogManager>();
+			WorkClick(Part(log.gameObject, "closeButton"), (UnityAction)log.onCloseButtonPressed);
+			var prizes = ((GameObject)Field(manager, "myPrizeBoxPrefab")).GetComponent<RankingMyPrizeWindow>();
+			WorkClick((GameObject)Field(prizes, "receiveButton"), (UnityAction)prizes.OnClickReceiveButton);
 			// The On Click entries: the battle button, each own-company panel's company and sit-out buttons, the league
 			// panel's prize list and prize receipt buttons.
-			WorkClick((GameObject)CompanyField(manager, "battleButton"), (UnityAction)manager.OnClickBattleSceneButton);
+			WorkClick((GameObject)Field(manager, "battleButton"), (UnityAction)manager.OnClickBattleSceneButton);
 			foreach (string field in new[] { "ownCompanyNormal", "ownCompanyLeague" })
 			{
-				var own = ((GameObject)CompanyField(manager, field)).GetComponent<OwnCompany>();
-				WorkClick(WorkPart(own.gameObject, "companyButton"), (UnityAction)own.OnClickCompanyButton);
-				WorkClick(WorkPart(own.gameObject, "ketsujoButton"), (UnityAction)own.OnClickKetsujoButton);
+				var own = ((GameObject)Field(manager, field)).GetComponent<OwnCompany>();
+				WorkClick(Part(own.gameObject, "companyButton"), (UnityAction)own.OnClickCompanyButton);
+				WorkClick(Part(own.gameObject, "ketsujoButton"), (UnityAction)own.OnClickKetsujoButton);
 			}
-			var league = ((GameObject)CompanyField(manager, "leagueInfoObj")).GetComponent<LeagueInfo>();
-			WorkClick((GameObject)CompanyField(league, "prizeListButton"), (UnityAction)league.OnClickRankingPrizeButton);
-			WorkClick((GameObject)CompanyField(league, "myPrizeReceiveButton"), (UnityAction)league.OnClickMyPrizeReceiveButton);
+			var league = ((GameObject)Field(manager, "leagueInfoObj")).GetComponent<LeagueInfo>();
+			WorkClick((GameObject)Field(league, "prizeListButton"), (UnityAction)league.OnClickRankingPrizeButton);
+			WorkClick((GameObject)Field(league, "myPrizeReceiveButton"), (UnityAction)league.OnClickMyPrizeReceiveButton);
 			// The league guide (its rules page), and the finished league's ranking button, a link to the league ranking.
-			WorkClick((GameObject)CompanyField(league, "guidButton"), (UnityAction)league.onRuleButton);
-			CompanyLink((GameObject)CompanyField(league, "rankingButton"), "LeagueRanking", "BattleStatus");
+			WorkClick((GameObject)Field(league, "guidButton"), (UnityAction)league.onRuleButton);
+			Link((GameObject)Field(league, "rankingButton"), "LeagueRanking", "BattleStatus");
 			// The event battle's rules button.
-			var vendetta = (VendettaInfo)CompanyField(manager, "vendettaInfo");
-			WorkClick(WorkPart(vendetta.gameObject, "eventRuleButton"), (UnityAction)vendetta.onShowEventRule);
+			var vendetta = (VendettaInfo)Field(manager, "vendettaInfo");
+			WorkClick(Part(vendetta.gameObject, "eventRuleButton"), (UnityAction)vendetta.onShowEventRule);
 			// The windows' close buttons: the prize list, the own prize, the battle results; the note window's.
-			var prizeList = ((GameObject)CompanyField(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
-			WorkClick(WorkPart(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
-			WorkClick(WorkPart(prizes.gameObject, "closeButton"), (UnityAction)prizes.onCloseButtonPressed);
+			var prizeList = ((GameObject)Field(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
+			WorkClick(Part(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
+			WorkClick(Part(prizes.gameObject, "closeButton"), (UnityAction)prizes.onCloseButtonPressed);
 			foreach (string field in new[] { "resultBoxPrefab", "resultTraningBoxPrefab" })
 			{
-				var result = ((GameObject)CompanyField(manager, field)).GetComponent<BattleResultWindow>();
-				WorkClick(WorkPart(result.gameObject, "closeButton"), (UnityAction)result.onCloseButtonPressed);
+				var result = ((GameObject)Field(manager, field)).GetComponent<BattleResultWindow>();
+				WorkClick(Part(result.gameObject, "closeButton"), (UnityAction)result.onCloseButtonPressed);
 			}
-			var note = ((GameObject)CompanyField(manager, "companyNoteBoxPrefab")).GetComponent<BattleNoteWindow>();
-			WorkClick(WorkPart(note.gameObject, "closeButton"), (UnityAction)note.onCloseButtonPressed);
+			var note = ((GameObject)Field(manager, "companyNoteBoxPrefab")).GetComponent<BattleNoteWindow>();
+			WorkClick(Part(note.gameObject, "closeButton"), (UnityAction)note.onCloseButtonPressed);
 			// The notes are the content of the window's scroll view, which tells the window where it was scrolled.
-			var view = (RectTransform)CompanyField(note, "scrollView");
-			((RectTransform)CompanyField(note, "content")).SetParent(view, false);
-			((Transform)CompanyField(note, "noteList")).SetParent((RectTransform)CompanyField(note, "content"), false);
+			var view = (RectTransform)Field(note, "scrollView");
+			((RectTransform)Field(note, "content")).SetParent(view, false);
+			((Transform)Field(note, "noteList")).SetParent((RectTransform)Field(note, "content"), false);
 			view.gameObject.AddComponent<ScrollRect>().onValueChanged.AddPersistentListener((UnityAction<Vector2>)note.onValueChange);
 			// A member's note is a button: it closes the window and opens that member's license card.
-			var member = ((GameObject)CompanyField(note, "NotePrefab")).GetComponent<NoteData>();
+			var member = ((GameObject)Field(note, "NotePrefab")).GetComponent<NoteData>();
 			WorkClick(member.gameObject, (UnityAction)member.onNode);
-			CompanyLink(member.gameObject, "License", "BattleStatus");
+			Link(member.gameObject, "License", "BattleStatus");
 			// The rival company's staff list window (a row without notes opens it).
-			var staffWindow = (GameObject)CompanyField(manager, "companyStaffWindowPrefab");
+			var staffWindow = (GameObject)Field(manager, "companyStaffWindowPrefab");
 			staffWindow.AddComponent<CompanyStaffList>();
 			CompanyStaffWindow(staffWindow);
 		}
@@ -171,7 +170,7 @@ public static partial class Scenes
 			// The area choice: one button per area of the map (ids from 1); a match row opens its popup on the scene's
 			// "Canvas" when tapped.
 			for (int i = 0; i < controller.mapTargets.Length; i++)
-				WorkClick(WorkPart(controller.areaSelectPanel, "areaButton" + (i + 1)), (UnityAction<int>)controller.onSelectArea, i + 1);
+				WorkClick(Part(controller.areaSelectPanel, "areaButton" + (i + 1)), (UnityAction<int>)controller.onSelectArea, i + 1);
 			WorkClick(controller.itemPrefab, (UnityAction)controller.itemPrefab.GetComponent<BattleStatusListItem>().onTap);
 			new GameObject("Canvas").AddComponent<Canvas>();
 		}
@@ -183,8 +182,8 @@ public static partial class Scenes
 			string[] lists = { "toptenRankingList", "nearlyRankingList", "beforeTopTenRankingList" };
 			foreach (string field in lists)
 			{
-				Transform list = (Transform)CompanyField(manager, field);
-				Transform view = field == "nearlyRankingList" ? ((ScrollRect)CompanyField(manager, "scrollRectNearly")).transform
+				Transform list = (Transform)Field(manager, field);
+				Transform view = field == "nearlyRankingList" ? ((ScrollRect)Field(manager, "scrollRectNearly")).transform
 					: new GameObject(field.Replace("List", "View")).transform;
 				view.SetParent(manager.transform, false);
 				list.SetParent(view, false);
@@ -198,15 +197,15 @@ public static partial class Scenes
 			UnityAction[] shows = { manager.OnClickToptenListTab, manager.OnClickNearlyListTab, manager.OnClickBeforeToptenListTab };
 			for (int i = 0; i < names.Length; i++)
 				CompanyTab(tabs, names[i], select, shows[i]);
-			Object.DestroyImmediate((GameObject)CompanyField(manager, "beforeTopTenRankingTab"));
-			CompanySetField(manager, "beforeTopTenRankingTab", tabs.transform.Find("common_btn_tab_beforeTopten").gameObject);
+			Object.DestroyImmediate((GameObject)Field(manager, "beforeTopTenRankingTab"));
+			SetField(manager, "beforeTopTenRankingTab", tabs.transform.Find("common_btn_tab_beforeTopten").gameObject);
 			// A row's company button; the prize list's button and its window's close.
-			var row = ((GameObject)CompanyField(manager, "rankingListItemPrefab")).GetComponent<RankingListItem>();
-			WorkClick(WorkPart(row.gameObject, "companyButton"), (UnityAction)row.OnClickCompanyButton);
-			WorkClick(WorkPart(manager.gameObject, "rankingPrizeButton"), (UnityAction)manager.ViewRankingPrizeWindow);
-			CompanyBackButton(manager.gameObject);
-			var prizeList = ((GameObject)CompanyField(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
-			WorkClick(WorkPart(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
+			var row = ((GameObject)Field(manager, "rankingListItemPrefab")).GetComponent<RankingListItem>();
+			WorkClick(Part(row.gameObject, "companyButton"), (UnityAction)row.OnClickCompanyButton);
+			WorkClick(Part(manager.gameObject, "rankingPrizeButton"), (UnityAction)manager.ViewRankingPrizeWindow);
+			Back(manager.transform);
+			var prizeList = ((GameObject)Field(manager, "rankingPrizeBoxPrefab")).GetComponent<RankingPrizeWindow>();
+			WorkClick(Part(prizeList.gameObject, "closeButton"), (UnityAction)prizeList.onCloseButtonPressed);
 		}
 		else if (scene == "LegendRanking")
 		{
@@ -217,43 +216,43 @@ public static partial class Scenes
 			var select = tabs.AddComponent<game.common.selectTab.SelectTabController>();
 			CompanyTab(tabs, "tab_yesterday", select, legend.OnClickYesterdayTab);
 			CompanyTab(tabs, "tab_total", select, legend.OnClickTotalTab);
-			WorkClick((GameObject)CompanyField(legend, "yesterdayRankingReloadButton"), (UnityAction)legend.OnClickYesterdayRankingReloadButton);
-			WorkClick((GameObject)CompanyField(legend, "totalRankingReloadButton"), (UnityAction)legend.OnClickTotalRankingReloadButton);
+			WorkClick((GameObject)Field(legend, "yesterdayRankingReloadButton"), (UnityAction)legend.OnClickYesterdayRankingReloadButton);
+			WorkClick((GameObject)Field(legend, "totalRankingReloadButton"), (UnityAction)legend.OnClickTotalRankingReloadButton);
 		}
 		else if (scene == "CompanyData")
 		{
 			// The profile's buttons: the staff list, the company's history, its ranking and the recruit information.
 			companyData company = Object.FindObjectOfType<companyData>();
-			WorkClick(WorkPart(company.gameObject, "staffListButton"), (UnityAction)company.OnStaffListButtonPressed);
-			WorkClick(WorkPart(company.gameObject, "companyTrendButton"), (UnityAction)company.onCompanyTrendButtonPressed);
-			WorkClick(WorkPart(company.gameObject, "companyRankingButton"), (UnityAction)company.onCompanyRankingButtonPressed);
-			WorkClick(WorkPart(company.gameObject, "recruiteInfoButton"), (UnityAction)company.onRecruiteInfoButtonPressed);
+			WorkClick(Part(company.gameObject, "staffListButton"), (UnityAction)company.OnStaffListButtonPressed);
+			WorkClick(Part(company.gameObject, "companyTrendButton"), (UnityAction)company.onCompanyTrendButtonPressed);
+			WorkClick(Part(company.gameObject, "companyRankingButton"), (UnityAction)company.onCompanyRankingButtonPressed);
+			WorkClick(Part(company.gameObject, "recruiteInfoButton"), (UnityAction)company.onRecruiteInfoButtonPressed);
 			// The windows' buttons: a staff row's expel button, the ranking's tabs (one per CompanyUserRankingWindow.Tab)
 			// and the recruit state's button.
-			CompanyStaffWindow((GameObject)CompanyField(company, "companyStaffListWindowPrefab"));
-			var ranking = ((GameObject)CompanyField(company, "companyRankingWindowPrefab")).GetComponent<CompanyUserRankingWindow>();
+			CompanyStaffWindow((GameObject)Field(company, "companyStaffListWindowPrefab"));
+			var ranking = ((GameObject)Field(company, "companyRankingWindowPrefab")).GetComponent<CompanyUserRankingWindow>();
 			foreach (CompanyUserRankingWindow.Tab tab in System.Enum.GetValues(typeof(CompanyUserRankingWindow.Tab)))
-				WorkClick(WorkPart(ranking.gameObject, "tab" + tab), (UnityAction<int>)ranking.OnClickTab, (int)tab);
-			WorkClick(WorkPart(ranking.gameObject, "closeButton"), (UnityAction)ranking.onCloseButtonPressed);
+				WorkClick(Part(ranking.gameObject, "tab" + tab), (UnityAction<int>)ranking.OnClickTab, (int)tab);
+			WorkClick(Part(ranking.gameObject, "closeButton"), (UnityAction)ranking.onCloseButtonPressed);
 			// The history's more and close buttons.
-			var history = ((GameObject)CompanyField(company, "companyHistoryViewPanelPrefab")).GetComponent<companyHistoryViewPanel>();
-			WorkClick((GameObject)CompanyField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
-			WorkClick(WorkPart(history.gameObject, "closeButton"), (UnityAction)history.onCloseButtonPressed);
+			var history = ((GameObject)Field(company, "companyHistoryViewPanelPrefab")).GetComponent<companyHistoryViewPanel>();
+			WorkClick((GameObject)Field(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
+			WorkClick(Part(history.gameObject, "closeButton"), (UnityAction)history.onCloseButtonPressed);
 			// The recruit window: an officer's edit panel holds the name and comment fields with their save buttons and
 			// the recruit state's button; the apply and close buttons.
-			var recruit = ((GameObject)CompanyField(company, "recruiteInfoPanelPrefab")).GetComponent<recruiteInfoPanel>();
-			GameObject edit = (GameObject)CompanyField(recruit, "editPanel");
+			var recruit = ((GameObject)Field(company, "recruiteInfoPanelPrefab")).GetComponent<recruiteInfoPanel>();
+			GameObject edit = (GameObject)Field(recruit, "editPanel");
 			foreach (string field in new[] { "companyNameInput", "commentInput" })
-				((Component)CompanyField(recruit, field)).transform.SetParent(edit.transform, false);
-			WorkClick(WorkPart(edit, "companyNameSaveButton"), (UnityAction)recruit.onCompanyNameSaveButtonPressed);
-			WorkClick(WorkPart(edit, "commentSaveButton"), (UnityAction)recruit.onCommentSaveButtonPressed);
-			WorkClick(WorkPart(edit, "recruitStateButton"), (UnityAction)recruit.onRecruitStateButtonPressed);
-			WorkClick((GameObject)CompanyField(recruit, "applyButton"), (UnityAction)recruit.onApplyButtonPressed);
-			WorkClick(WorkPart(recruit.gameObject, "closeButton"), (UnityAction)recruit.onCloseButtonPressed);
+				((Component)Field(recruit, field)).transform.SetParent(edit.transform, false);
+			WorkClick(Part(edit, "companyNameSaveButton"), (UnityAction)recruit.onCompanyNameSaveButtonPressed);
+			WorkClick(Part(edit, "commentSaveButton"), (UnityAction)recruit.onCommentSaveButtonPressed);
+			WorkClick(Part(edit, "recruitStateButton"), (UnityAction)recruit.onRecruitStateButtonPressed);
+			WorkClick((GameObject)Field(recruit, "applyButton"), (UnityAction)recruit.onApplyButtonPressed);
+			WorkClick(Part(recruit.gameObject, "closeButton"), (UnityAction)recruit.onCloseButtonPressed);
 			// The back button, and the company chat's button (a link to the chat, shown for the own company).
-			BackButton back = (BackButton)CompanyField(company, "backButton");
+			BackButton back = (BackButton)Field(company, "backButton");
 			WorkClick(back.gameObject, (UnityAction)back.OnBack);
-			CompanyLink((GameObject)CompanyField(company, "companyChatButtonObject"), "CompanyChat", "CompanyData");
+			Link((GameObject)Field(company, "companyChatButtonObject"), "CompanyChat", "CompanyData");
 		}
 	}
 
@@ -263,36 +262,36 @@ public static partial class Scenes
 		// The preset texts' window: one button a phrase, showing it, and the close button.
 		foreach (StaticTextWindow phrases in prefab.GetComponents<StaticTextWindow>())
 		{
-			foreach (Button blank in (Button[])CompanyField(phrases, "textButtons"))
+			foreach (Button blank in (Button[])Field(phrases, "textButtons"))
 				if (blank != null)
 					Object.DestroyImmediate(blank.gameObject);
 			string[] texts = { "よろしく！", "おつかれさまです！", "バトル行くぞ！" };
-			CompanySetField(phrases, "textButtons", texts.Select((text, i) => UiButton(prefab.transform, "textButton" + (i + 1), text)).ToArray());
-			if ((Button)CompanyField(phrases, "closeButton") == null)
-				CompanySetField(phrases, "closeButton", UiButton(prefab.transform, "closeButton", ""));
+			SetField(phrases, "textButtons", texts.Select((text, i) => UiButton(prefab.transform, "textButton" + (i + 1), text)).ToArray());
+			if ((Button)Field(phrases, "closeButton") == null)
+				SetField(phrases, "closeButton", UiButton(prefab.transform, "closeButton", ""));
 		}
 		// MyPage's league window: the digit sprites of the days left, five ranking rows for a running league and five for
 		// an ended one, and the close buttons (one each) that the window enables once the own row has played.
 		foreach (LeagueEffect league in prefab.GetComponents<LeagueEffect>())
 		{
-			CompanySetField(league, "numberImageList", CompanyDigits());
+			SetField(league, "numberImageList", CompanyDigits());
 			foreach (string field in new[] { "rankingPanelAnimes", "endRankingPanelAnimes" })
-				CompanySetField(league, field, Enumerable.Range(1, 5).Select(i => WorkPart(prefab, field + i).AddComponent<LeagueEffectRankingItem>()).ToList());
+				SetField(league, field, Enumerable.Range(1, 5).Select(i => Part(prefab, field + i).AddComponent<LeagueEffectRankingItem>()).ToList());
 			foreach (string field in new[] { "closeButton", "closeButtonEnd" })
-				WorkClick(((Component)CompanyField(CompanyField(league, field), "button_")).gameObject, (UnityAction)league.OnCloseButton);
+				WorkClick(((Component)Field(Field(league, field), "button_")).gameObject, (UnityAction)league.OnCloseButton);
 		}
 		// MyPage's event battle window: the digit sprites and the close button.
 		foreach (VendettaEventEffect vendetta in prefab.GetComponents<VendettaEventEffect>())
 		{
-			CompanySetField(vendetta, "numberImageList", CompanyDigits());
-			WorkClick(WorkPart(prefab, "closeButton"), (UnityAction)vendetta.OnCloseButton);
+			SetField(vendetta, "numberImageList", CompanyDigits());
+			WorkClick(Part(prefab, "closeButton"), (UnityAction)vendetta.OnCloseButton);
 		}
 		// A chat balloon's avatar icon opens that member's license card.
 		foreach (ChatBalloonItemPanel balloon in prefab.GetComponents<ChatBalloonItemPanel>())
 		{
-			var icon = ((Image)CompanyField(balloon, "avatarImage")).gameObject;
+			var icon = ((Image)Field(balloon, "avatarImage")).gameObject;
 			WorkClick(icon, (UnityAction)balloon.OnClickPanelIcon);
-			CompanyLink(icon, "License", "CompanyChat");
+			Link(icon, "License", "CompanyChat");
 		}
 	}
 
@@ -303,34 +302,27 @@ public static partial class Scenes
 		var panel = Object.FindObjectOfType<game.pages.companyRecruit.CompanySearchPanel>();
 		foreach (string choice in new[] { "culture", "carrier", "chat", "progress", "userCount" })
 		{
-			var picker = (Component)CompanyField(panel, choice + "SelectButton");
-			Object.DestroyImmediate(((Component)CompanyField(panel, choice + "Text")).gameObject);
-			CompanySetField(panel, choice + "Text", picker.GetComponentInChildren<Text>());
-			Object.DestroyImmediate(((Component)CompanyField(picker, "parentTransform")).gameObject);
-			CompanySetField(picker, "parentTransform", null);
+			var picker = (Component)Field(panel, choice + "SelectButton");
+			Object.DestroyImmediate(((Component)Field(panel, choice + "Text")).gameObject);
+			SetField(panel, choice + "Text", picker.GetComponentInChildren<Text>());
+			Object.DestroyImmediate(((Component)Field(picker, "parentTransform")).gameObject);
+			SetField(picker, "parentTransform", null);
 		}
-		WorkClick(((Component)CompanyField(CompanyField(panel, "searchButtonController"), "button_")).gameObject, (UnityAction)panel.OnClickSearchButton);
+		WorkClick(((Component)Field(Field(panel, "searchButtonController"), "button_")).gameObject, (UnityAction)panel.OnClickSearchButton);
 		// The result list shows the panel's searches; a row is the button of its company, the more button fetches the
 		// next page.
 		var results = Object.FindObjectOfType<game.pages.companyRecruit.CompanySearchResultList>();
-		Object.DestroyImmediate(((Component)CompanyField(results, "searchPanel")).gameObject);
-		CompanySetField(results, "searchPanel", panel);
-		var row = ((GameObject)CompanyField(results, "companyItemPrefab")).GetComponent<game.pages.companyRecruit.CompanySearchResultItem>();
+		Object.DestroyImmediate(((Component)Field(results, "searchPanel")).gameObject);
+		SetField(results, "searchPanel", panel);
+		var row = ((GameObject)Field(results, "companyItemPrefab")).GetComponent<game.pages.companyRecruit.CompanySearchResultItem>();
 		WorkClick(row.gameObject, (UnityAction)row.OnClickCompanyButton);
-		WorkClick((GameObject)CompanyField(results, "moreButton"), (UnityAction)results.onMoreButtonPressed);
+		WorkClick((GameObject)Field(results, "moreButton"), (UnityAction)results.onMoreButtonPressed);
 	}
 
 	// The digits 0 to 9 (blank art).
 	static System.Collections.Generic.List<Sprite> CompanyDigits()
 	{
 		return Enumerable.Range(0, 10).Select(i => new Sprite { name = "number" + i }).ToList();
-	}
-
-	// The screen's back button (the scenes opened by a link go back to where it was followed).
-	static void CompanyBackButton(GameObject screen)
-	{
-		var back = WorkPart(screen, "backButton").AddComponent<BackButton>();
-		WorkClick(back.gameObject, (UnityAction)back.OnBack);
 	}
 
 	// A tab of a tab group, found by name: its On Click entries tell the group and show the tab's list.
@@ -347,28 +339,9 @@ public static partial class Scenes
 	static void CompanyStaffWindow(GameObject window)
 	{
 		var list = window.GetComponent<CompanyStaffList>();
-		var row = ((GameObject)CompanyField(list, "staffItemPrefab")).GetComponent<CompanyStaffListItem>();
-		WorkClick((GameObject)CompanyField(row, "expelButton"), (UnityAction)row.onExpelButtonPressed);
-		WorkClick((GameObject)CompanyField(list, "moreButton"), (UnityAction)list.onMoreButtonPressed);
-		WorkClick(WorkPart(window, "closeButton"), (UnityAction)list.onCloseButtonPressed);
-	}
-
-	// A button linking to a scene, which goes back to the given one.
-	static void CompanyLink(GameObject button, string scene, string back)
-	{
-		Own(button, null);
-		var link = button.AddComponent<LinkButton>();
-		link.SceneName = scene;
-		link.BackSceneName = back;
-	}
-
-	static object CompanyField(object target, string name)
-	{
-		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
-	static void CompanySetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		var row = ((GameObject)Field(list, "staffItemPrefab")).GetComponent<CompanyStaffListItem>();
+		WorkClick((GameObject)Field(row, "expelButton"), (UnityAction)row.onExpelButtonPressed);
+		WorkClick((GameObject)Field(list, "moreButton"), (UnityAction)list.onMoreButtonPressed);
+		WorkClick(Part(window, "closeButton"), (UnityAction)list.onCloseButtonPressed);
 	}
 }

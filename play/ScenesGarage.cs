@@ -19,155 +19,151 @@ public static partial class Scenes
 		{
 			// The menu's buttons and their On Click entries.
 			GarageTop top = Object.FindObjectOfType<GarageTop>();
-			Own(GarageObject(top, "garageButton"), top.onGarageButtonPressed);
-			Own(GarageObject(top, "compositionButton"), top.onCompositionButtonPressed);
-			Own(GarageObject(top, "partsListButton"), top.onPartsListButtonPressed);
-			Own(GarageObject(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
-			Own(GarageObject(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
+			Own(Part(top, "garageButton"), top.onGarageButtonPressed);
+			Own(Part(top, "compositionButton"), top.onCompositionButtonPressed);
+			Own(Part(top, "partsListButton"), top.onPartsListButtonPressed);
+			Own(Part(top, "soulSettingButton"), top.onSoulSettingButtonPressed);
+			Own(Part(top, "skillSettingButton"), top.onSkillSettingButtonPressed);
 			// The limit-over (evolution) screen and the parts archive, reached by their links.
-			Link(GarageObject(top, "evolutionButton"), "EvolutionTop");
-			Link(GarageObject(top, "partsArchiveButton"), "PartsArchive");
+			Link(Part(top, "evolutionButton"), "EvolutionTop");
+			Link(Part(top, "partsArchiveButton"), "PartsArchive");
 		}
 		else if (scene == "Garage")
 		{
 			// The category and main/sub tab buttons, found by the names the code switches on.
 			Garage garage = Object.FindObjectOfType<Garage>();
-			var category = GarageField<SelectTabController>(garage, "categoryTab");
-			GarageSetField(garage, "categoryTabButtons",
+			var category = Field<SelectTabController>(garage, "categoryTab");
+			SetField(garage, "categoryTabButtons",
 				GarageTabs(category, "coreParts", "topParts", "underParts", "boxParts", "summonGirl"));
-			var equipType = GarageField<SelectTabController>(garage, "equipTypeTab");
-			GarageSetField(garage, "equipTypeTabButtons", GarageTabs(equipType, "main", "sub"));
+			var equipType = Field<SelectTabController>(garage, "equipTypeTab");
+			SetField(garage, "equipTypeTabButtons", GarageTabs(equipType, "main", "sub"));
 			// A main slot's title bar shows the slot name in its first child.
-			var bar = GarageField<GameObject>(Object.FindObjectOfType<GaragePartsView>(), "mainCategoryTitleBerPrefab");
+			var bar = Field<GameObject>(Object.FindObjectOfType<GaragePartsView>(), "mainCategoryTitleBerPrefab");
 			var title = new GameObject("Text");
 			title.transform.SetParent(bar.transform, false);
 			title.AddComponent<Text>();
 			// Each slot (a part's or a girl's, main or sub) has its change button, which hands the slot on and opens the picker.
 			foreach (string slot in new[] { "garagePartsMainNodePrefab", "summonGirlMainNodePrefab", "garagePartsSubNodePrefab", "summonGirlSubNodePrefab" })
 			{
-				GameObject node = GarageField<GameObject>(Object.FindObjectOfType<GaragePartsView>(), slot);
-				GameObject change = GarageObject(node.transform, "changeButton");
+				GameObject node = Field<GameObject>(Object.FindObjectOfType<GaragePartsView>(), slot);
+				GameObject change = Part(node.transform, "changeButton");
 				Own(change, node.GetComponent<GaragePartsNode>().onChangeButtonPressed);
-				LinkButton link = change.AddComponent<LinkButton>();
-				link.SceneName = "GarageParts";
-				link.BackSceneName = "Garage";
+				Link(change, "GarageParts", "Garage");
 				// A long press on the slot's image shows the part's details; a girl's slot has her enhance button (shown with
 				// her), which hands her on to the summon girl's enhancement.
 				GaragePartsNode slotNode = node.GetComponent<GaragePartsNode>();
-				GarageLongPress(GarageField<Component>(slotNode, "urlToImage").gameObject, slotNode.onImageLongPressed);
+				LongPress(Field<Component>(slotNode, "urlToImage").gameObject, slotNode.onImageLongPressed);
 				if (slot.StartsWith("summonGirl"))
 				{
-					GameObject enhance = GarageObject(GarageField<GameObject>(slotNode, "equipParent").transform, "reinforcementButton");
+					GameObject enhance = Part(Field<GameObject>(slotNode, "equipParent").transform, "reinforcementButton");
 					Own(enhance, slotNode.onReinforcementPressed);
-					link = enhance.AddComponent<LinkButton>();
-					link.SceneName = "SummonGirlReinforcement";
-					link.BackSceneName = "Garage";
+					Link(enhance, "SummonGirlReinforcement", "Garage");
 				}
 			}
-			GaragePartsDetail(GarageField<GameObject>(garage, "garagePartsDetailWindowPrefab"));
-			GarageGirlDetail(GarageField<GameObject>(garage, "summonGirlDetailWindowPrefab"));
+			GaragePartsDetail(Field<GameObject>(garage, "garagePartsDetailWindowPrefab"));
+			GarageGirlDetail(Field<GameObject>(garage, "summonGirlDetailWindowPrefab"));
 			// The auto-equip picker's patterns.
-			GarageSetField(GarageField<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
+			SetField(Field<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
 		}
 		else if (scene == "PartsArchive")
 		{
 			// The rarity picker's filters; the main tabs, found by name; the sub tabs, the first (the default) and the second each
 			// holding its label.
 			PartsArchive archive = Object.FindObjectOfType<PartsArchive>();
-			GarageSetField(GarageField<SelectButton>(archive, "raritySelectButton"), "datas", Choices("全て", "N", "R", "SR", "SSR"));
-			GarageTabs(GarageField<SelectTabController>(archive, "mainCategoryTab"), "core", "top", "under", "box", "girl", "material");
-			var sub = GarageField<SelectTabController>(archive, "subCategoryTab");
-			GameObject first = GarageField<GameObject>(archive, "subCategoryDefaultTab");
+			SetField(Field<SelectButton>(archive, "raritySelectButton"), "datas", Choices("全て", "N", "R", "SR", "SSR"));
+			GarageTabs(Field<SelectTabController>(archive, "mainCategoryTab"), "core", "top", "under", "box", "girl", "material");
+			var sub = Field<SelectTabController>(archive, "subCategoryTab");
+			GameObject first = Field<GameObject>(archive, "subCategoryDefaultTab");
 			first.transform.SetParent(sub.transform, false);
 			WireTab(sub, first);
-			Text label = GarageField<Text>(archive, "subCategoryTabText1");
+			Text label = Field<Text>(archive, "subCategoryTabText1");
 			label.transform.SetParent(first.transform, false);
 			label.text = "キャビン";
-			GameObject second = GarageObject(sub, "subCategoryTab2");
+			GameObject second = Part(sub, "subCategoryTab2");
 			WireTab(sub, second);
-			label = GarageField<Text>(archive, "subCategoryTabText2");
+			label = Field<Text>(archive, "subCategoryTabText2");
 			label.transform.SetParent(second.transform, false);
 			label.text = "シャシー";
 			// A row holds four cells; a long press on a cell shows its details.
-			GameObject row = GarageField<GameObject>(GarageField<PartsArchiveView>(archive, "partsArchiveView"), "rowNodePrefab");
+			GameObject row = Field<GameObject>(Field<PartsArchiveView>(archive, "partsArchiveView"), "rowNodePrefab");
 			List<GameObject> cells = GarageCells<PartsArchiveNode>(row, "partsArchiveNode", 4);
-			GarageSetField(row.GetComponent<PartsArchiveRowNode>(), "nodes", cells);
+			SetField(row.GetComponent<PartsArchiveRowNode>(), "nodes", cells);
 			foreach (GameObject cell in cells)
-				GarageLongPress(cell, cell.GetComponent<PartsArchiveNode>().onLongPressed);
+				LongPress(cell, cell.GetComponent<PartsArchiveNode>().onLongPressed);
 			// The details windows show only their close button.
-			GaragePartsDetail(GarageField<GameObject>(archive, "partsDetailWindowPrefab"));
-			GarageGirlDetail(GarageField<GameObject>(archive, "girlDetailWindowPrefab"));
+			GaragePartsDetail(Field<GameObject>(archive, "partsDetailWindowPrefab"));
+			GarageGirlDetail(Field<GameObject>(archive, "girlDetailWindowPrefab"));
 		}
 		else if (scene == "EvolutionTop")
 		{
 			// The lump (Cluster) and fragment (Debri) tabs; a row's button, its label on it, raises a cap or exchanges.
 			EvolutionTop top = Object.FindObjectOfType<EvolutionTop>();
-			GarageTabs(GarageField<SelectTabController>(top, "tabController"), "Cluster", "Debri");
-			LimitOverItemNode node = GarageField<GameObject>(GarageField<LimitOverItemView>(top, "itemView"), "limitOverItemNodePrefab").GetComponent<LimitOverItemNode>();
-			GameObject button = GarageField<GameObject>(node, "buttonObject");
+			GarageTabs(Field<SelectTabController>(top, "tabController"), "Cluster", "Debri");
+			LimitOverItemNode node = Field<GameObject>(Field<LimitOverItemView>(top, "itemView"), "limitOverItemNodePrefab").GetComponent<LimitOverItemNode>();
+			GameObject button = Field<GameObject>(node, "buttonObject");
 			Own(button, node.onButtonPressed);
-			GarageField<Text>(node, "buttonText").transform.SetParent(button.transform, false);
+			Field<Text>(node, "buttonText").transform.SetParent(button.transform, false);
 		}
 		else if (scene == "GarageParts")
 		{
 			// A row of the picker holds four part cells (and the row's remove button), each pressed through its button.
 			var view = Object.FindObjectOfType<GaragePartsItemView>();
-			GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
+			GameObject row = Field<GameObject>(view, "partsItemRowNodePrefab");
 			GaragePartsItemRowNode rowNode = row.GetComponent<GaragePartsItemRowNode>();
 			List<GameObject> cells = GarageCells<GaragePartsItemNode>(row, "partsItemNode", 4);
-			GarageSetField(rowNode, "nodes", cells);
+			SetField(rowNode, "nodes", cells);
 			foreach (GameObject cell in cells)
 			{
 				GaragePartsItemNode cellNode = cell.GetComponent<GaragePartsItemNode>();
 				Own(cell, cellNode.onPressed);
-				GarageLongPress(GarageField<Component>(cellNode, "urlToImage").gameObject, cellNode.onImageLongPressed);
+				LongPress(Field<Component>(cellNode, "urlToImage").gameObject, cellNode.onImageLongPressed);
 			}
-			Own(GarageField<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
-			GaragePartsDetail(GarageField<GameObject>(view, "garagePartsDetailWindowPrefab"));
-			GarageGirlDetail(GarageField<GameObject>(view, "summonGirlDetailWindowPrefab"));
+			Own(Field<GameObject>(rowNode, "removeButton"), rowNode.onRemoveButtonPressed);
+			GaragePartsDetail(Field<GameObject>(view, "garagePartsDetailWindowPrefab"));
+			GarageGirlDetail(Field<GameObject>(view, "summonGirlDetailWindowPrefab"));
 			// The two sub tabs sit in the tab controller (shown with its holder for a sub slot), each labelled by its name
 			// text; the OK button.
 			GarageParts parts = Object.FindObjectOfType<GarageParts>();
-			var sub = GarageField<SelectTabController>(parts, "subCategoryTab");
-			sub.transform.SetParent(GarageField<GameObject>(parts, "categoryTabParent").transform, false);
+			var sub = Field<SelectTabController>(parts, "subCategoryTab");
+			sub.transform.SetParent(Field<GameObject>(parts, "categoryTabParent").transform, false);
 			foreach (int i in new[] { 1, 2 })
 			{
-				GameObject tab = GarageField<GameObject>(parts, "subCategoryTab" + i);
+				GameObject tab = Field<GameObject>(parts, "subCategoryTab" + i);
 				tab.transform.SetParent(sub.transform, false);
 				WireTab(sub, tab);
-				GarageField<Text>(parts, "subCategoryTab" + i + "Name").transform.SetParent(tab.transform, false);
+				Field<Text>(parts, "subCategoryTab" + i + "Name").transform.SetParent(tab.transform, false);
 			}
-			Own(GarageField<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
+			Own(Field<GameObject>(parts, "determinationButton"), parts.onDeterminationButton);
 			// The back button hands the garage its tabs and returns there; the button shown when the points run short
 			// leads to the equipment points.
-			GameObject back = GarageObject(parts, "backButton");
+			GameObject back = Part(parts, "backButton");
 			Own(back, parts.onBackButtonPressed);
-			back.AddComponent<LinkButton>().SceneName = "Garage";
-			Link(GarageField<GameObject>(parts, "equipmentPointButton"), "EquipmentPointMain");
+			Link(back, "Garage");
+			Link(Field<GameObject>(parts, "equipmentPointButton"), "EquipmentPointMain");
 		}
 		else if (scene == "PartsList" || scene == "EvolutionPartsList")
 		{
 			// The main tabs are found by path ("PartsList/MainCategoryTab/<tab>"); the sub tabs are "all" and two
 			// shared buttons, each labelled by its Text child.
 			PartsList list = Object.FindObjectOfType<PartsList>();
-			var main = GarageField<SelectTabController>(list, "mainCategoryTab");
+			var main = Field<SelectTabController>(list, "mainCategoryTab");
 			main.name = "MainCategoryTab";
 			GarageTabs(main, "all", "core", "top", "under", "box", "material", "girl");
-			GarageSubTabs(GarageField<SelectTabController>(list, "subCategoryTab"), GarageField<GameObject>(list, "subCategoryAllTab"),
-				GarageField<Text>(list, "subCategoryTabText1"), GarageField<Text>(list, "subCategoryTabText2"));
+			GarageSubTabs(Field<SelectTabController>(list, "subCategoryTab"), Field<GameObject>(list, "subCategoryAllTab"),
+				Field<Text>(list, "subCategoryTabText1"), Field<Text>(list, "subCategoryTabText2"));
 			// A row of the list holds four part cells.
-			var view = GarageField<PartsItemView>(list, "partsItemView");
-			GarageListRow(GarageField<GameObject>(view, "partsItemRowNodePrefab"));
+			var view = Field<PartsItemView>(list, "partsItemView");
+			GarageListRow(Field<GameObject>(view, "partsItemRowNodePrefab"));
 			// The sell button (shown with its holder outside evolution) and the release button.
-			GarageField<ButtonController>(list, "sellButton").transform.SetParent(GarageField<GameObject>(list, "sellButtonObj").transform, false);
+			Field<ButtonController>(list, "sellButton").transform.SetParent(Field<GameObject>(list, "sellButtonObj").transform, false);
 			GarageControl(list, "sellButton", list.onSelledButtonPressed);
 			GarageControl(list, "releaseButton", list.onReleaseButtonPressed);
-			GaragePartsDetail(GarageField<GameObject>(list, "detailWindowPrefab"));
-			GarageGirlDetail(GarageField<GameObject>(list, "girlDetailWindowPrefab"));
+			GaragePartsDetail(Field<GameObject>(list, "detailWindowPrefab"));
+			GarageGirlDetail(Field<GameObject>(list, "girlDetailWindowPrefab"));
 			// The evolution's confirmation: evolve and close.
-			ConfEvolutionWindow evolution = GarageField<GameObject>(list, "confEvolutionWindowPrefab").GetComponent<ConfEvolutionWindow>();
-			Own(GarageField<Button>(evolution, "evolutionButton").gameObject, evolution.onEvolutionButton);
-			Own(GarageObject(evolution, "closeButton"), evolution.onCloseButton);
+			ConfEvolutionWindow evolution = Field<GameObject>(list, "confEvolutionWindowPrefab").GetComponent<ConfEvolutionWindow>();
+			Own(Field<Button>(evolution, "evolutionButton").gameObject, evolution.onEvolutionButton);
+			Own(Part(evolution, "closeButton"), evolution.onCloseButton);
 		}
 		else if (scene == "CompositionTopScene")
 		{
@@ -176,43 +172,43 @@ public static partial class Scenes
 			CompositionTopScene top = Object.FindObjectOfType<CompositionTopScene>();
 			var holder = new GameObject("CompositionTop");
 			holder.transform.SetParent(top.transform, false);
-			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionBaseSelectViewObject"), "CompositionBaseSelect",
-				GarageField<CompositionBaseSelectView>(top, "baseSelect"), "all", "core", "top", "under", "box", "girl");
-			GarageCompositionView(holder, GarageField<GameObject>(top, "compositionMaterialSelectViewObject"), "CompositionMaterialSelect",
-				GarageField<CompositionMaterialSelectView>(top, "materialSelect"), "all", "core", "top", "under", "box", "girl", "material");
+			GarageCompositionView(holder, Field<GameObject>(top, "compositionBaseSelectViewObject"), "CompositionBaseSelect",
+				Field<CompositionBaseSelectView>(top, "baseSelect"), "all", "core", "top", "under", "box", "girl");
+			GarageCompositionView(holder, Field<GameObject>(top, "compositionMaterialSelectViewObject"), "CompositionMaterialSelect",
+				Field<CompositionMaterialSelectView>(top, "materialSelect"), "all", "core", "top", "under", "box", "girl", "material");
 			// The base view's decide and reset buttons; the material view's merge (its button and the glow over it), clear,
 			// and the base part's change button and long press.
-			CompositionBaseSelectView baseView = GarageField<CompositionBaseSelectView>(top, "baseSelect");
+			CompositionBaseSelectView baseView = Field<CompositionBaseSelectView>(top, "baseSelect");
 			GarageControl(baseView, "decideButton", baseView.onDecideButton);
 			GarageControl(baseView, "resetButton", baseView.onResetButton);
-			CompositionMaterialSelectView material = GarageField<CompositionMaterialSelectView>(top, "materialSelect");
+			CompositionMaterialSelectView material = Field<CompositionMaterialSelectView>(top, "materialSelect");
 			GarageControl(material, "compositionButton", material.onExecuteComposition);
-			Own(GarageField<GameObject>(material, "compositionEffectButton"), material.onExecuteComposition);
+			Own(Field<GameObject>(material, "compositionEffectButton"), material.onExecuteComposition);
 			GarageControl(material, "removeButton", material.onRemoveMaterialSelect);
-			CompositionBasePartsView basePart = GarageField<CompositionBasePartsView>(material, "basePartsView");
-			Own(GarageObject(basePart, "changeButton"), basePart.onChangeButton);
-			GarageLongPress(GarageField<Image>(basePart, "image").gameObject, basePart.onLongPressed);
-			GaragePartsDetail(GarageField<GameObject>(top, "partsDetailWindowPrefab"));
-			GarageGirlDetail(GarageField<GameObject>(top, "summonGirlPartsDetailWindowPrefab"));
+			CompositionBasePartsView basePart = Field<CompositionBasePartsView>(material, "basePartsView");
+			Own(Part(basePart, "changeButton"), basePart.onChangeButton);
+			LongPress(Field<Image>(basePart, "image").gameObject, basePart.onLongPressed);
+			GaragePartsDetail(Field<GameObject>(top, "partsDetailWindowPrefab"));
+			GarageGirlDetail(Field<GameObject>(top, "summonGirlPartsDetailWindowPrefab"));
 			// The confirmation window: merge and close.
-			CompositionConfWindow conf = GarageField<GameObject>(top, "confCompositionWindowPrefab").GetComponent<CompositionConfWindow>();
+			CompositionConfWindow conf = Field<GameObject>(top, "confCompositionWindowPrefab").GetComponent<CompositionConfWindow>();
 			GarageControl(conf, "compositionButton", conf.onExecuteCompositionButton);
-			Own(GarageObject(conf, "closeButton"), conf.onCloseButton);
+			Own(Part(conf, "closeButton"), conf.onCloseButton);
 			// The material view starts hidden; it is shown (and started) once a base part is chosen.
-			GarageField<GameObject>(top, "compositionMaterialSelectViewObject").SetActive(false);
+			Field<GameObject>(top, "compositionMaterialSelectViewObject").SetActive(false);
 		}
 		else if (scene == "gousei_animatic_0")
 		{
 			// The merge's result window closes through its button.
-			CompositionResultWindow result = GarageField<GameObject>(Object.FindObjectOfType<CompositionProduction>(), "compositionResultWindowPrefab")
+			CompositionResultWindow result = Field<GameObject>(Object.FindObjectOfType<CompositionProduction>(), "compositionResultWindowPrefab")
 				.GetComponent<CompositionResultWindow>();
-			Own(GarageObject(result, "closeButton"), result.OnCloseButton);
+			Own(Part(result, "closeButton"), result.OnCloseButton);
 		}
 		else if (scene == "EvolutionProduction")
 		{
 			// A tap anywhere on the result goes on.
 			EvolutionProduction production = Object.FindObjectOfType<EvolutionProduction>();
-			Own(GarageObject(production, "screenButton"), production.onScreenButtonPressed);
+			Own(Part(production, "screenButton"), production.onScreenButtonPressed);
 		}
 		else if (scene == "EquipmentPointMain")
 		{
@@ -220,14 +216,14 @@ public static partial class Scenes
 			EquipmentPoints points = Object.FindObjectOfType<EquipmentPoints>();
 			ConfirmButtonHandler confirm = Object.FindObjectOfType<ConfirmButtonHandler>();
 			confirm.scriptRootObj = points.gameObject;
-			GarageSetField(confirm, "PointsCellParentObject", points.pointsCellParent.gameObject);
+			SetField(confirm, "PointsCellParentObject", points.pointsCellParent.gameObject);
 			// The cells sit in the screen's canvas, found by name.
-			GameObject canvas = GarageObject(points, "EquipmentPointCanvas");
+			GameObject canvas = Part(points, "EquipmentPointCanvas");
 			canvas.AddComponent<Canvas>();
 			points.pointsCellParent.SetParent(canvas.transform, false);
 			// The recommend and save buttons.
-			Own(GarageField<Button>(GarageField<ButtonController>(points, "recommendedButtonController"), "button_").gameObject, points.OnSetRecommended);
-			Own(GarageField<Button>(GarageField<ButtonController>(points, "confirmationButtonController"), "button_").gameObject, confirm.ActivateConfirmPanel);
+			Own(Field<Button>(Field<ButtonController>(points, "recommendedButtonController"), "button_").gameObject, points.OnSetRecommended);
+			Own(Field<Button>(Field<ButtonController>(points, "confirmationButtonController"), "button_").gameObject, confirm.ActivateConfirmPanel);
 			// A cell's + and - buttons add or take points while held (a pointer down starts, up stops).
 			PointsCell cell = points.pointsCellPrefab.GetComponent<PointsCell>();
 			foreach (Button button in new[] { cell.upButton, cell.downButton })
@@ -241,7 +237,7 @@ public static partial class Scenes
 				GarageTrigger(button.gameObject, EventTriggerType.PointerDown, up ? (UnityAction)handler.StartPushUp : handler.StartPushDown);
 				GarageTrigger(button.gameObject, EventTriggerType.PointerUp, up ? (UnityAction)handler.StopPushUp : handler.StopPushDown);
 			}
-			GarageBack(points);
+			Back(points.transform);
 		}
 		else if (scene == "SummonGirlReinforcement")
 		{
@@ -250,74 +246,72 @@ public static partial class Scenes
 			var sprites = new List<Sprite>();
 			for (int i = 0; i <= 5; i++)
 				sprites.Add(new Sprite { name = "summonGirlItem" + i });
-			GarageSetField(GarageField<SummonGirlReinforcementItemView>(screen, "itemView"), "itemImageList", sprites);
-			GameObject hold = GarageField<Button>(screen, "reinforcementButton").gameObject;
+			SetField(Field<SummonGirlReinforcementItemView>(screen, "itemView"), "itemImageList", sprites);
+			GameObject hold = Field<Button>(screen, "reinforcementButton").gameObject;
 			GarageTrigger(hold, EventTriggerType.PointerDown, screen.OnBiginTap);
 			GarageTrigger(hold, EventTriggerType.PointerUp, screen.OnEndTap);
 			GarageTrigger(hold, EventTriggerType.PointerExit, screen.OnExitButton);
 			// The item carousel: its arrows, its moves (left or right, then back to rest, where the next item is shown), the
 			// side stacks, and the screen's enhance button, which a move holds off.
-			var items = GarageField<SummonGirlReinforcementItemView>(screen, "itemView");
-			GarageSetField(items, "reinforcementButton", hold.GetComponent<Button>());
-			Own(GarageField<GameObject>(items, "leftButton"), items.onLeftButton);
-			Own(GarageField<GameObject>(items, "rightButton"), items.onRightButton);
+			var items = Field<SummonGirlReinforcementItemView>(screen, "itemView");
+			SetField(items, "reinforcementButton", hold.GetComponent<Button>());
+			Own(Field<GameObject>(items, "leftButton"), items.onLeftButton);
+			Own(Field<GameObject>(items, "rightButton"), items.onRightButton);
 			EngineHost.TriggerStates["SummonGirlReinforcement/isMove"] = isOn => isOn("isLeft") ? "Left" : "Right";
 			EngineHost.TriggerStates["SummonGirlReinforcement/isReturn"] = isOn => "None";
 			foreach (string side in new[] { "leftSideObjectList", "rightSideObjectList" })
-				GarageSetField(items, side, GarageCells<Image>(items.gameObject, side, 3));
+				SetField(items, side, GarageCells<Image>(items.gameObject, side, 3));
 			// The girl arrows; the change button puts the garage on its girls and opens it (a link back here).
-			Own(GarageField<Image>(screen, "leftArrow").gameObject, screen.onLeftGirl);
-			Own(GarageField<Image>(screen, "rightArrow").gameObject, screen.onRightGirl);
-			GameObject change = GarageObject(screen, "changeButton");
+			Own(Field<Image>(screen, "leftArrow").gameObject, screen.onLeftGirl);
+			Own(Field<Image>(screen, "rightArrow").gameObject, screen.onRightGirl);
+			GameObject change = Part(screen, "changeButton");
 			Own(change, screen.OnChangeButton);
-			LinkButton link = change.AddComponent<LinkButton>();
-			link.SceneName = "Garage";
-			link.BackSceneName = "SummonGirlReinforcement";
-			GarageBack(screen);
+			Link(change, "Garage", "SummonGirlReinforcement");
+			Back(screen.transform);
 		}
 		else if (scene == "SoulChange")
 		{
 			// The chosen soul's window is the panel itself, hidden until a soul is tapped; its change button is the one its
 			// controller enables; the screen's back button.
 			SoulChange soul = Object.FindObjectOfType<SoulChange>();
-			SelectedSoulPanel selected = GarageField<SelectedSoulPanel>(soul, "selectedSoulPanel");
-			Object.DestroyImmediate(GarageField<GameObject>(soul, "selectedSoulWindow"));
-			GarageSetField(soul, "selectedSoulWindow", selected.gameObject);
-			ButtonController controller = GarageField<ButtonController>(selected, "buttonController");
-			Object.DestroyImmediate(GarageField<Button>(controller, "button_").gameObject);
-			GarageSetField(controller, "button_", Own(GarageField<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
-			Own(GarageObject(soul, "backButton"), soul.onBackButtonPressed);
-			Own(GarageObject(selected, "closeButton"), selected.onCloseButtonPressed);
+			SelectedSoulPanel selected = Field<SelectedSoulPanel>(soul, "selectedSoulPanel");
+			Object.DestroyImmediate(Field<GameObject>(soul, "selectedSoulWindow"));
+			SetField(soul, "selectedSoulWindow", selected.gameObject);
+			ButtonController controller = Field<ButtonController>(selected, "buttonController");
+			Object.DestroyImmediate(Field<Button>(controller, "button_").gameObject);
+			SetField(controller, "button_", Own(Field<GameObject>(selected, "changeSoulButton"), selected.onChangeSoulButtonPressed));
+			Own(Part(soul, "backButton"), soul.onBackButtonPressed);
+			Own(Part(selected, "closeButton"), selected.onCloseButtonPressed);
 			// The skills a soul teaches show their panel's sprite and are tapped for their details.
 			foreach (LearningPossibleSkillPanel skills in Object.FindObjectsOfType<LearningPossibleSkillPanel>())
 			{
-				SkillPanel skill = GarageField<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>();
-				GarageSetField(skill, "panelImages", SkillPanelSprites());
+				SkillPanel skill = Field<GameObject>(skills, "skillNodePrefab").GetComponent<SkillPanel>();
+				SetField(skill, "panelImages", SkillPanelSprites());
 				Own(skill.gameObject, skill.OnClickButton);
 			}
 			// The details window: the skill's panel sprite, and its close button, whose trigger plays the window's close clip
 			// (at its end the window is destroyed).
-			SkillDetailWindow detail = GarageField<GameObject>(soul, "skillDetailWindowPrefab").GetComponent<SkillDetailWindow>();
-			GarageSetField(GarageField<GameObject>(detail, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
-			Own(GarageObject(detail, "closeButton"), detail.onCloseButtonPressed);
+			SkillDetailWindow detail = Field<GameObject>(soul, "skillDetailWindowPrefab").GetComponent<SkillDetailWindow>();
+			SetField(Field<GameObject>(detail, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
+			Own(Part(detail, "closeButton"), detail.onCloseButtonPressed);
 			EngineHost.TriggerStates["SoulChange/OnClose"] = isOn => "SkillDetailWindowUIAnim_Close";
 			// Each soul tree shows its lineage icon, one sprite per lineage type (1 to 3).
 			foreach (SoulTreePanel panel in Object.FindObjectsOfType<SoulTreePanel>())
 			{
-				var node = GarageField<GameObject>(panel, "soulTreePrefab").GetComponent<SoulTreeNode>();
+				var node = Field<GameObject>(panel, "soulTreePrefab").GetComponent<SoulTreeNode>();
 				var icons = new List<Sprite>();
 				for (int i = 1; i <= 3; i++)
 					icons.Add(new Sprite { name = "soulLineage" + i });
-				GarageSetField(node, "soulLineageImageList", icons);
+				SetField(node, "soulLineageImageList", icons);
 				// A soul of the tree is tapped to choose it.
 				foreach (SoulNode soulNode in node.GetComponentsInChildren<SoulNode>(true))
 					Own(soulNode.gameObject, soulNode.onPressed);
 				// The trees are pages of a scroll (one a lineage), turned by the arrows, which follow the scroll's position.
-				ScrollRectSnap snap = GarageField<ScrollRectSnap>(panel, "scrollRectSnap");
-				snap.horizontalPages = GarageField<int>(panel, "soulLineageCountMax");
+				ScrollRectSnap snap = Field<ScrollRectSnap>(panel, "scrollRectSnap");
+				snap.horizontalPages = Field<int>(panel, "soulLineageCountMax");
 				snap.GetComponent<ScrollRect>().onValueChanged.AddPersistentListener((UnityAction<Vector2>)panel.onValueChanged);
-				Own(GarageField<GameObject>(panel, "rightArrow"), panel.onRightButtonPressed);
-				Own(GarageField<GameObject>(panel, "leftArrow"), panel.onLeftButtonPressed).gameObject.SetActive(false);
+				Own(Field<GameObject>(panel, "rightArrow"), panel.onRightButtonPressed);
+				Own(Field<GameObject>(panel, "leftArrow"), panel.onLeftButtonPressed).gameObject.SetActive(false);
 			}
 			selected.gameObject.SetActive(false);
 		}
@@ -329,86 +323,77 @@ public static partial class Scenes
 			foreach (int id in new[] { 5005, 5006 })
 			{
 				var entry = new summonGirl.summonGirlSpriteInfo();
-				GarageSetField(entry, "id", id);
+				SetField(entry, "id", id);
 				foreach (string picture in new[] { "icon", "image", "halfImage" })
-					GarageSetField(entry, picture, new Sprite { name = "summonGirl" + id + "_" + picture });
+					SetField(entry, picture, new Sprite { name = "summonGirl" + id + "_" + picture });
 				sprites.Add(entry);
 			}
-			GarageSetField(girls, "summonGirlSpriteList", sprites);
+			SetField(girls, "summonGirlSpriteList", sprites);
 			// Two sub slots. Each slot shows its girl, with her enhance, change and remove buttons (a sub slot's panel is of
 			// the sub type), or the empty slot's add button; the empty main slot has no number.
-			GarageSetField(girls, "subNoMax", 2);
-			var main = GarageField<equipedSummonGirl>(girls, "mainEquipedSummonGirl");
-			var sub = GarageField<GameObject>(girls, "equipedSummonGirlPrefab").GetComponent<equipedSummonGirl>();
+			SetField(girls, "subNoMax", 2);
+			var main = Field<equipedSummonGirl>(girls, "mainEquipedSummonGirl");
+			var sub = Field<GameObject>(girls, "equipedSummonGirlPrefab").GetComponent<equipedSummonGirl>();
 			FieldInfo type = typeof(equipedSummonGirl).GetField("type", BindingFlags.Instance | BindingFlags.NonPublic);
 			type.SetValue(sub, System.Enum.Parse(type.FieldType, "sub"));
 			foreach (equipedSummonGirl panel in new[] { main, sub })
 			{
-				Own(GarageObject(panel, "enhanceButton"), panel.onEnhanceButton);
-				Own(GarageObject(panel, "changeButton"), panel.onChangeButton);
-				Own(GarageObject(panel, "removeButton"), panel.onRemoveButton);
+				Own(Part(panel, "enhanceButton"), panel.onEnhanceButton);
+				Own(Part(panel, "changeButton"), panel.onChangeButton);
+				Own(Part(panel, "removeButton"), panel.onRemoveButton);
 			}
-			var mainEmpty = GarageField<EmptyPanelSummonGirl>(girls, "mainEmptyPanel");
-			Object.DestroyImmediate(GarageField<Text>(mainEmpty, "headerText").gameObject);
-			GarageSetField(mainEmpty, "headerText", null);
-			foreach (EmptyPanelSummonGirl empty in new[] { mainEmpty, GarageField<GameObject>(girls, "emptyPanelSummonGirlPrefab").GetComponent<EmptyPanelSummonGirl>() })
-				Own(GarageObject(empty, "addButton"), empty.onAddButton);
+			var mainEmpty = Field<EmptyPanelSummonGirl>(girls, "mainEmptyPanel");
+			Object.DestroyImmediate(Field<Text>(mainEmpty, "headerText").gameObject);
+			SetField(mainEmpty, "headerText", null);
+			foreach (EmptyPanelSummonGirl empty in new[] { mainEmpty, Field<GameObject>(girls, "emptyPanelSummonGirlPrefab").GetComponent<EmptyPanelSummonGirl>() })
+				Own(Part(empty, "addButton"), empty.onAddButton);
 			// The girl shown is tapped to see her in full (closed by its button); the screen's change button opens the
 			// garage's girls; its enhance button the reinforcement screen, on every girl.
-			allViewSummonGirl all = GarageField<allViewSummonGirl>(girls, "allViewSummonGirl");
-			Own(GarageObject(all, "closeButton"), all.onCloseButtonPressed);
+			allViewSummonGirl all = Field<allViewSummonGirl>(girls, "allViewSummonGirl");
+			Own(Part(all, "closeButton"), all.onCloseButtonPressed);
 			all.gameObject.SetActive(false);
-			Own(GarageField<Image>(girls, "mainSummonGirl").gameObject, girls.openAllView);
-			Own(GarageObject(girls, "changeButton"), girls.openSelectPage);
-			LinkButton enhance = Own(GarageObject(girls, "reinforcementButton"), null).gameObject.AddComponent<LinkButton>();
-			enhance.SceneName = "SummonGirlReinforcement";
-			enhance.BackSceneName = "SummonGirlMain";
-			GarageBack(girls);
+			Own(Field<Image>(girls, "mainSummonGirl").gameObject, girls.openAllView);
+			Own(Part(girls, "changeButton"), girls.openSelectPage);
+			Link(Part(girls, "reinforcementButton"), "SummonGirlReinforcement", "SummonGirlMain");
+			Back(girls.transform);
 		}
 		else if (scene == "SkillSetting")
 		{
 			// The Battle and Raid tabs are found by name; the Pvp tab is the serialized button.
 			SkillSetting setting = Object.FindObjectOfType<SkillSetting>();
-			var tabs = GarageField<SelectTabController>(setting, "selectTabController");
+			var tabs = Field<SelectTabController>(setting, "selectTabController");
 			GarageTabs(tabs, "Battle", "Raid");
-			GameObject pvp = GarageField<GameObject>(setting, "tabPvpButton");
+			GameObject pvp = Field<GameObject>(setting, "tabPvpButton");
 			pvp.name = "Pvp";
 			WireTab(tabs, pvp);
 			// Each equipped-skill view holds two skill panels, of the slot type its name gives.
 			foreach (string slot in new[] { "Front", "Back", "Support", "PvpFront", "PvpSupport", "RaidFront", "RaidBack", "RaidSupport" })
 			{
-				var view = GarageField<EquipedSkillView>(setting, "equiped" + slot + "SkillView");
-				GarageSetField(view, "skillPanels", GarageCells<EquipedSkillPanel>(view.gameObject, "skillPanel", 2)
+				var view = Field<EquipedSkillView>(setting, "equiped" + slot + "SkillView");
+				SetField(view, "skillPanels", GarageCells<EquipedSkillPanel>(view.gameObject, "skillPanel", 2)
 					.ConvertAll(go => go.GetComponent<EquipedSkillPanel>()));
 				FieldInfo type = view.GetType().GetField("skillType", BindingFlags.Instance | BindingFlags.NonPublic);
 				string kind = slot.Replace("Pvp", "").Replace("Raid", "").ToLowerInvariant();
 				type.SetValue(view, System.Enum.Parse(type.FieldType, kind));
 				// A slot shows its skill's panel sprite and is tapped to pick another skill.
-				foreach (EquipedSkillPanel panel in GarageField<List<EquipedSkillPanel>>(view, "skillPanels"))
+				foreach (EquipedSkillPanel panel in Field<List<EquipedSkillPanel>>(view, "skillPanels"))
 				{
-					GarageSetField(panel, "panelImages", SkillPanelSprites());
+					SetField(panel, "panelImages", SkillPanelSprites());
 					Own(panel.gameObject, panel.OnClickButton);
 				}
 			}
 			// The picker window: its skill cells (each tapped to show it), the "none" cell, the skill's details, OK and cancel.
-			SkillSettingWindow window = GarageField<GameObject>(setting, "skillSettingWindowPrefab").GetComponent<SkillSettingWindow>();
-			SkillListView list = GarageField<SkillListView>(window, "skillListView");
-			SkillPanel cell = GarageField<GameObject>(list, "skillPanelPrefab").GetComponent<SkillPanel>();
-			GarageSetField(cell, "panelImages", SkillPanelSprites());
+			SkillSettingWindow window = Field<GameObject>(setting, "skillSettingWindowPrefab").GetComponent<SkillSettingWindow>();
+			SkillListView list = Field<SkillListView>(window, "skillListView");
+			SkillPanel cell = Field<GameObject>(list, "skillPanelPrefab").GetComponent<SkillPanel>();
+			SetField(cell, "panelImages", SkillPanelSprites());
 			Own(cell.gameObject, cell.OnClickButton);
-			Own(GarageField<GameObject>(list, "noneSettingPanel"), list.onNoneSettingButton);
-			GarageSetField(GarageField<GameObject>(window, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
-			Own(GarageField<Button>(window, "decideButton").gameObject, window.OnDesideButton);
-			Own(GarageObject(window, "cancelButton"), window.OnCancelButton);
-			GarageBack(setting);
+			Own(Field<GameObject>(list, "noneSettingPanel"), list.onNoneSettingButton);
+			SetField(Field<GameObject>(window, "skillInfoPanelPrefab").GetComponent<SkillInfoPanel>(), "panelImages", SkillPanelSprites());
+			Own(Field<Button>(window, "decideButton").gameObject, window.OnDesideButton);
+			Own(Part(window, "cancelButton"), window.OnCancelButton);
+			Back(setting.transform);
 		}
-	}
-
-	// The screen's back button (the common header's), to the scene it came from.
-	static void GarageBack(Component screen)
-	{
-		GameObject back = GarageObject(screen, "backButton");
-		Own(back, back.AddComponent<BackButton>().OnBack);
 	}
 
 	// Tab buttons under a tab controller, each handing itself to the controller when pressed.
@@ -417,7 +402,7 @@ public static partial class Scenes
 		var buttons = new List<GameObject>();
 		foreach (string name in names)
 		{
-			GameObject go = GarageObject(tabs, name);
+			GameObject go = Part(tabs, name);
 			WireTab(tabs, go);
 			buttons.Add(go);
 		}
@@ -431,52 +416,44 @@ public static partial class Scenes
 		holder.name = name;
 		holder.transform.SetParent(top.transform, false);
 		view.transform.SetParent(holder.transform, false);
-		var main = GarageField<SelectTabController>(view, "mainCategoryTab");
+		var main = Field<SelectTabController>(view, "mainCategoryTab");
 		main.name = "MainCategory";
 		main.transform.SetParent(holder.transform, false);
 		GarageTabs(main, tabs);
-		GarageSubTabs(GarageField<SelectTabController>(view, "subCategoryTab"), GarageField<GameObject>(view, "subCategoryAll"),
-			GarageField<Text>(view, "subCategoryTabText1"), GarageField<Text>(view, "subCategoryTabText2"));
-		GarageListRow(GarageField<GameObject>(GarageField<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab"));
+		GarageSubTabs(Field<SelectTabController>(view, "subCategoryTab"), Field<GameObject>(view, "subCategoryAll"),
+			Field<Text>(view, "subCategoryTabText1"), Field<Text>(view, "subCategoryTabText2"));
+		GarageListRow(Field<GameObject>(Field<CompositionPartsView>(view, "partsView"), "partsItemRowNodePrefab"));
 	}
 
 	// A row of a parts list: four part cells, each pressed through its button.
 	static void GarageListRow(GameObject row)
 	{
 		List<GameObject> cells = GarageCells<PartsItemNode>(row, "partsItemNode", 4);
-		GarageSetField(row.GetComponent<PartsItemRowNode>(), "nodes", cells);
+		SetField(row.GetComponent<PartsItemRowNode>(), "nodes", cells);
 		foreach (GameObject cell in cells)
 		{
 			Own(cell, cell.GetComponent<PartsItemNode>().onButtonPressed);
-			GarageLongPress(cell, cell.GetComponent<PartsItemNode>().onButtonLongPressed);
+			LongPress(cell, cell.GetComponent<PartsItemNode>().onButtonLongPressed);
 		}
-	}
-
-	// A long press on the object (its LongPressComponent's callback).
-	static void GarageLongPress(GameObject go, UnityAction call)
-	{
-		if (go.GetComponents<Image>().Length == 0)
-			go.AddComponent<Image>();
-		GarageField<Button.ButtonClickedEvent>(go.AddComponent<game.common.LongPressComponent>(), "callback").AddPersistentListener(call);
 	}
 
 	// The Button of a ButtonController field, calling the handler.
 	static void GarageControl(object owner, string field, UnityAction call)
 	{
-		Own(GarageField<Button>(GarageField<ButtonController>(owner, field), "button_").gameObject, call);
+		Own(Field<Button>(Field<ButtonController>(owner, field), "button_").gameObject, call);
 	}
 
 	// A part's details window (prefab): sell, enhance and a close button in the three-button view, a close button alone in
 	// the one-button view.
 	static void GarageDetailWindow(Component window, UnityAction close, UnityAction sell, UnityAction enhance)
 	{
-		GameObject three = GarageField<GameObject>(window, "threeButtonViewParent");
-		GarageField<ButtonController>(window, "saleButton").transform.SetParent(three.transform, false);
+		GameObject three = Field<GameObject>(window, "threeButtonViewParent");
+		Field<ButtonController>(window, "saleButton").transform.SetParent(three.transform, false);
 		GarageControl(window, "saleButton", sell);
-		GarageField<ButtonController>(window, "enhanceButton").transform.SetParent(three.transform, false);
+		Field<ButtonController>(window, "enhanceButton").transform.SetParent(three.transform, false);
 		GarageControl(window, "enhanceButton", enhance);
-		Own(GarageObject(three.transform, "closeButton"), close);
-		Own(GarageObject(GarageField<GameObject>(window, "oneButtonViewParent").transform, "closeButton"), close);
+		Own(Part(three.transform, "closeButton"), close);
+		Own(Part(Field<GameObject>(window, "oneButtonViewParent").transform, "closeButton"), close);
 	}
 
 	static void GaragePartsDetail(GameObject prefab)
@@ -537,31 +514,9 @@ public static partial class Scenes
 		Own(tab, null).onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, tab);
 	}
 
-	static GameObject GarageObject(Component parent, string name)
-	{
-		return GarageObject(parent.transform, name);
-	}
-
-	static GameObject GarageObject(Transform parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	// A picker's entries, by name.
 	static SelectItemData[] Choices(params string[] names)
 	{
 		return System.Array.ConvertAll(names, name => new SelectItemData(name));
-	}
-
-	static T GarageField<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
-	static void GarageSetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 }

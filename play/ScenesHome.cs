@@ -2,7 +2,6 @@
 // (login bonus, mission detail): what Unity's scene and prefab files held there beyond the engine stand-in's wiring
 // rules, where the code relies on it, including the buttons' On Click entries (see Scenes.Arrange).
 using System.Collections.Generic;
-using System.Reflection;
 using game.common.banner;
 using game.common.selectTab;
 using UnityEngine;
@@ -18,35 +17,35 @@ public static partial class Scenes
 			// The road scenery under the 3D view's environment controller, found by name at its Start.
 			foreach (EnvController env in Object.FindObjectsOfType<EnvController>())
 				Scenery(env);
-			var missionWindow = ((GameObject)HomeField(Object.FindObjectOfType<NewArrivedMenu>(), "missionWindowPrefab")).GetComponent<MissionWindow>();
+			var missionWindow = ((GameObject)Field(Object.FindObjectOfType<NewArrivedMenu>(), "missionWindowPrefab")).GetComponent<MissionWindow>();
 			// The mission lists hold the MissionItem row prefab (an asset of its own, wired in full); its progress gauge
 			// sits in a frame that the row hides once the mission is achieved.
 			var row = Resources.Load<GameObject>("MissionItem");
-			var gauge = ((Component)HomeField(row.GetComponent<MissionItem>(), "progressGauge")).transform;
+			var gauge = ((Component)Field(row.GetComponent<MissionItem>(), "progressGauge")).transform;
 			if (gauge.parent == row.transform)
 				gauge.SetParent(Part(row, "progressGaugeFrame").transform, false);
 			foreach (string list in new[] { "dailyMission", "normalMission" })
-				HomeSetField(HomeField(missionWindow, list), "missionItemPrefab", row);
+				SetField(Field(missionWindow, list), "missionItemPrefab", row);
 			// Its tabs are the buttons DairyButton and NormalButton, each handing itself to the tab controller; the daily
 			// tab is the one selected at first.
-			var tabs = (SelectTabController)HomeField(missionWindow, "tabs");
-			Object.DestroyImmediate((GameObject)HomeField(tabs, "selectedButton"));
+			var tabs = (SelectTabController)Field(missionWindow, "tabs");
+			Object.DestroyImmediate((GameObject)Field(tabs, "selectedButton"));
 			foreach (string tab in new[] { "dailyMissionTab", "normalMissionTab" })
 			{
-				var button = (Button)HomeField(missionWindow, tab);
+				var button = (Button)Field(missionWindow, tab);
 				button.name = tab == "dailyMissionTab" ? "DairyButton" : "NormalButton";
 				button.transform.SetParent(tabs.transform, false);
 				button.onClick.AddPersistentListener((UnityAction<GameObject>)tabs.OnClick, button.gameObject);
 			}
-			HomeSetField(tabs, "selectedButton", ((Button)HomeField(missionWindow, "dailyMissionTab")).gameObject);
+			SetField(tabs, "selectedButton", ((Button)Field(missionWindow, "dailyMissionTab")).gameObject);
 			// An event banner is a button following its link (the parallax panel's button and link are the banner's own).
-			var banners = (BannerView)HomeField(Object.FindObjectOfType<Mypage>(), "eventBannerView");
-			var banner = (GameObject)HomeField(banners, "nodePrefab");
+			var banners = (BannerView)Field(Object.FindObjectOfType<Mypage>(), "eventBannerView");
+			var banner = (GameObject)Field(banners, "nodePrefab");
 			var parallax = banner.AddComponent<BannerPanelparallax>();
 			foreach (string field in new[] { "button", "linkButton" })
-				Object.DestroyImmediate(((Component)HomeField(parallax, field)).gameObject);
-			HomeSetField(parallax, "button", Own(banner, null));
-			HomeSetField(parallax, "linkButton", banner.AddComponent<LinkButton>());
+				Object.DestroyImmediate(((Component)Field(parallax, field)).gameObject);
+			SetField(parallax, "button", Own(banner, null));
+			SetField(parallax, "linkButton", banner.AddComponent<LinkButton>());
 			// The home menu's buttons; the equip-point button's link leads to the equipment points.
 			var menu = Object.FindObjectOfType<NewArrivedMenu>();
 			HomeButton(menu, "buttonMain", menu.OnMainButtonPressed);
@@ -61,28 +60,28 @@ public static partial class Scenes
 			// button; the page's button manager holds them disabled until the page is ready (but the summon girl's, which
 			// the page enables itself for a player with a summon girl).
 			var page = Object.FindObjectOfType<Mypage>();
-			var links = (List<game.common.button.ButtonController>)HomeField(HomeField(page, "buttonManager_"), "initializeConnectedDisableButtons_");
+			var links = (List<game.common.button.ButtonController>)Field(Field(page, "buttonManager_"), "initializeConnectedDisableButtons_");
 			var targets = new (string name, string scene)[] { ("garageLinkButton", "GarageTop"), ("gachaLinkButton", "GachaTop"),
 				("workLinkButton", "AreaRouteSelect"), ("pvpLinkButton", "PvP_top"), ("shopLinkButton", "ItemShop"), ("menuLinkButton", "Menu"),
-				(((Button)HomeField(page, "summonGirlButton")).name, "SummonGirlMain"), ("battleButton", null) };
+				(((Button)Field(page, "summonGirlButton")).name, "SummonGirlMain"), ("battleButton", null) };
 			foreach (var (name, target) in targets)
 			{
 				GameObject go = page.transform.Find(name)?.gameObject ?? Part(page, name);
 				Button button = Own(go, target == null ? page.OnClickBattleButton : (UnityAction)null);
 				if (target != null)
 					Link(go, target);
-				if (name == ((Button)HomeField(page, "summonGirlButton")).name)
+				if (name == ((Button)Field(page, "summonGirlButton")).name)
 					continue;
 				var controller = go.AddComponent<game.common.button.ButtonController>();
-				HomeSetField(controller, "button_", button);
+				SetField(controller, "button_", button);
 				links.Add(controller);
 			}
 			// The flick gesture on the 3D view hands each flick's direction to the view.
-			var view = (Mypage3D)HomeField(Object.FindObjectOfType<Mypage>(), "mypage3d");
+			var view = (Mypage3D)Field(Object.FindObjectOfType<Mypage>(), "mypage3d");
 			view.gameObject.AddComponent<FlickGesture>().Flicked += (sender, flick) => view.flickDirection = flick.Direction;
 			// Its warnings are hidden until it shows one.
 			foreach (string alert in new[] { "leftAlert", "rightAlert" })
-				((GameObject)HomeField(view, alert)).SetActive(false);
+				((GameObject)Field(view, alert)).SetActive(false);
 		}
 		if (scene == "Setting")
 		{
@@ -114,29 +113,29 @@ public static partial class Scenes
 			lists.AddRange(Object.FindObjectsOfType<WaitingFriends>());
 			foreach (Component c in lists)
 				if (c is Friends || c is SearchFriends || c is WaitingFriends)
-					HomeSetField(c, "friendsPrefab", Resources.Load<GameObject>("Friend"));
+					SetField(c, "friendsPrefab", Resources.Load<GameObject>("Friend"));
 			// The search's fields show their text on the search's parameter texts and tell it of each change; its
 			// buttons' On Click entries.
 			foreach (Component c in lists)
-				if (c is SearchFriends search && ((InputField)HomeField(search, "userIdInput")).textComponent == null)
+				if (c is SearchFriends search && ((InputField)Field(search, "userIdInput")).textComponent == null)
 				{
 					SearchField(search, "userIdInput", "userIdParameter").onValueChanged.AddPersistentListener((UnityAction)search.OnUserIdChanged);
 					SearchField(search, "userNameInput", "userNameParameter").onValueChanged.AddPersistentListener((UnityAction)search.OnSearchParameterChanged);
 					SearchButton(search, "userIdSerchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsByUserId);
 					SearchButton(search, "serchButton").onClick.AddPersistentListener((UnityAction)search.OnSearchFriendsButton);
-					((GameObject)HomeField(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
+					((GameObject)Field(search, "moreViewButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)search.onMoreViewButton);
 					// The "no result" panels are hidden until a search finds nobody.
 					foreach (string panel in new[] { "noFriendsSearched", "noFriendsSearchedByUserId" })
-						((GameObject)HomeField(search, panel)).SetActive(false);
+						((GameObject)Field(search, panel)).SetActive(false);
 				}
 			// Each list sits on its tab's page, which the tab's button shows.
 			foreach (Component c in lists)
-				if (c is Friends friends && ((GameObject)HomeField(friends, "myFriendsList")).transform.parent == friends.transform)
+				if (c is Friends friends && ((GameObject)Field(friends, "myFriendsList")).transform.parent == friends.transform)
 				{
-					FriendsTab(friends, "myFriendsTab", (GameObject)HomeField(friends, "myFriendsList"), friends.OnMyFriendsTab);
-					FriendsTab(friends, "pendingFriendsTab", (GameObject)HomeField(friends, "pendingFriendsList"), friends.OnPendingFriendsTab);
-					FriendsTab(friends, "waitingFriendsTab", ((Component)HomeField(friends, "waitingFriends")).gameObject, friends.OnWaitingFriendsTab);
-					FriendsTab(friends, "searchFriendsTab", ((Component)HomeField(friends, "searchFriends")).gameObject, friends.OnSearchFriendsTab);
+					FriendsTab(friends, "myFriendsTab", (GameObject)Field(friends, "myFriendsList"), friends.OnMyFriendsTab);
+					FriendsTab(friends, "pendingFriendsTab", (GameObject)Field(friends, "pendingFriendsList"), friends.OnPendingFriendsTab);
+					FriendsTab(friends, "waitingFriendsTab", ((Component)Field(friends, "waitingFriends")).gameObject, friends.OnWaitingFriendsTab);
+					FriendsTab(friends, "searchFriendsTab", ((Component)Field(friends, "searchFriends")).gameObject, friends.OnSearchFriendsTab);
 					UiButton(friends.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)friends.OnCloseButton);
 				}
 			// In the FriendsTop scene the close button also goes back to the screen that opened it.
@@ -162,7 +161,7 @@ public static partial class Scenes
 		Link(UiButton(menu.transform, "settingButton", "").gameObject, "Setting");
 		Link(HomeButton(menu, "badgeButtonObj", null), "ExchangeBadge");
 		Link(HomeButton(menu, "medalButtonObj", null), "ExchangeMedal");
-		Link((GameObject)HomeField(menu, "debugButton"), "Debug");
+		Link((GameObject)Field(menu, "debugButton"), "Debug");
 		var help = Object.FindObjectOfType<Help>();
 		Own(help.gameObject, null).onClick.AddPersistentListener((UnityAction<string>)help.OnHelpButtonDown, "/");
 		var lobi = Object.FindObjectOfType<Lobi>();
@@ -170,7 +169,7 @@ public static partial class Scenes
 		// The cache clear hides itself and shows its done dialog, which sits beside it and closes.
 		var cache = Object.FindObjectOfType<CacheClear>();
 		Own(cache.gameObject, cache.Clear);
-		var done = (GameObject)HomeField(cache, "doneDialog");
+		var done = (GameObject)Field(cache, "doneDialog");
 		done.transform.SetParent(null, false);
 		done.SetActive(false);
 		UiButton(done.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction<bool>)done.SetActive, false);
@@ -178,9 +177,9 @@ public static partial class Scenes
 		// The transfer panels: hidden until the migration button is tapped, each with its script and a link to the other.
 		var menuPanel = Object.FindObjectOfType<MigrationMenuPanel>();
 		Own(menuPanel.gameObject, menuPanel.OnTapButton);
-		((Text)HomeField(menuPanel, "buttonText")).transform.SetAsFirstSibling();
-		var setPanel = (GameObject)HomeField(menuPanel, "setMigrationPanel");
-		var getPanel = (GameObject)HomeField(menuPanel, "getMigrationPanel");
+		((Text)Field(menuPanel, "buttonText")).transform.SetAsFirstSibling();
+		var setPanel = (GameObject)Field(menuPanel, "setMigrationPanel");
+		var getPanel = (GameObject)Field(menuPanel, "getMigrationPanel");
 		foreach (GameObject panel in new[] { setPanel, getPanel })
 		{
 			// Beside the menu panel, which hides itself when tapped.
@@ -188,10 +187,10 @@ public static partial class Scenes
 			panel.SetActive(false);
 		}
 		var set = setPanel.AddComponent<SetMigrationCode>();
-		HomeSetField(set, "getMigrationPanel", getPanel);
+		SetField(set, "getMigrationPanel", getPanel);
 		UiButton(setPanel.transform, "setButton", "").onClick.AddPersistentListener((UnityAction)set.OnSet);
 		var get = getPanel.AddComponent<GetMigrationCode>();
-		HomeSetField(get, "setMigrationPanel", setPanel);
+		SetField(get, "setMigrationPanel", setPanel);
 		UiButton(getPanel.transform, "sendMailButton", "").onClick.AddPersistentListener((UnityAction)get.OnSendEmail);
 		UiButton(getPanel.transform, "copyButton", "").onClick.AddPersistentListener((UnityAction)get.OnCopyMigrationCode);
 		UiButton(getPanel.transform, "changeButton", "").onClick.AddPersistentListener((UnityAction)get.OnChangeMigrationID);
@@ -215,12 +214,12 @@ public static partial class Scenes
 		var exec = panel.AddComponent<ExecDataMigration>();
 		UiButton(panel.transform, "execButton", "").onClick.AddPersistentListener((UnityAction)exec.OnExecMigration);
 		var close = holder.AddComponent<MigrateCloseButton>();
-		Object.DestroyImmediate((GameObject)HomeField(close, "getMigration"));
-		HomeSetField(close, "getMigration", panel);
+		Object.DestroyImmediate((GameObject)Field(close, "getMigration"));
+		SetField(close, "getMigration", panel);
 		if (menuPanel != null)
 		{
-			Object.DestroyImmediate((GameObject)HomeField(close, "menuPanel"));
-			HomeSetField(close, "menuPanel", menuPanel);
+			Object.DestroyImmediate((GameObject)Field(close, "menuPanel"));
+			SetField(close, "menuPanel", menuPanel);
 		}
 		UiButton(panel.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)close.OnClose);
 		return panel;
@@ -229,7 +228,7 @@ public static partial class Scenes
 	// A friends tab: its page holds the list; its button (named after the page, "...Button") shows the page.
 	static void FriendsTab(Friends friends, string page, GameObject list, UnityAction show)
 	{
-		list.transform.SetParent(((GameObject)HomeField(friends, page)).transform, false);
+		list.transform.SetParent(((GameObject)Field(friends, page)).transform, false);
 		UiButton(friends.transform, page + "Button", "").onClick.AddPersistentListener(show);
 	}
 
@@ -240,49 +239,49 @@ public static partial class Scenes
 		{
 			// A friend row's buttons, in the group its type shows: a friend's greeting and revoke, a sent request's
 			// cancel, a waiting request's accept and deny, a found player's request. Its avatar opens the license card.
-			var greeting = (Component)HomeField(row, "greetingButtonController");
-			greeting.transform.SetParent(((GameObject)HomeField(row, "buttonsMyFriends")).transform, false);
-			((Button)HomeField(greeting, "button_")).onClick.AddPersistentListener((UnityAction)row.OnGreetingFriendClick);
+			var greeting = (Component)Field(row, "greetingButtonController");
+			greeting.transform.SetParent(((GameObject)Field(row, "buttonsMyFriends")).transform, false);
+			((Button)Field(greeting, "button_")).onClick.AddPersistentListener((UnityAction)row.OnGreetingFriendClick);
 			FriendButton(row, "buttonsMyFriends", "revokeButton", row.OnRevokeFriendClick);
 			FriendButton(row, "buttonsPendingFriends", "cancelOfferButton", row.OnCancelOffereClick);
 			FriendButton(row, "buttonsWaitingFriends", "acceptButton", row.OnAcceptOffereClick);
 			FriendButton(row, "buttonsWaitingFriends", "denyButton", row.OnDenyOffereClick);
 			FriendButton(row, "buttonsSearchedFriends", "offerButton", row.OnExecOffereClick);
-			Own(((Component)HomeField(row, "avatarImage")).gameObject, row.OnAvatarClick);
+			Own(((Component)Field(row, "avatarImage")).gameObject, row.OnAvatarClick);
 		}
 		foreach (LoginBonusWindow window in prefab.GetComponents<LoginBonusWindow>())
 		{
 			// A row of the stamp card holds six cells.
-			var row = (GameObject)HomeField(window, "nodePrefab");
+			var row = (GameObject)Field(window, "nodePrefab");
 			var cells = new List<LoginBonusItemNode>();
 			for (int i = 0; i < 6; i++)
 				cells.Add(Part(row, "itemNode" + i).AddComponent<LoginBonusItemNode>());
-			HomeSetField(row.AddComponent<LoginBonusRowNode>(), "nodes", cells);
+			SetField(row.AddComponent<LoginBonusRowNode>(), "nodes", cells);
 			// A tap on the window goes on; the skip button and the close button (among the buttons shown while today's
 			// bonus is not received) close it.
 			Own(prefab, window.OnWindowPressed);
-			((GameObject)HomeField(window, "skipButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)window.OnSkipButtonPressed);
-			UiButton(((GameObject)HomeField(window, "buttonField")).transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)window.OnCloseButtonPressed);
+			((GameObject)Field(window, "skipButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)window.OnSkipButtonPressed);
+			UiButton(((GameObject)Field(window, "buttonField")).transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)window.OnCloseButtonPressed);
 			// The navigator's window (once today's bonus is received): a tap on it shows the next line, its skip button
 			// ends it.
-			var navi = ((GameObject)HomeField(window, "naviWindowPrefab")).AddComponent<LoginBonusNavigationWindow>();
+			var navi = ((GameObject)Field(window, "naviWindowPrefab")).AddComponent<LoginBonusNavigationWindow>();
 			Own(navi.gameObject, navi.OnWindowPressed);
 			UiButton(navi.transform, "skipButton", "").onClick.AddPersistentListener((UnityAction)navi.OnSkipButtonPressed);
 		}
 		foreach (PresentWindow present in prefab.GetComponents<PresentWindow>())
 		{
 			// The present box's receive-all and close buttons.
-			((GameObject)HomeField(present, "receiveAllButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)present.onReceiveAllButtonPressed);
+			((GameObject)Field(present, "receiveAllButton")).GetComponent<Button>().onClick.AddPersistentListener((UnityAction)present.onReceiveAllButtonPressed);
 			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)present.onCloseButtonPressed);
 			// A gift row's open button receives that gift.
-			var row = ((GameObject)HomeField(present, "itemNodePrefab")).AddComponent<PresentItemNode>();
+			var row = ((GameObject)Field(present, "itemNodePrefab")).AddComponent<PresentItemNode>();
 			HomeButton(row, "openButton", row.onOpenButtonPressed);
 		}
 		foreach (SalaryWindow salary in prefab.GetComponents<SalaryWindow>())
 		{
 			// The salary window's close button, and the next page of its descriptions.
 			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)salary.onCloseButtonPressed);
-			var pages = (SalaryNavigationSystem)HomeField(salary, "navigationSystem");
+			var pages = (SalaryNavigationSystem)Field(salary, "navigationSystem");
 			UiButton(pages.transform, "nextButton", "").onClick.AddPersistentListener((UnityAction)pages.onNextDescriptionButtonPressed);
 		}
 		foreach (MissionWindow missions in prefab.GetComponents<MissionWindow>())
@@ -290,22 +289,22 @@ public static partial class Scenes
 		foreach (MissionDetailWindow detail in prefab.GetComponents<MissionDetailWindow>())
 		{
 			// The challenge button carries the link to the mission's scene.
-			var link = (LinkButton)HomeField(detail, "charengeMissionLinkButton");
+			var link = (LinkButton)Field(detail, "charengeMissionLinkButton");
 			Object.DestroyImmediate(link.gameObject);
-			HomeSetField(detail, "charengeMissionLinkButton", ((Button)HomeField(detail, "charengeMissionButton")).gameObject.AddComponent<LinkButton>());
+			SetField(detail, "charengeMissionLinkButton", ((Button)Field(detail, "charengeMissionButton")).gameObject.AddComponent<LinkButton>());
 			UiButton(prefab.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)detail.onCloseButtonPressed);
 		}
 	}
 
 	static void FriendButton(Friend row, string group, string name, UnityAction handler)
 	{
-		UiButton(((GameObject)HomeField(row, group)).transform, name, "").onClick.AddPersistentListener(handler);
+		UiButton(((GameObject)Field(row, group)).transform, name, "").onClick.AddPersistentListener(handler);
 	}
 
 	// The home menu's button of that field: its own Image and Button, whose On Click calls the handler.
 	static GameObject HomeButton(Component owner, string field, UnityAction handler)
 	{
-		var go = (GameObject)HomeField(owner, field);
+		var go = (GameObject)Field(owner, field);
 		Own(go, handler);
 		return go;
 	}
@@ -326,24 +325,27 @@ public static partial class Scenes
 		return button;
 	}
 
-	// A link to a scene on a button (LinkButton, following it when the button is pressed).
-	static void Link(GameObject button, string scene)
+	// A link to a scene on a button (LinkButton, following it when the button is pressed), going back to the given scene.
+	static void Link(GameObject button, string scene, string back = null)
 	{
 		Own(button, null);
-		button.AddComponent<LinkButton>().SceneName = scene;
+		var link = button.AddComponent<LinkButton>();
+		link.SceneName = scene;
+		if (back != null)
+			link.BackSceneName = back;
 	}
 	// An input field of the search, showing its text on the search's text of that name.
 	static InputField SearchField(SearchFriends search, string field, string text)
 	{
-		var input = (InputField)HomeField(search, field);
-		input.textComponent = (Text)HomeField(search, text);
+		var input = (InputField)Field(search, field);
+		input.textComponent = (Text)Field(search, text);
 		return input;
 	}
 
 	// The Button of one of the search's button controllers.
 	static Button SearchButton(SearchFriends search, string field)
 	{
-		return (Button)HomeField(HomeField(search, field), "button_");
+		return (Button)Field(Field(search, field), "button_");
 	}
 
 	// The scenery an EnvController drives: the sun light, the sky, the reflection probes and the roadside objects
@@ -374,15 +376,5 @@ public static partial class Scenes
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
 		return go;
-	}
-
-	static object HomeField(object target, string name)
-	{
-		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
-	static void HomeSetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 }

@@ -1,6 +1,5 @@
 // Scene arrangements of the truck, avatar and photo parts (and the screenshot test tool): what Unity's scene files held
 // there beyond the engine stand-in's wiring rules, where the code relies on it (see Scenes.Arrange).
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Events;
@@ -15,17 +14,17 @@ public static partial class Scenes
 			// Splash's skeleton avatar is built from part prefabs the scene held; the skeleton comes from the right
 			// weapon part, a model (see AvatarManager.setAvatar).
 			Splash splash = Object.FindObjectOfType<Splash>();
-			PhotoField<AvatarManager.AvatarParts>(splash, "avatarParts").rightWeapon = PhotoModel("splash_skeleton_weapon");
+			Field<AvatarManager.AvatarParts>(splash, "avatarParts").rightWeapon = PhotoModel("splash_skeleton_weapon");
 			// Splash's truck is the splash-only red truck.
-			PhotoField<TruckController>(splash, "truckController").truckType = TruckManager.TruckType.SplashTruck;
+			Field<TruckController>(splash, "truckController").truckType = TruckManager.TruckType.SplashTruck;
 		}
 		else if (scene == "MyPage")
 		{
 			// MyPage's rival truck runs as the enemy truck, copied from the truck model the scene held (its pivot chain
 			// and wheels, which TruckController moves); only the user truck is built from the player's parts.
-			var enemy = PhotoField<TruckController>(Object.FindObjectOfType<Mypage3D>(), "enemyTruckController");
+			var enemy = Field<TruckController>(Object.FindObjectOfType<Mypage3D>(), "enemyTruckController");
 			enemy.truckType = TruckManager.TruckType.EnemyTruck;
-			GameObject truck = PhotoField<GameObject>(enemy, "enemyTruckSrc");
+			GameObject truck = Field<GameObject>(enemy, "enemyTruckSrc");
 			Transform parent = truck.transform;
 			foreach (string pivot in new[] { "accel_pivot", "steer_pivot", "drift_pivot", "roll_pivot", "avatar_pivot" })
 			{
@@ -35,11 +34,11 @@ public static partial class Scenes
 			}
 			foreach (string wheel in new[] { "Wheel_FL", "Wheel_FR", "Wheel_RL", "Wheel_RR" })
 				new GameObject(wheel).transform.SetParent(truck.transform.Find("accel_pivot"), false);
-			PhotoAngles(PhotoField<GameObject>(Object.FindObjectOfType<Mypage>(), "truckPhotographerPrefab"));
+			PhotoAngles(Field<GameObject>(Object.FindObjectOfType<Mypage>(), "truckPhotographerPrefab"));
 		}
 		else if (scene == "Garage")
 		{
-			PhotoAngles(PhotoField<TruckPhotographer>(Object.FindObjectOfType<Garage>(), "truckPhotographer").gameObject);
+			PhotoAngles(Field<TruckPhotographer>(Object.FindObjectOfType<Garage>(), "truckPhotographer").gameObject);
 			// The shown truck is put under the scene's "3D" object (hidden with the 3D view).
 			new GameObject("3D");
 		}
@@ -55,15 +54,15 @@ public static partial class Scenes
 			// Each item tests one angle (angle1 to angle4): its take, download and send buttons and its sent checkbox; the
 			// send button of the screen sends the shots left unsent.
 			ScreenshotTest test = Object.FindObjectOfType<ScreenshotTest>();
-			PhotoField<Button>(test, "sendUnsentScreenshotButton").onClick.AddPersistentListener((UnityAction)test.OnSendUnsentScreenshotButton);
+			Field<Button>(test, "sendUnsentScreenshotButton").onClick.AddPersistentListener((UnityAction)test.OnSendUnsentScreenshotButton);
 			for (int i = 1; i <= 4; i++)
 			{
-				var item = PhotoField<ScreenshotTestItem>(test, "angle" + i);
-				HomeSetField(item, "angle", "angle" + i);
+				var item = Field<ScreenshotTestItem>(test, "angle" + i);
+				SetField(item, "angle", "angle" + i);
 				UiButton(item.transform, "takeShotButton", "").onClick.AddPersistentListener((UnityAction)item.TakeTruckShotTest);
 				UiButton(item.transform, "getImageButton", "").onClick.AddPersistentListener((UnityAction)item.GetTruckImageTest);
 				UiButton(item.transform, "sendShotButton", "").onClick.AddPersistentListener((UnityAction)item.SendTruckShotTest);
-				PhotoField<Toggle>(item, "sentCheckBox").onValueChanged.AddPersistentListener((UnityAction)item.OnToggleSentState);
+				Field<Toggle>(item, "sentCheckBox").onValueChanged.AddPersistentListener((UnityAction)item.OnToggleSentState);
 			}
 		}
 		if (scene == "AvatarPhotoStudio" || scene == "AvatarDressUp")
@@ -77,13 +76,7 @@ public static partial class Scenes
 	// A truck photographer's second assistant takes the second angle.
 	static void PhotoAngles(GameObject photographer)
 	{
-		PhotoField<TruckPhotographerAssistant>(photographer.GetComponent<TruckPhotographer>(), "assistantTruckAngle2").angle = "angle2";
-	}
-
-	static T PhotoField<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-			.GetValue(target);
+		Field<TruckPhotographerAssistant>(photographer.GetComponent<TruckPhotographer>(), "assistantTruckAngle2").angle = "angle2";
 	}
 
 	// A blank model prefab, as an imported model asset is: loaded from a (stand-in) asset bundle.

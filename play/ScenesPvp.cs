@@ -25,62 +25,62 @@ public static partial class Scenes
 			// A row's duel button; its result button hands the past duel to the result screen, which it opens (a scene
 			// link). The confirmation window's duel and shop buttons.
 			pvp_list list = Object.FindObjectOfType<pvp_list>();
-			var row = ((GameObject)HomeField(HomeField(list, "userPanelView"), "nodePrefab")).GetComponent<PvpUserPanelNode>();
-			WorkClick((GameObject)HomeField(row, "battleButton"), (UnityAction)row.onPvpBattleButtonPressed);
-			var result = (GameObject)HomeField(row, "resultViewButton");
+			var row = ((GameObject)Field(Field(list, "userPanelView"), "nodePrefab")).GetComponent<PvpUserPanelNode>();
+			WorkClick((GameObject)Field(row, "battleButton"), (UnityAction)row.onPvpBattleButtonPressed);
+			var result = (GameObject)Field(row, "resultViewButton");
 			WorkClick(result, (UnityAction)row.onResultViewButton);
-			result.AddComponent<LinkButton>().SceneName = "PvP_result";
-			var window = ((GameObject)HomeField(list, "pvpConfirmationWindowPrefab")).GetComponent<PvpUserConfirmationWindow>();
-			WorkClick((GameObject)HomeField(window, "pvpBattleButton"), (UnityAction)window.onPvpBattleButtonPressed);
-			WorkClick((GameObject)HomeField(window, "shopButton"), (UnityAction)window.onShopButtonPressed);
+			Link(result, "PvP_result");
+			var window = ((GameObject)Field(list, "pvpConfirmationWindowPrefab")).GetComponent<PvpUserConfirmationWindow>();
+			WorkClick((GameObject)Field(window, "pvpBattleButton"), (UnityAction)window.onPvpBattleButtonPressed);
+			WorkClick((GameObject)Field(window, "shopButton"), (UnityAction)window.onShopButtonPressed);
 			PvpWindowButtons(window);
 			// The list's update button.
-			WorkClick(WorkPart(list.gameObject, "updateButton"), (UnityAction)list.onUpdateButtonPressed);
+			WorkClick(Part(list.gameObject, "updateButton"), (UnityAction)list.onUpdateButtonPressed);
 		}
 		else if (scene == "PvP_top")
 		{
 			// The duel button; during an event the event's entry button leads the same way.
 			pvp_top top = Object.FindObjectOfType<pvp_top>();
-			WorkClick((GameObject)HomeField(top, "pvpButton"), (UnityAction)top.onPvpButton);
-			WorkClick((GameObject)HomeField(top, "pvpEventButton"), (UnityAction)top.onPvpButton);
+			WorkClick((GameObject)Field(top, "pvpButton"), (UnityAction)top.onPvpButton);
+			WorkClick((GameObject)Field(top, "pvpEventButton"), (UnityAction)top.onPvpButton);
 			// The battle power window is a prefab, as the other windows.
-			Object.DestroyImmediate((GameObject)HomeField(top, "pvpBattlePowerWindow"));
-			HomeSetField(top, "pvpBattlePowerWindow", Resources.Load<GameObject>("PvpBattlePowerWindow"));
+			Object.DestroyImmediate((GameObject)Field(top, "pvpBattlePowerWindow"));
+			SetField(top, "pvpBattlePowerWindow", Resources.Load<GameObject>("PvpBattlePowerWindow"));
 			// The lobby's buttons: titles, rewards, battle power, skills and the rules page; on the event panel the
 			// event's ranking and rules.
-			WorkClick(WorkPart(top.gameObject, "titleButton"), (UnityAction)top.onTitleShowButton);
-			WorkClick(WorkPart(top.gameObject, "rewardListButton"), (UnityAction)top.onRewardListButton);
-			WorkClick(WorkPart(top.gameObject, "battlePowerButton"), (UnityAction)top.onBattlePowerButton);
-			WorkClick(WorkPart(top.gameObject, "skillConfirmationButton"), (UnityAction)top.onSkillConfirmationButton);
-			WorkClick(WorkPart(top.gameObject, "ruleButton"), (UnityAction<string>)top.onRuleButton, "pvp/rule");
-			var eventPanel = (GameObject)HomeField(top, "eventRankingInfo");
-			WorkClick(WorkPart(eventPanel, "eventRankingButton"), (UnityAction)top.OnClickPvpEventRankingButton);
-			WorkClick(WorkPart(eventPanel, "eventRuleButton"), (UnityAction)top.OnClickEventRuleButton);
+			WorkClick(Part(top.gameObject, "titleButton"), (UnityAction)top.onTitleShowButton);
+			WorkClick(Part(top.gameObject, "rewardListButton"), (UnityAction)top.onRewardListButton);
+			WorkClick(Part(top.gameObject, "battlePowerButton"), (UnityAction)top.onBattlePowerButton);
+			WorkClick(Part(top.gameObject, "skillConfirmationButton"), (UnityAction)top.onSkillConfirmationButton);
+			WorkClick(Part(top.gameObject, "ruleButton"), (UnityAction<string>)top.onRuleButton, "pvp/rule");
+			var eventPanel = (GameObject)Field(top, "eventRankingInfo");
+			WorkClick(Part(eventPanel, "eventRankingButton"), (UnityAction)top.OnClickPvpEventRankingButton);
+			WorkClick(Part(eventPanel, "eventRuleButton"), (UnityAction)top.OnClickEventRuleButton);
 		}
 		else if (scene == "PvP_battle")
 		{
 			// The attack buttons (a normal and a special attack) and the surrender button.
 			pvp_battle battle = Object.FindObjectOfType<pvp_battle>();
 			for (int exType = 0; exType < 2; exType++)
-				WorkClick(WorkPart(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
-			WorkClick((GameObject)HomeField(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
+				WorkClick(Part(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
+			WorkClick((GameObject)Field(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
 			// The guts shortage window, and the salary window its salary button opens (its close button, unless the home
 			// windows' arrangement gave it one).
-			PvpWindowButtons(((GameObject)HomeField(battle, "transitionWindowPrefab")).GetComponent<PvpTransitionWindow>());
-			var salary = ((GameObject)HomeField(battle, "salaryWindowPrefab")).GetComponent<SalaryWindow>();
+			PvpWindowButtons(((GameObject)Field(battle, "transitionWindowPrefab")).GetComponent<PvpTransitionWindow>());
+			var salary = ((GameObject)Field(battle, "salaryWindowPrefab")).GetComponent<SalaryWindow>();
 			if (salary.transform.Find("closeButton") == null)
 				PvpWindowButtons(salary);
 			// The rival's truck runs as the enemy truck; only the user's is the player's own.
-			((TruckController)HomeField(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
+			((TruckController)Field(battle, "rivalTruckController")).truckType = TruckManager.TruckType.EnemyTruck;
 		}
 		else if (scene == "Pvp_event_ranking" || scene == "PvPEventRanking")
 		{
 			// The two tabs; a row's avatar opens that player's license.
 			var ranking = Object.FindObjectOfType<PvPEventRanking>();
-			WorkClick(WorkPart(ranking.gameObject, "topTab"), (UnityAction)ranking.OnClickTopTab);
-			WorkClick(WorkPart(ranking.gameObject, "userTab"), (UnityAction)ranking.OnClickUserTab);
-			var item = ((GameObject)HomeField(ranking, "itemPrefab")).GetComponent<PvPEventRankingItem>();
-			WorkClick(((Component)HomeField(item, "avatarImageUrl")).gameObject, (UnityAction)item.OnClickAvatar);
+			WorkClick(Part(ranking.gameObject, "topTab"), (UnityAction)ranking.OnClickTopTab);
+			WorkClick(Part(ranking.gameObject, "userTab"), (UnityAction)ranking.OnClickUserTab);
+			var item = ((GameObject)Field(ranking, "itemPrefab")).GetComponent<PvPEventRankingItem>();
+			WorkClick(((Component)Field(item, "avatarImageUrl")).gameObject, (UnityAction)item.OnClickAvatar);
 		}
 		else if (scene == "PvP_result")
 		{
@@ -94,22 +94,22 @@ public static partial class Scenes
 			// The event result window stays hidden until the result animation's end opens it; its close button.
 			var eventResult = result.transform.Find("pvpEventResultWindow").gameObject;
 			eventResult.SetActive(false);
-			WorkClick(WorkPart(eventResult, "closeButton"), (UnityAction)eventResult.GetComponent<PvpEventResultWindow>().onCloseButtonPressed);
+			WorkClick(Part(eventResult, "closeButton"), (UnityAction)eventResult.GetComponent<PvpEventResultWindow>().onCloseButtonPressed);
 			// A new result's links to the list and the lobby; the back button (to the list's history tab), the friend
 			// request, and a tap on the result panel that skips the count-up.
-			Link((GameObject)HomeField(result, "pvpListButton"), "PvP_list");
-			Link((GameObject)HomeField(result, "pvpTopButton"), "PvP_top");
-			var back = WorkPart(result.gameObject, "historyBackButton");
+			Link((GameObject)Field(result, "pvpListButton"), "PvP_list");
+			Link((GameObject)Field(result, "pvpTopButton"), "PvP_top");
+			var back = Part(result.gameObject, "historyBackButton");
 			WorkClick(back, (UnityAction)result.onHistoryBackButton);
 			back.AddComponent<LinkButton>().SceneName = "PvP_list";
-			WorkClick(((Button)HomeField(result, "friendButton")).gameObject, (UnityAction)result.onFriendRequestButtonPressed);
-			WorkClick((GameObject)HomeField(result, "resultPanel"), (UnityAction)result.SkipTotalTaimanPointCountAnimation);
+			WorkClick(((Button)Field(result, "friendButton")).gameObject, (UnityAction)result.onFriendRequestButtonPressed);
+			WorkClick((GameObject)Field(result, "resultPanel"), (UnityAction)result.SkipTotalTaimanPointCountAnimation);
 			// The history button and the history window's "more" button.
-			WorkClick((GameObject)HomeField(result, "pvpHistoryButton"), (UnityAction)result.onHistoryButtonPressed);
-			var history = ((GameObject)HomeField(result, "historyWindowPrefab")).GetComponent<PvpHistoryWindow>();
-			WorkClick((GameObject)HomeField(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
+			WorkClick((GameObject)Field(result, "pvpHistoryButton"), (UnityAction)result.onHistoryButtonPressed);
+			var history = ((GameObject)Field(result, "historyWindowPrefab")).GetComponent<PvpHistoryWindow>();
+			WorkClick((GameObject)Field(history, "moreButton"), (UnityAction)history.onMoreButtonPressed);
 			PvpWindowButtons(history);
-			PvpWindowButtons(((GameObject)HomeField(result, "promotionWindowPrefab")).GetComponent<PvpTitleChangeProductionWindow>());
+			PvpWindowButtons(((GameObject)Field(result, "promotionWindowPrefab")).GetComponent<PvpTitleChangeProductionWindow>());
 		}
 	}
 
@@ -125,13 +125,13 @@ public static partial class Scenes
 	// A duel window's close button, and the guts shortage window's ways out (its salary button is a button controller's).
 	static void PvpWindowButtons(MonoBehaviour window)
 	{
-		WorkClick(WorkPart(window.gameObject, "closeButton"), System.Delegate.CreateDelegate(typeof(UnityAction), window, "onCloseButtonPressed"));
+		WorkClick(Part(window.gameObject, "closeButton"), System.Delegate.CreateDelegate(typeof(UnityAction), window, "onCloseButtonPressed"));
 		if (window is PvpTransitionWindow transition)
 		{
-			WorkClick(((Button)HomeField(HomeField(transition, "salaryButton"), "button_")).gameObject, (UnityAction)transition.onSalaryButtonPressed);
-			WorkClick(WorkPart(window.gameObject, "workButton"), (UnityAction)transition.onWorkButtonPressed);
-			WorkClick(WorkPart(window.gameObject, "sideBizButton"), (UnityAction)transition.onSideBizButtonPressed);
-			WorkClick(WorkPart(window.gameObject, "chatButton"), (UnityAction)transition.onChatButtonPressed);
+			WorkClick(((Button)Field(Field(transition, "salaryButton"), "button_")).gameObject, (UnityAction)transition.onSalaryButtonPressed);
+			WorkClick(Part(window.gameObject, "workButton"), (UnityAction)transition.onWorkButtonPressed);
+			WorkClick(Part(window.gameObject, "sideBizButton"), (UnityAction)transition.onSideBizButtonPressed);
+			WorkClick(Part(window.gameObject, "chatButton"), (UnityAction)transition.onChatButtonPressed);
 		}
 	}
 }

@@ -15,48 +15,48 @@ public static partial class Scenes
 			// scenario.
 			ScenarioModeTest test = Object.FindObjectOfType<ScenarioModeTest>();
 			ScenarioAssets.WireTest(test);
-			Object.DestroyImmediate((GameObject)GetTutorialField(test, "scenarioPlayButton"));
+			Object.DestroyImmediate((GameObject)Field(test, "scenarioPlayButton"));
 			GameObject button = Resources.Load<GameObject>("scenarioPlayButton");
 			if (button.GetComponents<Button>().Length == 0)
 			{
 				Own(button, null);
 				new GameObject("Text", typeof(Text)).transform.SetParent(button.transform, false);
 			}
-			SetTutorialField(test, "scenarioPlayButton", button);
+			SetField(test, "scenarioPlayButton", button);
 		}
 		if (scene != "ScenarioModeScene")
 			return;
 		// The serif boxes' lines (name, text, plain text, frames), deeper than the engine's placeholder depth.
 		foreach (ScenarioModeSerifItem item in Object.FindObjectsOfType<ScenarioModeSerifItem>())
 			foreach (string field in new[] { "characterSerif", "characterSerifPlain", "characterName", "serifFrameNormal", "serifFrameEmphasis", "serifFrameThought" })
-				if (GetTutorialField(item, field) == null)
+				if (Field(item, field) == null)
 				{
 					GameObject line = new GameObject(field);
 					line.transform.SetParent(item.transform, false);
-					SetTutorialField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<Text>());
+					SetField(item, field, field.StartsWith("serifFrame") ? (object)line : line.AddComponent<Text>());
 				}
 		// A tap on the navigator's window or on a line band shows the next line. The windows and the characters' panel
 		// are hidden until their command shows them.
 		ScenarioMode mode = Object.FindObjectOfType<ScenarioModeScene>().scenarioMode;
 		foreach (string field in new[] { "guidanceA", "guidanceC" })
 		{
-			var guidance = (ScenarioModeGuidance)GetTutorialField(mode, field);
+			var guidance = (ScenarioModeGuidance)Field(mode, field);
 			Own(guidance.gameObject, guidance.OnNextSerif);
 			guidance.gameObject.SetActive(false);
 		}
 		// The area story and the guidance icons are hidden until their commands; a tap on the story shows its line at once,
 		// one on the icons lets the scenario end.
-		var story = (AreaScenario)GetTutorialField(mode, "areaScenario");
+		var story = (AreaScenario)Field(mode, "areaScenario");
 		Own(story.gameObject, story.onTap);
 		story.gameObject.SetActive(false);
-		var icons = (ScenarioModeShowGuidanceIcon)GetTutorialField(mode, "showGuidanceIcon");
+		var icons = (ScenarioModeShowGuidanceIcon)Field(mode, "showGuidanceIcon");
 		Own(icons.gameObject, icons.onTap);
 		icons.gameObject.SetActive(false);
-		var characters = (ScenarioModeCharacters)GetTutorialField(mode, "characters");
+		var characters = (ScenarioModeCharacters)Field(mode, "characters");
 		characters.gameObject.SetActive(false);
 		foreach (string field in new[] { "serifAbove", "serifBottom" })
 		{
-			var band = (ScenarioModeSerif)GetTutorialField(characters, field);
+			var band = (ScenarioModeSerif)Field(characters, field);
 			Own(band.gameObject, band.OnNextSerif);
 		}
 		// The persistent canvas's game UI (the navigation bar), which the tutorial battles hide by its path.
@@ -75,7 +75,7 @@ public static partial class Scenes
 		// The after-tutorial scenario's work button, shown by its command, lets the scenario go on.
 		foreach (AfterTutorial after in prefab.GetComponents<AfterTutorial>())
 		{
-			var work = (Button)GetTutorialField(after, "workButton");
+			var work = (Button)Field(after, "workButton");
 			work.onClick.AddPersistentListener((UnityAction)after.OnWorkButtonClick);
 			work.gameObject.SetActive(false);
 		}
@@ -89,19 +89,19 @@ public static partial class Scenes
 			var steps1 = new TutorialBattle1.TutorialBattle1Step[3];
 			for (int i = 0; i < steps1.Length; i++)
 				steps1[i] = new TutorialBattle1.TutorialBattle1Step { step = TutorialStep(battle1.transform, i), subSteps = new[] { new TutorialBattle1.TutorialBattle1Step.SubStep { step = TutorialStep(battle1.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
-			SetTutorialField(battle1, "steps", steps1);
+			SetField(battle1, "steps", steps1);
 			TutorialBattle2 battle2 = tutorial.GetComponentInChildren<TutorialBattle2>(true);
 			var steps2 = new TutorialBattle2.TutorialBattle2Step[10];
 			for (int i = 0; i < steps2.Length; i++)
 				steps2[i] = new TutorialBattle2.TutorialBattle2Step { step = TutorialStep(battle2.transform, i), subSteps = new[] { new TutorialBattle2.TutorialBattle2Step.SubStep { step = TutorialStep(battle2.transform, i).transform.GetChild(0).gameObject, waitForTap = true } } };
-			SetTutorialField(battle2, "steps", steps2);
+			SetField(battle2, "steps", steps2);
 			// The tutorial garage's 3D view, which the truck is shown under (hidden with the garage).
 			new GameObject("3D").transform.SetParent(tutorial.transform.Find("tutorialGarage/garageScene"), false);
 			// The profile's name field, which shows what is typed on the profile's name text.
 			Transform profile = tutorial.transform.Find("tutorialInputUserProfile");
 			GameObject field = new GameObject("userNameInput");
 			field.transform.SetParent(profile, false);
-			field.AddComponent<InputField>().textComponent = (Text)GetTutorialField(profile.GetComponent<TutorialInputUserProfile>(), "userNameText");
+			field.AddComponent<InputField>().textComponent = (Text)Field(profile.GetComponent<TutorialInputUserProfile>(), "userNameText");
 			// The gacha shutter is a chain of four panels.
 			Transform shutter = tutorial.transform.Find("tutorialGachaScene/mShutter2");
 			for (int i = 0; i < 4; i++)
@@ -116,30 +116,30 @@ public static partial class Scenes
 	static void TutorialButtons(FirstTutorial tutorial)
 	{
 		var agreement = tutorial.GetComponentInChildren<TutorialAgreement>(true);
-		var toggle = (Toggle)GetTutorialField(agreement, "agreementToggle");
+		var toggle = (Toggle)Field(agreement, "agreementToggle");
 		toggle.isOn = false;
 		toggle.onValueChanged.AddPersistentListener((UnityAction)agreement.onAgreement);
-		var start = (Button)GetTutorialField(agreement, "startButton");
+		var start = (Button)Field(agreement, "startButton");
 		start.interactable = false;
 		start.onClick.AddPersistentListener((UnityAction)agreement.OnStart);
-		((Image)GetTutorialField(agreement, "startButtonBackground")).gameObject.SetActive(false);
+		((Image)Field(agreement, "startButtonBackground")).gameObject.SetActive(false);
 		GameObject migration = MigrationPanel(agreement.transform, null);
-		((Button)GetTutorialField(agreement, "migrationButton")).onClick.AddPersistentListener((UnityAction<bool>)migration.SetActive, true);
+		((Button)Field(agreement, "migrationButton")).onClick.AddPersistentListener((UnityAction<bool>)migration.SetActive, true);
 		// The terms' button (the page under the web address) and the close button.
-		SetTutorialField(agreement, "eulaUrl", "/Eula/");
+		SetField(agreement, "eulaUrl", "/Eula/");
 		UiButton(agreement.transform, "eulaButton", "利用規約").onClick.AddPersistentListener((UnityAction)agreement.onViewEula);
 		UiButton(agreement.transform, "closeButton", "").onClick.AddPersistentListener((UnityAction)agreement.OnClose);
 		// The opening's story lines fade in from clear; a tap on the story shows its line at once.
 		var opening = tutorial.GetComponentInChildren<TutorialOpening>(true);
-		((GameObject)GetTutorialField(opening, "textPrefab")).AddComponent<Text>().color = new Color(1f, 1f, 1f, 0f);
+		((GameObject)Field(opening, "textPrefab")).AddComponent<Text>().color = new Color(1f, 1f, 1f, 0f);
 		Own(opening.gameObject, opening.onTap);
 
 		var sex = tutorial.GetComponentInChildren<TutorialChooseSex>(true);
-		Own(((Image)GetTutorialField(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
-		Own(((Image)GetTutorialField(sex, "femaleImage")).gameObject, sex.OnFemaleChoosed);
+		Own(((Image)Field(sex, "maleImage")).gameObject, sex.OnMaleChoosed);
+		Own(((Image)Field(sex, "femaleImage")).gameObject, sex.OnFemaleChoosed);
 		// The truck types' buttons: speed, smart, balance.
 		var type = tutorial.GetComponentInChildren<TutorialChooseTruckType>(true);
-		var types = (Button[])GetTutorialField(type, "typeButtons");
+		var types = (Button[])Field(type, "typeButtons");
 		for (int i = 3; i < types.Length; i++)
 			Object.DestroyImmediate(types[i].gameObject);
 		UnityAction[] choose = { type.OnChooseSpeed, type.OnChooseSmart, type.OnChooseBalance };
@@ -149,28 +149,28 @@ public static partial class Scenes
 			types[i].name = names[i];
 			types[i].onClick.AddPersistentListener(choose[i]);
 		}
-		SetTutorialField(type, "typeButtons", new[] { types[0], types[1], types[2] });
+		SetField(type, "typeButtons", new[] { types[0], types[1], types[2] });
 		// Each button's recommended label, hidden until the player's preferred type shows its own.
 		for (int i = 0; i < 3; i++)
 		{
-			var label = (Text)GetTutorialField(type, "prefferType" + (i + 1));
+			var label = (Text)Field(type, "prefferType" + (i + 1));
 			label.text = "おすすめ";
 			label.transform.SetParent(types[i].transform, false);
 			label.gameObject.SetActive(false);
 		}
 
 		var battle1 = tutorial.GetComponentInChildren<TutorialBattle1>(true);
-		((Button)GetTutorialField(battle1, "attackButton")).onClick.AddPersistentListener((UnityAction)battle1.OnClickAttackButton);
+		((Button)Field(battle1, "attackButton")).onClick.AddPersistentListener((UnityAction)battle1.OnClickAttackButton);
 		var gacha = tutorial.GetComponentInChildren<TutorialGacha>(true);
-		((Button)GetTutorialField(gacha, "executeGachaButton")).onClick.AddPersistentListener((UnityAction)gacha.OnExecuteGacha);
+		((Button)Field(gacha, "executeGachaButton")).onClick.AddPersistentListener((UnityAction)gacha.OnExecuteGacha);
 		var myPage = tutorial.GetComponentInChildren<TutorialMyPage>(true);
-		((Button)GetTutorialField(myPage, "garageButton")).onClick.AddPersistentListener((UnityAction)myPage.OnClickGarageButton);
+		((Button)Field(myPage, "garageButton")).onClick.AddPersistentListener((UnityAction)myPage.OnClickGarageButton);
 		var garage = tutorial.GetComponentInChildren<TutorialGarage>(true);
-		((Button)GetTutorialField(garage, "equipButton")).onClick.AddPersistentListener((UnityAction)garage.OnClickEquipButton);
+		((Button)Field(garage, "equipButton")).onClick.AddPersistentListener((UnityAction)garage.OnClickEquipButton);
 		var profile = tutorial.GetComponentInChildren<TutorialInputUserProfile>(true);
-		((Button)GetTutorialField(GetTutorialField(profile, "commitButtonController"), "button_")).onClick.AddPersistentListener((UnityAction)profile.OnCommitUserName);
+		((Button)Field(Field(profile, "commitButtonController"), "button_")).onClick.AddPersistentListener((UnityAction)profile.OnCommitUserName);
 		var finish = tutorial.GetComponentInChildren<TutorialFinish>(true);
-		((Button)GetTutorialField(finish, "finishButton")).onClick.AddPersistentListener((UnityAction)finish.OnFinishTutorial);
+		((Button)Field(finish, "finishButton")).onClick.AddPersistentListener((UnityAction)finish.OnFinishTutorial);
 	}
 
 	// A battle's log step i (hidden until shown) with its one tap sub-step.
@@ -185,21 +185,5 @@ public static partial class Scenes
 			step.gameObject.SetActive(false);
 		}
 		return step.gameObject;
-	}
-
-	static object GetTutorialField(object target, string field)
-	{
-		for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-			if (f != null)
-				return f.GetValue(target);
-		}
-		return null;
-	}
-
-	static void SetTutorialField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
 	}
 }

@@ -21,29 +21,29 @@ public static partial class Scenes
 			// gender tabs found by name in "AvatarPartsListTab", the sell button; a listed part's image picks it for sale and
 			// its frame's button enhances it.
 			AvatarPartsList list = Object.FindObjectOfType<AvatarPartsList>();
-			var categories = GarageField<SelectTabController>(list, "categroyBar");
+			var categories = Field<SelectTabController>(list, "categroyBar");
 			GarageTabs(categories, AvatarCategories);
-			GameObject nonStatus = GarageField<GameObject>(list, "nonStatusPartsTab");
+			GameObject nonStatus = Field<GameObject>(list, "nonStatusPartsTab");
 			nonStatus.transform.SetParent(categories.transform, false);
 			foreach (GameObject tab in GarageTabs(categories, AvatarLooks))
 				tab.transform.SetParent(nonStatus.transform, false);
-			var genders = GarageField<SelectTabController>(list, "partsListTab");
+			var genders = Field<SelectTabController>(list, "partsListTab");
 			genders.name = "AvatarPartsListTab";
 			GarageTabs(genders, "all", "mens", "ledies");
 			// The sell button waits for a part to be picked (the list turns it on). The category bar scrolls sideways, its
 			// arrows following.
-			Own(GarageField<Button>(list, "sellButton").gameObject, list.onSellButton).interactable = false;
+			Own(Field<Button>(list, "sellButton").gameObject, list.onSellButton).interactable = false;
 			Scrolled(categories.gameObject, list.onSubCategoryValueChanged);
 			// Each list view (the parts held, the parts to enhance) holds its content, hidden with it.
-			var view = GarageField<AvatarPartsView>(list, "partsView");
+			var view = Field<AvatarPartsView>(list, "partsView");
 			foreach (string root in new[] { "partsListView", "selectReinforcementPartsView" })
-				GarageField<GameObject>(view, root + "Content").transform.SetParent(GarageField<GameObject>(view, root + "Root").transform, false);
-			var panel = GarageField<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
-			Own(GarageField<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
-			Own(GarageField<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
-			LongPress(GarageField<Image>(panel, "partsImage").gameObject, panel.onLongPressed);
-			DetailWindowClose(GarageField<GameObject>(panel, "windowPrefab"));
-			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
+				Field<GameObject>(view, root + "Content").transform.SetParent(Field<GameObject>(view, root + "Root").transform, false);
+			var panel = Field<GameObject>(view, "nodeListViewPrefab").GetComponent<AvatarPartsItemDetailPanel>();
+			Own(Field<Image>(panel, "partsImage").gameObject, panel.onImagePressed);
+			Own(Field<GameObject>(panel, "buttonFrame"), panel.onButtonPressed);
+			LongPress(Field<Image>(panel, "partsImage").gameObject, panel.onLongPressed);
+			DetailWindowClose(Field<GameObject>(panel, "windowPrefab"));
+			ArrangeTicketWindow(Field<GameObject>(panel, "selectTicketWindowPrefab"));
 			Back(list.transform);
 		}
 		if (scene == "ExchangeBadge" || scene == "ExchangeMedal")
@@ -51,18 +51,18 @@ public static partial class Scenes
 			// The parts, avatar and item tabs, each showing only its view with its prizes (all three are up until one is
 			// chosen: the prizes are set up on them); each prize's exchange button; the confirmation's OK and cancel.
 			ExchangeShop shop = Object.FindObjectOfType<ExchangeShop>();
-			GarageTabs(GarageField<SelectTabController>(shop, "tabController"), "Parts", "Avatar", "Item");
+			GarageTabs(Field<SelectTabController>(shop, "tabController"), "Parts", "Avatar", "Item");
 			foreach (var (view, prizes) in new[] { ("partsView", "exchangePartsParent"), ("avatarView", "exchangeAvatarParent"), ("itemView", "exchangeItemParent") })
 			{
-				GarageField<Transform>(shop, prizes).SetParent(GarageField<GameObject>(shop, view).transform, false);
+				Field<Transform>(shop, prizes).SetParent(Field<GameObject>(shop, view).transform, false);
 			}
-			var parts = GarageField<GameObject>(shop, "exchangePartsPrefab").GetComponent<ExchangeParts>();
+			var parts = Field<GameObject>(shop, "exchangePartsPrefab").GetComponent<ExchangeParts>();
 			Own(ShopButton(parts, "exchangeButton"), parts.onClickExchangeButton);
-			var item = GarageField<GameObject>(shop, "exchangeItemPrefab").GetComponent<ExchangeItem>();
+			var item = Field<GameObject>(shop, "exchangeItemPrefab").GetComponent<ExchangeItem>();
 			Own(ShopButton(item, "exchangeButton"), item.onClickExchangeButton);
-			var window = GarageField<GameObject>(shop, "exchangeWindowPrefab").GetComponent<ExchangeWindow>();
-			Own(GarageObject(window, "decideButton"), window.onClickDecideButton);
-			Own(GarageObject(window, "cancelButton"), window.onCancelButton);
+			var window = Field<GameObject>(shop, "exchangeWindowPrefab").GetComponent<ExchangeWindow>();
+			Own(Part(window, "decideButton"), window.onClickDecideButton);
+			Own(Part(window, "cancelButton"), window.onCancelButton);
 			Back(shop.transform);
 		}
 		if (scene == "GachaTop")
@@ -72,24 +72,24 @@ public static partial class Scenes
 			GachaTopManager top = Object.FindObjectOfType<GachaTopManager>();
 			foreach (var (view, container, news) in new[] { ("rareGachaView", "rareGachaContainer", "gachaNews"), ("nomalGachaView", "nomalGachaContainer", "gachaNewsBronze") })
 			{
-				Transform parent = GarageField<GameObject>(top, view).transform;
-				GarageField<GameObject>(top, container).transform.SetParent(parent, false);
-				GarageField<GachaNewsView>(top, news).transform.SetParent(parent, false);
+				Transform parent = Field<GameObject>(top, view).transform;
+				Field<GameObject>(top, container).transform.SetParent(parent, false);
+				Field<GachaNewsView>(top, news).transform.SetParent(parent, false);
 				// A news row opens that player's license card.
-				GameObject row = GarageField<GameObject>(GarageField<GachaNewsView>(top, news), "gachaNewsItemPrefab");
+				GameObject row = Field<GameObject>(Field<GachaNewsView>(top, news), "gachaNewsItemPrefab");
 				Link(Own(row, row.GetComponent<GachaNewsItem>().onNode).gameObject, "License");
 			}
-			Own(GarageField<Button>(top, "rareGachaButton").gameObject, top.onRareGachaActive);
-			Own(GarageField<Button>(top, "normalGachaButton").gameObject, top.onNormalGachaActive);
+			Own(Field<Button>(top, "rareGachaButton").gameObject, top.onRareGachaActive);
+			Own(Field<Button>(top, "normalGachaButton").gameObject, top.onNormalGachaActive);
 			// The cards' own intro state (GachaTop's is the screen's), their draw buttons, the odds page's link, the buttons to
 			// the shop (to buy gold for one or more draws), and on the step and lucky-bag cards the details page's button (a
 			// web view); the auto-sell settings button.
 			foreach (string prefab in new[] { "gachaItemPrefab", "partsGachaItemPrefab", "step4GachaItemPrefab", "step10GachaItemPrefab", "gachaItemGoldSinglePrefab", "luckyBagGachaItemPrefab" })
 			{
-				GachaItem card = GarageField<GameObject>(top, prefab).GetComponent<GachaItem>();
-				EngineHost.SetIntroState(GarageField<EffectAnimation>(card, "animation").GetComponent<Animator>(), "GachaItemUIAnim");
-				Own(GarageField<Button>(card, "singleGachaButton").gameObject, card.onSingleGachaClicked);
-				Own(GarageField<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
+				GachaItem card = Field<GameObject>(top, prefab).GetComponent<GachaItem>();
+				EngineHost.SetIntroState(Field<EffectAnimation>(card, "animation").GetComponent<Animator>(), "GachaItemUIAnim");
+				Own(Field<Button>(card, "singleGachaButton").gameObject, card.onSingleGachaClicked);
+				Own(Field<Button>(card, "multipleGachaButton").gameObject, card.onMultipleGachaClicked);
 				card.gameObject.AddComponent<WebLinkButton>();
 				Own(UiButton(card.transform, "probButton", "").gameObject, card.onShowProbList);
 				Own(UiButton(card.transform, "purchaseSingleButton", "").gameObject, card.onPurchaseSingleGacha);
@@ -97,11 +97,11 @@ public static partial class Scenes
 				if (prefab.StartsWith("step") || prefab.StartsWith("luckyBag"))
 				{
 					Own(UiButton(card.transform, "stepDetailsButton", "").gameObject, card.onShowStepDetails);
-					GarageField<GameObject>(card, "webViewBigBannerPrefab").AddComponent<WebView>();
+					Field<GameObject>(card, "webViewBigBannerPrefab").AddComponent<WebView>();
 				}
 			}
 			Own(ShopButton(top, "autoSellConfigButton"), top.OnAutoSellConfig);
-			AutoSellConfigButtons(GarageField<GameObject>(top, "autoSellConfigWindowPrefab"));
+			AutoSellConfigButtons(Field<GameObject>(top, "autoSellConfigWindowPrefab"));
 			Back(top.transform);
 		}
 		if (scene == "GachaResult")
@@ -110,11 +110,11 @@ public static partial class Scenes
 			// to the gacha top; a long press on a drawn part shows its details.
 			GachaResultManager result = Object.FindObjectOfType<GachaResultManager>();
 			Link(UiButton(result.transform, "gachaTopButton", "").gameObject, "GachaTop");
-			Own(GarageField<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
-			Own(GarageField<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
-			Own(GarageObject(result, "autoSellConfigButton"), result.OnAutoSellConfig);
-			AutoSellConfigButtons(GarageField<GameObject>(result, "autoSellConfigWindowPrefab"));
-			GameObject part = GarageField<GameObject>(result, "getPartsPrefab");
+			Own(Field<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
+			Own(Field<Button>(result, "continueGachaButton").gameObject, result.ContinueGachaButton);
+			Own(Part(result, "autoSellConfigButton"), result.OnAutoSellConfig);
+			AutoSellConfigButtons(Field<GameObject>(result, "autoSellConfigWindowPrefab"));
+			GameObject part = Field<GameObject>(result, "getPartsPrefab");
 			LongPress(part, part.GetComponent<GachaGetParts>().OnLongPressed);
 		}
 		if (scene == "ItemShop")
@@ -123,9 +123,9 @@ public static partial class Scenes
 			// by the tab controller; a listed item is tapped to buy it; the gold details button. The item window's amount
 			// buttons show their label; its close button.
 			ItemShopManager shop = Object.FindObjectOfType<ItemShopManager>();
-			GameObject[] tabs = GarageField<GameObject[]>(shop, "tabs");
+			GameObject[] tabs = Field<GameObject[]>(shop, "tabs");
 			string[] names = { "GoldTab", "WorkTab", "GachaTab", "SideBizTab", "LimitedTab" };
-			var tabController = GarageField<SelectTabController>(shop, "selectTabController");
+			var tabController = Field<SelectTabController>(shop, "selectTabController");
 			for (int i = 0; i < names.Length; i++)
 			{
 				tabs[i].name = names[i];
@@ -133,19 +133,19 @@ public static partial class Scenes
 				WireTab(tabController, tabs[i]);
 			}
 			// The work tab is the one marked at first, as its list is the one shown (see ItemShopLists).
-			Object.DestroyImmediate(GarageField<GameObject>(tabController, "selectedButton"));
-			GarageSetField(tabController, "selectedButton", tabs[1]);
+			Object.DestroyImmediate(Field<GameObject>(tabController, "selectedButton"));
+			SetField(tabController, "selectedButton", tabs[1]);
 			// The shop host (the navigator) plays one of its tap motions when tapped.
-			Own(GarageField<GameObject>(shop, "emoteObject"), shop.onTapNavigator);
-			GarageField<List<ItemShopManager.motionData>>(shop, "tapMotionDatas").AddRange(new[] {
+			Own(Field<GameObject>(shop, "emoteObject"), shop.onTapNavigator);
+			Field<List<ItemShopManager.motionData>>(shop, "tapMotionDatas").AddRange(new[] {
 				new ItemShopManager.motionData { motionName = "タップ1", voiceName = "shop_tap_01" },
 				new ItemShopManager.motionData { motionName = "タップ2", voiceName = "shop_tap_02" } });
-			shopItem item = GarageField<GameObject>(shop, "itemPrefab").GetComponent<shopItem>();
+			shopItem item = Field<GameObject>(shop, "itemPrefab").GetComponent<shopItem>();
 			Own(item.gameObject, item.OnShopItemClicked);
-			Own(GarageObject(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
-			var window = GarageField<GameObject>(shop, "itemDetailWindowPrefab").GetComponent<ExchangeShopItem>();
-			GarageObject(GarageField<Button>(window, "exchangeAmountButtonPrefab").transform, "Text").AddComponent<Text>();
-			Own(GarageObject(window, "closeButton"), window.OnClose);
+			Own(Part(shop, "goldDetailButton"), shop.OnClickGoldDetailButton);
+			var window = Field<GameObject>(shop, "itemDetailWindowPrefab").GetComponent<ExchangeShopItem>();
+			Part(Field<Button>(window, "exchangeAmountButtonPrefab").transform, "Text").AddComponent<Text>();
+			Own(Part(window, "closeButton"), window.OnClose);
 			Back(shop.transform);
 		}
 		if (scene == "AvatarReinforcement")
@@ -160,23 +160,23 @@ public static partial class Scenes
 			// The part being enhanced sits in the field shown while enhancing: its shorten-time and details buttons, and once
 			// finished its receive and continue buttons; the receive window's receive, cancel, equip and don't-equip buttons
 			// (the last two in its equip choice); the ticket window for continuing.
-			var panel = GarageField<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
-			panel.transform.SetParent(GarageField<GameObject>(top, "duaringReinforcementField").transform, false);
-			Own(GarageField<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
-			Own(GarageObject(panel, "detailButton"), panel.onClickDetailViewButton);
-			Transform buttons = GarageField<GameObject>(panel, "buttonField").transform;
-			Own(GarageObject(buttons, "receiveButton"), panel.onReceiveButton);
-			Own(GarageObject(buttons, "continueButton"), panel.onReinforcementContinueButton);
-			var receive = GarageField<GameObject>(panel, "receiveReinforcementPartsWindowPrefab").GetComponent<ReceiveReinforcementPartsWindow>();
-			Own(GarageObject(receive, "receiveButton"), receive.onClickReceiveButton);
-			Own(GarageObject(receive, "cancelButton"), receive.onClickCancelButton);
+			var panel = Field<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
+			panel.transform.SetParent(Field<GameObject>(top, "duaringReinforcementField").transform, false);
+			Own(Field<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
+			Own(Part(panel, "detailButton"), panel.onClickDetailViewButton);
+			Transform buttons = Field<GameObject>(panel, "buttonField").transform;
+			Own(Part(buttons, "receiveButton"), panel.onReceiveButton);
+			Own(Part(buttons, "continueButton"), panel.onReinforcementContinueButton);
+			var receive = Field<GameObject>(panel, "receiveReinforcementPartsWindowPrefab").GetComponent<ReceiveReinforcementPartsWindow>();
+			Own(Part(receive, "receiveButton"), receive.onClickReceiveButton);
+			Own(Part(receive, "cancelButton"), receive.onClickCancelButton);
 			foreach (string choice in new[] { "equipButton", "notEquipButton" })
 			{
-				GameObject button = GarageField<GameObject>(receive, choice);
-				button.transform.SetParent(GarageField<GameObject>(receive, "selectEquipField").transform, false);
+				GameObject button = Field<GameObject>(receive, choice);
+				button.transform.SetParent(Field<GameObject>(receive, "selectEquipField").transform, false);
 				Own(button, choice == "equipButton" ? (UnityAction)receive.OnEquipButton : receive.OnNotEquipButton);
 			}
-			ArrangeTicketWindow(GarageField<GameObject>(panel, "selectTicketWindowPrefab"));
+			ArrangeTicketWindow(Field<GameObject>(panel, "selectTicketWindowPrefab"));
 			// The gold and ticket shop buttons open the item shop on their tab; the back button.
 			Link(Own(UiButton(top.transform, "goldShopButton", "").gameObject, top.onGoldShopButtonPressed).gameObject, "ItemShop");
 			Link(Own(UiButton(top.transform, "ticketShopButton", "").gameObject, top.onTicketShopButtonPressed).gameObject, "ItemShop");
@@ -195,8 +195,8 @@ public static partial class Scenes
 		{
 			// The two corner buttons, each opening the corner; the back button.
 			AvatarShopMenu menu = Object.FindObjectOfType<AvatarShopMenu>();
-			Link(Own(GarageObject(menu, "maleButton"), menu.onMaleButtonPressed).gameObject, "AvatarShopCorner");
-			Link(Own(GarageObject(menu, "femaleButton"), menu.onFemaleButtonPressed).gameObject, "AvatarShopCorner");
+			Link(Own(Part(menu, "maleButton"), menu.onMaleButtonPressed).gameObject, "AvatarShopCorner");
+			Link(Own(Part(menu, "femaleButton"), menu.onFemaleButtonPressed).gameObject, "AvatarShopCorner");
 			Back(menu.transform);
 		}
 		if (scene == "AvatarShopCorner")
@@ -205,28 +205,28 @@ public static partial class Scenes
 			// category is tried on. The parts' rows and cells (as the dress-up's), the goods panel's frame, the details'
 			// close; the back button.
 			AvatarShopCorner corner = Object.FindObjectOfType<AvatarShopCorner>();
-			var bar = GarageField<AvatarPartsCategoryBar>(corner, "categoryBar");
+			var bar = Field<AvatarPartsCategoryBar>(corner, "categoryBar");
 			var tags = new List<GameObject>();
 			foreach (string category in AvatarCategories)
 			{
-				GameObject button = UiButton(GarageObject(bar, category).transform, "button", "").gameObject;
+				GameObject button = UiButton(Part(bar, category).transform, "button", "").gameObject;
 				button.GetComponent<Button>().onClick.AddPersistentListener((UnityAction<GameObject>)bar.OnClick, button);
-				tags.Add(GarageObject(button.transform, "fittingTag"));
+				tags.Add(Part(button.transform, "fittingTag"));
 				tags[tags.Count - 1].SetActive(false);
 			}
-			GarageSetField(bar, "fittingTags", tags);
-			AvatarCell(GarageField<GameObject>(GarageField<AvatarShopPartsItemView>(corner, "partsItemView"), "partsItemRowNodePrefab"));
-			var goods = GarageField<AvatarShopGoodsPanel>(corner, "goodsPanel");
+			SetField(bar, "fittingTags", tags);
+			AvatarCell(Field<GameObject>(Field<AvatarShopPartsItemView>(corner, "partsItemView"), "partsItemRowNodePrefab"));
+			var goods = Field<AvatarShopGoodsPanel>(corner, "goodsPanel");
 			Own(goods.gameObject, goods.onFrameButtonPressed);
-			DetailWindowClose(GarageField<GameObject>(corner, "detailWindowPrefab"));
+			DetailWindowClose(Field<GameObject>(corner, "detailWindowPrefab"));
 			Back(corner.transform);
 		}
 		if (scene == "GachaResultSpawn")
 		{
 			// The draw-result test tool: its sample draw answer (a copper draw of one part) and its button.
 			GachaResultSpawn spawn = Object.FindObjectOfType<GachaResultSpawn>();
-			GarageSetField(spawn, "gachaDataObject", System.Array.Find(spawn.gameObject.scene.GetRootGameObjects(), go => go.GetComponent<GachaData>() != null));
-			GarageSetField(spawn, "dummyExecuteGachaResponse", "{\"result\":{\"body\":{\"type\":1,\"roomForParts\":24,"
+			SetField(spawn, "gachaDataObject", System.Array.Find(spawn.gameObject.scene.GetRootGameObjects(), go => go.GetComponent<GachaData>() != null));
+			SetField(spawn, "dummyExecuteGachaResponse", "{\"result\":{\"body\":{\"type\":1,\"roomForParts\":24,"
 				+ "\"myInfo\":{\"gold\":5000,\"dmAfter\":12000,\"dmSell\":0,\"holdsParts\":76,\"maxHoldsParts\":100},\"gachaRewards\":[],"
 				+ "\"gachaGift\":[{\"id\":90001,\"name\":\"ノーマルバンパー\",\"cost\":3,\"baseAtk\":120,\"baseDef\":80,\"rarity\":3,"
 				+ "\"price\":300,\"imgPath\":\"\",\"isNew\":true}],\"nextGachaInfo\":{\"type\":1,\"coinNum\":949,\"coinId\":1,\"gc\":true,"
@@ -264,53 +264,53 @@ public static partial class Scenes
 	// buttons.
 	static void ArrangeDressUp(AvatarDressUp dress)
 	{
-		GarageTabs(GarageField<SelectTabController>(dress, "mainCategoryTab"), "coordination", "makeover");
-		var sub = GarageField<SelectTabController>(dress, "subCategoryTab");
+		GarageTabs(Field<SelectTabController>(dress, "mainCategoryTab"), "coordination", "makeover");
+		var sub = Field<SelectTabController>(dress, "subCategoryTab");
 		foreach (var (holder, start, names) in new[] { ("subCategoryCoordination", "coodinationStartSubTabButtton", AvatarCategories), ("subCategoryMakeOver", "makeoverStartSubTabButtton", AvatarLooks) })
 		{
-			GameObject group = GarageField<GameObject>(dress, holder);
+			GameObject group = Field<GameObject>(dress, holder);
 			group.transform.SetParent(sub.transform, false);
 			List<GameObject> tabs = GarageTabs(sub, names);
-			Object.DestroyImmediate(GarageField<GameObject>(dress, start));
-			GarageSetField(dress, start, tabs[0]);
+			Object.DestroyImmediate(Field<GameObject>(dress, start));
+			SetField(dress, start, tabs[0]);
 			foreach (GameObject tab in tabs)
 				tab.transform.SetParent(group.transform, false);
 		}
-		AvatarPartsItemView view = GarageField<AvatarPartsItemView>(dress, "dressUpItemView");
-		GameObject remove = GarageField<GameObject>(view, "removeButtonNode");
-		Transform cursorPlace = GarageField<Transform>(view, "removeButtonCursorTransform");
+		AvatarPartsItemView view = Field<AvatarPartsItemView>(dress, "dressUpItemView");
+		GameObject remove = Field<GameObject>(view, "removeButtonNode");
+		Transform cursorPlace = Field<Transform>(view, "removeButtonCursorTransform");
 		cursorPlace.SetParent(remove.transform, false);
 		Own(remove, null).onClick.AddPersistentListener((UnityAction<Transform>)view.onRemoveButtonPressed, cursorPlace);
-		GameObject row = GarageField<GameObject>(view, "partsItemRowNodePrefab");
+		GameObject row = Field<GameObject>(view, "partsItemRowNodePrefab");
 		AvatarCell(row);
-		DetailWindowClose(GarageField<GameObject>(dress, "detailWindowPrefab"));
+		DetailWindowClose(Field<GameObject>(dress, "detailWindowPrefab"));
 		// The coordination tabs scroll sideways, their arrows following; the back and zoom buttons.
-		Scrolled(GarageField<GameObject>(dress, "subCategoryCoordination"), dress.onSubCategoryValueChanged);
+		Scrolled(Field<GameObject>(dress, "subCategoryCoordination"), dress.onSubCategoryValueChanged);
 		Own(UiButton(dress.transform, "backButton", "").gameObject, dress.onBackButtonPressed);
 		Own(UiButton(dress.transform, "zoomButton", "").gameObject, dress.onAvatarZoomButtonPressed);
-		Own(GarageField<Button>(dress, "saveButton").gameObject, dress.onSaveButtonPressed);
-		var confirm = GarageField<GameObject>(dress, "confirmationWindowPrefab").GetComponent<DressUpConfirmationWindow>();
+		Own(Field<Button>(dress, "saveButton").gameObject, dress.onSaveButtonPressed);
+		var confirm = Field<GameObject>(dress, "confirmationWindowPrefab").GetComponent<DressUpConfirmationWindow>();
 		foreach (string name in new[] { "saveButton", "cancelButton" })
 		{
-			GameObject button = GarageObject(confirm, name);
+			GameObject button = Part(confirm, name);
 			Own(button, name == "saveButton" ? (UnityAction)confirm.onSaveButtonPressed : confirm.onCancelButtonPressed);
-			GarageField<Text>(confirm, name + "Text").transform.SetParent(button.transform, false);
+			Field<Text>(confirm, name + "Text").transform.SetParent(button.transform, false);
 		}
 	}
 
 	// A part cell of the dress-up's and the shop corner's rows: its icon button, and a long press on its image.
 	static void AvatarCell(GameObject row)
 	{
-		AvatarPartsItemNode cell = GarageField<GameObject>(row.GetComponent<AvatarPartsItemRowNode>(), "prefab").GetComponent<AvatarPartsItemNode>();
-		Own(GarageField<Button>(cell, "iconButton").gameObject, cell.onPressed);
-		LongPress(GarageField<UrlToImage>(cell, "urlToImage").gameObject, cell.onImageLongPressed);
+		AvatarPartsItemNode cell = Field<GameObject>(row.GetComponent<AvatarPartsItemRowNode>(), "prefab").GetComponent<AvatarPartsItemNode>();
+		Own(Field<Button>(cell, "iconButton").gameObject, cell.onPressed);
+		LongPress(Field<UrlToImage>(cell, "urlToImage").gameObject, cell.onImageLongPressed);
 	}
 
 	// An avatar part's details window: its close button.
 	static void DetailWindowClose(GameObject prefab)
 	{
 		var window = prefab.GetComponent<AvatarPartsDetailWindow>();
-		Own(GarageObject(window, "closeButton"), window.onCloseButtonPressed);
+		Own(Part(window, "closeButton"), window.onCloseButtonPressed);
 	}
 
 	// A long press on the object (its LongPressComponent's callback).
@@ -318,7 +318,7 @@ public static partial class Scenes
 	{
 		if (go.GetComponent<Image>() == null)
 			go.AddComponent<Image>();
-		GarageField<Button.ButtonClickedEvent>(go.AddComponent<game.common.LongPressComponent>(), "callback").AddPersistentListener(call);
+		Field<Button.ButtonClickedEvent>(go.AddComponent<game.common.LongPressComponent>(), "callback").AddPersistentListener(call);
 	}
 
 	// A scroll view on the object, reporting its position to the handler.
@@ -332,15 +332,15 @@ public static partial class Scenes
 	static void ArrangeTicketWindow(GameObject prefab)
 	{
 		SelectTicketWindow window = prefab.GetComponent<SelectTicketWindow>();
-		SelectTicketView view = GarageField<SelectTicketView>(window, "selectTicketView");
+		SelectTicketView view = Field<SelectTicketView>(window, "selectTicketView");
 		foreach (string ticket in new[] { "normalTicket", "bronzeTicket", "silverTicket", "goldTicket" })
 		{
-			ReinforcementTicketNode node = GarageField<ReinforcementTicketNode>(view, ticket);
-			Own(GarageField<Button>(node, "button").gameObject, node.onClickButton);
+			ReinforcementTicketNode node = Field<ReinforcementTicketNode>(view, ticket);
+			Own(Field<Button>(node, "button").gameObject, node.onClickButton);
 		}
-		Own(GarageField<Button>(window, "decideButton").gameObject, window.onDecideButton);
-		Own(GarageObject(window, "cancelButton"), window.onClickCancelButton);
-		Link(Own(GarageObject(window, "buyTicketButton"), window.onBuyTicketButton).gameObject, "ItemShop");
+		Own(Field<Button>(window, "decideButton").gameObject, window.onDecideButton);
+		Own(Part(window, "cancelButton"), window.onClickCancelButton);
+		Link(Own(Part(window, "buyTicketButton"), window.onBuyTicketButton).gameObject, "ItemShop");
 	}
 
 	// A back button (BackButton: to the scene this one was opened from).
@@ -354,14 +354,14 @@ public static partial class Scenes
 	static void AutoSellConfigButtons(GameObject prefab)
 	{
 		var config = prefab.GetComponent<GachaAutoSellConfigWindow>();
-		Own(GarageObject(config, "decideButton"), config.OnDecideButtonPressed);
-		Own(GarageObject(config, "cancelButton"), config.OnCancelButtonPressed);
+		Own(Part(config, "decideButton"), config.OnDecideButtonPressed);
+		Own(Part(config, "cancelButton"), config.OnCancelButtonPressed);
 	}
 
 	// The Button of a script's ButtonController field.
 	static GameObject ShopButton(object owner, string controller)
 	{
-		return GarageField<Button>(GarageField<ButtonController>(owner, controller), "button_").gameObject;
+		return Field<Button>(Field<ButtonController>(owner, controller), "button_").gameObject;
 	}
 
 	// The ItemShop scene's five tabs and item lists (gold, work, gacha, side business, limited), each list a scroll view
@@ -376,13 +376,13 @@ public static partial class Scenes
 				shop.onGachaScrollValueChanged, shop.onAvatarScrollValueChanged, shop.onLimitedScrollValueChanged };
 			foreach (string field in new[] { "listGrp", "tabs" })
 			{
-				var all = GarageField<GameObject[]>(shop, field);
+				var all = Field<GameObject[]>(shop, field);
 				for (int i = scrolled.Length; i < all.Length; i++)
 					DestroyImmediate(all[i]);
 				System.Array.Resize(ref all, scrolled.Length);
-				GarageSetField(shop, field, all);
+				SetField(shop, field, all);
 			}
-			var lists = GarageField<GameObject[]>(shop, "listGrp");
+			var lists = Field<GameObject[]>(shop, "listGrp");
 			for (int i = 0; i < lists.Length; i++)
 			{
 				new GameObject("Content").transform.SetParent(lists[i].transform, false);
