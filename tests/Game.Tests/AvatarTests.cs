@@ -2,7 +2,6 @@
 // through the game's own scenes and handlers against the server stand-in.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using game.common;
 using game.common.delivery;
 using game.common.selectItemWindow;
@@ -13,11 +12,6 @@ using static GameHarness;
 
 public class AvatarTests
 {
-	static T Field<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
 	static string Text(object target, string field)
 	{
 		return Field<Text>(target, field).text;

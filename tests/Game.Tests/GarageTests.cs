@@ -3,7 +3,6 @@
 // and their buttons (taps, presses) against the server stand-in.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using game.common;
 using game.common.delivery;
 using UnityEngine;
@@ -13,11 +12,6 @@ using static GameHarness;
 
 public class GarageTests
 {
-	static T Field<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
 	static string Text(object target, string field)
 	{
 		return Field<Text>(target, field).text;

@@ -4,7 +4,6 @@
 // (Resources.Load of its name).
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,11 +14,6 @@ public class MenuTests
 	static List<string> Sent(GameHarness h, string method)
 	{
 		lock (h.Server.Calls) return h.Server.Calls.Where(c => c.method == method).Select(c => System.Text.RegularExpressions.Regex.Unescape(c.paramsJson)).ToList();
-	}
-
-	static T Field<T>(Component c, string field)
-	{
-		return (T)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
 	}
 
 	static bool Shown(string text)

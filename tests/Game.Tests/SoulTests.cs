@@ -1,18 +1,13 @@
 // Tests of the soul, skill and summon-girl screens (soul change, the duel's skills window, the summon girls' main screen
 // and their reinforcement), driven through their scenes' buttons against the server stand-in.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameHarness;
 
 public class SoulTests
 {
-	static T Field<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
-
 	static string Text(GameHarness h, string name)
 	{
 		return h.Obj(name)?.GetComponent<Text>()?.text;

@@ -94,6 +94,13 @@ public sealed class GameHarness : IDisposable
 		return h;
 	}
 
+	// A field of a script (public or private), as a test reads what the scene shows.
+	public static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
+			| System.Reflection.BindingFlags.Public).GetValue(target);
+	}
+
 	// The shipped server data's answer to a method (data/<method>.json as the server reads it, "{base}" left as is).
 	public static string Shipped(string method)
 	{
