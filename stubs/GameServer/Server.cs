@@ -194,47 +194,54 @@ namespace GameServer
 			JsonNode id = request?["id"]?.DeepClone();
 			string method = (string)request?["method"];
 			JsonNode prms = request?["params"];
-			lock (Calls) Calls.Add((method, prms == null ? "null" : prms.ToJsonString()));
-			if (string.IsNullOrEmpty(method))
-				return Error(id, -32600, "Invalid Request");
+			// The call is listed once its answer and its .then are set, so a caller that sees it and then sets a body keeps it.
+			try
+			{
+				if (string.IsNullOrEmpty(method))
+					return Error(id, -32600, "Invalid Request");
 
-			int index;
-			var asked = prms?["body"] as JsonObject;
-			string body = NextBody(AnswerKey(method, asked, ".json"), out index);
-			if (body == null)
-			{
-				Console.Error.WriteLine("GameServer: no data file for method " + method);
-				return Error(id, -32601, "Method not found: " + method);
-			}
+				int index;
+				var asked = prms?["body"] as JsonObject;
+				string body = NextBody(AnswerKey(method, asked, ".json"), out index);
+				if (body == null)
+				{
+					Console.Error.WriteLine("GameServer: no data file for method " + method);
+					return Error(id, -32601, "Method not found: " + method);
+				}
 
-			var head = new JsonObject
-			{
-				["userId"] = "100001",
-				["userName"] = "トラッカー",
-				["apiVer"] = "1.0.0",
-				["redirectScene"] = null,
-				["redirectUrl"] = null,
-				["debug"] = false,
-				["uiData"] = new JsonArray(),
-			};
-			JsonObject fields;
-			lock (headers) headers.TryGetValue(method, out fields);
-			fields = fields ?? Read(method + ".header.json")?.AsObject();
-			foreach (var pair in fields ?? new JsonObject())
-				head[pair.Key] = pair.Value?.DeepClone();
-			lock (header)
-			{
-				foreach (var pair in header)
-					head[pair.Key] = JsonSerializer.SerializeToNode(pair.Value);
+				var head = new JsonObject
+				{
+					["userId"] = "100001",
+					["userName"] = "トラッカー",
+					["apiVer"] = "1.0.0",
+					["redirectScene"] = null,
+					["redirectUrl"] = null,
+					["debug"] = false,
+					["uiData"] = new JsonArray(),
+				};
+				JsonObject fields;
+				lock (headers) headers.TryGetValue(method, out fields);
+				fields = fields ?? Read(method + ".header.json")?.AsObject();
+				foreach (var pair in fields ?? new JsonObject())
+					head[pair.Key] = pair.Value?.DeepClone();
+				lock (header)
+				{
+					foreach (var pair in header)
+						head[pair.Key] = JsonSerializer.SerializeToNode(pair.Value);
+				}
+				var response = new JsonObject
+				{
+					["jsonrpc"] = "2.0",
+					["id"] = id,
+					["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
+				};
+				ApplyThen(AnswerKey(method, asked, ".then.json"), index);
+				return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
 			}
-			var response = new JsonObject
+			finally
 			{
-				["jsonrpc"] = "2.0",
-				["id"] = id,
-				["result"] = new JsonObject { ["header"] = head, ["body"] = JsonNode.Parse(body) },
-			};
-			ApplyThen(AnswerKey(method, asked, ".then.json"), index);
-			return response.ToJsonString(new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+				lock (Calls) Calls.Add((method, prms == null ? "null" : prms.ToJsonString()));
+			}
 		}
 
 		// "<method>.<field>=<value>" when a body field's value has answers (suffix ".json") or a then (".then.json") of
