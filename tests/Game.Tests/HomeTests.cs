@@ -109,7 +109,8 @@ public class HomeTests
 			string day = "{\"name\":\"ゴールド\",\"imageUrl\":\"\",\"value\":100}";
 			h.Server.SetBody("getLoginBonus", "{\"bonus\":[{\"title\":\"ログインボーナス\",\"imageUrl\":\"\",\"isRecieve\":false,\"countLogin\":7,"
 				+ "\"dateText\":\"\",\"nokoriDay\":\"\",\"loginBonusTable\":[" + string.Join(",", Enumerable.Repeat(day, 7)) + "],\"serif\":[]}]}");
-			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 2));
+			// The menu's two fetches and the one that ends MyPage's own login-bonus round: only then does the button open it again.
+			Assert.True(h.Until(() => h.Sent("getNewArrived").Count >= 3));
 			h.Do("tap buttonLoginBonus");
 			// Seven days: a row of six, then a row of one (today's); the rows load one after another.
 			LoginBonusRowNode[] rows = null;

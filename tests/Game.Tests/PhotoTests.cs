@@ -125,7 +125,8 @@ public class PhotoTests
 		Assert.True(h.Until(() => Runner.Find("angle3", true) != null));
 		h.Frames(2);
 		h.Do("tap angle3/takeShotButton");
-		Assert.True(h.Until(() => h.Obj("angle3/capturedImage").GetComponent<UnityEngine.UI.Image>().sprite != null));
+		// The shot is filed under the player's id, which the scene's first answer brings.
+		Assert.True(h.Until(() => h.Obj("angle3/capturedImage").GetComponent<UnityEngine.UI.Image>().sprite != null && decopriBaseApi.getUserId() != ""));
 		h.Do("tap angle3/sendShotButton");
 		Assert.True(h.Until(() => Upload(h, "100001_truck_angle3.png") != null));
 		Assert.True(h.Until(() => h.Obj("angle3/sentCheckBox").GetComponent<UnityEngine.UI.Toggle>().isOn));

@@ -281,7 +281,8 @@ public class ScenarioTests
 			h.Do("call ScenarioModeScene ScenarioModeScene SetNextCommand UserNameInput");
 			Agree(h);
 			var profile = Tutorial(h, "tutorialInputUserProfile");
-			Assert.True(h.Until(() => profile.activeInHierarchy));
+			// The screen starts once the tutorial's progress has loaded.
+			Assert.True(h.Until(() => profile.activeInHierarchy && GameHarness.Field<bool>(h.Find<FirstTutorial>(), "progressLoaded")));
 			h.Frames(5);
 			// No prefecture chosen yet: the commit button stays disabled.
 			Assert.False(profile.transform.Find("commitButtonController/button_").GetComponent<UnityEngine.UI.Button>().interactable);
