@@ -99,7 +99,7 @@ public class PvpTests
 			Assert.True(Loaded(h, "PvP_top"));
 			Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<Text>().text.Contains("一対一") == true));
 			h.Do("tap guidanceA");
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene")));
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene") && h.Obj("pvpButton")?.activeInHierarchy == true));
 			h.Do("tap pvpButton");
 			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
 			h.Frames(10);
