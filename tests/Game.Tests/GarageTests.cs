@@ -401,6 +401,8 @@ public class GarageTests
 			Assert.True(h.WaitSent("getArchiveList"));
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
 			Assert.Contains("cabin_001", h.Sent("hideNewMarkOfArchive")[0]);
+			// The cabins are drawn once the server has taken the new mark off.
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
 			h.Frames(5);
 			h.Do("tap chassis");
 			h.Do("tap cabin");
@@ -445,6 +447,7 @@ public class GarageTests
 		using (var h = new GameHarness("PartsArchive"))
 		{
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
 			h.Frames(5);
 			h.Do("tap material");
 			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 1));
@@ -464,6 +467,7 @@ public class GarageTests
 		using (var h = new GameHarness("PartsArchive"))
 		{
 			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
 			h.Frames(5);
 			h.Do("tap chassis");
 			Assert.True(h.Until(() => Field<PartsArchiveData>(h.Obj("partsArchiveNode1").GetComponent<PartsArchiveNode>(), "data")?.id == "chassis_009"));
