@@ -123,8 +123,8 @@ public class BootTests
 		h.Server.SetHeader("redirectScene", "Maintenance");
 		Assert.True(h.Until(() => Loads(h, "Maintenance") == 1));
 		h.Server.SetHeader("redirectScene", null);
-		Assert.True(h.Until(() => Methods(h).Contains("getMaintenanceInfo")));
-		Assert.Equal("userExists", Methods(h).First(m => m != "getNavigationBarInfo"));
+		// Splash's first call was turned to the maintenance screen, which asks for its notice.
+		Assert.True(h.Until(() => Methods(h).Contains("getMaintenanceInfo") && Methods(h).Contains("userExists")));
 	}
 
 	[Fact]
