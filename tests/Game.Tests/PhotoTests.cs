@@ -55,8 +55,8 @@ public class PhotoTests
 		Assert.True(h.Until(() => ScreenshotManager.GetTruckrScreenshotSendState("angle1") && ScreenshotManager.GetTruckrScreenshotSendState("angle2")));
 		Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, Upload(h, "100001_truck_angle1.png").Take(4));
 		Assert.NotNull(Upload(h, "100001_truck_angle2.png"));
-		Assert.True(h.Until(() => !TruckPhotographer.getTruckPhotoMustBeSend()));
-		Assert.False(ScreenshotManager.HasUnsentScreenshots());
+		// Nothing is left to send, whether the photographer's uploads or MyPage's retry of the kept files ends last.
+		Assert.True(h.Until(() => !TruckPhotographer.getTruckPhotoMustBeSend() && !ScreenshotManager.HasUnsentScreenshots()));
 	}
 
 	// The Garage shows the player's truck; a photo left unsent from an earlier visit is retaken and sent, even with
