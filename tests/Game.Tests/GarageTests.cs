@@ -393,17 +393,23 @@ public class GarageTests
 		}
 	}
 
+	// The parts archive with its first tab's two cabins drawn: they are drawn once the server has taken the new mark off.
+	static GameHarness ArchiveWithCabinsDrawn()
+	{
+		var h = new GameHarness("PartsArchive");
+		Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+		Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
+		h.Frames(5);
+		return h;
+	}
+
 	[Fact]
 	public void PartsArchive_FirstViewOfSubCategory_ClearsNewMarksOnce()
 	{
-		using (var h = new GameHarness("PartsArchive"))
+		using (var h = ArchiveWithCabinsDrawn())
 		{
-			Assert.True(h.WaitSent("getArchiveList"));
-			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
+			Assert.NotEmpty(h.Sent("getArchiveList"));
 			Assert.Contains("cabin_001", h.Sent("hideNewMarkOfArchive")[0]);
-			// The cabins are drawn once the server has taken the new mark off.
-			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
-			h.Frames(5);
 			h.Do("tap chassis");
 			h.Do("tap cabin");
 			h.Frames(20);
@@ -414,10 +420,8 @@ public class GarageTests
 	[Fact]
 	public void PartsArchive_RarityFilterAndGirlTab_LongPressShowsDetails()
 	{
-		using (var h = new GameHarness("PartsArchive"))
+		using (var h = ArchiveWithCabinsDrawn())
 		{
-			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
-			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
 			// Of the two cabins only the SR one (rare 5) passes the SR filter.
 			h.Do("tap raritySelectButton");
 			h.Do("tap SR");
@@ -444,11 +448,8 @@ public class GarageTests
 	[Fact]
 	public void PartsArchive_MaterialTab_ListsTheLumps()
 	{
-		using (var h = new GameHarness("PartsArchive"))
+		using (var h = ArchiveWithCabinsDrawn())
 		{
-			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
-			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
-			h.Frames(5);
 			h.Do("tap material");
 			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 1));
 			h.Do("press 0 0 partsArchiveNode0");
@@ -464,11 +465,8 @@ public class GarageTests
 	[Fact]
 	public void PartsArchive_LockedEntry_ShowsNoDetails()
 	{
-		using (var h = new GameHarness("PartsArchive"))
+		using (var h = ArchiveWithCabinsDrawn())
 		{
-			Assert.True(h.WaitSent("hideNewMarkOfArchive"));
-			Assert.True(h.Until(() => h.Find<PartsArchiveView>().GetComponentsInChildren<PartsArchiveNode>().Length == 2));
-			h.Frames(5);
 			h.Do("tap chassis");
 			Assert.True(h.Until(() => Field<PartsArchiveData>(h.Obj("partsArchiveNode1").GetComponent<PartsArchiveNode>(), "data")?.id == "chassis_009"));
 			h.Do("press 0 0 partsArchiveNode1");
