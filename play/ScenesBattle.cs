@@ -16,6 +16,8 @@ public static partial class Scenes
 			for (int exType = 0; exType < 2; exType++)
 				WorkClick(Part(battle.gameObject, exType == 0 ? "attackButton" : "skillAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
 			WorkClick(((Button)Field(battle, "secretsButton")).gameObject, (UnityAction)battle.onSecretsButton);
+			// The attack gauge's range, the one the attack request takes.
+			SetField(Field(battle, "attackGauge"), "m_MaxValue", 100f);
 		}
 		else if (scene == "License")
 		{

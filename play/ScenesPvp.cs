@@ -64,6 +64,8 @@ public static partial class Scenes
 			for (int exType = 0; exType < 2; exType++)
 				WorkClick(Part(battle.gameObject, exType == 0 ? "attackButton" : "specialAttackButton"), (UnityAction<int>)battle.onAttackButton, exType);
 			WorkClick((GameObject)Field(battle, "surrenderButton"), (UnityAction)battle.onSurrenderButton);
+			// The attack gauge's range, the one the attack request takes.
+			SetField(Field(battle, "attackGauge"), "m_MaxValue", 100f);
 			// The guts shortage window, and the salary window its salary button opens (its close button, unless the home
 			// windows' arrangement gave it one).
 			PvpWindowButtons(((GameObject)Field(battle, "transitionWindowPrefab")).GetComponent<PvpTransitionWindow>());

@@ -122,6 +122,13 @@ public class pvp_list : MonoBehaviour
             // InitTab may later overwrite this value if a saved tab exists in PlayerPrefs.
             tabName = parcel.obtain<string>();
         }
+
+        //イベントシナリオ
+        Parcels scenarioParcels = ISingleton<Depot>.instance().get("PvpEventScenario", true);
+        if(scenarioParcels != null)
+        {
+            InterScenarioModeController.StartScenarioIfNotCompleted(scenarioParcels.get("scenarioName").obtain<string>());
+        }
    
 
         //取得開始

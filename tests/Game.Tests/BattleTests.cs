@@ -63,9 +63,14 @@ public class BattleTests
 			Assert.Equal("3000", Hp("enemyPlayers", 0));
 			Assert.Null(GameObject.Find("/BattleManager/allyPlayers2"));   // two trucks a side: the other slots are hidden
 
+			// The gauge dragged to 60 of its 100 goes with the attack.
+			h.Do("press 0 0 attackGauge");
+			h.Do("move 60 0");
+			h.Do("release");
 			h.Do("tap attackButton");
 			Assert.True(h.Until(() => Hp("enemyPlayers", 0) == "2500"));
 			Assert.Contains("\"ex_type\":0", h.Sent("executeBattleAttack")[0]);
+			Assert.Contains("\"atk_gauge\":60", h.Sent("executeBattleAttack")[0]);
 			Assert.Equal("500", TextOf("/BattleManager/battleStatusView/givenDamageText"));
 			Assert.NotNull(GameObject.Find("/BattleManager/enemyPlayers0/HitEffect(Clone)"));
 			h.Do("tap skillAttackButton");

@@ -235,8 +235,12 @@ public class PvpTests
 			GameObject battle = GameObject.Find("/pvp_battle");
 			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "900/900"));
 
+			h.Do("press 0 0 attackGauge");
+			h.Do("move 60 0");
+			h.Do("release");
 			h.Do("tap attackButton");
 			Assert.True(h.Until(() => TextOf(battle, "rivalTaikyuText") == "600/900"));
+			Assert.Contains("\"atkGauge\":60", h.Sent("executePvpAttack")[0]);
 			Assert.Equal("4/5", TextOf(battle, "pvpGutsText"));
 			Assert.True(battle.transform.Find("surrenderButton").gameObject.activeSelf);
 
@@ -378,6 +382,35 @@ public class PvpTests
 			Assert.True(h.Until(() => h.Obj("pvpEventResultWindow").activeInHierarchy));
 			h.Do("tap pvpEventResultWindow/closeButton");
 			Assert.False(result.transform.Find("pvpEventResultWindow").gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void EventTop_PlaysTheEventGuideOnceOnTheWayToTheList()
+	{
+		using (var h = new GameHarness(null, "pvpevent"))
+		{
+			h.Server.SetBody("getSubTutorialState", "{\"subTutorialStates\":[{\"subTutorialId\":41,\"subTutorialName\":\"PvPEvent1\",\"evaluate\":true,\"completed\":false}]}");
+			Boot.LoadFirstScene("Splash");
+			Assert.True(h.WaitSent("getSubTutorialState"));
+			h.Frames(5);
+			for (int visit = 1; visit <= 2; visit++)
+			{
+				h.Do("scene PvP_top");
+				Assert.True(h.Until(() => h.Obj("pvpEventButton")?.activeInHierarchy == true));
+				h.Do("tap pvpEventButton");
+				Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded PvP_list") == visit));
+				if (visit == 1)
+				{
+					Assert.True(h.Until(() => h.Obj("/ScenarioModeScene/scenarioMode/guidanceA/characterSerif")?.GetComponent<Text>().text.Contains("タイマンイベント") == true));
+					h.Do("tap guidanceA");
+					Assert.True(h.WaitSent("setSubTutorialState"));
+					Assert.Contains("\"sub_tutorial_id\":41", h.Sent("setSubTutorialState")[0]);
+				}
+			}
+			// Read once, the second way to the list plays it no more.
+			h.Frames(30);
+			Assert.Equal(1, h.Logs.Count(l => l == "[scene] loaded ScenarioModeScene"));
 		}
 	}
 

@@ -1,7 +1,8 @@
-// Stand-in for Unity's UnityEngine.UI.Slider: a value kept within 0..1; a change fires onValueChanged with the new value. A
-// drag on it moves the value, as Unity's does while the pointer holds the handle: there is no layout to place the pointer
-// on the slider, so the value moves by the pointer's distance from where it went down, along the slider's direction, over
-// the slider's length that way (its rect's width, or height for a vertical one: 100 unless the scene gives its size).
+// Stand-in for Unity's UnityEngine.UI.Slider: a value kept within its range (0..1 unless the scene gives another); a change
+// fires onValueChanged with the new value. A drag on it moves the value, as Unity's does while the pointer holds the handle:
+// there is no layout to place the pointer on the slider, so the value moves by the pointer's distance from where it went
+// down, along the slider's direction, over the slider's length that way (its rect's width, or height for a vertical one:
+// 100 unless the scene gives its size), times the range.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -16,8 +17,8 @@ namespace UnityEngine.UI
 		public class SliderEvent : UnityEvent<float> { }
 
 		// Unity's default range.
-		private const float MinValue = 0f;
-		private const float MaxValue = 1f;
+		[SerializeField] private float m_MinValue = 0f;
+		[SerializeField] private float m_MaxValue = 1f;
 
 		[SerializeField] private Direction m_Direction = Direction.LeftToRight;
 
@@ -36,7 +37,7 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set
 			{
-				float v = System.Math.Clamp(value, MinValue, MaxValue);
+				float v = System.Math.Clamp(value, m_MinValue, m_MaxValue);
 				if (m_Value == v) return;
 				m_Value = v;
 				m_OnValueChanged.Invoke(v);
@@ -57,7 +58,7 @@ namespace UnityEngine.UI
 			Vector2 moved = eventData.position - eventData.pressPosition;
 			float share = length > 0f ? (horizontal ? moved.x : moved.y) / length : 0f;
 			bool reverse = m_Direction == Direction.RightToLeft || m_Direction == Direction.TopToBottom;
-			value = m_PressValue + (reverse ? -share : share) * (MaxValue - MinValue);
+			value = m_PressValue + (reverse ? -share : share) * (m_MaxValue - m_MinValue);
 		}
 	}
 }
