@@ -254,6 +254,39 @@ public class PvpTests
 	}
 
 	[Fact]
+	public void Battle_GutsRefilledByTheSalary_TheNextAttackKnocksOutToAPromotion()
+	{
+		using (var h = new GameHarness("PvP_list"))
+		{
+			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
+			h.Frames(10);
+			h.Do("tap nodePrefab(Clone)");
+			h.Do("tap pvpBattleButton");
+			GameObject battle = null;
+			Assert.True(h.Until(() => (battle = GameObject.Find("/pvp_battle")) != null && TextOf(battle, "rivalTaikyuText") == "900/900"));
+			for (int i = 1; i <= 5; i++)
+			{
+				h.Do("tap attackButton");
+				Assert.True(h.Until(() => TextOf(battle, "pvpGutsText") == (5 - i) + "/5"));
+			}
+			// Out of guts, the salary (its confirmation's negative button opens it), once closed, reads the duel again.
+			h.Do("tap attackButton");
+			h.Do("tap salaryButton");
+			h.Do("tap negativeButton");
+			Assert.True(h.Until(() => h.Obj("salaryWindowPrefab(Clone)") != null));
+			h.Do("tap salaryWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => TextOf(battle, "pvpGutsText") == "5/5" && TextOf(battle, "rivalTaikyuText") == "50/900"));
+			h.Do("tap attackButton");
+			Assert.True(Loaded(h, "PvP_result"));
+			Assert.Equal(6, h.Sent("executePvpAttack").Count);
+			Assert.True(h.Until(() => h.Obj("promotionWindowPrefab(Clone)") != null, 30));
+			Assert.True(h.Obj("/pvp_result/winImage").activeSelf);
+			h.Do("tap promotionWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Obj("promotionWindowPrefab(Clone)") == null));
+		}
+	}
+
+	[Fact]
 	public void Battle_RivalIsBuiltAsAnEnemyTruck_ThePlayersTruckStaysOnItsSide()
 	{
 		// From the start (Splash stores the asset bundle list the trucks are built from), then the duel.
@@ -315,7 +348,6 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_list"))
 		{
-			h.Server.SetBody("getPvpBattleLog", DataWith(h, "getPvpBattleLog", "\"maxLines\": 2", "\"maxLines\": 15"));
 			Assert.True(h.Until(() => h.Find<PvpUserPanelNode>() != null && TextOf(h.Find<PvpUserPanelNode>().gameObject, "userNameText") == "峠の龍"));
 			// A past duel on the history tab: its result button hands the duel to the result screen it opens.
 			h.Do("tap BattleHistory");
@@ -338,13 +370,14 @@ public class PvpTests
 			Assert.Contains("\"appearId\":501", h.Sent("getPvpBattleLog")[0]);
 			PvpHistoryWindow window = null;
 			Assert.True(h.Until(() => (window = Object.FindObjectsOfType<PvpHistoryWindow>().FirstOrDefault(w => w.name != "historyWindowPrefab")) != null
-				&& window.transform.Find("logList").childCount == 2));
+				&& window.transform.Find("logList").childCount == 10));
 			Assert.True(window.transform.Find("moreButton").gameObject.activeSelf);
 			// More lines on the server than returned: the "more" button asks for the whole enlarged range.
 			h.Do("tap moreButton");
 			Assert.True(h.WaitSent("getPvpBattleLog", 2));
 			Assert.Contains("\"perPage\":20", h.Sent("getPvpBattleLog")[1]);
 			Assert.Contains("\"offsetId\":0", h.Sent("getPvpBattleLog")[1]);
+			Assert.True(h.Until(() => window.transform.Find("logList").childCount == 12 && !window.transform.Find("moreButton").gameObject.activeSelf));
 			h.Do("tap closeButton");
 			Assert.True(h.Until(() => window == null));
 
@@ -450,8 +483,11 @@ public class PvpTests
 			Assert.True(h.Until(() => nearby.childCount == 2));
 			Assert.Equal("42位", nearby.GetChild(1).Find("rankingText").GetComponent<Text>().text);
 
-			h.Do("tap userRankingContainer/itemPrefab(Clone)");
+			// Back on the top ranks, the second row's avatar opens that rival's own card.
+			h.Do("tap topTab");
+			h.Do("tap itemPrefab(Clone)#2");
 			Assert.True(Loaded(h, "License"));
+			Assert.True(h.Until(() => h.Find<License>() != null && Field<Text>(h.Find<License>(), "userNameText").text == "夜霧"));
 		}
 	}
 }

@@ -231,7 +231,8 @@ public class ShopTests
 			// A news row opens that player's license card.
 			h.Do("tap gachaNewsItemPrefab(Clone)");
 			Assert.True(Loaded(h, "License"));
-			Assert.Equal("100002", game.common.ISingleton<game.common.delivery.Depot>.instance().get("License", false).get("userID").obtain<string>(""));
+			Assert.Equal("100021", game.common.ISingleton<game.common.delivery.Depot>.instance().get("License", false).get("userID").obtain<string>(""));
+			Assert.True(h.Until(() => h.Find<License>() != null && Field<Text>(h.Find<License>(), "userNameText").text == "テスト運送"));
 		}
 	}
 
