@@ -23,6 +23,7 @@ public static partial class Scenes
 			// answered) whose OK button closes it.
 			License card = Object.FindObjectOfType<License>();
 			var chat = Part(card, "personalChat").AddComponent<PostPersonalChatController>();
+			SetField(chat, "licenseInfo", card);	// the card whose user the chat is sent to
 			var check = (GameObject)Field(chat, "checkWindow");
 			check.SetActive(false);
 			WorkClick(Part(chat.gameObject, "postButton"), (UnityAction)chat.postPersonalChat);

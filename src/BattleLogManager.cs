@@ -40,6 +40,8 @@ public class BattleLogManager : game.common.window.WindowBase
 	{
 		this.scheduleId = scheduleId;
 		this.logUpdate = logUpdate;
+		// Opening shows the first page as a page choice does.
+		this.isPageNumberChanged = true;
 		GetBattleLog(-1, "old", onePageItemCount);
 	}
 
@@ -107,7 +109,7 @@ public class BattleLogManager : game.common.window.WindowBase
 				item.transform.SetParent(logList.transform);
 				item = Instantiate(itemPrefab.gameObject, item.transform);
 				item.GetComponent<BattleLogData>().setData(logs[i]);
-				// Nodes built by a timed refresh stay hidden; only a page change shows them.
+				// Nodes built by a timed refresh stay hidden; only the opening and a page change show them.
 				item.SetActive(isPageNumberChanged);
 				logIdList.Add(logs[i].getId());
 			}

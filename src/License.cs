@@ -35,6 +35,9 @@ public class License : MonoBehaviour {
 	private string userId = string.Empty;
 	private licenseApi._getLicenseInfoResponseBody info;
 
+	/// <summary>The user whose card this is (empty for the player's own).</summary>
+	public string UserId { get { return userId; } }
+
 	void Start () {
 		Parcels parcels = Depot.instance().get("License");
 		if (parcels != null && parcels.contains("userID")) {

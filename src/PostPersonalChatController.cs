@@ -23,13 +23,13 @@ public class PostPersonalChatController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sends the input field's text as it is. The check window opens once the server call answers,
-	/// whether or not an error came back.
+	/// Sends the input field's text as it is to the card's user. The check window opens once the server call
+	/// answers, whether or not an error came back.
 	/// </summary>
 	public void postPersonalChat() {
 		
 		message = inputField.text;
-		personalChatApi.postPersonalChat(this, "", message, (error, res) => {
+		personalChatApi.postPersonalChat(this, licenseInfo.UserId, message, (error, res) => {
 			viewCheckWindow();
 			}, 0);
 	}

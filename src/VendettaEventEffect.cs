@@ -110,6 +110,15 @@ public class VendettaEventEffect : MonoBehaviour {
         effectAnimation.setTrigger("Start");
     }
 
+    // Attach runs inside Spawn, before the caller sets the handler, so the window reports itself initialized on its
+    // first frame.
+	private void Start()
+	{
+		if( onWindowInitializedEvent != null ){
+			onWindowInitializedEvent();
+		}
+	}
+
     // 閉じるボタンを押された時に呼ばれる.
 	public void OnCloseButton()
 	{

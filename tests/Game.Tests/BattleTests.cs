@@ -211,6 +211,7 @@ public class BattleTests
 			h.Do("tap postButton");
 			Assert.True(h.WaitSent("postPersonalChat"));
 			Assert.Contains("またバトルで！", Regex.Unescape(h.Sent("postPersonalChat")[0]));
+			Assert.Contains("\"userId\":\"100002\"", h.Sent("postPersonalChat")[0]);
 			Assert.True(h.Until(() => check.activeSelf));
 			h.Do("tap okButton");
 			Assert.False(check.activeSelf);

@@ -129,9 +129,10 @@ public class CompanyBattleTests
 			Assert.Contains("\"perPage\":10", h.Sent("getBattleLog")[0]);
 			Assert.Contains("\"NewOrOld\":\"old\"", h.Sent("getBattleLog")[0]);
 			BattleLogData row = null;
-			// Rows of the first answer are built hidden (only a page change shows new ones); their content is checked.
+			// The first answer's rows show on opening.
 			Assert.True(h.Until(() => (row = EngineHost.AllObjects().Select(o => o.GetComponent<BattleLogData>())
 				.FirstOrDefault(d => d != null && d.transform.parent != null && d.transform.parent.name == "node 31")) != null));
+			Assert.True(row.gameObject.activeInHierarchy);
 			Assert.Equal("ドライバー太郎", row.transform.Find("titleText").GetComponent<Text>().text);
 			Assert.Equal("湾岸急便に1200デコP与えた", row.transform.Find("logText").GetComponent<Text>().text);
 			Assert.True(row.transform.Find("ownLogMark").gameObject.activeSelf);
@@ -458,10 +459,11 @@ public class CompanyBattleTests
 		using (var h = MyPageOn("eventbattle"))
 		{
 			Assert.True(h.Until(() => h.Obj("vendettaEventEffectPrefab(Clone)/ruleDescriptionText")?.GetComponent<Text>().text == "期間中のバトルはデコPが2倍"));
+			// The window tells MyPage it is initialized, so MyPage's links come on.
+			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable));
 			h.Do("tap vendettaEventEffectPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => Object.FindObjectOfType<VendettaEventEffect>() == null));
-
-			h.Do("scene BattleStatus");
+			h.Do("tap battleButton");
 			GameObject root = BattleStatus(h);
 			Assert.True(root.transform.Find("scheduleListVendetta").gameObject.activeSelf);
 			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
