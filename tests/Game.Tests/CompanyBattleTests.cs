@@ -49,7 +49,7 @@ public class CompanyBattleTests
 
 			// The league guide opens the league's rules page.
 			h.Do("tap guidButton");
-			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url == "league/rule");
+			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url == h.Server.WebUrl + "league/rule");
 
 			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Battle")));
@@ -341,6 +341,7 @@ public class CompanyBattleTests
 			h.Do("tap enemyCompanyButton");
 			Assert.True(h.WaitSent("getBattleNote", 2));
 			Assert.Contains("\"scheduleId\":9101", h.Sent("getBattleNote")[1]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("userName").GetComponent<Text>().text == "湾岸の鷹")));
 			h.Do("tap companyNoteBoxPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => Object.FindObjectOfType<BattleNoteWindow>() == null));
 
