@@ -49,7 +49,7 @@ public class CompanyBattleTests
 
 			// The league guide opens the league's rules page.
 			h.Do("tap guidButton");
-			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url == "league/rule");
+			Assert.Contains(Object.FindObjectsOfType<WebView>(), w => w.url == h.Server.WebUrl + "league/rule");
 
 			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded Battle")));
@@ -129,9 +129,10 @@ public class CompanyBattleTests
 			Assert.Contains("\"perPage\":10", h.Sent("getBattleLog")[0]);
 			Assert.Contains("\"NewOrOld\":\"old\"", h.Sent("getBattleLog")[0]);
 			BattleLogData row = null;
-			// Rows of the first answer are built hidden (only a page change shows new ones); their content is checked.
+			// The first answer's rows show on opening.
 			Assert.True(h.Until(() => (row = EngineHost.AllObjects().Select(o => o.GetComponent<BattleLogData>())
 				.FirstOrDefault(d => d != null && d.transform.parent != null && d.transform.parent.name == "node 31")) != null));
+			Assert.True(row.gameObject.activeInHierarchy);
 			Assert.Equal("ドライバー太郎", row.transform.Find("titleText").GetComponent<Text>().text);
 			Assert.Equal("湾岸急便に1200デコP与えた", row.transform.Find("logText").GetComponent<Text>().text);
 			Assert.True(row.transform.Find("ownLogMark").gameObject.activeSelf);
@@ -340,6 +341,7 @@ public class CompanyBattleTests
 			h.Do("tap enemyCompanyButton");
 			Assert.True(h.WaitSent("getBattleNote", 2));
 			Assert.Contains("\"scheduleId\":9101", h.Sent("getBattleNote")[1]);
+			Assert.True(h.Until(() => Object.FindObjectsOfType<NoteData>().Any(n => n.transform.Find("userName").GetComponent<Text>().text == "湾岸の鷹")));
 			h.Do("tap companyNoteBoxPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => Object.FindObjectOfType<BattleNoteWindow>() == null));
 
@@ -458,10 +460,11 @@ public class CompanyBattleTests
 		using (var h = MyPageOn("eventbattle"))
 		{
 			Assert.True(h.Until(() => h.Obj("vendettaEventEffectPrefab(Clone)/ruleDescriptionText")?.GetComponent<Text>().text == "期間中のバトルはデコPが2倍"));
+			// The window tells MyPage it is initialized, so MyPage's links come on.
+			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable));
 			h.Do("tap vendettaEventEffectPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => Object.FindObjectOfType<VendettaEventEffect>() == null));
-
-			h.Do("scene BattleStatus");
+			h.Do("tap battleButton");
 			GameObject root = BattleStatus(h);
 			Assert.True(root.transform.Find("scheduleListVendetta").gameObject.activeSelf);
 			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
