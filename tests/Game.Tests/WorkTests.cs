@@ -234,7 +234,7 @@ public class WorkTests
 			h.Do("release");
 			Assert.True(WaitSent(h, "executeMadonna"));
 			Assert.Contains("\"workId\":\"w-0002\"", Sent(h, "executeMadonna")[0]);
-			Assert.True(h.Until(() => !Shown(h, "SystemUI/madonnaStock")));
+			Assert.True(h.Until(() => !Shown(h, "SystemUI/madonnaStock") && h.Find<Work>().NumOfMadonnaText.text == "2"));
 		}
 	}
 

@@ -89,6 +89,7 @@ namespace UnityEngine
 		{
 			foreach (var c in go.m_Components.ToArray())
 				if (c is MonoBehaviour mb) Refresh(mb);
+				else if (c is Animator animator && !go.activeInHierarchy) animator.Sample();   // seen inactive: it restarts once active
 		}
 
 		internal static void RefreshTree(GameObject go)

@@ -3,7 +3,7 @@
 // one more clip length and then plays the state again, so normalizedTime keeps counting (1.x = in Exit after
 // the first pass, 2.x = second pass...) and code waiting for the state to change or to reach its end goes on.
 // Before any Play the state is the default one: "Entry", or the intro state registered for the scene being built
-// (EngineHost.IntroStates) or given to this Animator (EngineHost.SetIntroState); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object seen inactive then
+// (EngineHost.IntroStates) or given to this Animator (EngineHost.SetIntroState); it ends after 1 s and holds there. A trigger moves straight to the state of its name. Switching it on again (enabled, or its object made inactive then
 // active) restarts at "Entry". An animation event that the scene's clip holds at a state's end (EngineHost.StateEndEvents)
 // runs once when that state has played through. A state the scene's controller does not loop (EngineHost.HeldStates)
 // stays on its last frame.
@@ -206,8 +206,9 @@ namespace UnityEngine
 			}
 		}
 
-		// Advances the animation clock by the real time since the last look, while enabled and active.
-		private void Sample()
+		// Advances the animation clock by the real time since the last look, while enabled and active (the engine also
+		// looks when its object turns inactive).
+		internal void Sample()
 		{
 			double now = Time.realtimeSinceStartup;
 			bool running = isActiveAndEnabled;
