@@ -42,10 +42,13 @@ public static partial class Scenes
 		}
 		else if (scene == "SideBiz")
 		{
-			// One start button per side job of the list (types 0 to 2); the status's result button; the result's close.
+			// The list's button prefab (its label a child Text); the status's result button; the result's close; the way back.
 			var sideBiz = Object.FindObjectOfType<SideBiz>();
-			for (int type = 0; type < 3; type++)
-				WorkClick(Part(Field<GameObject>(sideBiz, "sideBizListPanel"), "sideBizButton" + type), (UnityAction<int>)sideBiz.OnStartSideBiz, type);
+			GameObject item = Field<GameObject>(sideBiz, "sideBizButtonPrefab");
+			item.AddComponent<Image>();
+			Part(item, "Text").AddComponent<Text>();
+			item.AddComponent<Button>();
+			Back(sideBiz.transform);
 			SideBizStatus status = Field<SideBizStatus>(sideBiz, "sideBizStatus");
 			WorkClick(Field<Button>(status, "resultButton").gameObject, (UnityAction)status.OnShowSideBisResult);
 			// The result window's close button.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,6 +9,7 @@ using UnityEngine.UI;
 public class SideBiz : MonoBehaviour {
 	[SerializeField] SideBizStatus sideBizStatus = null; //副業中のステータス表示
 	[SerializeField] GameObject sideBizListPanel = null; //副業を選ぶ一覧（副業をしていない時に表示）
+	[SerializeField] GameObject sideBizButtonPrefab = null; //一覧の副業ボタンのPrefab（副業の説明とコストを表示）
 	[SerializeField] Text goldText = null; //所持ゴールド
 	[SerializeField] GameObject sideBizResultPrefab = null; //副業のResult画面のPrefab
 
@@ -22,6 +24,7 @@ public class SideBiz : MonoBehaviour {
 				return;
 			}
 			goldText.text = response.result.body.gold.ToString();
+			ShowList(response.result.body.sideBizList);
 			ShowStatus(response.result.body.sideBizStatus);
 		});
 	}
@@ -36,12 +39,26 @@ public class SideBiz : MonoBehaviour {
 		}
 	}
 
+	//サーバーの副業一覧を、副業ごとのボタンで表示する（押すとその副業を開始する）
+	void ShowList(List<sideBizApi.SideBizItem> sideBizList) {
+		foreach (Transform button in sideBizListPanel.transform) {
+			Destroy(button.gameObject);
+		}
+		foreach (sideBizApi.SideBizItem item in sideBizList) {
+			GameObject button = Instantiate(sideBizButtonPrefab, sideBizListPanel.transform);
+			button.GetComponentInChildren<Text>(true).text = item.sideBizDescription + "\n" + item.sideBizCost + "ゴールド　チケット" + item.ticketCount + "枚";
+			int sideBizType = item.sideBizType;
+			button.GetComponent<Button>().onClick.AddListener(() => OnStartSideBiz(sideBizType));
+		}
+	}
+
 	//一覧のボタンから副業を開始する
 	public void OnStartSideBiz(int sideBizType) {
 		sideBizApi.startSideBiz(this, sideBizType, (response) => {
 			if (response == null || response.result == null || response.result.body == null) {
 				return;
 			}
+			ShowList(response.result.body.sideBizList);
 			ShowStatus(response.result.body.sideBizStatus);
 		});
 	}

@@ -284,19 +284,23 @@ public class HomeTests
 		}
 	}
 
-	// The side business chosen runs (the status says so on the next visit), then is complete: its result window shows
-	// what it earned, and closed, the list of side jobs comes back.
+	// The side business chosen runs (the status and MyPage's timer say so on the next visits), then is complete: its result
+	// window shows what it earned, and closed, the list of side jobs comes back.
 	[Fact]
 	public void SideBiz_ChosenJobRuns_ThenItsResultIsCollected()
 	{
 		using (var h = new GameHarness("SideBiz"))
 		{
 			Assert.True(h.WaitSent("getSideBizStatus"));
-			h.Frames(5);
-			h.Do("tap sideBizButton2");
+			// One button per job of the server's list, labelled with what it says; the second one is taken.
+			Assert.True(h.Until(() => h.Obj("sideBizButtonPrefab(Clone)#2")?.GetComponentInChildren<Text>().text == "急ぎの配達を請け負う（1時間）\n100ゴールド　チケット1枚"));
+			h.Do("tap sideBizButtonPrefab(Clone)#2");
 			Assert.True(h.WaitSent("startSideBiz"));
 			Assert.Contains("\"sideBizType\":2", h.Sent("startSideBiz")[0]);
 			Assert.True(h.Until(() => Runner.Find("sideBizStatus/needTime", true)?.GetComponent<Text>().text == "１時間"));
+			// MyPage's timer counts the job's hour down.
+			h.Do("scene MyPage");
+			Assert.True(h.Until(() => Runner.Find("sidebizTimer/timeText", true)?.GetComponent<Text>().text.StartsWith("00:59") == true));
 			foreach (bool complete in new[] { false, true })
 			{
 				h.Do("scene SideBiz");

@@ -459,8 +459,8 @@ public class WorkTests
 			string started = Shipped("startSideBiz");
 			h.Server.SetBody("startSideBiz", started.Replace("\"sideBizComplete\": false", "\"sideBizComplete\": true"));
 			Assert.True(WaitSent(h, "getSideBizStatus"));
-			h.Frames(5);
-			h.Do("tap sideBizButton0");
+			Assert.True(h.Until(() => h.Obj("sideBizButtonPrefab(Clone)") != null));
+			h.Do("tap sideBizButtonPrefab(Clone)");
 			Assert.True(WaitSent(h, "startSideBiz"));
 			Assert.Contains("\"sideBizType\":0", Sent(h, "startSideBiz")[0]);
 			Assert.True(h.Until(() => StatusText("needTime") == "８時間"));
