@@ -243,11 +243,17 @@ public static partial class Scenes
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerDown, areaMap.OnPointerDownOnMap);
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerUp, areaMap.OnPointerUpOnMap);
 		mapView.onValueChanged.AddPersistentListener((UnityAction<Vector2>)areaMap.OnMapScrolled);
+		// Each area's map holds two route buttons (the two routes its route list names), not the placeholders' nine.
 		AreaRoutes[] routes = Field<AreaRoutes[]>(select, "areaRouteList");
 		for (int i = 0; i < routes.Length; i++)
 		{
 			SetField(routes[i], "areaId", i + 1);
-			foreach (SelectRouteButton route in Field<SelectRouteButton[]>(routes[i], "selectRouteButtons"))
+			SelectRouteButton[] buttons = Field<SelectRouteButton[]>(routes[i], "selectRouteButtons");
+			for (int b = 2; b < buttons.Length; b++)
+				Object.DestroyImmediate(buttons[b].gameObject);
+			Array.Resize(ref buttons, 2);
+			SetField(routes[i], "selectRouteButtons", buttons);
+			foreach (SelectRouteButton route in buttons)
 				WorkClick(Field<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
 		}
 
