@@ -257,6 +257,13 @@ public static partial class Scenes
 				WorkClick(Field<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
 		}
 
+		// The area clear's summon girl reward: its animation's default state waits for a tap, whose trigger plays its effect;
+		// a tap anywhere on it goes on.
+		var girl = Field<GameObject>(select, "summonGirlGetEffectPrefab").GetComponent<SummonGirlGet>();
+		EngineHost.SetIntroState(Field<EffectAnimation>(girl, "effectAnimation").GetComponent<Animator>(), "Wait");
+		EngineHost.TriggerStates["AreaRouteSelect/EffectStart"] = isOn => "SummonGirlGetAnim_Effect";
+		WorkClick(girl.gameObject, (UnityAction)girl.onTap);
+
 		// Each event's map lies in its panel, hidden until the event is entered; the panel's back button returns to the work
 		// choice.
 		var gold = Field<WorkEventGoldRouteMap>(select, "workEventRouteMap");

@@ -334,6 +334,10 @@ public class WorkTests
 			// The route selection opens straight on the next area's routes (and so takes the stored jump once).
 			Assert.True(h.Until(() => TextOf(h, "areaRouteList1/selectRouteButtons0/selectRouteLabel") == "港湾道路"));
 			Assert.Single(Sent(h, "getRouteList"), p => p.Contains("\"areaId\":2"));
+			// The area list marks area 2 opened: the area-open effect plays, then the cleared area's summon girl, whose window
+			// the taps close.
+			Assert.True(h.Until(() => TextOf(h, "summonGirlGetEffectPrefab(Clone)/summonGirlName") == "Hana"));
+			Assert.True(h.Until(() => { h.Do("tap summonGirlGetEffectPrefab(Clone)"); return h.Obj("summonGirlGetEffectPrefab(Clone)") == null; }));
 		}
 	}
 
