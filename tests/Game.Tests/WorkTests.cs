@@ -539,8 +539,6 @@ public class WorkTests
 		// there is one), then the ranks around the player.
 		using (var h = EventSelect(0))
 		{
-			string top = Shipped("getGoldEventRankListUserTop");
-			h.Server.SetBody("getGoldEventRankListUserTop", top.Replace("\"nextPage\": false", "\"nextPage\": true"));
 			h.Do("tap workGoldEventButton");
 			Assert.True(h.Until(() => Shown(h, "workEventRouteMap/rankingButton")));
 			h.Do("tap workEventRouteMap/rankingButton");
@@ -550,6 +548,7 @@ public class WorkTests
 			h.Do("tap readMoreButton");
 			Assert.True(WaitSent(h, "getGoldEventRankListUserTop", 2));
 			Assert.Contains("\"pageNo\":2", Sent(h, "getGoldEventRankListUserTop")[1]);
+			Assert.True(h.Until(() => UnityEngine.Object.FindObjectsOfType<WorkEventGoldRankingItem>().Length == 4));
 			Assert.Empty(Sent(h, "getGoldEventRankListUser"));
 			h.Do("tap MyNeighborsButton");
 			Assert.True(WaitSent(h, "getGoldEventRankListUser"));
@@ -589,9 +588,12 @@ public class WorkTests
 			Assert.True(h.Until(() => Shown(h, "bossAttackPrefab")));
 			h.Do("tap bossAttackPrefab");
 			Assert.True(WaitSent(h, "executeGoldEventBoss"));
-			// The attack's result takes a tap once its animation has ended.
-			Assert.True(h.Until(() => TextOf(h, "eventBossAttackPrefab(Clone)/damagePointText") == "150"));
+			// The attack beats the boss: once its animation has ended, the reward window opens and the result takes a tap.
+			Assert.True(h.Until(() => TextOf(h, "eventBossAttackPrefab(Clone)/damagePointText") == "800"));
 			Assert.True(h.Until(() => { h.Do("tap eventBossAttackPrefab(Clone)"); return h.Obj("eventBossAttackPrefab(Clone)") == null; }));
+			Assert.Equal("金のパーツ×1", TextOf(h, "rewardWindowPrefab(Clone)/rewardItemInfo"));
+			h.Do("tap rewardWindowPrefab(Clone)/closeButton");
+			Assert.True(h.Until(() => h.Find<WorkEventGoldGetItemWindow>() == null));
 
 			Assert.True(h.Until(() => Shown(h, "reriefButotn")));
 			h.Do("tap reriefButotn");
@@ -643,7 +645,10 @@ public class WorkTests
 			// The event's ranking window opens on the top list; its rewards window on the boss-beat rewards.
 			Assert.True(h.Until(() => Shown(h, "scrapDragonEventRouteMap/rankingButton")));
 			h.Do("tap scrapDragonEventRouteMap/rankingButton");
-			Assert.True(WaitSent(h, "getDragonEventRankListUserTop"));
+			Assert.True(h.Until(() => h.Find<WorkEventGoldRankingItem>() != null));
+			h.Do("tap readMoreButton");
+			Assert.True(WaitSent(h, "getDragonEventRankListUserTop", 2));
+			Assert.Contains("\"pageNo\":2", Sent(h, "getDragonEventRankListUserTop")[1]);
 			h.Do("tap rankingWindowPrefab(Clone)/closeButton");
 			h.Do("tap scrapDragonEventRouteMap/rewardButton");
 			Assert.True(h.Until(() => h.Find<WorkEventGhostBossBeatRewardElement>() != null));
