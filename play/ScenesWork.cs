@@ -42,10 +42,13 @@ public static partial class Scenes
 		}
 		else if (scene == "SideBiz")
 		{
-			// One start button per side job of the list (types 0 to 2); the status's result button; the result's close.
+			// The list's button prefab (its label a child Text); the status's result button; the result's close; the way back.
 			var sideBiz = Object.FindObjectOfType<SideBiz>();
-			for (int type = 0; type < 3; type++)
-				WorkClick(Part(Field<GameObject>(sideBiz, "sideBizListPanel"), "sideBizButton" + type), (UnityAction<int>)sideBiz.OnStartSideBiz, type);
+			GameObject item = Field<GameObject>(sideBiz, "sideBizButtonPrefab");
+			item.AddComponent<Image>();
+			Part(item, "Text").AddComponent<Text>();
+			item.AddComponent<Button>();
+			Back(sideBiz.transform);
 			SideBizStatus status = Field<SideBizStatus>(sideBiz, "sideBizStatus");
 			WorkClick(Field<Button>(status, "resultButton").gameObject, (UnityAction)status.OnShowSideBisResult);
 			// The result window's close button.
@@ -240,13 +243,26 @@ public static partial class Scenes
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerDown, areaMap.OnPointerDownOnMap);
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerUp, areaMap.OnPointerUpOnMap);
 		mapView.onValueChanged.AddPersistentListener((UnityAction<Vector2>)areaMap.OnMapScrolled);
+		// Each area's map holds two route buttons (the two routes its route list names), not the placeholders' nine.
 		AreaRoutes[] routes = Field<AreaRoutes[]>(select, "areaRouteList");
 		for (int i = 0; i < routes.Length; i++)
 		{
 			SetField(routes[i], "areaId", i + 1);
-			foreach (SelectRouteButton route in Field<SelectRouteButton[]>(routes[i], "selectRouteButtons"))
+			SelectRouteButton[] buttons = Field<SelectRouteButton[]>(routes[i], "selectRouteButtons");
+			for (int b = 2; b < buttons.Length; b++)
+				Object.DestroyImmediate(buttons[b].gameObject);
+			Array.Resize(ref buttons, 2);
+			SetField(routes[i], "selectRouteButtons", buttons);
+			foreach (SelectRouteButton route in buttons)
 				WorkClick(Field<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
 		}
+
+		// The area clear's summon girl reward: its animation's default state waits for a tap, whose trigger plays its effect;
+		// a tap anywhere on it goes on.
+		var girl = Field<GameObject>(select, "summonGirlGetEffectPrefab").GetComponent<SummonGirlGet>();
+		EngineHost.SetIntroState(Field<EffectAnimation>(girl, "effectAnimation").GetComponent<Animator>(), "Wait");
+		EngineHost.TriggerStates["AreaRouteSelect/EffectStart"] = isOn => "SummonGirlGetAnim_Effect";
+		WorkClick(girl.gameObject, (UnityAction)girl.onTap);
 
 		// Each event's map lies in its panel, hidden until the event is entered; the panel's back button returns to the work
 		// choice.
