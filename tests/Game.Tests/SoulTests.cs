@@ -49,6 +49,13 @@ public class SoulTests
 			Assert.True(h.Until(() => !Shown("selectedSoulPanel")));
 			Assert.Null(Field<object>(h.Find<SoulChange>(), "selectedSoul"));
 			Assert.DoesNotContain(h.Logs, l => l.Contains("範囲外の数値です"));
+			// The next soul's panel takes taps again: its skill's details and its close.
+			h.Do("tap lowSoulNode");
+			h.Frames(2);
+			h.Do("tap skillNodePrefab(Clone)");
+			h.Do("tap skillDetailWindowPrefab(Clone)/closeButton");
+			h.Do("tap selectedSoulPanel/closeButton");
+			Assert.True(h.Until(() => !Shown("selectedSoulPanel")));
 		}
 	}
 

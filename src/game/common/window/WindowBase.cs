@@ -43,7 +43,7 @@ public class WindowBase : MonoBehaviour {
 	/// </summary>
 	public void disableButtons() {
 		foreach (Button button in GetComponentsInChildren<Button>()) {
-			button.interactable = false;
+			button.enabled = false;
 		}
 	}
 
