@@ -19,8 +19,9 @@ public static partial class Scenes
 				Scenery(env);
 			var missionWindow = ((GameObject)Field(Object.FindObjectOfType<NewArrivedMenu>(), "missionWindowPrefab")).GetComponent<MissionWindow>();
 			// The mission lists hold the MissionItem row prefab (an asset of its own, wired in full); its progress gauge
-			// sits in a frame that the row hides once the mission is achieved.
+			// sits in a frame that the row hides once the mission is achieved, its claimed stamp is hidden until the row shows it.
 			var row = Resources.Load<GameObject>("MissionItem");
+			((GameObject)Field(row.GetComponent<MissionItem>(), "staticStamp")).SetActive(false);
 			var gauge = ((Component)Field(row.GetComponent<MissionItem>(), "progressGauge")).transform;
 			if (gauge.parent == row.transform)
 				gauge.SetParent(Part(row, "progressGaugeFrame").transform, false);

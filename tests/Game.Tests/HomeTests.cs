@@ -192,6 +192,7 @@ public class HomeTests
 			h.Do("tap missonButton");
 			Assert.True(h.Until(() => h.Find<MissionItem>() != null && h.Find<MissionItem>().gameObject.activeInHierarchy));
 			Assert.Equal("出稼ぎを3回する", Text(h, "missionTitle"));
+			Assert.Null(Runner.Find("staticStamp", true));
 			h.Do("tap missionCompletedButton");
 			Assert.True(h.Until(() => h.Find<MissionDetailWindow>() != null));
 			h.Do("tap recieveRewardButton");
@@ -201,7 +202,8 @@ public class HomeTests
 			Assert.True(h.Until(() => h.Obj("positive1Button") != null && h.Obj("positive1Button").activeInHierarchy));
 			h.Do("tap positive1Button");
 			// The list is fetched again and shows the mission claimed (its stamp); the window then closes.
-			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count > before && Runner.Find("missionTitle", true) != null && Runner.Find("rewardExpiredDate", true) == null));
+			Assert.True(h.Until(() => h.Sent("getMissionInfo").Count > before && Runner.Find("missionTitle", true) != null && Runner.Find("rewardExpiredDate", true) == null
+				&& Runner.Find("staticStamp", true) != null));
 			h.Do("tap missionWindowPrefab(Clone)/closeButton");
 			Assert.True(h.Until(() => h.Find<MissionWindow>() == null));
 		}
