@@ -107,7 +107,7 @@ public static partial class Scenes
 		if (scene == "GachaResult")
 		{
 			// The result screen's sell-and-draw and draw-again buttons, its auto-sell settings button and window, its link back
-			// to the gacha top; a long press on a drawn part shows its details.
+			// to the gacha top; a long press on a drawn part shows its details (the garage's details window).
 			GachaResultManager result = Object.FindObjectOfType<GachaResultManager>();
 			Link(UiButton(result.transform, "gachaTopButton", "").gameObject, "GachaTop");
 			Own(Field<Button>(result, "sellAndGachaButton").gameObject, result.AllSellAndGacha);
@@ -116,6 +116,7 @@ public static partial class Scenes
 			AutoSellConfigButtons(Field<GameObject>(result, "autoSellConfigWindowPrefab"));
 			GameObject part = Field<GameObject>(result, "getPartsPrefab");
 			LongPress(part, part.GetComponent<GachaGetParts>().OnLongPressed);
+			GaragePartsDetail(Field<GameObject>(result, "detailWindowPrefab"));
 		}
 		if (scene == "ItemShop")
 		{
@@ -158,12 +159,13 @@ public static partial class Scenes
 			link.SceneName = "AvatarPartsList";
 			link.BackSceneName = "AvatarReinforcement";
 			// The part being enhanced sits in the field shown while enhancing: its shorten-time and details buttons, and once
-			// finished its receive and continue buttons; the receive window's receive, cancel, equip and don't-equip buttons
-			// (the last two in its equip choice); the ticket window for continuing.
+			// finished its receive and continue buttons; the details' close; the receive window's receive, cancel, equip and
+			// don't-equip buttons (the last two in its equip choice); the ticket window for continuing.
 			var panel = Field<AvatarPartsReinforcementPanel>(top, "reinforcementPanel");
 			panel.transform.SetParent(Field<GameObject>(top, "duaringReinforcementField").transform, false);
 			Own(Field<GameObject>(panel, "shorteningTimeButton"), panel.onClickShorteningTimeButton);
 			Own(Part(panel, "detailButton"), panel.onClickDetailViewButton);
+			DetailWindowClose(Field<GameObject>(panel, "avatarPartsDetailWindowPrefab"));
 			Transform buttons = Field<GameObject>(panel, "buttonField").transform;
 			Own(Part(buttons, "receiveButton"), panel.onReceiveButton);
 			Own(Part(buttons, "continueButton"), panel.onReinforcementContinueButton);

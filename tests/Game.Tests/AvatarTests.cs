@@ -395,6 +395,11 @@ public class AvatarTests
 			Assert.Equal("ｘ3", Text(top, "normalTicketCount"));
 			// 3,725 seconds left shows as 01:02:05, then counts down each second.
 			Assert.Matches("^01:02:0[0-5]$", Text(Field<NeedTimeView>(panel, "needTimeView"), "needText"));
+			// The part's details, closed.
+			h.Do("tap detailButton");
+			var detail = Made<AvatarPartsDetailWindow>(h);
+			h.Do("tap " + Named(detail.transform.Find("closeButton")));
+			Assert.True(h.Until(() => detail == null));
 
 			h.Do("tap shorteningTimeButton");
 			MessageBox box = null;

@@ -263,6 +263,26 @@ public class ShopTests
 		}
 	}
 
+	// A drawn part held shows the garage's details window: its close, then its enhance (the part as composition base).
+	[Fact]
+	public void GachaResult_LongPressedPart_DetailsCloseThenEnhanceOpensComposition()
+	{
+		using (var h = GachaTop())
+		{
+			DrawToResult(h);
+			Assert.True(h.Until(() => h.Obj("getPartsPrefab(Clone)") != null));
+			foreach (string button in new[] { "closeButton", "enhanceButton" })
+			{
+				h.Do("press 0 0 getPartsPrefab(Clone)");
+				Assert.True(h.Until(() => h.Obj("detailWindowPrefab(Clone)") != null));
+				h.Do("release");
+				h.Do("tap " + button);
+				Assert.True(h.Until(() => h.Obj("detailWindowPrefab(Clone)") == null));
+			}
+			Assert.True(Loaded(h, "CompositionTopScene"));
+		}
+	}
+
 	static shopItem ShopItem(GameHarness h, string name)
 	{
 		shopItem item = null;
