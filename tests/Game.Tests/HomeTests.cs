@@ -279,8 +279,8 @@ public class HomeTests
 			Assert.Contains(h.Logs, l => l.Contains("battleButton is not interactable"));
 			Assert.True(h.Until(() => h.Obj("battleButton").GetComponent<Button>().interactable && h.WaitSent("getNavigationBarInfo")));
 			h.Frames(5);
-			// The summon girls' button stays off for a player without one.
-			Assert.False(h.Obj("summonGirlButton").GetComponent<Button>().interactable);
+			// The summon girls' button is on: the player has Hana set.
+			Assert.True(h.Obj("summonGirlButton").GetComponent<Button>().interactable);
 			h.Do("tap battleButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded BattleStatus")));
 		}
