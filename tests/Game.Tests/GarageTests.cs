@@ -338,14 +338,14 @@ public class GarageTests
 			Assert.True(h.Until(() => Runner.Find("buttonObject", true) != null));
 			h.Frames(3);
 			h.Do("tap buttonObject");
-			Assert.True(h.Until(() => ListCell(5013) != null));
+			Assert.True(h.Until(() => ListCell(5014) != null));
 			h.Frames(3);
-			h.Do("tap " + Named(ListCell(5013)));
+			h.Do("tap " + Named(ListCell(5014)));
 			Assert.True(h.WaitSent("checkEvolutionParts"));
 			Assert.True(h.Until(() => Text(h.Find<ConfEvolutionWindow>(), "needMoneyText") == "800"));
 			h.Do("tap evolutionButton");
 			Assert.True(h.WaitSent("executeEvolution"));
-			Assert.Contains("\"userPartsId\":5013", h.Sent("executeEvolution")[0]);
+			Assert.Contains("\"userPartsId\":5014", h.Sent("executeEvolution")[0]);
 			Assert.True(h.Until(() => h.Find<EvolutionProduction>() != null && Text(h.Find<EvolutionProduction>(), "PartsNameText") == "Iron Bumper"));
 			Assert.Equal("84", Text(h.Find<EvolutionProduction>(), "atkMaxAfterText"));
 			// One lump held: nothing to go on with, the screen goes back to the lumps.
