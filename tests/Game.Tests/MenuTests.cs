@@ -92,12 +92,16 @@ public class MenuTests
 			var get = h.Find<GetMigrationCode>();
 			Assert.True(set.gameObject.activeSelf && !get.gameObject.activeSelf);
 			h.Frames(3);
+			// Nothing typed: the server refuses, its message shown; the panel stays.
+			h.Do("tap setButton");
+			Assert.True(h.Until(() => Shown("パスワードを入力してください")));
+			h.Do("tap messageBoxPrefab(Clone)/positive1Button");
 			h.Do("type migrationCode TRK100001");
 			h.Do("type migrationPass road2024");
 			h.Do("type mail driver@example.com");
 			h.Do("tap setButton");
 			Assert.True(h.Until(() => get.migrationCode.text == "TRK100001"));
-			Assert.Contains("road2024", Sent(h, "setMigrationPass")[0]);
+			Assert.Contains("road2024", Sent(h, "setMigrationPass")[1]);
 			Assert.Equal("road2024", get.password.text);
 			// The panel's close brings the menu panel back, now offering the registered code.
 			h.Do("tap getMigrationPanel/closeButton");
