@@ -32,6 +32,8 @@ public class Runner
 			return;
 		try
 		{
+			if (words[0] == "tap" || words[0] == "type" || words[0] == "press" || words[0] == "move" || words[0] == "release")
+				EngineHost.RunPendingStarts();
 			switch (words[0])
 			{
 			case "call": Call(words); break;

@@ -101,9 +101,10 @@ public static partial class Scenes
 		}
 		if (scene == "License")
 		{
-			// The own card's comment is typed into its field and saved with the edit button.
+			// The own card's comment is typed into its field and saved with the edit button; the way back.
 			var card = Object.FindObjectOfType<License>();
 			HomeButton(card, "commentEditButton", card.OnUpdateComment);
+			Back(card.transform);
 		}
 		if (scene == "MyPage" || scene == "FriendsTop")
 		{

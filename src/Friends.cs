@@ -137,7 +137,7 @@ public class Friends : MonoBehaviour {
 
 	private void OpenLicense() {
 		// The card sets the "License" parcel before this runs.
-		SceneUtils.Instance.LoadScene("License", SceneUtils.SceneEffectType.fade, "Friends", false, false, null);
+		SceneUtils.Instance.LoadScene("License", SceneUtils.SceneEffectType.fade);
 	}
 
 	/// <summary>

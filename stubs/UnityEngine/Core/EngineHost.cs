@@ -104,6 +104,10 @@ namespace UnityEngine
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
+		// The player's input reaches the scripts in a frame's Update, after the Start of every script made before it: a host
+		// that passes input in between frames runs those Starts first.
+		public static void RunPendingStarts() { if (!s_InFrame) Lifecycle.RunStarts(); }
+
 		// Runs frames (about 1 ms apart) until done() is true; false when maxFrames or maxSeconds ran out first.
 		public static bool RunUntil(Func<bool> done, int maxFrames = 100000, double maxSeconds = 30)
 		{
