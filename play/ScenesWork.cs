@@ -243,7 +243,8 @@ public static partial class Scenes
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerDown, areaMap.OnPointerDownOnMap);
 		GarageTrigger(mapView.gameObject, EventTriggerType.PointerUp, areaMap.OnPointerUpOnMap);
 		mapView.onValueChanged.AddPersistentListener((UnityAction<Vector2>)areaMap.OnMapScrolled);
-		// Each area's map holds two route buttons (the two routes its route list names), not the placeholders' nine.
+		// Each area's map holds two route buttons (the two routes its route list names), not the placeholders' nine, hidden
+		// until the area's routes come in.
 		AreaRoutes[] routes = Field<AreaRoutes[]>(select, "areaRouteList");
 		for (int i = 0; i < routes.Length; i++)
 		{
@@ -254,7 +255,10 @@ public static partial class Scenes
 			Array.Resize(ref buttons, 2);
 			SetField(routes[i], "selectRouteButtons", buttons);
 			foreach (SelectRouteButton route in buttons)
+			{
 				WorkClick(Field<Button>(route, "selectRouteButotn").gameObject, (UnityAction)route.OnSelectRouteButtonClicked);
+				route.gameObject.SetActive(false);
+			}
 		}
 
 		// The area clear's summon girl reward: its animation's default state waits for a tap, whose trigger plays its effect;

@@ -94,6 +94,7 @@ public class WorkTests
 			Assert.Single(Sent(h, "getRouteList"));
 			// Area 2's own boss and routes; its locked second route can't be chosen, its first route runs as itself.
 			Assert.Equal("船長", TextOf(h, "bossName"));
+			Assert.False(Shown(h, "areaRouteList0/selectRouteButtons0"));   // another area's routes stay hidden
 			h.Do("tap areaRouteList1/selectRouteButtons1");
 			Assert.Empty(Sent(h, "setArea"));
 			h.Do("tap areaRouteList1/selectRouteButtons0");
