@@ -18,6 +18,7 @@ public static partial class Scenes
 			WorkClick(((Button)Field(battle, "secretsButton")).gameObject, (UnityAction)battle.onSecretsButton);
 			// The attack gauge's range, the one the attack request takes.
 			SetField(Field(battle, "attackGauge"), "m_MaxValue", 100f);
+			Back(battle.transform);
 		}
 		else if (scene == "License")
 		{

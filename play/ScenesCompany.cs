@@ -141,6 +141,7 @@ public static partial class Scenes
 			var staffWindow = (GameObject)Field(manager, "companyStaffWindowPrefab");
 			staffWindow.AddComponent<CompanyStaffList>();
 			CompanyStaffWindow(staffWindow);
+			Back(manager.transform);
 		}
 		else if (scene == "KunitoriStatus")
 		{
@@ -173,6 +174,7 @@ public static partial class Scenes
 				WorkClick(Part(controller.areaSelectPanel, "areaButton" + (i + 1)), (UnityAction<int>)controller.onSelectArea, i + 1);
 			WorkClick(controller.itemPrefab, (UnityAction)controller.itemPrefab.GetComponent<BattleStatusListItem>().onTap);
 			new GameObject("Canvas").AddComponent<Canvas>();
+			Back(controller.transform);
 		}
 		else if (scene == "LeagueRanking")
 		{
@@ -218,6 +220,7 @@ public static partial class Scenes
 			CompanyTab(tabs, "tab_total", select, legend.OnClickTotalTab);
 			WorkClick((GameObject)Field(legend, "yesterdayRankingReloadButton"), (UnityAction)legend.OnClickYesterdayRankingReloadButton);
 			WorkClick((GameObject)Field(legend, "totalRankingReloadButton"), (UnityAction)legend.OnClickTotalRankingReloadButton);
+			Back(legend.transform);
 		}
 		else if (scene == "CompanyData")
 		{
@@ -317,6 +320,7 @@ public static partial class Scenes
 		var row = ((GameObject)Field(results, "companyItemPrefab")).GetComponent<game.pages.companyRecruit.CompanySearchResultItem>();
 		WorkClick(row.gameObject, (UnityAction)row.OnClickCompanyButton);
 		WorkClick((GameObject)Field(results, "moreButton"), (UnityAction)results.onMoreButtonPressed);
+		Back(panel.transform);
 	}
 
 	// The digits 0 to 9 (blank art).

@@ -27,6 +27,7 @@ public static partial class Scenes
 			// The limit-over (evolution) screen and the parts archive, reached by their links.
 			Link(Part(top, "evolutionButton"), "EvolutionTop");
 			Link(Part(top, "partsArchiveButton"), "PartsArchive");
+			Back(top.transform);
 		}
 		else if (scene == "Garage")
 		{
@@ -64,6 +65,7 @@ public static partial class Scenes
 			GarageGirlDetail(Field<GameObject>(garage, "summonGirlDetailWindowPrefab"));
 			// The auto-equip picker's patterns.
 			SetField(Field<SelectButton>(garage, "selectButton"), "datas", Choices("総戦闘力重視", "攻撃重視", "防御重視", "必殺攻撃重視", "必殺防御重視"));
+			Back(garage.transform);
 		}
 		else if (scene == "PartsArchive")
 		{
@@ -93,6 +95,7 @@ public static partial class Scenes
 			// The details windows show only their close button.
 			GaragePartsDetail(Field<GameObject>(archive, "partsDetailWindowPrefab"));
 			GarageGirlDetail(Field<GameObject>(archive, "girlDetailWindowPrefab"));
+			Back(archive.transform);
 		}
 		else if (scene == "EvolutionTop")
 		{
@@ -103,6 +106,7 @@ public static partial class Scenes
 			GameObject button = Field<GameObject>(node, "buttonObject");
 			Own(button, node.onButtonPressed);
 			Field<Text>(node, "buttonText").transform.SetParent(button.transform, false);
+			Back(top.transform);
 		}
 		else if (scene == "GarageParts")
 		{
@@ -158,6 +162,7 @@ public static partial class Scenes
 			Field<ButtonController>(list, "sellButton").transform.SetParent(Field<GameObject>(list, "sellButtonObj").transform, false);
 			GarageControl(list, "sellButton", list.onSelledButtonPressed);
 			GarageControl(list, "releaseButton", list.onReleaseButtonPressed);
+			Back(list.transform);
 			GaragePartsDetail(Field<GameObject>(list, "detailWindowPrefab"));
 			GarageGirlDetail(Field<GameObject>(list, "girlDetailWindowPrefab"));
 			// The evolution's confirmation: evolve and close.

@@ -92,6 +92,7 @@ public static partial class Scenes
 			EngineHost.StateEndEvents["Setting/SettingUIAnim"] = go => go.GetComponent<Setting>().OnAnimationComplete();
 			EngineHost.SetIntroState(setting.gameObject.AddComponent<Animator>(), "SettingUIAnim");
 			UiButton(setting.transform, "saveButton", "").onClick.AddPersistentListener((UnityAction)setting.OnSave);
+			Back(setting.transform);
 			// Each row's on and off buttons switch it.
 			foreach (SettingToggleCell cell in Object.FindObjectsOfType<SettingToggleCell>())
 			{
@@ -164,6 +165,7 @@ public static partial class Scenes
 		Link(HomeButton(menu, "badgeButtonObj", null), "ExchangeBadge");
 		Link(HomeButton(menu, "medalButtonObj", null), "ExchangeMedal");
 		Link((GameObject)Field(menu, "debugButton"), "Debug");
+		Back(menu.transform);
 		var help = Object.FindObjectOfType<Help>();
 		Own(help.gameObject, null).onClick.AddPersistentListener((UnityAction<string>)help.OnHelpButtonDown, "/");
 		var lobi = Object.FindObjectOfType<Lobi>();

@@ -36,6 +36,7 @@ public static partial class Scenes
 			PvpWindowButtons(window);
 			// The list's update button.
 			WorkClick(Part(list.gameObject, "updateButton"), (UnityAction)list.onUpdateButtonPressed);
+			Back(list.transform);
 		}
 		else if (scene == "PvP_top")
 		{
@@ -56,6 +57,7 @@ public static partial class Scenes
 			var eventPanel = (GameObject)Field(top, "eventRankingInfo");
 			WorkClick(Part(eventPanel, "eventRankingButton"), (UnityAction)top.OnClickPvpEventRankingButton);
 			WorkClick(Part(eventPanel, "eventRuleButton"), (UnityAction)top.OnClickEventRuleButton);
+			Back(top.transform);
 		}
 		else if (scene == "PvP_battle")
 		{
@@ -83,6 +85,7 @@ public static partial class Scenes
 			WorkClick(Part(ranking.gameObject, "userTab"), (UnityAction)ranking.OnClickUserTab);
 			var item = ((GameObject)Field(ranking, "itemPrefab")).GetComponent<PvPEventRankingItem>();
 			WorkClick(((Component)Field(item, "avatarImageUrl")).gameObject, (UnityAction)item.OnClickAvatar);
+			Back(ranking.transform);
 		}
 		else if (scene == "PvP_result")
 		{

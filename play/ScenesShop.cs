@@ -346,9 +346,9 @@ public static partial class Scenes
 	}
 
 	// A back button (BackButton: to the scene this one was opened from).
-	static void Back(Transform parent)
+	static void Back(Transform parent, string name = "backButton")
 	{
-		Button button = UiButton(parent, "backButton", "");
+		Button button = UiButton(parent, name, "");
 		button.onClick.AddPersistentListener((UnityAction)button.gameObject.AddComponent<BackButton>().OnBack);
 	}
 

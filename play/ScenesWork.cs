@@ -220,6 +220,8 @@ public static partial class Scenes
 		WorkClick(Field<WorkEventButton>(select, "workGoldEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "eventGold");
 		WorkClick(Field<WorkEventButton>(select, "scrapDragonEventButton").gameObject, (UnityAction<string>)select.onSelectWork, "scrapDragon");
 		WorkClick(Field<Button>(select, "backButton").gameObject, (UnityAction)select.OnCancelSelect);
+		// Beside it, the way back out of the screen.
+		Back(select.transform, "sceneBackButton");
 		// The footer's route selection button opens the area panel with its scale-up.
 		var footer = Part(select.gameObject, "routeSelectButton").AddComponent<onRouteSelect>();
 		footer.selectRoutePanel = select.selectAareaPanel.gameObject;

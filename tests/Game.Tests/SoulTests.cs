@@ -167,6 +167,22 @@ public class SoulTests
 	}
 
 	[Fact]
+	public void Garage_Back_ReturnsToTheScreenThatOpenedIt_ThenHome()
+	{
+		using (var h = SummonGirlMain())
+		{
+			h.Do("tap summonGirl/changeButton");
+			Assert.True(h.Until(() => h.Find<GaragePartsNode>() != null));
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded SummonGirlMain") == 2
+				&& h.Obj("equipedSummonGirlPrefab(Clone)") != null));
+			// Nothing was remembered before SummonGirlMain: home.
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		}
+	}
+
+	[Fact]
 	public void SummonGirlReinforcement_ArrowsChooseGirlAndItem_ResultFollowsTheCountUsed()
 	{
 		using (var h = SummonGirlMain())
