@@ -16,6 +16,15 @@ public class PvpTests
 		return h.Until(() => h.Logs.Contains("[scene] loaded " + scene));
 	}
 
+	// The list's row shown and settled, then its duel asked for and confirmed.
+	static void Challenge(GameHarness h, string row)
+	{
+		Assert.True(h.Until(() => h.Obj(row) != null));
+		h.Frames(10);
+		h.Do("tap " + row);
+		h.Do("tap pvpBattleButton");
+	}
+
 	static string TextOf(GameObject root, string path)
 	{
 		return root.transform.Find(path).GetComponent<Text>().text;
@@ -101,10 +110,7 @@ public class PvpTests
 			h.Do("tap guidanceA");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] unloaded ScenarioModeScene") && h.Obj("pvpButton")?.activeInHierarchy == true));
 			h.Do("tap pvpButton");
-			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
-			h.Frames(10);
-			h.Do("tap nodePrefab(Clone)#2");
-			h.Do("tap pvpBattleButton");
+			Challenge(h, "nodePrefab(Clone)#2");
 			Assert.True(Loaded(h, "PvP_battle") && h.WaitSent("getPvpBattleInfo"));
 
 			// Back in the lobby, the one lobby there is shows the duel with the rival challenged and resumes it.
@@ -188,10 +194,7 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_list"))
 		{
-			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)#2") != null));
-			h.Frames(10);
-			h.Do("tap nodePrefab(Clone)#2");
-			h.Do("tap pvpBattleButton");
+			Challenge(h, "nodePrefab(Clone)#2");
 			Assert.True(Loaded(h, "PvP_battle") && h.WaitSent("getPvpBattleInfo"));
 			h.Frames(5);
 			h.Do("tap attackButton");
@@ -258,10 +261,7 @@ public class PvpTests
 	{
 		using (var h = new GameHarness("PvP_list"))
 		{
-			Assert.True(h.Until(() => h.Obj("nodePrefab(Clone)") != null));
-			h.Frames(10);
-			h.Do("tap nodePrefab(Clone)");
-			h.Do("tap pvpBattleButton");
+			Challenge(h, "nodePrefab(Clone)");
 			GameObject battle = null;
 			Assert.True(h.Until(() => (battle = GameObject.Find("/pvp_battle")) != null && TextOf(battle, "rivalTaikyuText") == "900/900"));
 			for (int i = 1; i <= 5; i++)
