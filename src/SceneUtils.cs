@@ -137,11 +137,12 @@ public class SceneUtils : MonoBehaviour {
 			back = SceneManager.GetActiveScene().name;
 		}
 
-		// Going forward to a scene already in the history returns to that point of it, so the
-		// history does not grow round a loop of screens.
+		// Going forward to a scene already in the history returns to that point of it, as it stood
+		// when that scene was last shown, so the history does not grow round a loop of screens.
 		int index = backScenes.LastIndexOf(sceneName);
 		if (index >= 0) {
 			backScenes.RemoveRange(index, backScenes.Count - index);
+			return;
 		}
 
 		if (!string.IsNullOrEmpty(back) && back != sceneName) {

@@ -112,7 +112,7 @@ public class GarageTests
 	}
 
 	[Fact]
-	public void GarageParts_Back_ReturnsToGarageOnTheSameTab()
+	public void GarageParts_Back_ReturnsToGarageOnTheSameTab_WhoseBackLeavesTheGarage()
 	{
 		using (var h = GarageSubSlots())
 		{
@@ -122,6 +122,9 @@ public class GarageTests
 			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded Garage") == 2));
 			Assert.True(h.Until(() => h.Obj("garagePartsSubNodePrefab(Clone)") != null));
 			Assert.Empty(h.Sent("setGarageEquip"));
+			// The garage reopened from the picker goes back where it was opened from, not to the picker.
+			h.Do("tap backButton");
+			Assert.True(h.Until(() => h.Logs.Count(l => l == "[scene] loaded GarageTop") == 2));
 		}
 	}
 
