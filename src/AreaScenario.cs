@@ -77,7 +77,7 @@ public class AreaScenario : MonoBehaviour
                     // the player taps.
                     if (hasVoice)
                     {
-                        if (finish && serifVoice.isPlaying())
+                        if (finish && (serifVoice.isPlaying() || playVoiceCoroutine != null))
                         {
                             finish = false;
                         }
@@ -145,6 +145,7 @@ public class AreaScenario : MonoBehaviour
         {
             yield return null;
         }
+        playVoiceCoroutine = null;
     }
 
     public void onTap()
