@@ -123,6 +123,14 @@ public static class AssetBundleManager {
             AssetBundleCreateRequest bundleLoadRequest = AssetBundle.LoadFromFileAsync(url);
             yield return bundleLoadRequest;
             abRef.assetBundle = bundleLoadRequest.assetBundle;
+            if (abRef.assetBundle == null) {
+                abRef.isLoading = false;
+                dictAssetBundleRefs.Remove(strKeyName);
+                if(onDownloadError != null) {
+                    onDownloadError("Failed to load AssetBundle: " + url);
+                }
+                yield break;
+            }
         }
 
         //set this item to dictionary
