@@ -130,7 +130,7 @@ public class AvatarManager : MonoBehaviour
             getAvatarCallback += callback;
 
             // 配分情報に更新がある
-            if (newPartsInfoList != null && !newPartsInfoList.Equals(partsInfoList))
+            if (newPartsInfoList != null && !newPartsInfoList.Equals(partsInfoList) && buildStatus != AvatarBuildStatus.Building)
             {
                 // ビルド済みの場合はクリーンアップ 
                 if (buildStatus != AvatarBuildStatus.Init)
@@ -146,8 +146,7 @@ public class AvatarManager : MonoBehaviour
             if(buildStatus == AvatarBuildStatus.Building)
             {
                 // A request during a build only adds its callback; a different parts list given
-                // now is dropped, since the status was just reset to Init only when the list
-                // changed.
+                // now is dropped.
                 return;
             }
             // ビルド済み かつ 配分情報に更新がない
