@@ -183,13 +183,13 @@ public class BattleNoteWindow : game.common.window.WindowBase
         for (int i = 0; i < scrollInfoListTemp.Count; i++) {
             var info = scrollInfoListTemp[i];
             RectTransform rt = info.o.GetComponent<RectTransform>();
-            // Note rows are packed without spacing and headers add spacing, e.g. header 40 plus
+            // Every row is followed by the layout spacing, e.g. header 40 plus
             // spacing 10 then note 120 gives the note top 50 and bottom 170.
             if (info.note != null) {
                 info.top = yPos;
                 info.bottom = info.top + rt.sizeDelta.y;
                 scrollInfoListTemp[i] = info;
-                yPos = info.bottom;
+                yPos = info.bottom + verticalLayoutGroup.spacing;
             }
             else {
                 yPos += rt.sizeDelta.y + verticalLayoutGroup.spacing;
