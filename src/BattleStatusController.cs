@@ -101,13 +101,12 @@ public class BattleStatusController : UnityEngine.MonoBehaviour {
         // クリア状態なら、流転式クリアフラッシュに流す
         if(kunitoriStatus.currentAreaId != tmpAreaId && tmpAreaId != -1)
         {
-            // If both area and stage changed, LoadScene is called twice and the later call
-            // decides.
+            // If both area and stage changed, only the area clear scene is loaded.
             SceneUtils.Instance.LoadScene("AreaClearFlash");
         }
 
         // クリア状態なら、流転式クリアフラッシュに流す
-        if(kunitoriStatus.currentStageId != tmpStageId && tmpStageId != -1)
+        else if(kunitoriStatus.currentStageId != tmpStageId && tmpStageId != -1)
         {
             SceneUtils.Instance.LoadScene("RouteClearFlash");
         }
@@ -213,9 +212,15 @@ public class BattleStatusController : UnityEngine.MonoBehaviour {
 
     public void onSelectArea(int areaId)
     {
-        // The response is used as-is, without the 0-based lowering done in Start.
+        // The response ids are lowered to 0-based, as done in Start.
         kunitoriApi.setStartArea(this, areaId, (error, response) => {
             this.kunitoriStatus = response.result.body;
+            this.kunitoriStatus.currentAreaId--;
+            this.kunitoriStatus.currentStageId--;
+            foreach(var item in this.kunitoriStatus.stageList)
+            {
+                item.stageId--;
+            }
             this.areaSelectPanel.SetActive(false);
             this.updateScreen();
         });

@@ -475,7 +475,7 @@ public class CompanyBattleTests
 	}
 
 	[Fact]
-	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaAndRouteLoadTheRouteClearScene()
+	public void Territory_ShowsTheCurrentAreasRoutes_AndAChangedAreaAndRouteLoadTheAreaClearScene()
 	{
 		using (var h = new GameHarness("KunitoriStatus"))
 		{
@@ -494,15 +494,15 @@ public class CompanyBattleTests
 			// A match row's tap opens its popup on the scene's canvas.
 			h.Do("tap itemPrefab(Clone)#2");
 			Assert.Equal(1, GameObject.Find("Canvas").transform.childCount);
-			// Choosing an area: its answer is used as-is (中部, ids from 0), area and stage changed since the last visit,
-			// so the later of the two clear scenes asked for, the route's, follows.
+			// Choosing an area: its answer's ids are lowered to 0-based as at the start (中部), area and stage changed since
+			// the last visit, so the area's clear scene follows, not the route's.
 			h.Do("tap areaButton2");
 			Assert.True(h.WaitSent("setStartArea"));
 			Assert.Contains("\"areaId\":2", h.Sent("setStartArea")[0]);
 			Assert.True(h.Until(() => TextOf(root, "currentRoute") == "【中部】現在の侵攻国道：国道6号"));
 			Assert.Equal("国道6号 : 走行中♪", TextOf(root, "routeStatus0"));
-			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded RouteClearFlash")));
-			Assert.DoesNotContain("[scene] loaded AreaClearFlash", h.Logs);
+			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded AreaClearFlash")));
+			Assert.DoesNotContain("[scene] loaded RouteClearFlash", h.Logs);
 		}
 	}
 
