@@ -115,6 +115,14 @@ public class BattleStatusManager : MonoBehaviour {
             } else if (res != null) {
                 schedule = res.result.body;
 
+                // 前回表示分を非表示
+                ownCompanyNormal.SetActive(false);
+                ownCompanyLeague.SetActive(false);
+                scheduleListNormal.SetActive(false);
+                scheduleListLeague.SetActive(false);
+                scheduleListVendetta.SetActive(false);
+                leagueInfoObj.SetActive(false);
+
                 // 遺恨戦チェック
                 if (schedule.event_info != null) {
                     // 遺恨戦情報を取得
