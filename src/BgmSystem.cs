@@ -21,6 +21,7 @@ public class BgmSystem : SoundBaseSystem {
     private float time = 0f;
     private IEnumerator fadeInCoroutine_;
     private IEnumerator fadeOutCoroutine_;
+    private AudioSource fadeOutAudio_;
     
     //bgmのオンオフの確認
     bool isEnabledBGM () {
@@ -99,6 +100,10 @@ public class BgmSystem : SoundBaseSystem {
             if(fadeInCoroutine_ != null){
                 StopCoroutine(fadeInCoroutine_);
             }
+            if(fadeOutCoroutine_ != null && fadeOutAudio_ == audio){
+                StopCoroutine(fadeOutCoroutine_);
+                fadeOutCoroutine_ = null;
+            }
             fadeInCoroutine_ = setupFadeIn (audio, volume);
                 
             // setupFadeIn calls Play itself, so this branch must not call it.
@@ -141,17 +146,23 @@ public class BgmSystem : SoundBaseSystem {
             
             //フェードアウトのコルーチンスタート
             if(fadeOutCoroutine_ != null){
-                // Only one fade-out runs at a time. A new one cancels the previous one where it
-                // stood.
+                // Only one fade-out runs at a time. A new one cancels the previous one; if that
+                // was on another channel, that channel is stopped at once.
                 StopCoroutine(fadeOutCoroutine_);
+                if (fadeOutAudio_ != null && fadeOutAudio_ != audio) {
+                    fadeOutAudio_.Stop ();
+                    fadeOutAudio_.clip = null;
+                }
             }
             fadeOutCoroutine_ = setupFadeOut (audio);
+            fadeOutAudio_ = audio;
             StartCoroutine (fadeOutCoroutine_);
         }
         
         //フェードアウト機能を使用しない場合、再生を停止する。
         else {
             audio.Stop ();
+            audio.clip = null;
         }
     }
     
