@@ -36,8 +36,7 @@ public class CarManager : MonoBehaviour
 		}
 
 		status = CarBuildStatus.Building;
-		// Nothing in DownloadAssets sets status to Ready, so after the first call status stays
-		// Building.
+		// DownloadAssets sets status to Ready and runs the queued callbacks when it finishes.
 		StartCoroutine (DownloadAssets (currentPartsInfoList));
 	}
 
@@ -60,5 +59,11 @@ public class CarManager : MonoBehaviour
 		//truckのchildで紐付ける
 		cube.transform.parent = truck.transform;
 		cube.transform.localPosition = new Vector3 (0f, 0f, 0f);
+
+		status = CarBuildStatus.Ready;
+		if (getCarInstanceCallback != null) {
+			getCarInstanceCallback ();
+			getCarInstanceCallback = null;
+		}
 	}
 }
