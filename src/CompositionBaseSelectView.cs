@@ -171,7 +171,7 @@ public class CompositionBaseSelectView : MonoBehaviour
 					selectedObject = GameObject.Find("CompositionTop/CompositionBaseSelect/MainCategory/girl");
 					break;
 				default :
-					mainCategory = "all";
+					mainCategory = string.Empty;
 					selectedObject = GameObject.Find("CompositionTop/CompositionBaseSelect/MainCategory/all");
 					break;			
 			}
