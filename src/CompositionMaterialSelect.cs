@@ -183,7 +183,7 @@ public class CompositionMaterialSelect : MonoBehaviour {
 			return;
 		}
 
-		int cost = CalcCompositionCost (baseItem, selectedPartsItems);
+		int cost = CalcCompositionCost (baseItem, selectedPartsItems == null ? null : selectedPartsItems.Where (arg => (arg.partsItem.selected.isOn)).ToList ());
 		this.cost.text = Convert.ToString(cost);
 	}
 
