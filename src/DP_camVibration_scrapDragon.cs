@@ -34,9 +34,8 @@ public class DP_camVibration_scrapDragon : MonoBehaviour
 	{
 		// Captured once, so the shake always restores the pose the camera had at start.
 		this.camInitialLocalPosition = this.cam.transform.localPosition;
-		// World-space angles are stored, yet the shake applies them as local rotation; the two
-		// match only while the parent is unrotated.
-		this.camInitialLocalRotation = this.cam.transform.eulerAngles;
+		// Local angles are stored, matching how the shake applies them as local rotation.
+		this.camInitialLocalRotation = this.cam.transform.localEulerAngles;
 	}
 
 	private void StartVibration()
@@ -67,7 +66,7 @@ public class DP_camVibration_scrapDragon : MonoBehaviour
 				vibElapsedTime = 0f;
 				vibration = false;
 				this.cam.transform.localPosition = this.camInitialLocalPosition;
-				this.cam.transform.eulerAngles = this.camInitialLocalRotation;
+				this.cam.transform.localEulerAngles = this.camInitialLocalRotation;
 			}
 		}
 	}
