@@ -277,7 +277,13 @@ public class DP_mypage : MonoBehaviour {
 			pictureFileName = Application.dataPath + "/../SavedScreen.png";
 		}
 
-		File.WriteAllBytes (pictureFileName, bytes);
+		try {
+			File.WriteAllBytes (pictureFileName, bytes);
+		} catch (UnauthorizedAccessException e) {
+			Debug.LogWarning (e.Message);
+		} catch (IOException e) {
+			Debug.LogWarning (e.Message);
+		}
 
 		yield return null;
 	}
