@@ -114,7 +114,7 @@ public class DecopriSoundManager : MonoBehaviour
     {
         //サウンドファイルを、指定されたパスすべてロードする
         int total = this.soundDataPathList.Count;
-        int current = 1;
+        int current = 0;
         foreach(string path in this.soundDataPathList){
             
 			//ロードパスは強制的にAndroidから取得 エディタ上はFilePathLoaderにて変更される
