@@ -21,9 +21,9 @@ public class DragonRetireButton : MonoBehaviour {
 	/// 降参通知を送るボタンを押下
 	/// </summary>
 	public void OnClickRetireButton() {
-		// The confirm text here talks about a relief request although the flow sends a surrender;
-		// only the title and the result dialogs mention surrender.
-		MessageBox.ShowMessageBox(messageBoxPrefab, transform.parent, "降参送信", "カンパニーメンバーに救援要請を送ります\nよろしいですか？\n\n<color='red'>※送った救援要請をメンバーが受けた時、\n救援要請を受けた側と送った側双方に\n敵トラックが3台出現します</color>", "救援要請を送る", string.Empty, "閉じる", true, false, true, delegate() {
+		// The confirm text here describes sending a surrender,
+		// matching the title and the result dialogs.
+		MessageBox.ShowMessageBox(messageBoxPrefab, transform.parent, "降参送信", "降参を送信します\nよろしいですか？", "降参を送る", string.Empty, "閉じる", true, false, true, delegate() {
 			SendRetire();
 		}, null, null);
 	}
