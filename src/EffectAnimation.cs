@@ -93,6 +93,11 @@ public class EffectAnimation : MonoBehaviour
         }
         else
         {
+            // The animator is there once Awake has run; an object never active yet has no speed to restore.
+            if (animator != null)
+            {
+                animator.speed = animSpeed;
+            }
             gameObject.SetActive(true);
         }
     }
