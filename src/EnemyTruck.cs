@@ -403,6 +403,11 @@ public class EnemyTruck : MonoBehaviour {
         {
             Destroy(timeoutMmessageBox);
         }
+        if (indicatorIns != null)
+        {
+            Destroy(indicatorIns);
+            indicatorIns = null;
+        }
     }
 
     /// 輸送アニメーションの停止
@@ -428,6 +433,11 @@ public class EnemyTruck : MonoBehaviour {
         if (timeoutMmessageBox != null)
         {
             Destroy(timeoutMmessageBox);
+        }
+        if (indicatorIns != null)
+        {
+            Destroy(indicatorIns);
+            indicatorIns = null;
         }
 
         // 勝敗演出を行う
