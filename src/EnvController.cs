@@ -329,14 +329,18 @@ public class EnvController : MonoBehaviour
 		// too.
 		component.sharedMaterial.SetTexture("_MainTex", this.sutadonTexture);
 		this.show_sutadon = true;
-		// Saves the current flags before clearing them so hideSutadon can restore them.
-		this.show_switch_store[0] = this.show_buills_L;
-		this.show_switch_store[1] = this.show_buills_R;
-		this.show_switch_store[2] = this.show_trees_L;
-		this.show_switch_store[3] = this.show_trees_R;
-		this.show_switch_store[4] = this.show_mountains_L;
-		this.show_switch_store[5] = this.show_mountains_R;
-		this.show_switch_store[6] = this.show_road_lights;
+		// Saves the current flags before clearing them so hideSutadon can restore them; when the
+		// battle tunnel is already up, the flags are already cleared, so the saved ones are kept.
+		if (!this.show_battleTunnel)
+		{
+			this.show_switch_store[0] = this.show_buills_L;
+			this.show_switch_store[1] = this.show_buills_R;
+			this.show_switch_store[2] = this.show_trees_L;
+			this.show_switch_store[3] = this.show_trees_R;
+			this.show_switch_store[4] = this.show_mountains_L;
+			this.show_switch_store[5] = this.show_mountains_R;
+			this.show_switch_store[6] = this.show_road_lights;
+		}
 		this.show_buills_L = (this.show_buills_R = (this.show_trees_L = (this.show_trees_R = (this.show_mountains_L = (this.show_mountains_R = (this.show_road_lights = false))))));
 		this.rootRefProbes.SetActive(false);
 		this.rootRefProbe_sutadon.SetActive(true);
@@ -351,15 +355,18 @@ public class EnvController : MonoBehaviour
 		SkinnedMeshRenderer component = this.sutadon_tunnel.GetComponent<SkinnedMeshRenderer>();
 		component.sharedMaterial.SetTexture("_MainTex", this.battleTunnelTexture);
 		this.show_battleTunnel = true;
-		// When the sutadon tunnel is already up, the flags are already cleared, so this stores the
-		// cleared state over the saved one.
-		this.show_switch_store[0] = this.show_buills_L;
-		this.show_switch_store[1] = this.show_buills_R;
-		this.show_switch_store[2] = this.show_trees_L;
-		this.show_switch_store[3] = this.show_trees_R;
-		this.show_switch_store[4] = this.show_mountains_L;
-		this.show_switch_store[5] = this.show_mountains_R;
-		this.show_switch_store[6] = this.show_road_lights;
+		// When the sutadon tunnel is already up, the flags are already cleared, so the saved ones
+		// are kept.
+		if (!this.show_sutadon)
+		{
+			this.show_switch_store[0] = this.show_buills_L;
+			this.show_switch_store[1] = this.show_buills_R;
+			this.show_switch_store[2] = this.show_trees_L;
+			this.show_switch_store[3] = this.show_trees_R;
+			this.show_switch_store[4] = this.show_mountains_L;
+			this.show_switch_store[5] = this.show_mountains_R;
+			this.show_switch_store[6] = this.show_road_lights;
+		}
 		this.show_buills_L = (this.show_buills_R = (this.show_trees_L = (this.show_trees_R = (this.show_mountains_L = (this.show_mountains_R = (this.show_road_lights = false))))));
 		// The sutadon reflection probe takes priority over the battle tunnel probe.
 		if (!this.show_sutadon)
