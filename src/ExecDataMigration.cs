@@ -18,6 +18,10 @@ public class ExecDataMigration : MonoBehaviour {
 	public void OnExecMigration() {
 		migrationApi.execDataMigration(this, migrationId.text, migrationPass.text, (decopriBaseApi.error error, decopriBaseApi.responseBaseStruct<migrationApi._execDataMigrationResponseBody> result) => {
 			var canvasTransform = GameObject.Find("TutorialAgreement/Canvas");
+			// A failed call has already shown the shared connect-error dialog; the panel stays for another try.
+			if(error != null) {
+				return;
+			}
 			if(result.result.body.status == false) {
 				// 失敗した場合はアラート出して終了
 				var dialog = MessageBox.ShowMessageBox(messageBoxPrefab, transform, result.result.body.message, "閉じる", string.Empty, true , false,
