@@ -14,9 +14,9 @@ public class FriendList {
 	}
 	public int TotalPages {
 		get {
-			// Count / FriendsAtOnce + 1 always adds a page: 10 friends at 5 per page gives 3
-			// pages, the last one empty. FriendsAtOnce must be non-zero.
-			return this.friendList == null ? 0 : this.friendList.Count / this.FriendsAtOnce + 1;
+			// The pages holding friends, at least one: 10 friends at 5 per page gives 2 pages.
+			// FriendsAtOnce must be non-zero.
+			return this.friendList == null ? 0 : (this.friendList.Count - 1) / this.FriendsAtOnce + 1;
 		}
 	}
 
@@ -31,9 +31,9 @@ public class FriendList {
 
 	public void GotoPreviousFriends () {
 		if (this.friendCursor == 0) {
-			// Moving back from the first page wraps to index Count / FriendsAtOnce, the same last
-			// page that TotalPages counts; for example, 12 friends at 5 per page gives index 2.
-			this.friendCursor = this.friendList.Count / this.FriendsAtOnce;
+			// Moving back from the first page wraps to index (Count - 1) / FriendsAtOnce, the last
+			// page holding friends; for example, 12 friends at 5 per page gives index 2.
+			this.friendCursor = (this.friendList.Count - 1) / this.FriendsAtOnce;
 		} else {
 			this.friendCursor--;
 		}
@@ -41,7 +41,7 @@ public class FriendList {
 	
 	public void GotoNextFriends () {
 		// Moving forward past the last index wraps to page 0, so paging cycles in both directions.
-		if (this.friendCursor >= this.friendList.Count / this.FriendsAtOnce) {
+		if (this.friendCursor >= (this.friendList.Count - 1) / this.FriendsAtOnce) {
 			this.friendCursor = 0;
 		} else {
 			this.friendCursor++;
