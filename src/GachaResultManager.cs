@@ -661,8 +661,8 @@ public class GachaResultManager : MonoBehaviour
                 gachaBody.nextGachaInfo.maxNum = 10;
             }
             int countNext = 1; 
-            // The loop stops at the largest count the copper coins cover, capped at maxNum minus
-            // one; e.g. 900 coins at cost 300 with maxNum 10 gives 3, and 700 coins gives 2
+            // The count ends at the largest count the copper coins cover, capped at maxNum;
+            // e.g. 900 coins at cost 300 with maxNum 10 gives 3, and 700 coins gives 2
             // because the failing step backs off by one.
             for (countNext = 1 ; countNext < gachaBody.nextGachaInfo.maxNum ; countNext++)
             {
@@ -671,6 +671,11 @@ public class GachaResultManager : MonoBehaviour
                     countNext--;
                     break;
                 }
+            }
+
+            if (gachaData.copperCoinNum < countNext * oneCost)
+            {
+                countNext--;
             }
 
             // 最大数に合わせて、それを超えていたら再計算
