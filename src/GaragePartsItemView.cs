@@ -208,7 +208,7 @@ public class GaragePartsItemView : MonoBehaviour {
 			GameObject obj = this.rowNodeList[nodeIndex];
 			GaragePartsItemRowNode node = obj.GetComponent<GaragePartsItemRowNode>();
 
-			node.setup(tmpDatas, true, 0);
+			node.setup(tmpDatas, isExistRemoveButton, 0);
 		}
 		
 	}
