@@ -94,7 +94,7 @@ public class LeagueEffect : MonoBehaviour
 		if (rankingList != null && rankingList.Count > 0)
 		{
 			int effectCount = 0;
-			while (rankingList.Count > effectCount)
+			while (rankingList.Count > effectCount && this.effectData.RankingList.Count > effectCount)
 			{
 				// The player's own company row is set up with no wait and the next row follows at
 				// once, so the two show together.
@@ -104,13 +104,12 @@ public class LeagueEffect : MonoBehaviour
 					rankingList[effectCount].setEvent(new LeagueEffectRankingItem.onEndMyRankingEffect(this.onEndOwnRankingEffect));
 					this.myRankingItem = rankingList[effectCount];
 					effectCount++;
-					if (effectCount >= rankingList.Count)
+					if (effectCount >= rankingList.Count || effectCount >= this.effectData.RankingList.Count)
 					{
 						break;
 					}
 				}
-				// Indexes RankingList without a count check, so the data must have at least as
-				// many entries as panels.
+				// Rows are filled only while both the panels and the ranking data have entries.
 				rankingList[effectCount].setup(this.effectData.RankingList[effectCount]);
 				rankingList[effectCount].setEvent(new LeagueEffectRankingItem.onEndMyRankingEffect(this.onEndOwnRankingEffect));
 				effectCount++;
