@@ -92,8 +92,13 @@ public class LeagueRankingManager : MonoBehaviour {
                     OnClickNearlyListTab();
                     break;
                 case "BeforeTopten":
-                    tabController.change(beforeTopTab);
-                    OnClickBeforeToptenListTab();
+                    if (beforeTopTab != null) {
+                        tabController.change(beforeTopTab);
+                        OnClickBeforeToptenListTab();
+                    } else {
+                        tabController.change(toptenTab);
+                        OnClickToptenListTab();
+                    }
                     break;
                 default:
                     OnClickToptenListTab();
