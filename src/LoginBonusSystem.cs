@@ -76,9 +76,10 @@ public class LoginBonusSystem : MonoSingleton<LoginBonusSystem> {
 
                 // もしエラーが起きてたら.
                 if (error != null) {
-                    // On error neither next nor end runs, so isOpenWindow stays true and later
-                    // OpenWindow calls do nothing.
+                    // On error the run ends at once, so the end callback fires and isOpenWindow
+                    // is cleared for later OpenWindow calls.
                     Debug.LogError(error.message);
+                    end();
                     return;
                 }
 
