@@ -28,8 +28,11 @@ public class Maintenance : MonoBehaviour {
             NativeUtils.Instance.OpenBrowser(Constants.Urls.StoreUrl);
             return;
         }
-        // The error argument is ignored, so a failed call with a null response throws here.
+        // A failed call may pass a null response; the screen then stays as it is for another try.
         maintenanceApi.getMaintenanceInfo(this, (error, response) => {
+            if (response == null) {
+                return;
+            }
             info.text = response.result.body.message;
 
             if (response.result.body.forceUpdate) {
