@@ -15,6 +15,9 @@ public class GetMigrationCode : MonoBehaviour {
 		// The code field stays empty until the response arrives. The copy button does nothing
 		// until then.
 		migrationApi.getMigrationPass(this, (decopriBaseApi.error error, decopriBaseApi.responseBaseStruct<migrationApi._getMigrationPassResponseBody> response) => {
+			if (response == null) {
+				return;
+			}
 			migrationCode.text = response.result.body.migrationId;
             password.text = response.result.body.migrationPass;
         });

@@ -12,9 +12,9 @@ public class MigrationMenuPanel : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // The error argument is not checked; a null result throws here.
+        // The error argument is not checked; a null result shows the registration label.
         migrationApi.getMigrationPass(this, (error, result) => {
-            if(result.result.body.status) {
+            if(result != null && result.result.body.status) {
                 buttonText.text = "ID/パスワード確認";
                 passExist = true;
             } else {
