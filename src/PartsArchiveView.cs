@@ -155,7 +155,7 @@ public class PartsArchiveView : MonoBehaviour
         int index = (int)((dataCount) * (1f - value.y));
         if (index != this.preRowNodeIndex)
         {
-            int start = index;
+            int start = Mathf.Min(index, dataCount - (kRowSetupMax - 1));
             int end = start + kRowSetupMax - 1;
             // The bound is exclusive, so 5 rows (start to start + 4) are filled, not 6.
             for (int i = start; i < end; ++i)
