@@ -155,19 +155,19 @@ public class PartsItemView : MonoBehaviour
         int rowCount = splitDatas.Count;
 
         // ScrollRect reports y as 1 at the top and 0 at the bottom, so with 20 rows a value of
-        // 0.75 maps to row 5; at the very bottom this equals rowCount and is skipped by the range
-        // check below.
+        // 0.75 maps to row 5; at the very bottom this equals rowCount, so the start is held back
+        // to fill the last rows.
         int currentRowIndex = (int)(rowCount * (1.0f - value.y));
         // Only runs when the row under the top edge changes, so small scrolls within a row do no
         // work.
         if (currentRowIndex != preRowIndex_)
         {
-            int start = currentRowIndex;
+            int start = Mathf.Min(currentRowIndex, rowCount - kRowSetupMax);
 
             // end
-            int end = start + kRowSetupMax - 1;
-            // end is exclusive, so each scroll step prepares kRowSetupMax - 1 rows from start,
-            // e.g. rows 5 to 7.
+            int end = start + kRowSetupMax;
+            // end is exclusive, so each scroll step prepares kRowSetupMax rows from start,
+            // e.g. rows 5 to 8.
             for (int index = start; index < end; index++)
             {
                 if (0 <= index && index < rowCount)
