@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,6 +16,7 @@ public class PartsListManager : MonoBehaviour
 	public Transform list_sozai;
 	public GameObject sortMenu;
 	decopriBaseApi.responseBaseStruct<partsListApi._getPartsListResponseBody> defaultData;
+	List<object> defaultOrder;
 
 	void Start(){
 		GetPartsList ();
@@ -24,8 +26,9 @@ public class PartsListManager : MonoBehaviour
 		partsListApi.getPartsList (this, (err, res) => {
 			if(res != null){
 				// Kept as the source for SortListItem; sorting reorders this same list in place,
-				// so the original server order is not restored by "new".
+				// so the original server order is kept separately for "new".
 				defaultData = res;
+				defaultOrder = res.result.body.parts_data.ConvertAll<object>(p => p);
 				CreateListItem(defaultData);
 			}
 		});
@@ -101,6 +104,9 @@ public class PartsListManager : MonoBehaviour
 		switch (order) {
 		case "new":
 			// Default
+			list.result.body.parts_data.Sort((a, b) => {
+				return defaultOrder.IndexOf(a) - defaultOrder.IndexOf(b);
+			});
 			break;
 		case "rarity_des":
 			// Comparers subtract values, so "_des" puts larger first: rarity 5 vs 2 gives 3,
