@@ -100,6 +100,7 @@ public class ScenarioModeGuidance : MonoBehaviour
 			
 			case ShowGuidanceCommand.BackgroundType.Transparent:
 				translucentBackground.gameObject.SetActive(false);
+				transprentBackground.gameObject.SetActive(true);
 				break;
 			
 			case ShowGuidanceCommand.BackgroundType.None:
@@ -128,6 +129,7 @@ public class ScenarioModeGuidance : MonoBehaviour
 		}
 		else
 		{
+			this.serifList = new List<ShowGuidanceCommand.CharacterSerif>();
 			characterSerif.text = string.Empty;
 		}
 		
@@ -152,7 +154,7 @@ public class ScenarioModeGuidance : MonoBehaviour
 	public void OnNextSerif()
 	{
 		Debug.Log("OnNextSerif");
-		// serifList is null when the command had no list, and this access then throws.
+		// serifList is empty when the command had no list.
 		if (serifList.Count > 0)
 		{
 			characterSerif.text = serifList[0].GetWholeSerif();

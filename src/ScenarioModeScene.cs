@@ -584,7 +584,7 @@ public class ScenarioModeScene : MonoBehaviour {
 			}
 		}
 		var showGuidanceCommand = command as ShowGuidanceCommand;
-		if (showGuidanceCommand != null) {
+		if (showGuidanceCommand != null && showGuidanceCommand.serifList != null) {
 			foreach (ShowGuidanceCommand.CharacterSerif cs in showGuidanceCommand.serifList) {
 				getVoiceAb (cs.voiceName);
 			}
