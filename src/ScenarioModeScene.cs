@@ -126,13 +126,26 @@ public class ScenarioModeScene : MonoBehaviour {
 		int progress = 0;
 		// Progress counts bundles, not bytes: each finished character bundle adds one.
 		foreach(ScenarioCharacters character in assetBundleList.Keys){
+			bool loaded = false;
 			yield return StartCoroutine (scenarioMode.downloadScenrioCharacterAssetBundle(character, assetBundleList[character],(Texture2D t)=>{
+                if( t == null ) {
+                    return;
+                }
+                loaded = true;
                 // Pivot (0,0) is the bottom-left corner, and 100 pixels map to one world unit.
                 Sprite sprite = Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0,0),100.0f);
                 if( sprite != null ) {
 				    scenarioMode.RegistScenarioCharacterImage(character, sprite);
                 }
 			}));
+			if (!loaded) {
+				if (onDownloadError != null) {
+					onDownloadError(assetBundleList[character]);
+				}
+				if (breakOnError) {
+					yield break;
+				}
+			}
 
             ++progress;
             if (downloadProgress != null) {
