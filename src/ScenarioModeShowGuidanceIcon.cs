@@ -68,7 +68,9 @@ public class ScenarioModeShowGuidanceIcon : MonoBehaviour
         {
             if (command.hideOnTap)
             {
-                // The exit handler is registered only when tapping should close the guidance.
+                // The exit handler is registered only when tapping should close the guidance, and
+                // waits for a tap on this guidance.
+                this.canExitScenario = false;
                 scenarioModeScene.addQuieyExitScenarioHandler(this.queryCanExitScenario);
             }
 
