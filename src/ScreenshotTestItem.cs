@@ -57,8 +57,8 @@ public class ScreenshotTestItem : MonoBehaviour {
 	}
 
 	public void TakeTruckShotTest() {
-		// Renders 500x354 off screen, then clips a 500x354 rect starting at (6, 79).
-		OffScreenRenderer.TakeOffScreenShot(this, truckCamera, 500, 354, new Rect(6, 79, 500, 354), (bytes) => {
+		// Renders 506x433 off screen, then clips a 500x354 rect starting at (6, 79).
+		OffScreenRenderer.TakeOffScreenShot(this, truckCamera, 500 + 6, 354 + 79, new Rect(6, 79, 500, 354), (bytes) => {
 			this.SetCapturedImage(bytes);
 		});
 	}
