@@ -378,8 +378,8 @@ public class SearchFriends : MonoBehaviour {
 
 	// ユーザーID検索
 	public void OnSearchFriendsByUserId() {
-		// An ID search always fetches one page from offset 0 and never touches currentOffset or
-		// the more button.
+		// An ID search always fetches one page from offset 0, never touches currentOffset, and
+		// hides the more button.
 		friendApi.FriendSearchParameter searchParam = friendApi.CreateSearchParameterByUserId(userIdParameter.text);
 		friendApi.friendSearch(this,
 		                       searchParam,
@@ -402,6 +402,7 @@ public class SearchFriends : MonoBehaviour {
 				noFriendsSearchedByUserId.gameObject.SetActive(true);
 				noFriendsSearched.gameObject.SetActive(false);
 			}
+			moreViewButton.gameObject.SetActive(false);
 			UpdateFriends(result.result.body.searchedFriendList);
 
 			friends.Dirty = true;
