@@ -21,7 +21,12 @@ public class SetMigrationCode : MonoBehaviour {
         migrationApi.setMigrationPass(this, migrationCode.text, migrationPass.text, mail.text, (error, response) =>
         {
 
-            // The error argument is ignored, so a failed call with a null response throws.
+            // A failed call has already shown the shared connect-error dialog; this panel stays open.
+            if (response == null)
+            {
+                return;
+            }
+
             if (response.result.body.status)
             {
                 gameObject.SetActive(false);
