@@ -87,10 +87,11 @@ public class Setting : MonoBehaviour {
 			cell.cellIndex = i++;
 		});
 
-		// Nothing checks error here, so a failed request makes reading res.result throw. Toggle
+		// Server values are applied only when a response arrives. Toggle
 		// handlers for the listed cells are set only after the server values are applied, so
 		// showing those values does not upload them again.
 		settingApi.getSettings (this, (error, res) => {
+			if (res != null) {
 			noticeBattleBeforeCell.enabled = res.result.body.notice_battle_before == 1;
 			noticeBattleStartCell.enabled = res.result.body.notice_battle_start == 1;
 			noticeBattleEndCell.enabled = res.result.body.notice_battle_end == 1;
@@ -106,6 +107,7 @@ public class Setting : MonoBehaviour {
 			bgmCell.enabled = res.result.body.bgm == 1;
 			seCell.enabled = res.result.body.se == 1;
 			voiceCell.enabled = res.result.body.voice == 1;
+			}
 			// Scrolling is switched on once the values have arrived, and also when the animation
 			// finishes.
 			scrollRect.vertical = true;
