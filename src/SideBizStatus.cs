@@ -58,8 +58,8 @@ public class SideBizStatus : MonoBehaviour {
 		}
 		
 		// This runs after the endTime check above and overrides it, so the end time shows only
-		// while the job is unfinished, whatever endTime holds.
-		endTime.gameObject.SetActive(!sideBizStatus.sideBizComplete);
+		// when the job is finished and endTime is set.
+		endTime.gameObject.SetActive(sideBizStatus.sideBizComplete && !string.IsNullOrEmpty(sideBizStatus.endTime));
 		resultButton.gameObject.SetActive(sideBizStatus.sideBizComplete);
 		completeText.SetActive(sideBizStatus.sideBizComplete);
 		notCompleteText.SetActive(!sideBizStatus.sideBizComplete);

@@ -479,13 +479,13 @@ public class WorkTests
 	[Fact]
 	public void SideBizStatus_FinishedJobOffersResultOnly()
 	{
-		// A finished job shows the result button and hides the end time, whatever endTime holds; type 2 takes one hour.
+		// A finished job shows the result button and the time it ended; type 2 takes one hour.
 		using (var h = new GameHarness("SideBiz"))
 		{
 			h.Server.SetBody("getSideBizStatus", "{\"sideBizStatus\":{\"sideBizType\":2,\"sideBizDescription\":\"急ぎ\",\"sideBizComplete\":true,\"endTime\":\"2024-04-01 16:00\",\"sideBizTime\":3600},\"sideBizList\":[],\"gold\":0}");
 			Assert.True(h.Until(() => StatusText("needTime") == "１時間"));
 			Assert.True(StatusPart("resultButton").activeSelf);
-			Assert.False(StatusPart("endTime").activeSelf);
+			Assert.True(StatusPart("endTime").activeSelf);
 		}
 	}
 
