@@ -56,8 +56,8 @@ public class SkillSetting : MonoBehaviour
     /// </summary>
     SettingType settingType;
     /// <summary>
-    /// Panel that opened the picker; settingDecideEvent only updates this one after a successful
-    /// save.
+    /// Panel that opened the picker; settingDecideEvent updates this one and anotherPanel after a
+    /// successful save.
     /// </summary>
     EquipedSkillPanel selectPanel;
     EquipedSkillPanel anotherPanel;
@@ -468,6 +468,7 @@ public class SkillSetting : MonoBehaviour
     void settingDecideEvent( SkillData selectData , SkillData anotherData)
     {
         selectPanel.setup( selectData );
+        anotherPanel.setup( anotherData );
     }
 
 
