@@ -288,7 +288,10 @@ public class SoulChange : MonoBehaviour {
 						if (changeSoulRes.result.body.status)
 						{
 							// ソウルを入れ替える
-							settingSoul.selectedFlag = false;
+							if (settingSoul != null)
+							{
+								settingSoul.selectedFlag = false;
+							}
 							settingSoul = selectedSoul;
 							settingSoul.selectedFlag = true;
 
