@@ -28,6 +28,7 @@ public class Splash : MonoBehaviour {
 	
 	private int	total;
 	private int	current;
+	private bool downloadFailed;
 
 	[SerializeField]
 	private Image fadePanel;
@@ -416,9 +417,11 @@ public class Splash : MonoBehaviour {
 
 		UnityEngine.Debug.Log ("current json = " + json_str);
 
-		// Saved only after all downloads. An interrupted run keeps the old list, so bundles newer
+		// Saved only after all downloads succeed. An interrupted or failed run keeps the old list, so bundles newer
 		// than it are fetched again next time.
-		PlayerPrefs.SetString (Constants.PlayerPrefsKeys.CurrentAssetBundleListKey, json_str);
+		if (!downloadFailed) {
+			PlayerPrefs.SetString (Constants.PlayerPrefsKeys.CurrentAssetBundleListKey, json_str);
+		}
 
 		if (callback != null) {
 			callback ();
@@ -480,6 +483,12 @@ public class Splash : MonoBehaviour {
 		var www = new WWW (url);
 		while (!www.isDone) {
 			yield return null;
+		}
+
+		if (!string.IsNullOrEmpty (www.error)) {
+			Debug.Log ("Download error " + url + " : " + www.error);
+			downloadFailed = true;
+			yield break;
 		}
 
 		File.WriteAllBytes (desttmppath, www.bytes);
