@@ -141,10 +141,11 @@ public class SummonGirlReinforcement : MonoBehaviour {
 		statusPanel.setEndAnimEvent (OnEndAnim);
 		statusPanel.setLevelUpEvent (OnLevelUp);
 
-		// isLevelMax is only set here, never cleared, so it carries over when switching to a
-		// lower-level companion through the arrows.
+		// isLevelMax follows the shown companion's level, so it is recomputed on every switch.
 		if (level >= maxLevel) {
 			isLevelMax = true;
+		} else {
+			isLevelMax = false;
 		}
 
 
@@ -432,7 +433,9 @@ public class SummonGirlReinforcement : MonoBehaviour {
 
 		} else {
 			isCommunication = true;
-			playSerif ();
+			if (levelUpSerifList.Count > 0) {
+				playSerif ();
+			}
 			getReinforcementResult ();
 
 
@@ -455,6 +458,7 @@ public class SummonGirlReinforcement : MonoBehaviour {
 
 			if (error != null) {
 				Debug.LogError("Error = " + error.message);
+				isCommunication = false;
 				return;
 			} else if (res != null) {
 
@@ -490,7 +494,7 @@ public class SummonGirlReinforcement : MonoBehaviour {
 
 					// The cached companion is updated so switching away and back shows the new
 					// level.
-					currentGirl.secretsExp = exp;
+					currentGirl.secretsExp = girl.exp;
 					currentGirl.secretsLevel = level;
 					currentGirl.nextFullSecretsExp = levelInfo.nextFullExp;
 
