@@ -145,6 +145,9 @@ public class SummonGirlReinforcementItemView : MonoBehaviour {
 		selectedItemData = changeQueue.Dequeue ();
 
 		centerObject.sprite = itemImageList[selectedItemData.imageNumber];
+		if (magnification == 0) {
+			magnification = animationIconObject.GetComponent<RectTransform>().sizeDelta.x / 128;
+		}
 		animationIcon.setMagnification (magnification);
 		animationIcon.load (selectedItemData.imageUrl3D);
 
