@@ -43,6 +43,7 @@ public class TruckPhotoStudio : MonoBehaviour {
 		myCamera.transform.localPosition = assistant.truckCamera.transform.localPosition;
 		myCamera.transform.localRotation = assistant.truckCamera.transform.localRotation;
 		myCamera.cullingMask = assistant.truckCamera.cullingMask;
+		myCamera.fieldOfView = assistant.truckCamera.fieldOfView;
 	}
 
 	// Use this for initialization
