@@ -1122,7 +1122,8 @@ public class Work : MonoBehaviour
 				AddContinuousResult (result);
 			}
 
-			var keepIds = response.continuousResultMine.Select (r => r.id).ToArray ();
+			// Both lists share one container, so an effect either list names is kept.
+			var keepIds = response.continuousResultMine.Concat (response.continuousResultAll ?? new workApi.ContinuousResult[0]).Select (r => r.id).ToArray ();
 			this.continuousEffectContainer.cleanupNotExistingOfNoTimeLimit (keepIds);
 		}
 
@@ -1132,9 +1133,9 @@ public class Work : MonoBehaviour
 				AddContinuousResult (result);
 			}
 
-			// Keeps only the continuous effects whose ids are in this list. Any effect missing
-			// from it and without a time limit is removed from the container.
-			var keepIds = response.continuousResultMine.Select (r => r.id).ToArray ();
+			// Keeps only the continuous effects whose ids are in either list. Any effect missing
+			// from both and without a time limit is removed from the container.
+			var keepIds = response.continuousResultAll.Concat (response.continuousResultMine ?? new workApi.ContinuousResult[0]).Select (r => r.id).ToArray ();
 			this.continuousEffectContainer.cleanupNotExistingOfNoTimeLimit (keepIds);
 		}
 
@@ -1713,7 +1714,7 @@ public class Work : MonoBehaviour
 
 		workEventApi._executeGoldEventBossResponseBody response = null;
 		yield return StartCoroutine(workEventApi.getexecuteGoldEventBossCoroutine(this, null, (decopriBaseApi.responseBaseStruct<workEventApi._executeGoldEventBossResponseBody> response_) => {
-			if (response_.result.error != null) {
+			if (response_ == null || response_.result.error != null) {
 			}else {
 				response = response_.result.body;
 			}
@@ -1724,6 +1725,12 @@ public class Work : MonoBehaviour
 		if (response == null) {
 			this.onEndBossBattle ();
 			this.eventBossFighting = false;
+			this.mustBeDestroyedOnExit.Remove(areaBossFight);
+			var failedFightSe = areaBossFight.GetComponent<AnimationSEData>();
+			if(null != failedFightSe) {
+				failedFightSe.stopAll();
+			}
+			GameObject.Destroy(areaBossFight);
 			yield break;
 		}
 
