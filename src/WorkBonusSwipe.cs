@@ -53,6 +53,7 @@ public class WorkBonusSwipe : MonoBehaviour, IDragHandler, IBeginDragHandler, IE
 
     public void OnPointerDown(PointerEventData eventData)
     {
+        lastPosition = new Vector2(transform.localPosition.x, transform.localPosition.y);
     }
 
     /// <summary>
