@@ -97,6 +97,9 @@ public class WorkItemUpdateQueue {
 			WorkItemUpdateInfo info = itemDataList [i];
 			if (info.responce != null) {
 				foreach (WorkItemUpdateInfo currentData in itemDataList.GetRange(0, i + 1)) {
+					if (currentData.responce == null) {
+						continue;
+					}
 					info.responce.eventDragonBossCurrent = currentData.responce.eventDragonBossCurrent;
                     if (info.checkWorkEmpty && currentData.responce.subTutorialId != 0)
                     {
