@@ -129,16 +129,16 @@ public class companyChatApi : decopriBaseApi
 
         // The message text of every post is written to the Unity log.
         Debug.Log("Post " + body.message);
-        // A null callback is passed here. The result is read from the coroutine once it finishes,
+        // The callback passed here only keeps the error. The result is read from the coroutine once it finishes,
         // and the caller's callback is invoked below.
-        var coroutine = getCoroutine<requestBaseStruct<_getCompanyChatListPostRequestBody>, responseBaseStruct<_getCompanyChatListResponseBody>>(req, null);
+        error postError = null;
+        var coroutine = getCoroutine<requestBaseStruct<_getCompanyChatListPostRequestBody>, responseBaseStruct<_getCompanyChatListResponseBody>>(req, (e, r) => { postError = e; });
 
         yield return m.StartCoroutine(coroutine);
         // Current holds the last value the finished coroutine yielded. The as cast gives null if
         // that value is not a chat list response.
         var result = coroutine.Current as responseBaseStruct<_getCompanyChatListResponseBody>;
-        // The callback always receives a null error here. The result is the only sign of the
-        // outcome, and it may be null.
-        callback(null, result);
+        // The callback receives the error from the base request. The result may be null.
+        callback(postError, result);
     }
 }
