@@ -217,7 +217,7 @@ public class decopriBaseApi
     public static void get<requestType, responseType, callbackType>(MonoBehaviour m, callbackType callback) where requestType : new() where responseType : responseBase, new()
     {
         requestType req = new requestType();
-        m.StartCoroutine(getCoroutine<requestType, responseType>(req));
+        m.StartCoroutine(getCoroutine<requestType, responseType>(req, (object)callback as Action<error, responseType>));
     }
 
     public delegate void initRequestBody<requestType>(requestType req) where requestType : new();
@@ -344,7 +344,7 @@ public class decopriBaseApi
             }
             //==============
 
-            if (!string.IsNullOrEmpty(www.error))
+            if (!string.IsNullOrEmpty(www.error) || outOfLimitTime)
             {
                 //失敗は、リクエスト途中で送信キャンセルされた場合は無視します。
                 if (!outOfLimitTime && isDrawLoading)
@@ -378,7 +378,7 @@ public class decopriBaseApi
                 decopriBaseApi.error.Type type = (outOfLimitTime ? decopriBaseApi.error.Type.TimeOut : decopriBaseApi.error.Type.Error);
                 error err = new error(www.error, type);
 
-                if (callback != null)
+                if (callback != null && !retry)
                 {
                     callback(err, default(responseType));
                 }
