@@ -161,7 +161,7 @@ namespace game.common
 
             }
 
-            return getImage(key, onPackSprite);
+            return getImage(key, null);
         }
 
         public Sprite getImage(string key, Action<Sprite, string> onPackSprite)
@@ -173,6 +173,9 @@ namespace game.common
             }
             else if (unpackedSprites != null && unpackedSprites.ContainsKey(key))
             {
+                // デリゲートを登録する
+                addOnPackSpriteEvent(key, onPackSprite);
+
                 return unpackedSprites[key];
             }
             else if (unpackedTextures != null && unpackedTextures.ContainsKey(key))
