@@ -85,7 +85,7 @@ public class presentApi:decopriBaseApi
 
 	public static void getPresentList (MonoBehaviour m,bool receiveFlg,System.Action<error,responseBaseStruct<_getPresentListResponseBody>> callback,string scenename="")
 	{
-		m.StartCoroutine(getPresentListCoroutine(m,receiveFlg, callback,string.Empty));
+		m.StartCoroutine(getPresentListCoroutine(m,receiveFlg, callback,scenename));
 	}
 	public static IEnumerator getPresentListCoroutine(MonoBehaviour m,bool receiveFlg,System.Action<error,responseBaseStruct<_getPresentListResponseBody>> callback, string scenename="")
 	{
