@@ -41,6 +41,7 @@ public class shopItem : MonoBehaviour
 	private GameObject itemIconParent;
 
 	private IEnumerator coroutine_;
+	private string iconUrl_;
 
 	private GameObject childNode;
 	private RectTransform childNodeRect;
@@ -119,7 +120,8 @@ public class shopItem : MonoBehaviour
 
 		// ロード済の AssetBundle を使うので、AssetBundle にダウンロードした機能を使うのではなく、DownLoad でローカルロードする
 		string PLATFORM_DEP_PATH = "AssetBundles/Android/";
-		coroutine_ = DownLoadItemIcon(PLATFORM_DEP_PATH + itemInfo.imageUrl3D);
+		iconUrl_ = PLATFORM_DEP_PATH + itemInfo.imageUrl3D;
+		coroutine_ = DownLoadItemIcon(iconUrl_);
 		// StartCoroutine fails on an inactive object, so loading is deferred to OnEnable.
 		if (!isActiveAndEnabled)
 		{
@@ -138,14 +140,16 @@ public class shopItem : MonoBehaviour
 		var itemIcon = Instantiate(bundle.LoadAllAssets<GameObject>()[0]) as GameObject;
 		itemIcon.transform.SetParent(itemIconParent.transform, false);
 		itemIcon.transform.localScale = Vector3.one;
+		coroutine_ = null;
 	}
 
 	private void OnEnable()
 	{
 		if (coroutine_ != null)
 		{
-			// The same iterator is resumed each time the object is enabled, so a finished load
-			// does not run again.
+			// An unfinished load starts again from the beginning each time the object is enabled;
+			// a finished load clears coroutine_, so it does not run again.
+			coroutine_ = DownLoadItemIcon(iconUrl_);
 			StartCoroutine(coroutine_);
 		}
 	}
