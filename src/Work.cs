@@ -986,7 +986,7 @@ public class Work : MonoBehaviour
 
         yield return workApi.getWorkItemListCoroutine(this, -1, -1, (decopriBaseApi.responseBaseStruct<workApi._getWorkItemListResponseBody> response) =>
         {
-            if (response.result.error != null)
+            if (response == null || response.result.error != null)
             {
                 updateWorkSceneCompleted = true;
                 return;
@@ -2406,11 +2406,11 @@ public class Work : MonoBehaviour
 				} else {
 					Debug.Assert (false);
 				}
-				if (response.result.error != null && response.result.error.code != 0) {
+				if (response == null || response.result.error != null && response.result.error.code != 0) {
 					// On this error the stock is rolled back: the card animation is removed, the
 					// swipe is rewound and the madonna is shown again. Its id then leaves both
 					// tracking lists so that the refresh is not blocked.
-					if (response.result.error.code == 14775555) {
+					if (response != null && response.result.error.code == 14775555) {
 						// error=WORK_ITEM_MADONNA_INACTIVE : 非アクティブな待機マドンナです もうストック取れないのでリスト更新
 						var missingTruck = FindEnemyTruck(workId);
 						if (missingTruck != null) {
@@ -2530,7 +2530,7 @@ public class Work : MonoBehaviour
 								, currentRouteId
 								, workItemInfo.enemyTruck.workItem.workId
 						    , (string workId, decopriBaseApi.responseBaseStruct<workApi._executeMadonnaResponseBody> response) => {
-								if (null != response.result.error)
+								if (null == response || null != response.result.error)
 								{
 									ReloadWorkScene();
 								}
@@ -2570,7 +2570,7 @@ public class Work : MonoBehaviour
 								, workItemInfo.enemyTruck.workItem.workId
 								, true
 						    , (string workId, decopriBaseApi.responseBaseStruct<workApi._executeWorkItemMadonnaResponseBody> response) => {
-								if (null != response.result.error)
+								if (null == response || null != response.result.error)
 								{
 									this.onExecuteWorkItemError(workItemInfo.enemyTruck.workItem.workId);
 								}
@@ -2614,7 +2614,7 @@ public class Work : MonoBehaviour
 							, currentRouteId
 							, workItemInfo.enemyTruck.workItem.workId
 							, (string workId, decopriBaseApi.responseBaseStruct<workApi._executeWorkItemResponseBody> response) => {
-								if (null != response.result.error)
+								if (null == response || null != response.result.error)
 								{
 									this.onExecuteWorkItemError(workItemInfo.enemyTruck.workItem.workId);
 								}
@@ -3122,7 +3122,7 @@ public class Work : MonoBehaviour
 				this
 				, new string[3] { enemyTruck1.workItem.workId, enemyTruck2.workItem.workId, enemyTruck3.workItem.workId }
 				, (decopriBaseApi.responseBaseStruct<workApi._executeBonusItemResponseBody> response) =>{
-					if (null != response.result.error)
+					if (null == response || null != response.result.error)
 					{
 						ReloadWorkScene ();
 					}

@@ -128,10 +128,11 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_getWorkItemListResponseBody>;
 
-    // Every reply is normalised before the callback runs, so callers can read
-    // normalizedWorkItemList directly. This dereferences result.result.body without a check, so a
-    // failed or empty reply throws here and the callback is never reached.
-    result.result.body.NormaliseWorkItemList();
+    // Every reply with a body is normalised before the callback runs, so callers can read
+    // normalizedWorkItemList directly. A failed or empty reply is passed on without normalising.
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     callback(result);
   }
@@ -177,7 +178,9 @@ public class workApi : decopriBaseApi {
 
     // executeWorkItem replies extend the list reply, so the same flattening applies and must run
     // before the callback sees the body.
-    result.result.body.NormaliseWorkItemList();
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     // workId is passed back with the reply so the caller can tell which tapped item this answer
     // belongs to when several requests are in flight.
@@ -358,7 +361,9 @@ public class workApi : decopriBaseApi {
 
     // The bonus reply extends the list reply and is normalised the same way, so the list shown
     // after a bonus run reflects the server's new state.
-    result.result.body.NormaliseWorkItemList();
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     callback(result);
   }
@@ -399,7 +404,9 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_executeWorkItemMadonnaResponseBody>;
 
-    result.result.body.NormaliseWorkItemList();
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     callback(workId, result);
   }
@@ -430,7 +437,9 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_executeMadonnaResponseBody>;
 
-    result.result.body.NormaliseWorkItemList();
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     callback(workId, result);
   }
@@ -496,9 +505,10 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_useWorkItemResponseBody>;
 
-    // The use-item reply is normalised like the work replies, and this also throws if the body is
-    // missing.
-    result.result.body.NormaliseWorkItemList();
+    // The use-item reply is normalised like the work replies, when it has a body.
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
 
     callback(itemId, result);
   }
