@@ -108,10 +108,15 @@ public class CompanyBattleTests
 			// The slots are refreshed from the server, not locally.
 			Assert.True(h.WaitSent("getBattleSetting", 2));
 
-			// Closing the window fetches the schedule again.
+			// Closing the window fetches the schedule again; the league has ended meanwhile, so its panels give way.
 			int schedules = h.Sent("getBattleSchedule").Count;
+			h.Server.SetBody("getBattleSchedule", Shipped("getBattleSchedule").Replace("\"currentLeagueId\": 12", "\"currentLeagueId\": -1"));
 			h.Do("tap closeButton");
 			Assert.True(h.WaitSent("getBattleSchedule", schedules + 1));
+			Assert.True(h.Until(() => root.transform.Find("scheduleListNormal").gameObject.activeSelf));
+			Assert.False(root.transform.Find("scheduleListLeague").gameObject.activeSelf);
+			Assert.False(root.transform.Find("ownCompanyLeague").gameObject.activeSelf);
+			Assert.False(root.transform.Find("leagueInfoObj").gameObject.activeSelf);
 		}
 	}
 
@@ -451,6 +456,27 @@ public class CompanyBattleTests
 			Assert.Equal("", league.transform.Find("rankingPanelAnimes1/companyNameText").GetComponent<Text>().text);
 			h.Do("tap closeButtonEnd");
 			Assert.True(h.Until(() => Object.FindObjectOfType<LeagueEffect>() == null));
+		}
+	}
+
+	[Fact]
+	public void FinishedLeague_OfFourCompanies_FillsFourRowsAndStaysClosable()
+	{
+		using (var h = new GameHarness("Splash", "leagueend"))
+		{
+			var body = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "leagueend", "getMypage.json")));
+			var rows = body["leagueData"]["rankingList"].AsArray();
+			rows.RemoveAt(5);
+			rows.RemoveAt(4);
+			h.Server.SetBody("getMypage", body.ToJsonString());
+			Assert.True(h.Until(() => h.Obj("tapScreenButton")?.activeInHierarchy == true));
+			h.Do("tap tapScreenButton");
+			LeagueEffect league = null;
+			Assert.True(h.Until(() => (league = Object.FindObjectOfType<LeagueEffect>()) != null));
+			Button close = league.transform.Find("closeButtonEnd/button_").GetComponent<Button>();
+			Assert.True(h.Until(() => close.interactable));
+			Assert.Equal("夜明け便", league.transform.Find("endRankingPanelAnimes4/companyNameText").GetComponent<Text>().text);
+			Assert.Equal("", league.transform.Find("endRankingPanelAnimes5/companyNameText").GetComponent<Text>().text);
 		}
 	}
 

@@ -47,6 +47,8 @@ public class InfrastructureTests
 			Constants.Urls.APIUrl = null;
 			h.Do("tap /PersistentObjects/UICanvas/connectErrorDialog/positive1Button");
 			Assert.True(h.Until(() => { lock (h.Server.Calls) return h.Server.Calls.Any(c => c.method == "getMypage"); }));
+			// The retried call hands MyPage the answer alone, not the error first (which MyPage would log).
+			Assert.DoesNotContain(h.Logs, l => l.Contains("404"));
 		}
 	}
 }

@@ -81,6 +81,24 @@ public class SoulTests
 	}
 
 	[Fact]
+	public void SoulChange_WithNoSoulOn_TheChosenSoulIsPutOn()
+	{
+		using (var h = new GameHarness("GarageTop"))
+		{
+			h.Server.SetBody("getSoulList", Shipped("getSoulList").Replace("\"selectedFlag\": true", "\"selectedFlag\": false"));
+			Assert.True(h.Until(() => h.Obj("soulSettingButton") != null));
+			h.Do("tap soulSettingButton");
+			Assert.True(h.Until(() => Shown("highSoulNode1")));
+			h.Frames(2);
+			h.Do("tap highSoulNode1");
+			h.Do("tap changeSoulButton");
+			Assert.True(h.WaitSent("changeSoul"));
+			Assert.True(h.Until(() => !Shown("selectedSoulPanel")));
+			Assert.NotNull(Field<object>(h.Find<SoulChange>(), "settingSoul"));
+		}
+	}
+
+	[Fact]
 	public void SoulChange_ArrowsTurnTheLineages_AndAHiddenSoulIsNotChosen()
 	{
 		using (var h = SoulChange())
@@ -179,6 +197,27 @@ public class SoulTests
 			// Nothing was remembered before SummonGirlMain: home.
 			h.Do("tap backButton");
 			Assert.True(h.Until(() => h.Logs.Contains("[scene] loaded MyPage")));
+		}
+	}
+
+	[Fact]
+	public void SummonGirlReinforcement_AGirlWithoutLevelUpLines_StillGetsTheResult()
+	{
+		using (var h = SummonGirlMain())
+		{
+			var info = System.Text.Json.Nodes.JsonNode.Parse(Shipped("getSummonGirlReinforcementInfo"));
+			foreach (var girl in info["girls"].AsArray())
+			{
+				girl["levelUpSerifList"] = new System.Text.Json.Nodes.JsonArray();
+			}
+			h.Server.SetBody("getSummonGirlReinforcementInfo", info.ToJsonString());
+			h.Do("tap reinforcementButton");
+			Assert.True(h.Until(() => Text(h, "statusPanel/nameText") == "Hana"));
+			var screen = h.Find<SummonGirlReinforcement>();
+			Assert.True(h.Until(() => Field<int>(screen, "userItem") == 3, 10));
+			h.Do("press 0 0 reinforcementButton");
+			h.Do("release");
+			Assert.True(h.WaitSent("getSummonGirlReinforcementResult"));
 		}
 	}
 
