@@ -135,7 +135,7 @@ public class ExchangeShopItem : WindowBase
 		{
 			int exchangeNum = amount;
 			int totalPrice = amount * price;
-			Button button = (Button)Instantiate(exchangeAmountButtonPrefab);
+			Button button = Instantiate(exchangeAmountButtonPrefab);
 			button.gameObject.name = amount + "個";
 			button.transform.SetParent(exchangeContainer, false);
 			button.gameObject.SetActive(true);
@@ -184,7 +184,7 @@ public class ExchangeShopItem : WindowBase
 		}
 
 		// Uses the first GameObject asset in the bundle as the icon.
-		var itemIcon = Instantiate(bundle.LoadAllAssets<GameObject>()[0]) as GameObject;
+		var itemIcon = Instantiate(bundle.LoadAllAssets<GameObject>()[0]);
 		itemIcon.transform.SetParent(itemIconParent.transform, false);
 		itemIcon.transform.localScale = Vector3.one;
 	}

@@ -168,7 +168,7 @@ public class Friends : MonoBehaviour {
 	}
 
 	private Friend AddFriendNode(friendApi.Friend friendInfo, GameObject list, Friend.FriendTypes type) {
-		GameObject ins = (GameObject)Instantiate(friendsPrefab);
+		GameObject ins = Instantiate(friendsPrefab);
 		Friend friend = ins.GetComponent<Friend>();
 		friend.Attach(friendInfo);
 		friend.FriendType = type;

@@ -17,7 +17,7 @@ public class LuckyBagItem : MonoBehaviour
 	/// </summary>
 	public static void Spawn(GameObject prefab, Transform parent, Action<LuckyBagItem> onSpawned)
 	{
-		GameObject itemObject = (GameObject)Instantiate(prefab);
+		GameObject itemObject = Instantiate(prefab);
 		itemObject.transform.SetParent(parent, false);
 		var item = itemObject.GetComponent<LuckyBagItem>();
 		if (onSpawned != null)

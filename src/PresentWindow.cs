@@ -68,7 +68,7 @@ public class PresentWindow : WindowBase {
 		datas = presents == null ? new List<PresentItemData>() : presents.ConvertAll(p => new PresentItemData(p));
 
 		foreach (PresentItemData data in datas) {
-			GameObject ins = (GameObject)Instantiate(itemNodePrefab);
+			GameObject ins = Instantiate(itemNodePrefab);
 			ins.transform.SetParent(content.transform, false);
 			PresentItemNode node = ins.GetComponent<PresentItemNode>();
 			node.setParam(data, data.isOpen);
