@@ -133,7 +133,6 @@ public class ExchangeShopItem : WindowBase
 
 		foreach (int amount in amountList)
 		{
-			int exchangeNum = amount;
 			int totalPrice = amount * price;
 			Button button = Instantiate(exchangeAmountButtonPrefab);
 			button.gameObject.name = amount + "個";
@@ -147,7 +146,7 @@ public class ExchangeShopItem : WindowBase
 			button.interactable = haveGold >= totalPrice;
 			button.onClick.AddListener(() =>
 			{
-				OnExchange(exchangeNum, totalPrice);
+				OnExchange(amount, totalPrice);
 			});
 		}
 	}
