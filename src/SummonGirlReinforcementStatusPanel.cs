@@ -161,6 +161,6 @@ public class SummonGirlReinforcementStatusPanel : MonoBehaviour {
 	/// </summary>
 	private void drawExp(int exp) {
 		expText.text = exp.ToString() + "/" + nextExp.ToString();
-		expGauge.fillAmount = (nextExp <= 0) ? 1f : Mathf.Clamp01((float)exp / (float)nextExp);
+		expGauge.fillAmount = (nextExp <= 0) ? 1f : Mathf.Clamp01((float)exp / nextExp);
 	}
 }

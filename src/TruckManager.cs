@@ -323,7 +323,7 @@ public class TruckManager : MonoBehaviour
 		IEnumerator Build(TruckParts prefabs)
 		{
 			var refs = new TruckParts();
-			GameObject chassis = GameObject.Instantiate(prefabs.chassis) as GameObject;
+			GameObject chassis = GameObject.Instantiate(prefabs.chassis);
 			// The root is named after the truck type, one root per type.
 			chassis.name = _truckType.ToString();
 			refs.chassis = chassis;
@@ -392,7 +392,7 @@ public class TruckManager : MonoBehaviour
 			{
 				mount = refs.pivots.roll;
 			}
-			GameObject part = GameObject.Instantiate(prefab) as GameObject;
+			GameObject part = GameObject.Instantiate(prefab);
 			part.transform.SetParent(mount.transform, false);
 			part.transform.localPosition = Vector3.zero;
 			part.transform.localRotation = Quaternion.identity;

@@ -217,7 +217,7 @@ public class decopriBaseApi
     public static void get<requestType, responseType, callbackType>(MonoBehaviour m, callbackType callback) where requestType : new() where responseType : responseBase, new()
     {
         requestType req = new requestType();
-        m.StartCoroutine(getCoroutine<requestType, responseType>(req, (object)callback as Action<error, responseType>));
+        m.StartCoroutine(getCoroutine<requestType, responseType>(req, callback as Action<error, responseType>));
     }
 
     public delegate void initRequestBody<requestType>(requestType req) where requestType : new();
