@@ -23,9 +23,8 @@ public class StaticTextWindow : WindowBase {
 		});
 		if (textButtons != null) {
 			foreach (Button button in textButtons) {
-				Button pressed = button;
-				pressed.onClick.AddListener(() => {
-					onTextButtonPressed(pressed);
+				button.onClick.AddListener(() => {
+					onTextButtonPressed(button);
 				});
 			}
 		}
