@@ -17,7 +17,7 @@ public class SkillPanel : MonoBehaviour {
     [SerializeField] GameObject notLearnedCover = null;   // 未習得の覆い
     [SerializeField] GameObject selectedMark = null;      // 設定中の印
 
-    private OnSelectDelegate ced = null;
+    private OnSelectDelegate onSelect = null;
     private SkillData skillData;
 
     public void setup(SkillData data, bool isSelect){
@@ -44,13 +44,13 @@ public class SkillPanel : MonoBehaviour {
 
     //button
     public void OnClickButton(){
-        if (ced != null)
-            ced(skillData, transform);
+        if (onSelect != null)
+            onSelect(skillData, transform);
     }
 
     // Assigning replaces any earlier handler, so a pooled panel calls only its current owner.
     public void setEvent(OnSelectDelegate e){
-        this.ced = e;
+        this.onSelect = e;
     }
 
     public delegate void OnSelectDelegate(SkillData data, Transform transform);
