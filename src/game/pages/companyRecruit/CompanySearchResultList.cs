@@ -37,7 +37,7 @@ namespace game.pages.companyRecruit {
 				item.SetActive(true);
 			}
 			emptyText.SetActive(offset == 0 && infos.Count == 0);
-			// maxLines is compared with offset plus perPage: e.g. 7 found in pages of 5 leave a
+			// maxLines is compared with offset plus limit: e.g. 7 found in pages of 5 leave a
 			// second page after the first.
 			moreButton.SetActive(offset + limit < maxLines);
 		}
