@@ -30,12 +30,12 @@ public class PhotoTests
 	public void MyPage_BuildsThePlayersTruckWithTheAvatarDriving()
 	{
 		using var h = StartToMyPage();
-		GameObject root3d = null;
-		Assert.True(h.Until(() => (root3d = Under(h.Find<Mypage3D>().gameObject, "UserAvatar")) != null));
+		GameObject avatar = null;
+		Assert.True(h.Until(() => (avatar = Under(h.Find<Mypage3D>().gameObject, "UserAvatar")) != null));
 		var user = Under(h.Find<Mypage3D>().gameObject, "userTruckController");
 		Assert.NotNull(Under(user, "cabin_0001(Clone)"));
-		Assert.Equal("avatar_pivot", root3d.transform.parent.name);
-		Assert.True(root3d.transform.IsChildOf(user.transform));
+		Assert.Equal("avatar_pivot", avatar.transform.parent.name);
+		Assert.True(avatar.transform.IsChildOf(user.transform));
 	}
 
 	static byte[] Upload(GameHarness h, string file)
