@@ -47,7 +47,7 @@ public static partial class Scenes
 		Add("MyPage", typeof(Canvas), typeof(Mypage), typeof(LoginBonusSystem));
 		Add("Menu", typeof(Menu), typeof(MigrationMenuPanel), typeof(Help), typeof(Lobi), typeof(CacheClear));
 		Add("Setting", typeof(Setting));
-		Add("License", T("License"));
+		Add("License", typeof(License));
 		Add("FriendsTop", typeof(Friends));
 
 		// Garage & parts
@@ -90,11 +90,11 @@ public static partial class Scenes
 		Add("AreaRouteSelect", typeof(SelectRouteController));
 		Add("Work", typeof(Work), typeof(Work3D));
 		Add("GhostWork", typeof(Work), typeof(Work3D), typeof(WorkEventScrapDragon));
-		Add("GhostBattle", T("BattleDragonManager"));
+		Add("GhostBattle", typeof(BattleDragonManager));
 		Add("ScrapDragonResult", typeof(ScrapDragonResult));
 		Add("AreaClearFlash", typeof(AreaClear));
 		Add("RouteClearFlash", typeof(AreaClear));
-		Add("SideBiz", T("SideBiz"));
+		Add("SideBiz", typeof(SideBiz));
 
 		// Company battle, company
 		Add("BattleStatus", typeof(BattleStatusManager));
@@ -112,8 +112,8 @@ public static partial class Scenes
 		Add("PvP_list", typeof(pvp_list));
 		Add("PvP_battle", typeof(pvp_battle));
 		Add("PvP_result", typeof(pvp_result));
-		Add("Pvp_event_ranking", T("PvPEventRanking"));
-		Add("PvPEventRanking", T("PvPEventRanking"));
+		Add("Pvp_event_ranking", typeof(PvPEventRanking));
+		Add("PvPEventRanking", typeof(PvPEventRanking));
 
 		// Photo and test tools of the Debug scene
 		Add("TruckPhotoStudio", typeof(TruckPhotoStudio));
@@ -296,14 +296,5 @@ public static partial class Scenes
 			if (t != null)
 				found.Add(t);
 		EngineHost.RegisterScene(scene, found.ToArray());
-	}
-
-	// A game class that another part of the work may not have written yet: found by simple name, else null.
-	public static Type T(string name)
-	{
-		foreach (Type t in typeof(Splash).Assembly.GetTypes())
-			if (t.Name == name)
-				return t;
-		return null;
 	}
 }
