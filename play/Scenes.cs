@@ -1,5 +1,5 @@
 // The start's scene table (Unity's scene files are not here): each scene name the game loads, with the controller
-// component(s) the scene carries (shared/jobs.md, shared/flow.md). Each component becomes a root object of the scene.
+// component(s) the scene carries. Each component becomes a root object of the scene.
 // Scenes whose name the code does not give are named after their controller or Depot key.
 using System;
 using System.Collections.Generic;
