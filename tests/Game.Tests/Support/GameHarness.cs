@@ -64,7 +64,6 @@ public sealed class GameHarness : IDisposable
 		return inactive;
 	}
 
-	// An object by name or path, the active one first; null when there is none.
 	// The params JSON of each call of that method the server received, in order.
 	public List<string> Sent(string method)
 	{
@@ -76,6 +75,7 @@ public sealed class GameHarness : IDisposable
 		return Until(() => Sent(method).Count >= count);
 	}
 
+	// An object by name or path, the active one first; null when there is none.
 	public GameObject Obj(string name)
 	{
 		return Runner.Find(name, false);
