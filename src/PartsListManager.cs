@@ -16,7 +16,7 @@ public class PartsListManager : MonoBehaviour
 	public Transform list_sozai;
 	public GameObject sortMenu;
 	decopriBaseApi.responseBaseStruct<partsListApi._getPartsListResponseBody> defaultData;
-	List<object> defaultOrder;
+	List<partsListApi.partsData> defaultOrder;
 
 	void Start(){
 		GetPartsList ();
@@ -28,7 +28,7 @@ public class PartsListManager : MonoBehaviour
 				// Kept as the source for SortListItem; sorting reorders this same list in place,
 				// so the original server order is kept separately for "new".
 				defaultData = res;
-				defaultOrder = res.result.body.parts_data.ConvertAll<object>(p => p);
+				defaultOrder = new List<partsListApi.partsData>(res.result.body.parts_data);
 				CreateListItem(defaultData);
 			}
 		});
