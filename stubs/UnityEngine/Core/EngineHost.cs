@@ -90,17 +90,17 @@ namespace UnityEngine
 		public static bool HasScene(string name) { return Scenes.Has(name); }
 
 		// Scene data the table cannot hold otherwise: the default (intro) Animator state of a scene's objects.
-		public static readonly System.Collections.Generic.Dictionary<string, string> IntroStates = new System.Collections.Generic.Dictionary<string, string>();
+		public static readonly Dictionary<string, string> IntroStates = new Dictionary<string, string>();
 		// ... and, keyed "scene/trigger", the state a trigger leads to, chosen from the Animator's bool parameters.
-		public static readonly System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new System.Collections.Generic.Dictionary<string, Func<Func<string, bool>, string>>();
+		public static readonly Dictionary<string, Func<Func<string, bool>, string>> TriggerStates = new Dictionary<string, Func<Func<string, bool>, string>>();
 		// ... and, keyed "scene/state", the animation event at the end of that state's clip (given the Animator's object).
-		public static readonly System.Collections.Generic.Dictionary<string, Action<GameObject>> StateEndEvents = new System.Collections.Generic.Dictionary<string, Action<GameObject>>();
+		public static readonly Dictionary<string, Action<GameObject>> StateEndEvents = new Dictionary<string, Action<GameObject>>();
 		// ... and, keyed "scene/state", the states whose clip does not loop: they stay on their last frame.
-		public static readonly System.Collections.Generic.HashSet<string> HeldStates = new System.Collections.Generic.HashSet<string>();
+		public static readonly HashSet<string> HeldStates = new HashSet<string>();
 		// ... and the default state of one Animator's controller (a prefab's, say), where the scene's does not fit it.
 		public static void SetIntroState(Animator animator, string state) { animator.SetIntroState(state); }
 		// ... and the name of a root whose object is not named after its component (e.g. GachaData on "GachaDataObject").
-		public static readonly System.Collections.Generic.Dictionary<Type, string> RootNames = new System.Collections.Generic.Dictionary<Type, string>();
+		public static readonly Dictionary<Type, string> RootNames = new Dictionary<Type, string>();
 
 		public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 

@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set
 			{
-				float v = System.Math.Clamp(value, m_MinValue, m_MaxValue);
+				float v = Math.Clamp(value, m_MinValue, m_MaxValue);
 				if (m_Value == v) return;
 				m_Value = v;
 				m_OnValueChanged.Invoke(v);
