@@ -34,10 +34,10 @@ namespace GameServer
 		readonly string[] variants;
 		readonly int requestedPort;
 		readonly Dictionary<string, List<string>> bodies = new Dictionary<string, List<string>>();
-		readonly Dictionary<string, JsonObject> headers = new Dictionary<string, JsonObject>();
+		readonly Dictionary<string, JsonObject> methodHeaders = new Dictionary<string, JsonObject>();
 		readonly Dictionary<string, int> given = new Dictionary<string, int>();
-		readonly HashSet<string> set = new HashSet<string>();
-		readonly Dictionary<string, object> header = new Dictionary<string, object>();
+		readonly HashSet<string> answersSet = new HashSet<string>();
+		readonly Dictionary<string, object> commonHeader = new Dictionary<string, object>();
 		HttpListener listener;
 		Thread thread;
 
@@ -70,13 +70,13 @@ namespace GameServer
 			{
 				bodies[method] = answers;
 				given.Remove(method);
-				set.Add(method);
+				answersSet.Add(method);
 			}
 		}
 
 		public void SetHeader(string field, object value)
 		{
-			lock (header) header[field] = value;
+			lock (commonHeader) commonHeader[field] = value;
 		}
 
 		public void Start()
@@ -220,13 +220,13 @@ namespace GameServer
 					["uiData"] = new JsonArray(),
 				};
 				JsonObject fields;
-				lock (headers) headers.TryGetValue(method, out fields);
+				lock (methodHeaders) methodHeaders.TryGetValue(method, out fields);
 				fields = fields ?? Read(method + ".header.json")?.AsObject();
 				foreach (var pair in fields ?? new JsonObject())
 					head[pair.Key] = pair.Value?.DeepClone();
-				lock (header)
+				lock (commonHeader)
 				{
-					foreach (var pair in header)
+					foreach (var pair in commonHeader)
 						head[pair.Key] = JsonSerializer.SerializeToNode(pair.Value);
 				}
 				var response = new JsonObject
@@ -250,7 +250,7 @@ namespace GameServer
 		{
 			lock (bodies)
 			{
-				if (set.Contains(method))
+				if (answersSet.Contains(method))
 					return method;
 			}
 			foreach (var pair in body ?? new JsonObject())
@@ -261,7 +261,7 @@ namespace GameServer
 					continue;
 				string key = method + "." + pair.Key + "=" + value;
 				bool known;
-				lock (bodies) known = suffix == ".json" && set.Contains(key);
+				lock (bodies) known = suffix == ".json" && answersSet.Contains(key);
 				if (known || Read(key + suffix) != null)
 					return key;
 			}
@@ -315,7 +315,7 @@ namespace GameServer
 			{
 				if (pair.Key.EndsWith(".header"))
 				{
-					lock (headers) headers[pair.Key.Substring(0, pair.Key.Length - 7)] = pair.Value?.DeepClone().AsObject() ?? new JsonObject();
+					lock (methodHeaders) methodHeaders[pair.Key.Substring(0, pair.Key.Length - 7)] = pair.Value?.DeepClone().AsObject() ?? new JsonObject();
 				}
 				else
 				{
