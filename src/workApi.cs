@@ -119,6 +119,13 @@ public class workApi : decopriBaseApi {
     m.StartCoroutine(getWorkItemListCoroutine(m, areaId, routeId, callback));
   }
 
+  // Flattens the work items of a reply that has a body; a failed or empty reply is left as it is.
+  static void NormaliseReply<T>(responseBaseStruct<T> result) where T : _getWorkItemListResponseBody, new() {
+    if (result != null && result.result != null && result.result.body != null) {
+      result.result.body.NormaliseWorkItemList();
+    }
+  }
+
   public static IEnumerator getWorkItemListCoroutine(MonoBehaviour m, int areaId, int routeId, getWorkItemListDelegate callback) {
 
     var req = new requestBaseStruct<_getWorkItemListRequestBody>();
@@ -130,9 +137,7 @@ public class workApi : decopriBaseApi {
 
     // Every reply with a body is normalised before the callback runs, so callers can read
     // normalizedWorkItemList directly. A failed or empty reply is passed on without normalising.
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     callback(result);
   }
@@ -178,9 +183,7 @@ public class workApi : decopriBaseApi {
 
     // executeWorkItem replies extend the list reply, so the same flattening applies and must run
     // before the callback sees the body.
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     // workId is passed back with the reply so the caller can tell which tapped item this answer
     // belongs to when several requests are in flight.
@@ -361,9 +364,7 @@ public class workApi : decopriBaseApi {
 
     // The bonus reply extends the list reply and is normalised the same way, so the list shown
     // after a bonus run reflects the server's new state.
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     callback(result);
   }
@@ -404,9 +405,7 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_executeWorkItemMadonnaResponseBody>;
 
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     callback(workId, result);
   }
@@ -437,9 +436,7 @@ public class workApi : decopriBaseApi {
     yield return m.StartCoroutine(coroutine);
     var result = coroutine.Current as responseBaseStruct<_executeMadonnaResponseBody>;
 
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     callback(workId, result);
   }
@@ -506,9 +503,7 @@ public class workApi : decopriBaseApi {
     var result = coroutine.Current as responseBaseStruct<_useWorkItemResponseBody>;
 
     // The use-item reply is normalised like the work replies, when it has a body.
-    if (result != null && result.result != null && result.result.body != null) {
-      result.result.body.NormaliseWorkItemList();
-    }
+    NormaliseReply(result);
 
     callback(itemId, result);
   }
