@@ -1121,10 +1121,6 @@ public class Work : MonoBehaviour
 			{
 				AddContinuousResult (result);
 			}
-
-			// Both lists share one container, so an effect either list names is kept.
-			var keepIds = response.continuousResultMine.Concat (response.continuousResultAll ?? new workApi.ContinuousResult[0]).Select (r => r.id).ToArray ();
-			this.continuousEffectContainer.cleanupNotExistingOfNoTimeLimit (keepIds);
 		}
 
 		if (response.continuousResultAll != null) {
@@ -1132,10 +1128,13 @@ public class Work : MonoBehaviour
 			{
 				AddContinuousResult (result);
 			}
+		}
 
-			// Keeps only the continuous effects whose ids are in either list. Any effect missing
-			// from both and without a time limit is removed from the container.
-			var keepIds = response.continuousResultAll.Concat (response.continuousResultMine ?? new workApi.ContinuousResult[0]).Select (r => r.id).ToArray ();
+		// Both lists share one container, so it keeps only the continuous effects whose ids are in
+		// either list. Any effect missing from both and without a time limit is removed.
+		if (response.continuousResultMine != null || response.continuousResultAll != null) {
+			var none = new workApi.ContinuousResult[0];
+			var keepIds = (response.continuousResultMine ?? none).Concat (response.continuousResultAll ?? none).Select (r => r.id).ToArray ();
 			this.continuousEffectContainer.cleanupNotExistingOfNoTimeLimit (keepIds);
 		}
 
