@@ -57,18 +57,23 @@ public class BattleStatusManager : MonoBehaviour {
     // バナー起動コマンド
     string bannerCommand;
 
-    /// <summary>
-    /// All panels start hidden so that only the ones chosen from the fetched schedule are shown;
-    /// the battle button stays hidden until a schedule has arrived.
-    /// </summary>
-    private void Awake() {
-        // 会社情報を非表示
+    // The own company's and the schedule's panels of every mode, hidden until a schedule picks its own.
+    private void HideSchedulePanels() {
         ownCompanyNormal.SetActive(false);
         ownCompanyLeague.SetActive(false);
         scheduleListNormal.SetActive(false);
         scheduleListLeague.SetActive(false);
         scheduleListVendetta.SetActive(false);
         leagueInfoObj.SetActive(false);
+    }
+
+    /// <summary>
+    /// All panels start hidden so that only the ones chosen from the fetched schedule are shown;
+    /// the battle button stays hidden until a schedule has arrived.
+    /// </summary>
+    private void Awake() {
+        // 会社情報を非表示
+        HideSchedulePanels();
 
         // 戦略ボタン非表示
         battleButton.SetActive(false);
@@ -116,12 +121,7 @@ public class BattleStatusManager : MonoBehaviour {
                 schedule = res.result.body;
 
                 // 前回表示分を非表示
-                ownCompanyNormal.SetActive(false);
-                ownCompanyLeague.SetActive(false);
-                scheduleListNormal.SetActive(false);
-                scheduleListLeague.SetActive(false);
-                scheduleListVendetta.SetActive(false);
-                leagueInfoObj.SetActive(false);
+                HideSchedulePanels();
 
                 // 遺恨戦チェック
                 if (schedule.event_info != null) {
