@@ -318,6 +318,18 @@ public class EnvController : MonoBehaviour
 		this.envSkyBlend_target = this.envSkyBlends[id];
 	}
 
+	// Saves the roadside flags so that hiding a tunnel can restore them.
+	private void StoreShowSwitches()
+	{
+		this.show_switch_store[0] = this.show_buills_L;
+		this.show_switch_store[1] = this.show_buills_R;
+		this.show_switch_store[2] = this.show_trees_L;
+		this.show_switch_store[3] = this.show_trees_R;
+		this.show_switch_store[4] = this.show_mountains_L;
+		this.show_switch_store[5] = this.show_mountains_R;
+		this.show_switch_store[6] = this.show_road_lights;
+	}
+
 	public void showSutadon()
 	{
 		if (this.show_sutadon)
@@ -333,13 +345,7 @@ public class EnvController : MonoBehaviour
 		// battle tunnel is already up, the flags are already cleared, so the saved ones are kept.
 		if (!this.show_battleTunnel)
 		{
-			this.show_switch_store[0] = this.show_buills_L;
-			this.show_switch_store[1] = this.show_buills_R;
-			this.show_switch_store[2] = this.show_trees_L;
-			this.show_switch_store[3] = this.show_trees_R;
-			this.show_switch_store[4] = this.show_mountains_L;
-			this.show_switch_store[5] = this.show_mountains_R;
-			this.show_switch_store[6] = this.show_road_lights;
+			this.StoreShowSwitches();
 		}
 		this.show_buills_L = (this.show_buills_R = (this.show_trees_L = (this.show_trees_R = (this.show_mountains_L = (this.show_mountains_R = (this.show_road_lights = false))))));
 		this.rootRefProbes.SetActive(false);
@@ -359,13 +365,7 @@ public class EnvController : MonoBehaviour
 		// are kept.
 		if (!this.show_sutadon)
 		{
-			this.show_switch_store[0] = this.show_buills_L;
-			this.show_switch_store[1] = this.show_buills_R;
-			this.show_switch_store[2] = this.show_trees_L;
-			this.show_switch_store[3] = this.show_trees_R;
-			this.show_switch_store[4] = this.show_mountains_L;
-			this.show_switch_store[5] = this.show_mountains_R;
-			this.show_switch_store[6] = this.show_road_lights;
+			this.StoreShowSwitches();
 		}
 		this.show_buills_L = (this.show_buills_R = (this.show_trees_L = (this.show_trees_R = (this.show_mountains_L = (this.show_mountains_R = (this.show_road_lights = false))))));
 		// The sutadon reflection probe takes priority over the battle tunnel probe.
