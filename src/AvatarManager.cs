@@ -362,6 +362,15 @@ public class AvatarManager : MonoBehaviour
 
         IEnumerator Equip()
         {
+            // The skeleton comes from the right weapon part: without it (none in the list, or its
+            // bundle not loaded) nothing is built, and the next request starts a new build; the
+            // callbacks wait for that build.
+            if (avatarAssetBundleRefs.rightWeapon == null)
+            {
+                DestroyAvatarParts(avatarAssetBundleRefs);
+                buildStatus = AvatarBuildStatus.Init;
+                yield break;
+            }
             // Fitting builds the root and moves the needed children onto it; parts with no
             // matching child remain in avatarAssetBundleRefs.
             this.setAvatar(avatarAssetBundleRefs, avatarPartsRefs);

@@ -98,8 +98,10 @@ public class BattleLogManager : game.common.window.WindowBase
 	{
 		var logs = battleLog.battleLogs.ConvertAll<PvpHistoryData>(d => new PvpHistoryData(d));
 		var logCount = logs.Count;
-		// At most one page of nodes is built per response, even when more entries come back.
-		if (logCount > onePageItemCount) logCount = onePageItemCount;
+		// At most the entries asked for are built per response: every page through the chosen one.
+		if (logCount > onePageItemCount * pageNumber) logCount = onePageItemCount * pageNumber;
+		// Whether this build shows its new nodes, kept for the frames the build waits through.
+		var show = isPageNumberChanged;
 
 		for (int i = 0; i < logCount; i++)
 		{
@@ -110,7 +112,7 @@ public class BattleLogManager : game.common.window.WindowBase
 				item = Instantiate(itemPrefab.gameObject, item.transform);
 				item.GetComponent<BattleLogData>().setData(logs[i]);
 				// Nodes built by a timed refresh stay hidden; only the opening and a page change show them.
-				item.SetActive(isPageNumberChanged);
+				item.SetActive(show);
 				logIdList.Add(logs[i].getId());
 			}
 			else

@@ -289,11 +289,8 @@ public class ImageCacheManager
 			start_callback,
 			(byte[] imageBytes)=>
 			{
-				TextureFormat texFormat = TextureFormat.ARGB32;
-				Texture2D tex = new Texture2D (0, 0, texFormat, false);
-
-				tex.LoadImage (imageBytes);
-				callback (relativeUrl, tex);
+				// Invalid or null bytes give a null texture, as in OnImageDownloaded.
+				callback (relativeUrl, CreateTextureFromImage (imageBytes));
 			}
 		);
 	}
@@ -474,13 +471,14 @@ public class ImageCacheManager
 	
 	/// <summary>
 	/// Moves a sent screenshot into the avatar cache so it can be served from there without
-	/// downloading it. The existing target is deleted first because File.Move throws when the
-	/// destination exists.
+	/// downloading it. The avatar cache folder is made if there is none yet, and the existing
+	/// target is deleted first, because File.Move throws in either case.
 	/// </summary>
 	public static void CacheSentScreenshotFile(string fileName)
 	{
 		string unsentScreenshotFilePath = UnsentScreenshotFileCache.instance ().CacheDirectory + fileName;
 		string avatorScreenshotFilePath = AvatorFileCache.instance ().CacheDirectory + fileName;
+		Directory.CreateDirectory (AvatorFileCache.instance ().CacheDirectory);
 		if (File.Exists (avatorScreenshotFilePath)) {
 			File.Delete (avatorScreenshotFilePath);
 		}

@@ -167,7 +167,7 @@ public static class ScreenshotManager
 			}
 			catch (IOException)
 			{
-				// No avatar image cache folder yet: the sent file is only dropped from the unsent ones.
+				// The kept file could not be moved (another send of it moved it first): it is only dropped from the unsent ones.
 				ImageCacheManager.DeleteUnsentScreenshotFile(fileName);
 			}
 			string category, type;

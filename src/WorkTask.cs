@@ -131,7 +131,15 @@ public class WorkTask {
 				timer.Stop ();
 			}
 
-			TaskStarted = true;
+			// The timer may have started the batch meanwhile; only one of the two starts it.
+			lock (this)
+			{
+				if (TaskStarted)
+				{
+					return true;
+				}
+				TaskStarted = true;
+			}
 			if (callback != null)
 			{
 				callback.Invoke(this);
@@ -148,7 +156,14 @@ public class WorkTask {
 			// thread.
 			timer.Elapsed += (object sender, System.Timers.ElapsedEventArgs e) => 
 			{
-				TaskStarted = true;
+				lock (this)
+				{
+					if (TaskStarted)
+					{
+						return;
+					}
+					TaskStarted = true;
+				}
 				timer.Stop();
 				if (callback != null)
 				{

@@ -125,8 +125,7 @@ public class CompanyBattleTests
 	{
 		using (var h = new GameHarness("BattleStatus"))
 		{
-			// The log holds 30 lines, three pages of ten.
-			h.Server.SetBody("getBattleLog", Shipped("getBattleLog").Replace("\"maxLines\": 2", "\"maxLines\": 30"));
+			// The log holds 12 lines, two pages of ten.
 			BattleStatus(h);
 			h.Do("tap historyButton");
 			Assert.True(h.WaitSent("getBattleLog"));
@@ -142,14 +141,14 @@ public class CompanyBattleTests
 			Assert.Equal("湾岸急便に1200デコP与えた", row.transform.Find("logText").GetComponent<Text>().text);
 			Assert.True(row.transform.Find("ownLogMark").gameObject.activeSelf);
 
-			// Paging: every entry from page 1 through the chosen page is asked for.
-			Assert.Equal("1/3", h.Obj("pageText").GetComponent<Text>().text);
+			// Paging: every entry from page 1 through the chosen page is asked for, and the chosen page's rows show.
+			Assert.Equal("1/2", h.Obj("pageText").GetComponent<Text>().text);
+			Assert.Null(h.Obj("node 21"));
 			h.Do("tap nextButton");
 			Assert.True(h.WaitSent("getBattleLog", 2));
 			Assert.Contains("\"perPage\":20", h.Sent("getBattleLog")[1]);
-			h.Do("tap nextButton");
-			Assert.True(h.WaitSent("getBattleLog", 3));
-			Assert.Contains("\"perPage\":30", h.Sent("getBattleLog")[2]);
+			Assert.True(h.Until(() => h.Obj("node 20") != null && h.Obj("node 20").GetComponentInChildren<BattleLogData>() != null));
+			Assert.True(h.Obj("node 20").GetComponentInChildren<BattleLogData>().gameObject.activeInHierarchy);
 			Assert.False(h.Obj("nextButton").GetComponent<Button>().interactable);
 		}
 	}

@@ -38,6 +38,24 @@ public class PhotoTests
 		Assert.True(avatar.transform.IsChildOf(user.transform));
 	}
 
+	// A parts list without the right weapon part, which holds the skeleton, builds no avatar and leaves no build
+	// running: the next MyPage, whose list has it, builds the avatar.
+	[Fact]
+	public void MyPage_AvatarWithoutItsSkeletonPart_IsBuiltByTheNextListThatHasIt()
+	{
+		using var h = new GameHarness("Splash");
+		h.Server.SetBody("getMypage", GameHarness.Shipped("getMypage").Replace("avatar/weapon_0001.unity3d", ""));
+		Assert.True(h.Until(() => Runner.Find("tapScreenButton", true) != null));
+		h.Do("tap tapScreenButton");
+		// The truck, built from the same answer, shows once the avatar has been asked for.
+		Assert.True(h.Until(() => h.Find<Mypage3D>() != null && Under(h.Find<Mypage3D>().gameObject, "cabin_0001(Clone)") != null));
+		Assert.True(h.Until(() => AvatarManager.GetBuildStatus(AvatarManager.AvatarType.UserAvatar) == AvatarManager.AvatarBuildStatus.Init
+			&& !AvatarManager.dontUnloadAvatarAssets));
+		h.Server.SetBody("getMypage", GameHarness.Shipped("getMypage"));
+		h.Do("scene MyPage");
+		Assert.True(h.Until(() => Under(h.Find<Mypage3D>().gameObject, "UserAvatar") != null));
+	}
+
 	static byte[] Upload(GameHarness h, string file)
 	{
 		lock (h.Server.Uploads) return h.Server.Uploads.TryGetValue(file, out byte[] b) ? b : null;
@@ -120,6 +138,7 @@ public class PhotoTests
 	public void ScreenshotTest_SendsTheShotUnderItsAngle()
 	{
 		using var h = new GameHarness("Debug");
+		ImageCacheManager.DeleteAllCacheFiles();   // as the Debug panel clears the caches: no avatar image folder
 		h.Frames(2);
 		h.Do("tap ScreenshotTest");
 		Assert.True(h.Until(() => Runner.Find("angle3", true) != null));
@@ -131,5 +150,8 @@ public class PhotoTests
 		Assert.True(h.Until(() => Upload(h, "100001_truck_angle3.png") != null));
 		Assert.True(h.Until(() => h.Obj("angle3/sentCheckBox").GetComponent<UnityEngine.UI.Toggle>().isOn));
 		Assert.False(h.Obj("angle2/sentCheckBox").GetComponent<UnityEngine.UI.Toggle>().isOn);
+		// The sent shot is kept in the avatar image cache, whose folder the move makes.
+		var cache = typeof(ImageCacheManager).GetNestedType("AvatorFileCache", System.Reflection.BindingFlags.NonPublic).GetMethod("instance").Invoke(null, null);
+		Assert.Equal(Upload(h, "100001_truck_angle3.png"), System.IO.File.ReadAllBytes((string)cache.GetType().GetProperty("CacheDirectory").GetValue(cache) + "100001_truck_angle3.png"));
 	}
 }
