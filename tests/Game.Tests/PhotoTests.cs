@@ -138,8 +138,8 @@ public class PhotoTests
 	public void ScreenshotTest_SendsTheShotUnderItsAngle()
 	{
 		using var h = new GameHarness("Debug");
-		ImageCacheManager.DeleteAllCacheFiles();   // as the Debug panel clears the caches: no avatar image folder
 		h.Frames(2);
+		h.Do("tap clearImageCacheButton");   // the image caches cleared: no avatar image folder
 		h.Do("tap ScreenshotTest");
 		Assert.True(h.Until(() => Runner.Find("angle3", true) != null));
 		h.Frames(2);

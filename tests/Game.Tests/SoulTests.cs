@@ -88,7 +88,8 @@ public class SoulTests
 			h.Server.SetBody("getSoulList", Shipped("getSoulList").Replace("\"selectedFlag\": true", "\"selectedFlag\": false"));
 			Assert.True(h.Until(() => h.Obj("soulSettingButton") != null));
 			h.Do("tap soulSettingButton");
-			Assert.True(h.Until(() => Shown("highSoulNode1")));
+			// The nodes show before the soul list has come; a tap waits for it.
+			Assert.True(h.Until(() => h.Find<SoulChange>() != null && Field<object>(h.Find<SoulChange>(), "soulDatas") != null));
 			h.Frames(2);
 			h.Do("tap highSoulNode1");
 			h.Do("tap changeSoulButton");
