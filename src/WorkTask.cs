@@ -131,14 +131,10 @@ public class WorkTask {
 				timer.Stop ();
 			}
 
-			// The timer may have started the batch meanwhile; only one of the two starts it.
-			lock (this)
+			// The timer may have started the batch meanwhile.
+			if (!TryStartTask())
 			{
-				if (TaskStarted)
-				{
-					return true;
-				}
-				TaskStarted = true;
+				return true;
 			}
 			if (callback != null)
 			{
@@ -156,13 +152,9 @@ public class WorkTask {
 			// thread.
 			timer.Elapsed += (object sender, System.Timers.ElapsedEventArgs e) => 
 			{
-				lock (this)
+				if (!TryStartTask())
 				{
-					if (TaskStarted)
-					{
-						return;
-					}
-					TaskStarted = true;
+					return;
 				}
 				timer.Stop();
 				if (callback != null)
@@ -176,6 +168,20 @@ public class WorkTask {
 		}
 
 		return true;
+	}
+
+	// The timer's thread and the third item's add may both try to start the batch; only the first one does.
+	private bool TryStartTask()
+	{
+		lock (this)
+		{
+			if (TaskStarted)
+			{
+				return false;
+			}
+			TaskStarted = true;
+			return true;
+		}
 	}
 
 	public bool ContainsWorkItem(WorkItem workItem)
